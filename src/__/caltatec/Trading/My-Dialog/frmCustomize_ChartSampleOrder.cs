@@ -1,0 +1,444 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Collections.Generic;
+
+public sealed class EntryEditorForm : SourceEditorDialog
+{
+    internal Nevron.UI.WinForm.Controls.NComboBox CategoryCombo;
+
+    private Nevron.UI.WinForm.Controls.NTextBox NoteBox;
+
+    internal System.Windows.Forms.Label CategoryNoteLabel;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox TitleBox;
+
+    internal System.Windows.Forms.Label TitleLabel;
+
+    internal System.Windows.Forms.Label HeaderLabel;
+
+    internal Nevron.UI.WinForm.Controls.NComboBox SourceCombo;
+
+    internal System.Windows.Forms.Label SourceLabel;
+
+    internal System.Windows.Forms.Label ValueLabel;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox ValueBox;
+
+    internal Nevron.UI.WinForm.Controls.NNumericUpDown PriceUpDown;
+
+    internal System.Windows.Forms.Label PriceLabel;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox CodeBox;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox TagBox;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox NameBox;
+
+    internal System.Windows.Forms.Label NameLabel;
+
+    internal System.Windows.Forms.Label TagLabel;
+
+    internal System.Windows.Forms.Label CodeLabel;
+
+    private Nevron.UI.WinForm.Controls.NCheckBox VisibleCheckBox;
+
+    internal Nevron.UI.WinForm.Controls.NTextBox CommentBox;
+
+    internal System.Windows.Forms.Label CommentLabel;
+
+    internal Nevron.UI.WinForm.Controls.NButton OkButton;
+
+    internal Nevron.UI.WinForm.Controls.NButton CancelButton;
+
+    private Nevron.UI.WinForm.Controls.NExpander DetailsExpander;
+
+    private System.ComponentModel.IContainer components = null;
+
+    public EntryEditorForm()
+    {
+        this.InitializeComponent();
+        DetailsExpander.State = Nevron.UI.WinForm.Controls.ExpanderState.Collapsed;
+        EntryEditorForm entryEditorForm = this;
+        DataSource dataSource = new DataSource();
+        dataSource.bkf = "（預設）";
+        entryEditorForm.LoadEntry(dataSource);
+        if (MainForm.ActivePalette != null)
+            this.Palette = MainForm.ActivePalette;
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && this.components != null)
+            this.components.Dispose();
+        base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EntryEditorForm));
+        this.CategoryCombo = new Nevron.UI.WinForm.Controls.NComboBox();
+        this.NoteBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.CategoryNoteLabel = new System.Windows.Forms.Label();
+        this.TitleBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.TitleLabel = new System.Windows.Forms.Label();
+        this.HeaderLabel = new System.Windows.Forms.Label();
+        this.SourceCombo = new Nevron.UI.WinForm.Controls.NComboBox();
+        this.SourceLabel = new System.Windows.Forms.Label();
+        this.ValueLabel = new System.Windows.Forms.Label();
+        this.ValueBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.PriceUpDown = new Nevron.UI.WinForm.Controls.NNumericUpDown();
+        this.PriceLabel = new System.Windows.Forms.Label();
+        this.CodeBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.TagBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.NameBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.NameLabel = new System.Windows.Forms.Label();
+        this.TagLabel = new System.Windows.Forms.Label();
+        this.CodeLabel = new System.Windows.Forms.Label();
+        this.VisibleCheckBox = new Nevron.UI.WinForm.Controls.NCheckBox();
+        this.CommentBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.CommentLabel = new System.Windows.Forms.Label();
+        this.OkButton = new Nevron.UI.WinForm.Controls.NButton();
+        this.CancelButton = new Nevron.UI.WinForm.Controls.NButton();
+        this.DetailsExpander = new Nevron.UI.WinForm.Controls.NExpander();
+        ((System.ComponentModel.ISupportInitialize)this.PriceUpDown).BeginInit();
+        ((System.ComponentModel.ISupportInitialize)this.DetailsExpander).BeginInit();
+        this.DetailsExpander.SuspendLayout();
+        this.SuspendLayout();
+
+        // 
+        // cboChartSampleOrder
+        // 
+        Nevron.UI.WinForm.Controls.NListBoxItemCollection nListBoxItemCollection1 = this.CategoryCombo.Items;
+        object[] objArray1 = new object[9];
+        objArray1[0] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("順向日K線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[1] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("逆向日K線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[2] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("順向週K線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[3] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("順向月K線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[4] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("順向週K線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[5] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("30分鐘線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[6] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("60分鐘線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[7] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("90分鐘線", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray1[8] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("120分鐘線", -1, false, 0, new System.Drawing.Size(0, 0));
+        nListBoxItemCollection1.AddRange(objArray1);
+        resources.ApplyResources((object)this.CategoryCombo, "cboChartSampleOrder");
+        this.CategoryCombo.Name = "cboChartSampleOrder";
+        this.CategoryCombo.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.CategoryCombo.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.CategoryCombo.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // txtName
+        // 
+        resources.ApplyResources((object)this.NoteBox, "txtName");
+        this.NoteBox.Name = "txtName";
+        this.NoteBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.NoteBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.NoteBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label1
+        // 
+        resources.ApplyResources((object)this.CategoryNoteLabel, "Label1");
+        this.CategoryNoteLabel.BackColor = Color.Transparent;
+        this.CategoryNoteLabel.Name = "Label1";
+
+        // 
+        // txtCommand
+        // 
+        resources.ApplyResources((object)this.TitleBox, "txtCommand");
+        this.TitleBox.Name = "txtCommand";
+        this.TitleBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.TitleBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.TitleBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label2
+        // 
+        resources.ApplyResources((object)this.TitleLabel, "Label2");
+        this.TitleLabel.BackColor = Color.Transparent;
+        this.TitleLabel.Name = "Label2";
+
+        // 
+        // Label3
+        // 
+        resources.ApplyResources((object)this.HeaderLabel, "Label3");
+        this.HeaderLabel.BackColor = Color.Transparent;
+        this.HeaderLabel.Name = "Label3";
+
+        // 
+        // cboDataSource
+        // 
+        Nevron.UI.WinForm.Controls.NListBoxItemCollection nListBoxItemCollection2 = this.SourceCombo.Items;
+        object[] objArray2 = new object[3];
+        objArray2[0] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray2[1] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("期貨", -1, false, 0, new System.Drawing.Size(0, 0));
+        objArray2[2] = (object)new Nevron.UI.WinForm.Controls.NListBoxItem("大盤", -1, false, 0, new System.Drawing.Size(0, 0));
+        nListBoxItemCollection2.AddRange(objArray2);
+        resources.ApplyResources((object)this.SourceCombo, "cboDataSource");
+        this.SourceCombo.Name = "cboDataSource";
+        this.SourceCombo.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.SourceCombo.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.SourceCombo.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label4
+        // 
+        resources.ApplyResources((object)this.SourceLabel, "Label4");
+        this.SourceLabel.Name = "Label4";
+
+        // 
+        // Label5
+        // 
+        resources.ApplyResources((object)this.ValueLabel, "Label5");
+        this.ValueLabel.BackColor = Color.Transparent;
+        this.ValueLabel.Name = "Label5";
+
+        // 
+        // txtCommandParameter
+        // 
+        resources.ApplyResources((object)this.ValueBox, "txtCommandParameter");
+        this.ValueBox.Name = "txtCommandParameter";
+        this.ValueBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.ValueBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.ValueBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // numProfitLoss
+        // 
+        this.PriceUpDown.DecimalPlaces = 5;
+        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown1 = this.PriceUpDown;
+        int[] numbers1 = new int[4];
+        numbers1[0] = 1;
+        numbers1[3] = 327680;
+        ((NumericUpDown)nNumericUpDown1).Increment = new decimal(numbers1);
+        resources.ApplyResources((object)this.PriceUpDown, "numProfitLoss");
+        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown2 = this.PriceUpDown;
+        int[] numbers2 = new int[4];
+        numbers2[0] = -727379968;
+        numbers2[1] = 232;
+        ((NumericUpDown)nNumericUpDown2).Maximum = new decimal(numbers2);
+        this.PriceUpDown.Name = "numProfitLoss";
+        this.PriceUpDown.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.PriceUpDown.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.PriceUpDown.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label7
+        // 
+        resources.ApplyResources((object)this.PriceLabel, "Label7");
+        this.PriceLabel.BackColor = Color.Transparent;
+        this.PriceLabel.Name = "Label7";
+
+        // 
+        // txtTradeblock
+        // 
+        resources.ApplyResources((object)this.CodeBox, "txtTradeblock");
+        this.CodeBox.Name = "txtTradeblock";
+        this.CodeBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.CodeBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.CodeBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // txtSMS
+        // 
+        resources.ApplyResources((object)this.TagBox, "txtSMS");
+        this.TagBox.Name = "txtSMS";
+        this.TagBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.TagBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.TagBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // txtDefaultProduct
+        // 
+        resources.ApplyResources((object)this.NameBox, "txtDefaultProduct");
+        this.NameBox.Name = "txtDefaultProduct";
+        this.NameBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.NameBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.NameBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label8
+        // 
+        resources.ApplyResources((object)this.NameLabel, "Label8");
+        this.NameLabel.BackColor = Color.Transparent;
+        this.NameLabel.Name = "Label8";
+
+        // 
+        // Label9
+        // 
+        resources.ApplyResources((object)this.TagLabel, "Label9");
+        this.TagLabel.BackColor = Color.Transparent;
+        this.TagLabel.Name = "Label9";
+
+        // 
+        // Label10
+        // 
+        resources.ApplyResources((object)this.CodeLabel, "Label10");
+        this.CodeLabel.BackColor = Color.Transparent;
+        this.CodeLabel.Name = "Label10";
+
+        // 
+        // chkVisible
+        // 
+        resources.ApplyResources((object)this.VisibleCheckBox, "chkVisible");
+        this.VisibleCheckBox.ButtonProperties.BorderOffset = 2;
+        this.VisibleCheckBox.Name = "chkVisible";
+        this.VisibleCheckBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.VisibleCheckBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.VisibleCheckBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // txtDescription
+        // 
+        resources.ApplyResources((object)this.CommentBox, "txtDescription");
+        this.CommentBox.Name = "txtDescription";
+        this.CommentBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.CommentBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.CommentBox.Palette.Window = Color.FromArgb(245, 245, 245);
+
+        // 
+        // Label11
+        // 
+        resources.ApplyResources((object)this.CommentLabel, "Label11");
+        this.CommentLabel.BackColor = Color.Transparent;
+        this.CommentLabel.Name = "Label11";
+
+        // 
+        // UiBtnOK
+        // 
+        resources.ApplyResources((object)this.OkButton, "UiBtnOK");
+        this.OkButton.Name = "UiBtnOK";
+        this.OkButton.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.OkButton.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.OkButton.Palette.Window = Color.FromArgb(245, 245, 245);
+        this.OkButton.UseVisualStyleBackColor = false;
+        this.OkButton.Click += new EventHandler(this.UiBtnOK_Click);
+
+        // 
+        // btnCancel
+        // 
+        this.CancelButton.DialogResult = DialogResult.Cancel;
+        resources.ApplyResources((object)this.CancelButton, "btnCancel");
+        this.CancelButton.Name = "btnCancel";
+        this.CancelButton.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.CancelButton.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.CancelButton.Palette.Window = Color.FromArgb(245, 245, 245);
+        this.CancelButton.UseVisualStyleBackColor = false;
+
+        // 
+        // NExpander1
+        // 
+        this.DetailsExpander.BackColor = Color.FromArgb(byte.MaxValue, byte.MaxValue, byte.MaxValue);
+        this.DetailsExpander.Controls.Add((Control)this.TitleLabel);
+        this.DetailsExpander.Controls.Add((Control)this.CategoryNoteLabel);
+        this.DetailsExpander.Controls.Add((Control)this.NoteBox);
+        this.DetailsExpander.Controls.Add((Control)this.VisibleCheckBox);
+        this.DetailsExpander.Controls.Add((Control)this.CategoryCombo);
+        this.DetailsExpander.Controls.Add((Control)this.CommentBox);
+        this.DetailsExpander.Controls.Add((Control)this.PriceLabel);
+        this.DetailsExpander.Controls.Add((Control)this.CommentLabel);
+        this.DetailsExpander.Controls.Add((Control)this.PriceUpDown);
+        this.DetailsExpander.Controls.Add((Control)this.CodeBox);
+        this.DetailsExpander.Controls.Add((Control)this.ValueBox);
+        this.DetailsExpander.Controls.Add((Control)this.TagBox);
+        this.DetailsExpander.Controls.Add((Control)this.ValueLabel);
+        this.DetailsExpander.Controls.Add((Control)this.NameBox);
+        this.DetailsExpander.Controls.Add((Control)this.SourceLabel);
+        this.DetailsExpander.Controls.Add((Control)this.NameLabel);
+        this.DetailsExpander.Controls.Add((Control)this.SourceCombo);
+        this.DetailsExpander.Controls.Add((Control)this.TagLabel);
+        this.DetailsExpander.Controls.Add((Control)this.CodeLabel);
+        resources.ApplyResources((object)this.DetailsExpander, "nExpander1");
+        this.DetailsExpander.Name = "nExpander1";
+        this.DetailsExpander.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.DetailsExpander.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.DetailsExpander.Palette.Window = Color.FromArgb(245, 245, 245);
+        this.DetailsExpander.SizeChanged += new EventHandler(this.DetailsExpander_SizeChanged);
+
+        // 
+        // MessageBoxLocalized
+        // 
+        resources.ApplyResources((object)this, "$this");
+        this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        this.Controls.Add((Control)this.DetailsExpander);
+        this.Controls.Add((Control)this.CancelButton);
+        this.Controls.Add((Control)this.OkButton);
+        this.Controls.Add((Control)this.TitleBox);
+        this.Controls.Add((Control)this.HeaderLabel);
+        this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+        this.MaximizeBox = false;
+        this.MinimizeBox = false;
+        this.Name = "MessageBoxLocalized";
+        this.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.Palette.Window = Color.FromArgb(245, 245, 245);
+        this.Sizable = false;
+        ((System.ComponentModel.ISupportInitialize)this.PriceUpDown).EndInit();
+        ((System.ComponentModel.ISupportInitialize)this.DetailsExpander).EndInit();
+        this.DetailsExpander.ResumeLayout(false);
+        this.DetailsExpander.PerformLayout();
+        this.ResumeLayout(false);
+        this.PerformLayout();
+    }
+
+    public override void LoadEntry(DataSource chartSampleOrder)
+    {
+        this.TitleBox.Text = chartSampleOrder.bkf;
+        this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.bkg);
+        this.NoteBox.Text = chartSampleOrder.bkh;
+        this.PriceUpDown.Value = (Decimal)chartSampleOrder.bkj;
+        this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.bkk);
+        this.ValueBox.Text = chartSampleOrder.bkl;
+        this.NameBox.Text = chartSampleOrder.bkm;
+        this.TagBox.Text = chartSampleOrder.bkn;
+        this.CodeBox.Text = chartSampleOrder.bko;
+        this.CommentBox.Text = chartSampleOrder.bkp;
+        this.VisibleCheckBox.Checked = chartSampleOrder.bkq;
+    }
+
+    private void DetailsExpander_SizeChanged(object sender, EventArgs e)
+    {
+        this.OkButton.Top = this.DetailsExpander.Top + 10 + this.DetailsExpander.Size.Height;
+        this.CancelButton.Top = this.DetailsExpander.Top + 10 + this.DetailsExpander.Size.Height;
+        this.ClientSize = new Size(this.ClientSize.Width, this.OkButton.Top + this.OkButton.Height + 10);
+    }
+
+    private void UiBtnOK_Click(object sender, EventArgs e)
+    {
+        if (this.TitleBox.Text == string.Empty)
+        {
+            int num1 = (int)MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+        else if (this.ValueBox.Text == string.Empty)
+        {
+            int num2 = (int)MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+        else if (this.NameBox.Text == string.Empty)
+        {
+            int num3 = (int)MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+        else if (this.CodeBox.Text == string.Empty)
+        {
+            int num4 = (int)MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+        else
+        {
+            DataSource settings = new DataSource();
+            settings.bkf = this.TitleBox.Text;
+            settings.bkg = this.CategoryCombo.Text;
+            settings.bkh = this.NoteBox.Text;
+            settings.bkj = (double)this.PriceUpDown.Value;
+            settings.bkk = this.SourceCombo.Text;
+            settings.bkl = this.ValueBox.Text;
+            settings.bkm = this.NameBox.Text;
+            settings.bkn = this.TagBox.Text;
+            settings.bko = this.CodeBox.Text;
+            settings.bkp = this.CommentBox.Text;
+            settings.bkq = this.VisibleCheckBox.Checked;
+            this.djo(settings);
+            this.DialogResult = DialogResult.OK;
+        }
+    }
+}
