@@ -617,7 +617,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
 
         try
         {
-            string request = string.Format(StringTable.clj(2108544870), sCode);
+            string request = string.Format(StringTable.Get(2108544870), sCode);
 
             string sPrice = new HttpRequester().cdk(request).Replace('[', ' ').Replace(']', ' ');
             PriceQuote acc = QueryTemplates.dsb(sPrice);
@@ -644,7 +644,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 {
                     key = Convert.ToString((char)(((int)Math.Round(random.NextDouble() * 25) + ((int)'A'))));
                 }
-                while (StringTable.clj(2108545015).IndexOf(key) > -1);
+                while (StringTable.Get(2108545015).IndexOf(key) > -1);
                 allowchar += key;
             }
             else
@@ -653,7 +653,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 {
                     key = Convert.ToString((char)(((int)Math.Round(random.NextDouble() * 9) + ((int)'0'))));
                 }
-                while (StringTable.clj(2108545015).IndexOf(key) > -1);
+                while (StringTable.Get(2108545015).IndexOf(key) > -1);
                 allowchar += key;
             }
         }
@@ -695,7 +695,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
 
             string stOrd = OrderConverter.caj(orgStatus);
             MainForm hal = mainForm;
-            hal.QueueSend(StringTable.clj(2108544949) + stOrd + StringTable.clj(2108544593) + msg + StringTable.clj(2108555204));
+            hal.QueueSend(StringTable.Get(2108544949) + stOrd + StringTable.Get(2108544593) + msg + StringTable.Get(2108555204));
 
             return;
         }
@@ -709,10 +709,10 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 switch (bs)
                 {
                     case OrderConverter.OrderAction.Buy:
-                        mainForm.QueueSend(StringTable.clj(2108544637) + Convert.ToString(handsize) + StringTable.clj(2108544534) + msg + StringTable.clj(2108555204));
+                        mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(handsize) + StringTable.Get(2108544534) + msg + StringTable.Get(2108555204));
                         break;
                     case OrderConverter.OrderAction.Sell:
-                        mainForm.QueueSend(StringTable.clj(2108544571) + Convert.ToString(handsize) + StringTable.clj(2108544723) + msg + StringTable.clj(2108555204));
+                        mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(handsize) + StringTable.Get(2108544723) + msg + StringTable.Get(2108555204));
                         break;
                 }
 
@@ -723,8 +723,8 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     }
     private void LogOrderUpdate(string key, OrderConverter.OrderState orgStatus, string msg, System.DateTime t, OrderConverter.OrderAction bs, int handsize, double nPrice, OrderData.OrderKind oDur, OrderData.OrderSource oOrdf, double indexofSO)
     {
-        string str = StringTable.clj(2108544754) + Convert.ToString(t) + StringTable.clj(2108544741) + msg + StringTable.clj(2108544663) + key;
-        string str2 = key + StringTable.clj(2108544663) + OrderConverter.caj(orgStatus) + StringTable.clj(2108544663) + msg + StringTable.clj(2108544663) + Convert.ToString(t) + StringTable.clj(2108544663) + OrderConverter.caj(bs) + StringTable.clj(2108544663) + Convert.ToString(handsize) + StringTable.clj(2108544663) + Convert.ToString(nPrice) + StringTable.clj(2108544663) + OrderData.cai(oDur) + StringTable.clj(2108544663) + OrderData.cai(oOrdf) + StringTable.clj(2108544663) + Convert.ToString(indexofSO);
+        string str = StringTable.Get(2108544754) + Convert.ToString(t) + StringTable.Get(2108544741) + msg + StringTable.Get(2108544663) + key;
+        string str2 = key + StringTable.Get(2108544663) + OrderConverter.caj(orgStatus) + StringTable.Get(2108544663) + msg + StringTable.Get(2108544663) + Convert.ToString(t) + StringTable.Get(2108544663) + OrderConverter.caj(bs) + StringTable.Get(2108544663) + Convert.ToString(handsize) + StringTable.Get(2108544663) + Convert.ToString(nPrice) + StringTable.Get(2108544663) + OrderData.cai(oDur) + StringTable.Get(2108544663) + OrderData.cai(oOrdf) + StringTable.Get(2108544663) + Convert.ToString(indexofSO);
         try
         {
         }
@@ -812,7 +812,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                         int id = Convert.ToInt32(OrderGrid.SelectedRows[0].Cells["OrderId"].Value);
                         string symbol = LocaleCodeMapper.ToShortCode(Convert.ToString(OrderGrid.SelectedRows[0].Cells["sCode"].Value));
                         int ticketId = Convert.ToInt32(OrderGrid.SelectedRows[0].Cells["OrderType"].Value);
-                        if (MessageBox.Show(StringTable.clj(2108544303) + id + StringTable.clj(2108544475) + symbol + StringTable.clj(2108555000), StringTable.clj(2108554610), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
+                        if (MessageBox.Show(StringTable.Get(2108544303) + id + StringTable.Get(2108544475) + symbol + StringTable.Get(2108555000), StringTable.Get(2108554610), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
                         {
                             return;
                         }

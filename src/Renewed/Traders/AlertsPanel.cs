@@ -58,7 +58,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     mainForm = form;
     statusMonitor = monitor;
     Alert alert = new AlertClass();
-    alert.License = StringTable.clj(2108553962);
+    alert.License = StringTable.Get(2108553962);
     helpAlert = alert;
     SetSymbols(new List<string>());
     bars = new List<M4.DataServer.Bar>();
@@ -81,74 +81,74 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     // create grid columns
     var timeColumn = new DataGridViewTextBoxColumn();
-    timeColumn.HeaderText = StringTable.clj(2108542201);
-    timeColumn.Name = StringTable.clj(2108542201);
+    timeColumn.HeaderText = StringTable.Get(2108542201);
+    timeColumn.Name = StringTable.Get(2108542201);
     timeColumn.ReadOnly = true;
     AlertGrid.Columns.Add(timeColumn);
 
     var symbolColumn = new DataGridViewTextBoxColumn();
-    symbolColumn.HeaderText = StringTable.clj(2108551979);
-    symbolColumn.Name = StringTable.clj(2108551979);
+    symbolColumn.HeaderText = StringTable.Get(2108551979);
+    symbolColumn.Name = StringTable.Get(2108551979);
     symbolColumn.ReadOnly = true;
     AlertGrid.Columns.Add(symbolColumn);
 
     var columnPrice = new DataGridViewTextBoxColumn();
-    columnPrice.HeaderText = StringTable.clj(2108544030);
-    columnPrice.Name = StringTable.clj(2108544030);
+    columnPrice.HeaderText = StringTable.Get(2108544030);
+    columnPrice.Name = StringTable.Get(2108544030);
     columnPrice.ReadOnly = true;
     columnPrice.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
     AlertGrid.Columns.Add(columnPrice);
 
     var columnVol = new NumericColumn();
-    columnVol.HeaderText = StringTable.clj(2108542184);
-    columnVol.Name = StringTable.clj(2108542184);
+    columnVol.HeaderText = StringTable.Get(2108542184);
+    columnVol.Name = StringTable.Get(2108542184);
     columnVol.ReadOnly = true;
     columnVol.SortMode = DataGridViewColumnSortMode.Automatic;
     columnVol.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
     AlertGrid.Columns.Add(columnVol);
 
     var columnStatus = new LabelColumn();
-    columnStatus.HeaderText = StringTable.clj(2108542154);
-    columnStatus.Name = StringTable.clj(2108542154);
+    columnStatus.HeaderText = StringTable.Get(2108542154);
+    columnStatus.Name = StringTable.Get(2108542154);
     columnStatus.ReadOnly = true;
     AlertGrid.Columns.Add(columnStatus);
 
     var start = new DataGridViewButtonColumn();
-    start.HeaderText = StringTable.clj(2108542107);
-    start.Name = StringTable.clj(2108542107);
-    start.Text = StringTable.clj(2108542107);
-    start.ToolTipText = StringTable.clj(2108542811);
-    start.DefaultCellStyle.NullValue = StringTable.clj(2108542107);
+    start.HeaderText = StringTable.Get(2108542107);
+    start.Name = StringTable.Get(2108542107);
+    start.Text = StringTable.Get(2108542107);
+    start.ToolTipText = StringTable.Get(2108542811);
+    start.DefaultCellStyle.NullValue = StringTable.Get(2108542107);
     start.UseColumnTextForButtonValue = true;
 
     AlertGrid.Columns.Add(start);
 
     var script = new DataGridViewButtonColumn();
-    script.HeaderText = StringTable.clj(2108542095);
-    script.Name = StringTable.clj(2108542095);
-    script.Text = StringTable.clj(2108542095);
+    script.HeaderText = StringTable.Get(2108542095);
+    script.Name = StringTable.Get(2108542095);
+    script.Text = StringTable.Get(2108542095);
     script.UseColumnTextForButtonValue = true;
     AlertGrid.Columns.Add(script);
 
     var settings = new DataGridViewButtonColumn();
-    settings.HeaderText = StringTable.clj(2108542083);
-    settings.Name = StringTable.clj(2108542083);
-    settings.Text = StringTable.clj(2108542083);
-    settings.ToolTipText = StringTable.clj(2108542793);
-    settings.DefaultCellStyle.NullValue = StringTable.clj(2108542083);
+    settings.HeaderText = StringTable.Get(2108542083);
+    settings.Name = StringTable.Get(2108542083);
+    settings.Text = StringTable.Get(2108542083);
+    settings.ToolTipText = StringTable.Get(2108542793);
+    settings.DefaultCellStyle.NullValue = StringTable.Get(2108542083);
     settings.UseColumnTextForButtonValue = true;
 
     AlertGrid.Columns.Add(settings);
 
     var colAutoStart = new StatusColumn();
-    colAutoStart.HeaderText = StringTable.clj(2108542837);
-    colAutoStart.Name = StringTable.clj(2108542120);
+    colAutoStart.HeaderText = StringTable.Get(2108542837);
+    colAutoStart.Name = StringTable.Get(2108542120);
     AlertGrid.Columns.Add(colAutoStart);
 
     var scriptOnly = new StatusColumn();
-    scriptOnly.HeaderText = StringTable.clj(2108542819);
-    scriptOnly.Name = StringTable.clj(2108542132);
-    scriptOnly.ToolTipText = StringTable.clj(2108542743);
+    scriptOnly.HeaderText = StringTable.Get(2108542819);
+    scriptOnly.Name = StringTable.Get(2108542132);
+    scriptOnly.ToolTipText = StringTable.Get(2108542743);
     AlertGrid.Columns.Add(scriptOnly);
 
     ApplyColorScheme(mainForm.SelectedTheme);
@@ -193,11 +193,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // 
     CreateButton.Enabled = false;
     CreateButton.Location = new System.Drawing.Point(272, 72);
-    CreateButton.Name = StringTable.clj(2108552107);
+    CreateButton.Name = StringTable.Get(2108552107);
     CreateButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     CreateButton.Size = new System.Drawing.Size(61, 23);
     CreateButton.TabIndex = 3;
-    CreateButton.Text = StringTable.clj(2108551771);
+    CreateButton.Text = StringTable.Get(2108551771);
     CreateButton.UseVisualStyleBackColor = false;
 
     CreateButton.Click += CreateButton_Click;
@@ -210,7 +210,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     ProgressPanel.Controls.Add(CurrentSymbolLabel);
     ProgressPanel.Location = new System.Drawing.Point(513, 28);
     ProgressPanel.Margin = new System.Windows.Forms.Padding(2);
-    ProgressPanel.Name = StringTable.clj(2108542726);
+    ProgressPanel.Name = StringTable.Get(2108542726);
     ProgressPanel.Size = new System.Drawing.Size(349, 100);
     ProgressPanel.TabIndex = 156;
     ProgressPanel.Visible = false;
@@ -221,7 +221,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     ProgressTextLabel.AutoSize = true;
     ProgressTextLabel.Location = new System.Drawing.Point(10, 7);
     ProgressTextLabel.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-    ProgressTextLabel.Name = StringTable.clj(2108542772);
+    ProgressTextLabel.Name = StringTable.Get(2108542772);
     ProgressTextLabel.Size = new System.Drawing.Size(0, 13);
     ProgressTextLabel.TabIndex = 3;
     // 
@@ -229,7 +229,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // 
     ProgressBar.Location = new System.Drawing.Point(22, 34);
     ProgressBar.Margin = new System.Windows.Forms.Padding(2);
-    ProgressBar.Name = StringTable.clj(2108542758);
+    ProgressBar.Name = StringTable.Get(2108542758);
     ProgressBar.Size = new System.Drawing.Size(302, 20);
     ProgressBar.TabIndex = 2;
     // 
@@ -239,7 +239,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     CurrentSymbolLabel.AutoSize = true;
     CurrentSymbolLabel.Location = new System.Drawing.Point(169, 56);
     CurrentSymbolLabel.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-    CurrentSymbolLabel.Name = StringTable.clj(2108551995);
+    CurrentSymbolLabel.Name = StringTable.Get(2108551995);
     CurrentSymbolLabel.Size = new System.Drawing.Size(0, 13);
     CurrentSymbolLabel.TabIndex = 1;
     // 
@@ -247,7 +247,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // 
     SetSelector.ListProperties.ColumnOnLeft = false;
     SetSelector.Location = new System.Drawing.Point(94, 72);
-    SetSelector.Name = StringTable.clj(2108542931);
+    SetSelector.Name = StringTable.Get(2108542931);
     SetSelector.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     SetSelector.Size = new System.Drawing.Size(166, 22);
     SetSelector.TabIndex = 2;
@@ -257,17 +257,17 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // 
     SetLabel.AutoSize = true;
     SetLabel.BackColor = Color.Transparent;
-    SetLabel.Font = new System.Drawing.Font(StringTable.clj(2108551782), 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, System.Convert.ToByte(0));
+    SetLabel.Font = new System.Drawing.Font(StringTable.Get(2108551782), 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, System.Convert.ToByte(0));
     SetLabel.ForeColor = System.Drawing.SystemColors.WindowText;
     SetLabel.Location = new System.Drawing.Point(11, 76);
-    SetLabel.Name = StringTable.clj(2108542913);
+    SetLabel.Name = StringTable.Get(2108542913);
     SetLabel.Size = new System.Drawing.Size(74, 13);
     SetLabel.TabIndex = 134;
-    SetLabel.Text = StringTable.clj(2108542962);
+    SetLabel.Text = StringTable.Get(2108542962);
     // 
     // IconImages
     // 
-    IconImages.ImageStream = (System.Windows.Forms.ImageListStreamer)resources.GetObject(StringTable.clj(2108551467));
+    IconImages.ImageStream = (System.Windows.Forms.ImageListStreamer)resources.GetObject(StringTable.Get(2108551467));
     IconImages.TransparentColor = Color.Fuchsia;
     IconImages.Images.SetKeyName(0, string.Empty);
     IconImages.Images.SetKeyName(1, string.Empty);
@@ -278,11 +278,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // 
     EditButton.Enabled = false;
     EditButton.Location = new System.Drawing.Point(390, 76);
-    EditButton.Name = StringTable.clj(2108542879);
+    EditButton.Name = StringTable.Get(2108542879);
     EditButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     EditButton.Size = new System.Drawing.Size(97, 23);
     EditButton.TabIndex = 157;
-    EditButton.Text = StringTable.clj(2108542859);
+    EditButton.Text = StringTable.Get(2108542859);
     EditButton.UseVisualStyleBackColor = false;
 
     EditButton.Click += EditButton_Click;
@@ -294,11 +294,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // SaveButton
     // 
     SaveButton.Location = new System.Drawing.Point(272, 38);
-    SaveButton.Name = StringTable.clj(2108551717);
+    SaveButton.Name = StringTable.Get(2108551717);
     SaveButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     SaveButton.Size = new System.Drawing.Size(61, 23);
     SaveButton.TabIndex = 1;
-    SaveButton.Text = StringTable.clj(2108551895);
+    SaveButton.Text = StringTable.Get(2108551895);
     SaveButton.UseVisualStyleBackColor = false;
 
     SaveButton.Click += SaveButton_Click;
@@ -312,20 +312,20 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     SettingsGroup.Controls.Add(SetNameBox);
     SettingsGroup.Controls.Add(SetNameLabel);
     SettingsGroup.FooterItem.ContentAlign = System.Drawing.ContentAlignment.MiddleRight;
-    SettingsGroup.FooterItem.Text = StringTable.clj(2108551267);
+    SettingsGroup.FooterItem.Text = StringTable.Get(2108551267);
     SettingsGroup.FooterItem.Visible = false;
-    SettingsGroup.HeaderItem.Text = StringTable.clj(2108542904);
+    SettingsGroup.HeaderItem.Text = StringTable.Get(2108542904);
     SettingsGroup.Location = new System.Drawing.Point(9, 9);
-    SettingsGroup.Name = StringTable.clj(2108542881);
+    SettingsGroup.Name = StringTable.Get(2108542881);
     SettingsGroup.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     SettingsGroup.Size = new System.Drawing.Size(358, 119);
     SettingsGroup.TabIndex = 154;
-    SettingsGroup.Text = StringTable.clj(2108542904);
+    SettingsGroup.Text = StringTable.Get(2108542904);
     // 
     // SetNameBox
     // 
     SetNameBox.Location = new System.Drawing.Point(94, 40);
-    SetNameBox.Name = StringTable.clj(2108542536);
+    SetNameBox.Name = StringTable.Get(2108542536);
     SetNameBox.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     SetNameBox.Size = new System.Drawing.Size(165, 18);
     SetNameBox.TabIndex = 0;
@@ -335,21 +335,21 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     SetNameLabel.AutoSize = true;
     SetNameLabel.BackColor = Color.Transparent;
     SetNameLabel.Location = new System.Drawing.Point(11, 42);
-    SetNameLabel.Name = StringTable.clj(2108542579);
+    SetNameLabel.Name = StringTable.Get(2108542579);
     SetNameLabel.Size = new System.Drawing.Size(78, 13);
     SetNameLabel.TabIndex = 129;
-    SetNameLabel.Text = StringTable.clj(2108542566);
+    SetNameLabel.Text = StringTable.Get(2108542566);
     // 
     // StartButton
     // 
     StartButton.Border.BaseColor = Color.LimeGreen;
     StartButton.Border.Style = (Nevron.UI.BorderStyle3D)2;
     StartButton.Location = new System.Drawing.Point(390, 47);
-    StartButton.Name = StringTable.clj(2108542483);
+    StartButton.Name = StringTable.Get(2108542483);
     StartButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2007Blue;
     StartButton.Size = new System.Drawing.Size(97, 23);
     StartButton.TabIndex = 153;
-    StartButton.Text = StringTable.clj(2108542466);
+    StartButton.Text = StringTable.Get(2108542466);
     StartButton.UseVisualStyleBackColor = false;
 
     StartButton.Click += StartButton_Click;
@@ -369,7 +369,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     AlertGrid.GridColor = SystemColors.Control;
     AlertGrid.Location = new System.Drawing.Point(3, 149);
     AlertGrid.MultiSelect = false;
-    AlertGrid.Name = StringTable.clj(2108542511);
+    AlertGrid.Name = StringTable.Get(2108542511);
     AlertGrid.ReadOnly = true;
     AlertGrid.RowHeadersVisible = false;
     AlertGrid.RowHeadersWidth = 4;
@@ -390,7 +390,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     Controls.Add(EditButton);
     Controls.Add(SettingsGroup);
     Controls.Add(StartButton);
-    Name = StringTable.clj(2108542686);
+    Name = StringTable.Get(2108542686);
     Size = new System.Drawing.Size(876, 602);
 
     Load += AlertsPanel_Load;
@@ -468,20 +468,20 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   {
     // set color based on selected scheme.
 
-    if (value == StringTable.clj(2108542462))
+    if (value == StringTable.Get(2108542462))
     {
       AlertGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(208, 233, 251);
       AlertGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(241, 249, 254);
       AlertGrid.DefaultCellStyle.SelectionForeColor = Color.Black;
       AlertGrid.DefaultCellStyle.ForeColor = SetNameLabel.ForeColor;
     }
-    else if (value == StringTable.clj(2108542441))
+    else if (value == StringTable.Get(2108542441))
     {
       AlertGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(223, 223, 233);
       AlertGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(233, 233, 243);
       AlertGrid.DefaultCellStyle.SelectionForeColor = Color.Black;
     }
-    else if (value == StringTable.clj(2108542354))
+    else if (value == StringTable.Get(2108542354))
     {
       AlertGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(240, 240, 240);
       AlertGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(158, 158, 158);
@@ -516,7 +516,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     AlertGrid.Rows.Clear();
 
     // Reset data size
-    var columnVol = (NumericColumn)AlertGrid.Columns[StringTable.clj(2108542184)];
+    var columnVol = (NumericColumn)AlertGrid.Columns[StringTable.Get(2108542184)];
     if (columnVol != null)
       columnVol.cdb = 0L;
     ProgressPanel.Cursor = Cursors.WaitCursor;
@@ -529,7 +529,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     fetchArgs.vq = GetDayRange() * 3;
     if (fetchArgs.vq < 50)
       fetchArgs.vq = 50;
-    ProgressTextLabel.Text = StringTable.clj(2108542669);
+    ProgressTextLabel.Text = StringTable.Get(2108542669);
     for (var i = 0; i < GetSymbols().Count; i++)
     {
       var scope = new SymbolScope();
@@ -557,7 +557,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     if (isLoading || stopRequested) return;
     var row = rows[symbol];
     if (row == null) return;
-    row.Cells[StringTable.clj(2108542154)].Value = row.Cells[StringTable.clj(2108542201)].Value;
+    row.Cells[StringTable.Get(2108542154)].Value = row.Cells[StringTable.Get(2108542201)].Value;
   }
 
   private void EditAlertScript(string symbol, string scriptName, string script)
@@ -570,14 +570,14 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var rowIndex = -1;
     for (var i = 0; i < AlertGrid.Rows.Count; i++)
     {
-      if (string.Compare(AlertGrid.Rows[i].Cells[StringTable.clj(2108551979)].Value.ToString(), symbol, true) == 0)
+      if (string.Compare(AlertGrid.Rows[i].Cells[StringTable.Get(2108551979)].Value.ToString(), symbol, true) == 0)
       {
         rowIndex = i;
         break;
       }
     }
 
-    var cell = (CheckBoxCell)AlertGrid.Rows[rowIndex].Cells[StringTable.clj(2108542132)];
+    var cell = (CheckBoxCell)AlertGrid.Rows[rowIndex].Cells[StringTable.Get(2108542132)];
     if (cell == null) return; // abort , not found;
 
     SetEditedScript(alert.AlertName);
@@ -592,17 +592,17 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     if (!string.IsNullOrEmpty(alert.ScriptHelp))
     {
-      if (MessageBox.Show(StringTable.clj(2108542695) + Environment.NewLine +
+      if (MessageBox.Show(StringTable.Get(2108542695) + Environment.NewLine +
                           script + Environment.NewLine +
-                          StringTable.clj(2108542592),
-                          StringTable.clj(2108554540), MessageBoxButtons.YesNo,
+                          StringTable.Get(2108542592),
+                          StringTable.Get(2108554540), MessageBoxButtons.YesNo,
                           MessageBoxIcon.Exclamation) == DialogResult.Yes)
         MessageBox.Show(helpAlert.ScriptHelp, symbol,
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
     else
     {
-      MessageBox.Show(StringTable.clj(2108539208) + Environment.NewLine + script, symbol,
+      MessageBox.Show(StringTable.Get(2108539208) + Environment.NewLine + script, symbol,
                       MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 
@@ -610,13 +610,13 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     DialogResult dialogResult;
     var dlg = new ScriptEditorForm(this);
-    dlg.diu(symbol + StringTable.clj(2108539234));
+    dlg.diu(symbol + StringTable.Get(2108539234));
     dialogResult = dlg.ShowDialog();
     isEditing = false;
 
     if (dialogResult == DialogResult.Abort)
     {
-      mainForm.OpenWebPage(StringTable.clj(2108539156), StringTable.clj(2108554819));
+      mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
     }
     else if (dialogResult == DialogResult.OK)
     {
@@ -632,7 +632,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var isok = dlg.ShowDialog();
     if (isok == DialogResult.Abort)
     {
-      mainForm.OpenWebPage(StringTable.clj(2108539156), StringTable.clj(2108554819));
+      mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
       return false;
     }
 
@@ -644,12 +644,12 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     SettingsGroup.Enabled = isValid;
     if (isValid)
     {
-      StartButton.Text = StringTable.clj(2108542466);
+      StartButton.Text = StringTable.Get(2108542466);
       StartButton.Border.BaseColor = Color.Lime;
     }
     else
     {
-      StartButton.Text = StringTable.clj(2108539353);
+      StartButton.Text = StringTable.Get(2108539353);
       StartButton.Border.BaseColor = Color.Red;
     }
 
@@ -667,7 +667,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   private bool ValidateScript()
   {
     Validate validate = new ValidateClass();
-    validate.License = StringTable.clj(2108553962);
+    validate.License = StringTable.Get(2108553962);
 
     var validation = string.Empty;
     if (!string.IsNullOrEmpty(GetScriptText()))
@@ -677,14 +677,14 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     {
       if (!string.IsNullOrEmpty(validate.ScriptHelp))
       {
-        if (MessageBox.Show(StringTable.clj(2108539333), StringTable.clj(2108554610),
+        if (MessageBox.Show(StringTable.Get(2108539333), StringTable.Get(2108554610),
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-          MessageBox.Show(helpAlert.ScriptHelp, StringTable.clj(2108539309),
+          MessageBox.Show(helpAlert.ScriptHelp, StringTable.Get(2108539309),
                           MessageBoxButtons.OK, MessageBoxIcon.Stop);
       }
       else
       {
-        MessageBox.Show(StringTable.clj(2108539297), StringTable.clj(2108554540),
+        MessageBox.Show(StringTable.Get(2108539297), StringTable.Get(2108554540),
                         MessageBoxButtons.OK, MessageBoxIcon.Stop);
       }
 
@@ -723,10 +723,10 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     {
       //Protect against saving scripts to non existent names
       if (string.IsNullOrEmpty(setName))
-        setName = StringTable.clj(2108554589);
+        setName = StringTable.Get(2108554589);
 
-      if (MessageBox.Show(StringTable.clj(2108538978) + setName + StringTable.clj(2108554619),
-                          StringTable.clj(2108554610), MessageBoxButtons.YesNo,
+      if (MessageBox.Show(StringTable.Get(2108538978) + setName + StringTable.Get(2108554619),
+                          StringTable.Get(2108554610), MessageBoxButtons.YesNo,
                           MessageBoxIcon.Question) == DialogResult.No)
         return;
     }
@@ -744,15 +744,15 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var sb = new StringBuilder();
     for (var i = 0; i < AlertGrid.Rows.Count; i++)
     {
-      var symbol = AlertGrid.Rows[i].Cells[StringTable.clj(2108551979)].Value.ToString();
+      var symbol = AlertGrid.Rows[i].Cells[StringTable.Get(2108551979)].Value.ToString();
       var alert = alerts[symbol];
       if (alert != null)
       {
         fileContents = alert.AlertScript;
         if (string.IsNullOrEmpty(fileContents)) fileContents = alert.AlertName;
-        var cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.clj(2108542120)];
+        var cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542120)];
         var bAutoStart = cell.cdi();
-        cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.clj(2108542132)];
+        cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542132)];
         var showScriptOnly = false;
         if (cell != null)
           showScriptOnly = cell.cdi();
@@ -780,12 +780,12 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     try
     {
-      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.clj(2108539003) + setName, values.ToString());
+      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108539003) + setName, values.ToString());
       HasUnsavedChanges = false;
     }
     catch (Exception)
     {
-      MessageBox.Show(StringTable.clj(2108538893), StringTable.clj(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+      MessageBox.Show(StringTable.Get(2108538893), StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Warning);
     }
 
     if (SetSelector.FindStringExact(SetNameBox.Text) == -1)
@@ -820,11 +820,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     try
     {
-      fileContent = service.GetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.clj(2108539003) + setName);
+      fileContent = service.GetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108539003) + setName);
     }
     catch (Exception)
     {
-      MessageBox.Show(StringTable.clj(2108538927), StringTable.clj(2108551105), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+      MessageBox.Show(StringTable.Get(2108538927), StringTable.Get(2108551105), MessageBoxButtons.OK, MessageBoxIcon.Warning);
       SaveButton.Enabled = true;
       CreateButton.Enabled = true;
       SetSelector.Enabled = true;
@@ -849,7 +849,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     AlertGrid.Rows.Clear();
 
     // Reset data size
-    var vcol = (NumericColumn)AlertGrid.Columns[StringTable.clj(2108542184)];
+    var vcol = (NumericColumn)AlertGrid.Columns[StringTable.Get(2108542184)];
     if (vcol != null)
       vcol.cdb = 0L;
 
@@ -861,13 +861,13 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     }
 
     var periodicityText = lines[1];
-    if (periodicityText == StringTable.clj(2108539089))
+    if (periodicityText == StringTable.Get(2108539089))
       SetPeriodicity(Periodicity.Minutely);
-    else if (periodicityText == StringTable.clj(2108539074))
+    else if (periodicityText == StringTable.Get(2108539074))
       SetPeriodicity(Periodicity.Hourly);
-    else if (periodicityText == StringTable.clj(2108550741))
+    else if (periodicityText == StringTable.Get(2108550741))
       SetPeriodicity(Periodicity.Daily);
-    else if (periodicityText == StringTable.clj(2108539125))
+    else if (periodicityText == StringTable.Get(2108539125))
       SetPeriodicity(Periodicity.Weekly);
 
     SetBarCount(Convert.ToInt32(lines[2]));
@@ -883,9 +883,9 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
         continue;
       for (var j = 0; j < AlertGrid.Rows.Count; j++)
       {
-        if (string.Compare(AlertGrid.Rows[j].Cells[StringTable.clj(2108551979)].Value.ToString(), tokens[0], true) != 0) continue;
-        var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.clj(2108542132)];
-        cellShowScriptOnly.cdi(string.Compare(tokens[3], StringTable.clj(2108539112), true) == 0);
+        if (string.Compare(AlertGrid.Rows[j].Cells[StringTable.Get(2108551979)].Value.ToString(), tokens[0], true) != 0) continue;
+        var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.Get(2108542132)];
+        cellShowScriptOnly.cdi(string.Compare(tokens[3], StringTable.Get(2108539112), true) == 0);
         var alert = alerts[tokens[0]];
         if (alert != null)
         {
@@ -894,8 +894,8 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
           else
             alert.AlertScript = tokens[1];
         }
-        var cellAutoStart = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.clj(2108542120)];
-        cellAutoStart.cdi(string.Compare(tokens[2], StringTable.clj(2108539112), true) == 0);
+        var cellAutoStart = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.Get(2108542120)];
+        cellAutoStart.cdi(string.Compare(tokens[2], StringTable.Get(2108539112), true) == 0);
         break;
       }
     }
@@ -914,11 +914,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   {
     foreach (var doc in mainForm.dockManager.DocumentManager.Documents)
     {
-      if (doc.Client.Name != StringTable.clj(2108542686)) continue;
+      if (doc.Client.Name != StringTable.Get(2108542686)) continue;
       var panel = (AlertsPanel)doc.Client;
       if (panel.Handle != Handle) continue;
 
-      doc.Text = StringTable.clj(2108539037) + value;
+      doc.Text = StringTable.Get(2108539037) + value;
     }
   }
 
@@ -936,7 +936,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
   private void StartButton_Click(object sender, System.EventArgs e)
   {
-    if (StartButton.Text == StringTable.clj(2108542466))
+    if (StartButton.Text == StringTable.Get(2108542466))
     {
       if (!ConfirmRun())
         return;
@@ -947,7 +947,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     else
     {
       // disable all streams
-      if (MessageBox.Show(StringTable.clj(2108539021), StringTable.clj(2108548949),
+      if (MessageBox.Show(StringTable.Get(2108539021), StringTable.Get(2108548949),
                           MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
       {
         SetIdleState(true);
@@ -995,9 +995,9 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     if (row == null)
       return;
 
-    row.Cells[StringTable.clj(2108542201)].Value = lastBarTime;
-    row.Cells[StringTable.clj(2108544030)].Value = DecimalHelper.cno(bar.Close);
-    row.Cells[StringTable.clj(2108542184)].Value = DecimalHelper.cno((int)bar.Volume);
+    row.Cells[StringTable.Get(2108542201)].Value = lastBarTime;
+    row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.cno(bar.Close);
+    row.Cells[StringTable.Get(2108542184)].Value = DecimalHelper.cno((int)bar.Volume);
   }
 
   public IntPtr GetWindowHandle()
@@ -1008,7 +1008,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   public static Image LoadIconImage(int width, int height)
   {
     var assem = Assembly.GetExecutingAssembly();
-    var resource = assem.GetManifestResourceStream(StringTable.clj(2108539748));
+    var resource = assem.GetManifestResourceStream(StringTable.Get(2108539748));
     var orig = new Bitmap(resource);
     Image imageToResize = orig;
     imageToResize = ResizeImage(imageToResize, width, height);
@@ -1046,7 +1046,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       return;
     try
     {
-      var symbol = AlertGrid.SelectedRows[0].Cells[StringTable.clj(2108551979)].Value.ToString();
+      var symbol = AlertGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value.ToString();
       var alert = alerts[symbol];
       if (alert == null) return;
       switch (e.ColumnIndex)
@@ -1071,13 +1071,13 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
             SetEditedScript(string.IsNullOrEmpty(alert.AlertScript) ? alert.AlertName : alert.AlertScript);
 
             var scriptDialog = new ScriptEditorForm(this);
-            scriptDialog.diu(symbol + StringTable.clj(2108539234));
+            scriptDialog.diu(symbol + StringTable.Get(2108539234));
 
             var dlgResult = scriptDialog.ShowDialog();
 
             if (dlgResult == DialogResult.Abort)
             {
-              mainForm.OpenWebPage(StringTable.clj(2108539156), StringTable.clj(2108554819));
+              mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
               return;
             }
 
@@ -1087,7 +1087,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
             alert.AlertScript = GetEditedScript();
             alert.AlertName = string.Empty;
 
-            var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[e.RowIndex].Cells[StringTable.clj(2108542132)];
+            var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[e.RowIndex].Cells[StringTable.Get(2108542132)];
 
             if (cellShowScriptOnly == null) return;
             cellShowScriptOnly.cdi(false);
@@ -1126,7 +1126,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     }
     catch (Exception err)
     {
-      MessageBox.Show(err.Message, StringTable.clj(2108539649), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+      MessageBox.Show(err.Message, StringTable.Get(2108539649), MessageBoxButtons.OK, MessageBoxIcon.Stop);
     }
   }
 
@@ -1134,11 +1134,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   {
     var scriptDialog = new ScriptEditorForm(this);
     SetEditedScript(GetScriptText());
-    scriptDialog.diu(StringTable.clj(2108539697));
+    scriptDialog.diu(StringTable.Get(2108539697));
     var noDebugValue = scriptDialog.ShowDialog();
     if (noDebugValue == DialogResult.Abort)
     {
-      mainForm.OpenWebPage(StringTable.clj(2108539156), StringTable.clj(2108554819));
+      mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
     }
     else if (noDebugValue == DialogResult.OK)
     {
@@ -1146,8 +1146,8 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       //Update / inherit scripts for all calls.
       for (var i = 0; i < AlertGrid.Rows.Count; i++)
       {
-        var symbol = AlertGrid.Rows[i].Cells[StringTable.clj(2108551979)].Value.ToString();
-        var autoStart = ((CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.clj(2108542120)]).cdi();
+        var symbol = AlertGrid.Rows[i].Cells[StringTable.Get(2108551979)].Value.ToString();
+        var autoStart = ((CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542120)]).cdi();
         if (!alerts.ContainsKey(symbol)) continue;
         if (!autoStart)
           alerts[symbol].AlertScript = GetScriptText();
@@ -1160,7 +1160,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     //Delete previously selected script.
     if (string.IsNullOrEmpty(SetSelector.Text))
       return;
-    var cmdResult = MessageBox.Show(StringTable.clj(2108539898), StringTable.clj(2108554610),
+    var cmdResult = MessageBox.Show(StringTable.Get(2108539898), StringTable.Get(2108554610),
                                     MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
     if (cmdResult != DialogResult.OK)
       return;
@@ -1168,13 +1168,13 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var setName = SetSelector.Text;
     try
     {
-      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.clj(2108554596) + setName, string.Empty);
+      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108554596) + setName, string.Empty);
       drx();
       SetSelector.SelectedIndex = SetSelector.Items.Count - 1; // Select last item
     }
     catch (Exception)
     {
-      MessageBox.Show(StringTable.clj(2108554992), StringTable.clj(2108551105), MessageBoxButtons.OK);
+      MessageBox.Show(StringTable.Get(2108554992), StringTable.Get(2108551105), MessageBoxButtons.OK);
     }
   }
 

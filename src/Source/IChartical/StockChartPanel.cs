@@ -563,7 +563,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.rangeSlider.Name = "rsChart";
       this.rangeSlider.Palette.BlendStyle = BlendStyle.Glossy;
       this.rangeSlider.Palette.Scheme = ColorScheme.GlossyBlue;
-      this.rangeSlider.Range = (NRange1DD)resources.GetObject(StringTable.clj(2108550197));
+      this.rangeSlider.Range = (NRange1DD)resources.GetObject(StringTable.Get(2108550197));
       this.rangeSlider.Size = new System.Drawing.Size(465, 17);
       this.rangeSlider.SmallChange = 1d;
       this.rangeSlider.TabIndex = 73;
@@ -830,7 +830,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       EnableMenus(true);                              // Enable menu items.
 
-      if (Chart.GetMinValue(Chart.Symbol + StringTable.clj(2108553910)) < 1)
+      if (Chart.GetMinValue(Chart.Symbol + StringTable.Get(2108553910)) < 1)
       {
         MainForm.Instance.ToggleLogScaleCommand.Checked = false;
         MainForm.Instance.ToggleLogScaleCommand.Enabled = false;
@@ -885,11 +885,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
 
       var csv = "DateTime,";
-      csv += Chart.Symbol + StringTable.clj(2108551054);
-      csv += Chart.Symbol + StringTable.clj(2108551044);
-      csv += Chart.Symbol + StringTable.clj(2108551098);
-      csv += Chart.Symbol + StringTable.clj(2108551088);
-      csv += Chart.Symbol + StringTable.clj(2108551078);
+      csv += Chart.Symbol + StringTable.Get(2108551054);
+      csv += Chart.Symbol + StringTable.Get(2108551044);
+      csv += Chart.Symbol + StringTable.Get(2108551098);
+      csv += Chart.Symbol + StringTable.Get(2108551088);
+      csv += Chart.Symbol + StringTable.Get(2108551078);
 
       for (int j = 4; j <= seriesNames.Count - 2; j++)
       {
@@ -900,17 +900,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // Write each series value in j-th column.
       for (int i = 1; i <= Chart.RecordCount; i++)
       {
-        string dateTime = Chart.FromJulianDate(Chart.GetJDate(ChartRequestState.vn.bkf + StringTable.clj(2108553534), i));
+        string dateTime = Chart.FromJulianDate(Chart.GetJDate(ChartRequestState.vn.bkf + StringTable.Get(2108553534), i));
         if (GetChartFileName().IndexOf("yyyyMMdd") > 0)
         {
-          dateTime = dateTime.Substring(0, dateTime.IndexOf(StringTable.clj(2108549437)));
+          dateTime = dateTime.Substring(0, dateTime.IndexOf(StringTable.Get(2108549437)));
         }
         csv += dateTime + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.clj(2108553870), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.clj(2108553858), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.clj(2108553910), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.clj(2108553534), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.clj(2108553899), i));
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), i));
 
         for (int j = 4; j <= seriesNames.Count - 2; j++)
         {
@@ -923,8 +923,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         }
         csv += "\n";
       }
-      string chartsFolderPath = Application.StartupPath + StringTable.clj(2108550781);
-      string filePath = chartsFolderPath + Chart.Symbol + StringTable.clj(2108550764);
+      string chartsFolderPath = Application.StartupPath + StringTable.Get(2108550781);
+      string filePath = chartsFolderPath + Chart.Symbol + StringTable.Get(2108550764);
       Directory.CreateDirectory(chartsFolderPath);
       if (File.Exists(filePath))
       {
@@ -935,7 +935,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         }
         catch (Exception)
         {
-          filePath = chartsFolderPath + Chart.Symbol + "-" + Convert.ToString(DateTime.Now.Ticks) + StringTable.clj(2108550764);
+          filePath = chartsFolderPath + Chart.Symbol + "-" + Convert.ToString(DateTime.Now.Ticks) + StringTable.Get(2108550764);
         }
       }
       StreamWriter sw = new StreamWriter(filePath);
@@ -983,11 +983,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Excel.Application excel;
       try
       {
-        excel = (Excel.Application)Marshal.GetActiveObject(StringTable.clj(2108550681));
+        excel = (Excel.Application)Marshal.GetActiveObject(StringTable.Get(2108550681));
       }
       catch (Exception)
       {
-        MessageBox.Show(StringTable.clj(2108550657),
+        MessageBox.Show(StringTable.Get(2108550657),
           "IChartical",
           MessageBoxButtons.OK,
           MessageBoxIcon.Warning);
@@ -1018,7 +1018,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       // Get current symbol.
       Chart.Symbol = sheet.Name;
-      Chart.Symbol = Chart.Symbol.Replace(StringTable.clj(2108547442), string.Empty);
+      Chart.Symbol = Chart.Symbol.Replace(StringTable.Get(2108547442), string.Empty);
       var dashPos = Chart.Symbol.IndexOf("-");
       if (dashPos > -1)
       {
@@ -1032,8 +1032,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       // InputBox for range of region.
       Excel.Range region = (Excel.Range)excel.InputBox(
-          StringTable.clj(2108547434),
-          StringTable.clj(2108551190),
+          StringTable.Get(2108547434),
+          StringTable.Get(2108551190),
           System.Type.Missing,
           System.Type.Missing, System.Type.Missing, System.Type.Missing,
           System.Type.Missing, 8);
@@ -1053,8 +1053,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         // Date is not in valid format.
         Chart.Visible = false;
         MessageBox.Show(
-          StringTable.clj(2108547466),
-          StringTable.clj(2108547147),
+          StringTable.Get(2108547466),
+          StringTable.Get(2108547147),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error);
         return;
@@ -1064,8 +1064,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         Chart.Visible = false;
         MessageBox.Show(
-          StringTable.clj(2108547187),
-          StringTable.clj(2108547147),
+          StringTable.Get(2108547187),
+          StringTable.Get(2108547147),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error);
         return;
@@ -1081,26 +1081,26 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       // Add OHLC series.
       int panelIndex = Chart.AddChartPanel();
-      Chart.AddSeries(Chart.Symbol + StringTable.clj(2108553870),
+      Chart.AddSeries(Chart.Symbol + StringTable.Get(2108553870),
         STOCKCHARTXLib.SeriesType.stStockBarChart, panelIndex);
-      Chart.AddSeries(Chart.Symbol + StringTable.clj(2108553858),
+      Chart.AddSeries(Chart.Symbol + StringTable.Get(2108553858),
         STOCKCHARTXLib.SeriesType.stStockBarChart, panelIndex);
-      Chart.AddSeries(Chart.Symbol + StringTable.clj(2108553910),
+      Chart.AddSeries(Chart.Symbol + StringTable.Get(2108553910),
         STOCKCHARTXLib.SeriesType.stStockBarChart, panelIndex);
-      Chart.AddSeries(Chart.Symbol + StringTable.clj(2108553534),
+      Chart.AddSeries(Chart.Symbol + StringTable.Get(2108553534),
         STOCKCHARTXLib.SeriesType.stStockBarChart, panelIndex);
-      Chart.set_SeriesColor(Chart.Symbol + StringTable.clj(2108553534),
+      Chart.set_SeriesColor(Chart.Symbol + StringTable.Get(2108553534),
         ColorTranslator.ToOle(Color.Green));
 
       if (region.Columns.Count == 6)
       {
         // Add volume series.
         panelIndex = Chart.AddChartPanel();
-        Chart.AddSeries(Chart.Symbol + StringTable.clj(2108553899),
+        Chart.AddSeries(Chart.Symbol + StringTable.Get(2108553899),
           STOCKCHARTXLib.SeriesType.stVolumeChart, panelIndex);
-        Chart.set_SeriesColor(Chart.Symbol + StringTable.clj(2108553899),
+        Chart.set_SeriesColor(Chart.Symbol + StringTable.Get(2108553899),
           ColorTranslator.ToOle(Color.Blue));
-        Chart.set_SeriesWeight(Chart.Symbol + StringTable.clj(2108553899), 3);
+        Chart.set_SeriesWeight(Chart.Symbol + StringTable.Get(2108553899), 3);
         Chart.set_PanelY1(1, (int)(Chart.Height * 0.8));
       }
 
@@ -1109,7 +1109,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       for (int j = 1; j <= columnCount; j++)
       {
         panelIndex = Chart.AddChartPanel();
-        Chart.AddSeries(StringTable.clj(2108547108) + (j + 6),
+        Chart.AddSeries(StringTable.Get(2108547108) + (j + 6),
           STOCKCHARTXLib.SeriesType.stLineChart, panelIndex);
       }
 
@@ -1162,23 +1162,23 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
               {
                 case 2:
                   // Append based on OHLC sequence.
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553870),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553870),
                     currentJDateForEvent, myvalue);
                   break;
                 case 3:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553858),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553858),
                     currentJDateForEvent, myvalue);
                   break;
                 case 4:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553910),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553910),
                     currentJDateForEvent, myvalue);
                   break;
                 case 5:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553534),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553534),
                     currentJDateForEvent, myvalue);
                   break;
                 case 6:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553899),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553899),
                     currentJDateForEvent, myvalue);
                   break;
                 default:
@@ -1188,7 +1188,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                   {
                     myvalue = NoValue;
                   }
-                  Chart.AppendValue(StringTable.clj(2108547108) + j,
+                  Chart.AppendValue(StringTable.Get(2108547108) + j,
                     currentJDateForEvent, myvalue);
                   break;
               }
@@ -1225,23 +1225,23 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
               {
                 case 2:
                   // Append based on OHLC sequence.
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553870),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553870),
                     currentJDateForEvent, myvalue);
                   break;
                 case 3:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553858),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553858),
                     currentJDateForEvent, myvalue);
                   break;
                 case 4:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553910),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553910),
                     currentJDateForEvent, myvalue);
                   break;
                 case 5:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553534),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553534),
                     currentJDateForEvent, myvalue);
                   break;
                 case 6:
-                  Chart.AppendValue(Chart.Symbol + StringTable.clj(2108553899),
+                  Chart.AppendValue(Chart.Symbol + StringTable.Get(2108553899),
                     currentJDateForEvent, myvalue);
                   break;
                 default:
@@ -1250,7 +1250,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                   {
                     myvalue = NoValue;
                   }
-                  Chart.AppendValue(StringTable.clj(2108547108) + j,
+                  Chart.AppendValue(StringTable.Get(2108547108) + j,
                     currentJDateForEvent, myvalue);
                   break;
               }
@@ -1270,7 +1270,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.DisplayTitles = true;             // Show title.
       Chart.Update();                         // Refresh.
 
-      if (Chart.GetMinValue(Chart.Symbol + StringTable.clj(2108553910)) < 1.0)
+      if (Chart.GetMinValue(Chart.Symbol + StringTable.Get(2108553910)) < 1.0)
       {
         MainForm.Instance.ToggleLogScaleCommand.Checked = false;
         MainForm.Instance.ToggleLogScaleCommand.Enabled = false;
@@ -1309,7 +1309,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         Chart.GetIndicatorCountByType((STOCKCHARTXLib.Indicator)x);
       if (currentIndicatorCountOfGivenType > 0)
       {
-        indicatorName = StringTable.clj(2108549437) + (currentIndicatorCountOfGivenType + 1);
+        indicatorName = StringTable.Get(2108549437) + (currentIndicatorCountOfGivenType + 1);
       }
 
       // Use pane for indicator according to indicator type.
@@ -1327,18 +1327,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       IndicatorFilter filter = new IndicatorFilter();
       filter.auo = e;
       string[] nameParts = {
-                            StringTable.clj(2108547269),
-                            StringTable.clj(2108547317),
-                            StringTable.clj(2108547306),
-                            StringTable.clj(2108547227),
-                            StringTable.clj(2108547211),
-                            StringTable.clj(2108547254),
-                            StringTable.clj(2108547234),
-                            StringTable.clj(2108547917),
-                            StringTable.clj(2108547962),
-                            StringTable.clj(2108547946),
-                            StringTable.clj(2108547866),
-                            StringTable.clj(2108547845)
+                            StringTable.Get(2108547269),
+                            StringTable.Get(2108547317),
+                            StringTable.Get(2108547306),
+                            StringTable.Get(2108547227),
+                            StringTable.Get(2108547211),
+                            StringTable.Get(2108547254),
+                            StringTable.Get(2108547234),
+                            StringTable.Get(2108547917),
+                            StringTable.Get(2108547962),
+                            StringTable.Get(2108547946),
+                            StringTable.Get(2108547866),
+                            StringTable.Get(2108547845)
                            };
       var isNameInArray = nameParts.Any(filter.aup);
       return isNameInArray;
@@ -1361,7 +1361,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         {
           if (e.nm[i] is string)
           {
-            Chart.set_IndPropStr(e.nj, (short)(i + 1), ((string)e.nm[i]).Replace(StringTable.clj(2108547897), Chart.Symbol));
+            Chart.set_IndPropStr(e.nj, (short)(i + 1), ((string)e.nm[i]).Replace(StringTable.Get(2108547897), Chart.Symbol));
           }
           else if (e.nm[i] is short)
           {
@@ -1662,10 +1662,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       string symbol = Chart.Symbol;
       Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psStandard;
       STOCKCHARTXLib.SeriesType type = e ? STOCKCHARTXLib.SeriesType.stCandleChart : STOCKCHARTXLib.SeriesType.stStockBarChart;
-      Chart.set_SeriesType(symbol + StringTable.clj(2108553870), type);
-      Chart.set_SeriesType(symbol + StringTable.clj(2108553858), type);
-      Chart.set_SeriesType(symbol + StringTable.clj(2108553910), type);
-      Chart.set_SeriesType(symbol + StringTable.clj(2108553534), type);
+      Chart.set_SeriesType(symbol + StringTable.Get(2108553870), type);
+      Chart.set_SeriesType(symbol + StringTable.Get(2108553858), type);
+      Chart.set_SeriesType(symbol + StringTable.Get(2108553910), type);
+      Chart.set_SeriesType(symbol + StringTable.Get(2108553534), type);
       Chart.Update();
     }
 
@@ -1676,51 +1676,51 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         return;
       }
-      if (e == StringTable.clj(2108547884))
+      if (e == StringTable.Get(2108547884))
       {
         SetBarStyle(true);
       }
-      else if (e == StringTable.clj(2108548060))
+      else if (e == StringTable.Get(2108548060))
       {
         SetBarStyle(false);
       }
-      else if (e == StringTable.clj(2108548041))
+      else if (e == StringTable.Get(2108548041))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psPointAndFigure;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
         new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
-      else if (e == StringTable.clj(2108548083))
+      else if (e == StringTable.Get(2108548083))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psRenko;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
         new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
-      else if (e == StringTable.clj(2108548071))
+      else if (e == StringTable.Get(2108548071))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psKagi;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
         new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
-      else if (e == StringTable.clj(2108547996))
+      else if (e == StringTable.Get(2108547996))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psThreeLineBreak;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
         new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
-      else if (e == StringTable.clj(2108547973))
+      else if (e == StringTable.Get(2108547973))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psEquiVolume;
       }
-      else if (e == StringTable.clj(2108548020))
+      else if (e == StringTable.Get(2108548020))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psEquiVolumeShadow;
       }
-      else if (e == StringTable.clj(2108547676))
+      else if (e == StringTable.Get(2108547676))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psCandleVolume;
       }
-      else if (e == StringTable.clj(2108547656))
+      else if (e == StringTable.Get(2108547656))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psHeikinAshi;
       }
@@ -1728,17 +1728,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private void OnAddHorizontalLine(object e, CommandEventArgs x)
     {
-      string name = StringTable.clj(2108547702) + DateTime.Now.Ticks;
+      string name = StringTable.Get(2108547702) + DateTime.Now.Ticks;
       Chart.DrawTrendLine((int)Chart.CurrentPanel, mouseValue, 0, mouseValue, Chart.RecordCount, name);
-      Chart.AddTrendLineWatch(name, Chart.Symbol + StringTable.clj(2108553534));
+      Chart.AddTrendLineWatch(name, Chart.Symbol + StringTable.Get(2108553534));
       Chart.set_ObjectColor(name, (uint)ColorTranslator.ToOle(Chart.ChartForeColor));
       Chart.Update();
     }
 
     private void OnAddVerticalLine(object e, CommandEventArgs x)
     {
-      string name = StringTable.clj(2108547690) + DateTime.Now.Ticks;
-      Chart.DrawTrendLine(Chart.GetPanelBySeriesName(Chart.Symbol + StringTable.clj(2108553899)), NoValue, mouseRecord, NoValue, mouseRecord, name);
+      string name = StringTable.Get(2108547690) + DateTime.Now.Ticks;
+      Chart.DrawTrendLine(Chart.GetPanelBySeriesName(Chart.Symbol + StringTable.Get(2108553899)), NoValue, mouseRecord, NoValue, mouseRecord, name);
       Chart.set_ObjectColor(name, (uint)ColorTranslator.ToOle(Chart.ChartForeColor));
     }
 
@@ -1807,7 +1807,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private void OnRemoveSeriesClick(object e, CommandEventArgs x)
     {
-      DialogResult result = MessageBox.Show(StringTable.clj(2108547614), StringTable.clj(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+      DialogResult result = MessageBox.Show(StringTable.Get(2108547614), StringTable.Get(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
       if (result != DialogResult.No)
       {
         Chart.RemoveSeries(selectedObjectName);
@@ -1816,7 +1816,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public void ClearAll()
     {
-      DialogResult result = MessageBox.Show(StringTable.clj(2108547642), StringTable.clj(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+      DialogResult result = MessageBox.Show(StringTable.Get(2108547642), StringTable.Get(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
       if (result == DialogResult.Yes)
       {
         lineStudies.Clear();
@@ -1827,8 +1827,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           Chart.RemoveHorizontalLine(line.Panel, line.Value);
         }
         horizontalLines.Clear();
-        Chart.RemoveSeries(StringTable.clj(2108549476));
-        Chart.RemoveSeries(StringTable.clj(2108549394));
+        Chart.RemoveSeries(StringTable.Get(2108549476));
+        Chart.RemoveSeries(StringTable.Get(2108549394));
       }
     }
 
@@ -1883,9 +1883,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       holder.auv = this;
       MainForm.Instance.periodCombo.Items.Add(QueryTemplates.dsd(holder.auw.indicatorName));
       string name = holder.auw.indicatorName.ToLower();
-      if (name.IndexOf(StringTable.clj(2108547807)) == -1 &&
-          name.IndexOf(StringTable.clj(2108547795)) == -1 &&
-          name.IndexOf(StringTable.clj(2108547784)) == -1)
+      if (name.IndexOf(StringTable.Get(2108547807)) == -1 &&
+          name.IndexOf(StringTable.Get(2108547795)) == -1 &&
+          name.IndexOf(StringTable.Get(2108547784)) == -1)
       {
         MainForm.Instance.periodCombo.Items[MainForm.Instance.periodCombo.Items.Count - 1].ImageIndex = 9;
       }
@@ -1925,7 +1925,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       int drawingType = selectedObjectType;
       if (drawingType == 24)
       {
-        if (selectedObjectName.IndexOf(Chart.Symbol + StringTable.clj(2108547442)) <= -1)
+        if (selectedObjectName.IndexOf(Chart.Symbol + StringTable.Get(2108547442)) <= -1)
         {
           contextMenuShown = true;
           DrawingContextMenu.Show(this, point);
@@ -1992,15 +1992,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           string tmp;
           if (scheduler != null)
           {
-            tmp = StringTable.clj(2108547820) + GetChartFileName() + StringTable.clj(2108547808);
+            tmp = StringTable.Get(2108547820) + GetChartFileName() + StringTable.Get(2108547808);
           }
           else
           {
-            tmp = StringTable.clj(2108547730);
+            tmp = StringTable.Get(2108547730);
           }
 
           var result = MessageBox.Show(tmp,
-            StringTable.clj(2108554610),
+            StringTable.Get(2108554610),
             MessageBoxButtons.YesNoCancel,
             MessageBoxIcon.Question);
 
@@ -2031,15 +2031,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Sets the scaling based on the price range; this fixes base rendering issue.
     private void UpdateTickSize()
     {
-      double high = Chart.GetMaxValue(Chart.Symbol + StringTable.clj(2108553858));
-      double low = Chart.GetMinValue(Chart.Symbol + StringTable.clj(2108553910));
+      double high = Chart.GetMaxValue(Chart.Symbol + StringTable.Get(2108553858));
+      double low = Chart.GetMinValue(Chart.Symbol + StringTable.Get(2108553910));
       Chart.YScaleMinTick = high - low < 1 ? .05 : .25;
     }
 
     public void ApplyTheme(string e)
     {
-      Chart.UpColor = ColorTranslator.FromHtml(StringTable.clj(2108547765));
-      Chart.DownColor = ColorTranslator.FromHtml(StringTable.clj(2108547751));
+      Chart.UpColor = ColorTranslator.FromHtml(StringTable.Get(2108547765));
+      Chart.DownColor = ColorTranslator.FromHtml(StringTable.Get(2108547751));
     }
 
     // This function returns the path of the file to be opened.
@@ -2057,8 +2057,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       OpenFileDialog y = new OpenFileDialog();
       y.Filter = string.IsNullOrEmpty(e) ?
-        StringTable.clj(2108548441) : e;
-      y.Title = StringTable.clj(2108548475);
+        StringTable.Get(2108548441) : e;
+      y.Title = StringTable.Get(2108548475);
       y.CheckFileExists = true;
       y.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
@@ -2085,8 +2085,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       SaveFileDialog y = new SaveFileDialog();
       y.Filter = string.IsNullOrEmpty(e) ?
-        StringTable.clj(2108548441) : e;
-      y.Title = StringTable.clj(2108548464);
+        StringTable.Get(2108548441) : e;
+      y.Title = StringTable.Get(2108548464);
       y.CheckFileExists = false;
       y.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
@@ -2115,17 +2115,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       string e;
 
       // Show a dialog to get the file name.
-      e = ShowSaveFileDialog(StringTable.clj(2108548453));
+      e = ShowSaveFileDialog(StringTable.Get(2108548453));
       if (string.IsNullOrEmpty(e))
       {
         return;
       }
       // Replace the extension.
-      e = e.Substring(0, e.Length - 4) + StringTable.clj(2108548366);
+      e = e.Substring(0, e.Length - 4) + StringTable.Get(2108548366);
       Chart.SaveChartBitmap(e);
 
       // Create a png file.
-      string e2 = e.Substring(0, e.Length - 4) + StringTable.clj(2108548355);
+      string e2 = e.Substring(0, e.Length - 4) + StringTable.Get(2108548355);
       ConvertToPng(e, e2);
     }
 
@@ -2164,22 +2164,22 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           e = new M4.DataServer.Bar();
 
           e.Date = Convert.ToDateTime(Chart.FromJulianDate(Chart.GetJDate(
-            sym_nme + StringTable.clj(2108554899), i)));
+            sym_nme + StringTable.Get(2108554899), i)));
 
           e.Open = Chart.GetValue(sym_nme +
-            StringTable.clj(2108554886), i);
+            StringTable.Get(2108554886), i);
 
           e.High = Chart.GetValue(sym_nme +
-            StringTable.clj(2108554938), i);
+            StringTable.Get(2108554938), i);
 
           e.Low = Chart.GetValue(sym_nme +
-            StringTable.clj(2108554926), i);
+            StringTable.Get(2108554926), i);
 
           e.Close = Chart.GetValue(sym_nme +
-            StringTable.clj(2108554899), i);
+            StringTable.Get(2108554899), i);
 
           e.Volume = Chart.GetValue(sym_nme +
-            StringTable.clj(2108554915), i);
+            StringTable.Get(2108554915), i);
 
           wkr.Add(e);
         }
@@ -2226,7 +2226,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
       SyncRangeSlider();
       Chart.Update();
-      if (Chart.GetMinValue(Chart.Symbol + StringTable.clj(2108553910)) < 1.00)
+      if (Chart.GetMinValue(Chart.Symbol + StringTable.Get(2108553910)) < 1.00)
       {
         MainForm.Instance.ToggleLogScaleCommand.Checked = false;
         MainForm.Instance.ToggleLogScaleCommand.Enabled = false;
@@ -2275,7 +2275,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         if (e[i].Date.Day != e[i - 1].Date.Day)
         {
           Chart.AddSymbolObject(0, 0, i, STOCKCHARTXLib.SymbolType.soSymbolObject,
-            Convert.ToString(e[i].Date.Day), StringTable.clj(2108548408));
+            Convert.ToString(e[i].Date.Day), StringTable.Get(2108548408));
           Chart.set_ObjectSelectable(STOCKCHARTXLib.ObjectType.otSymbolObject,
             Convert.ToString(e[i].Date.Day), false);
         }
@@ -2350,28 +2350,28 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           bar.Date.Minute,
           bar.Date.Second);
 
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.clj(2108553870), jdate, bar.Open);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.clj(2108553858), jdate, bar.High);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.clj(2108553910), jdate, bar.Low);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.clj(2108553534), jdate, bar.Close);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.clj(2108553899), jdate, bar.Volume);
+        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), jdate, bar.Open);
+        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), jdate, bar.High);
+        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), jdate, bar.Low);
+        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), jdate, bar.Close);
+        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), jdate, bar.Volume);
 
         foreach (string seriesName in stepSeriesNames)
           Chart.AppendValue(seriesName, jdate, NoValue);
 
-        Chart.AppendValue(StringTable.clj(2108553491), jdate, NoValue);
+        Chart.AppendValue(StringTable.Get(2108553491), jdate, NoValue);
       }
       else
       {
         var jdate = Chart.GetJDate(
-          ChartRequestState.vn.bkf + StringTable.clj(2108553534), Chart.RecordCount);
+          ChartRequestState.vn.bkf + StringTable.Get(2108553534), Chart.RecordCount);
 
         // Edit bar.
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.clj(2108553870), jdate, bar.Open);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.clj(2108553858), jdate, bar.High);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.clj(2108553910), jdate, bar.Low);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.clj(2108553534), jdate, bar.Close);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.clj(2108553899), jdate, bar.Volume);
+        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), jdate, bar.Open);
+        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), jdate, bar.High);
+        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), jdate, bar.Low);
+        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), jdate, bar.Close);
+        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), jdate, bar.Volume);
 
         jdate = Chart.ToJulianDate(
           bar.Date.Year,
@@ -2524,8 +2524,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void OnChartPaint(object e, _DStockChartXEvents_PaintEvent x)
     {
       Chart.ShowLastTick(
-        Chart.Symbol + StringTable.clj(2108553534),
-        Chart.GetValue(Chart.Symbol + StringTable.clj(2108553534),
+        Chart.Symbol + StringTable.Get(2108553534),
+        Chart.GetValue(Chart.Symbol + StringTable.Get(2108553534),
                       Chart.RecordCount));
     }
 
@@ -2537,18 +2537,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       for (int i = 1; i < Chart.RecordCount; i++)
       {
         var d = Chart.GetJDate(
-                Chart.Symbol + StringTable.clj(2108553534), i);
+                Chart.Symbol + StringTable.Get(2108553534), i);
 
         DateTime currentDateTime;
         DateTime.TryParse(Chart.FromJulianDate(d), out currentDateTime);
 
         ModulusFE.APR.Ohlcv bar = new ModulusFE.APR.Ohlcv();
         bar.Date = currentDateTime;
-        bar.Open = Chart.GetValue(Chart.Symbol + StringTable.clj(2108553870), i);
-        bar.High = Chart.GetValue(Chart.Symbol + StringTable.clj(2108553858), i);
-        bar.Low = Chart.GetValue(Chart.Symbol + StringTable.clj(2108553910), i);
-        bar.Close = Chart.GetValue(Chart.Symbol + StringTable.clj(2108553534), i);
-        bar.Volume = (int)Chart.GetValue(Chart.Symbol + StringTable.clj(2108553899), i);
+        bar.Open = Chart.GetValue(Chart.Symbol + StringTable.Get(2108553870), i);
+        bar.High = Chart.GetValue(Chart.Symbol + StringTable.Get(2108553858), i);
+        bar.Low = Chart.GetValue(Chart.Symbol + StringTable.Get(2108553910), i);
+        bar.Close = Chart.GetValue(Chart.Symbol + StringTable.Get(2108553534), i);
+        bar.Volume = (int)Chart.GetValue(Chart.Symbol + StringTable.Get(2108553899), i);
 
         analysisBars.Add(bar);
       }
@@ -2601,25 +2601,25 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       stepFiles.Clear();
       stepSeriesNames.Clear();
-      stepSeriesNames.Add(StringTable.clj(2108549476));
-      stepSeriesNames.Add(StringTable.clj(2108549394));
+      stepSeriesNames.Add(StringTable.Get(2108549476));
+      stepSeriesNames.Add(StringTable.Get(2108549394));
       stepFiles.Add(e);
 
       // Create two new series.
-      Chart.AddSeries(StringTable.clj(2108549476), STOCKCHARTXLib.SeriesType.stLineChart, 0);
-      Chart.AddSeries(StringTable.clj(2108549394), STOCKCHARTXLib.SeriesType.stLineChart, 0);
+      Chart.AddSeries(StringTable.Get(2108549476), STOCKCHARTXLib.SeriesType.stLineChart, 0);
+      Chart.AddSeries(StringTable.Get(2108549394), STOCKCHARTXLib.SeriesType.stLineChart, 0);
 
-      Chart.set_SeriesColor(StringTable.clj(2108549476), ColorTranslator.ToOle(x));
-      Chart.set_SeriesColor(StringTable.clj(2108549394), ColorTranslator.ToOle(x));
+      Chart.set_SeriesColor(StringTable.Get(2108549476), ColorTranslator.ToOle(x));
+      Chart.set_SeriesColor(StringTable.Get(2108549394), ColorTranslator.ToOle(x));
 
       // Add blank data.
       for (int i = 1; i <= Chart.RecordCount; i++)
       {
         double jdate;
 
-        jdate = Chart.GetJDate(Chart.Symbol + StringTable.clj(2108553534), i);
-        Chart.AppendValue(StringTable.clj(2108549476), jdate, NoValue);
-        Chart.AppendValue(StringTable.clj(2108549394), jdate, NoValue);
+        jdate = Chart.GetJDate(Chart.Symbol + StringTable.Get(2108553534), i);
+        Chart.AppendValue(StringTable.Get(2108549476), jdate, NoValue);
+        Chart.AppendValue(StringTable.Get(2108549394), jdate, NoValue);
       }
 
       Chart.Update();
@@ -2631,8 +2631,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (stepCurveActive == true)
       {
         MessageBox.Show(
-          StringTable.clj(2108548390),
-          StringTable.clj(2108548601),
+          StringTable.Get(2108548390),
+          StringTable.Get(2108548601),
           MessageBoxButtons.OK,
           MessageBoxIcon.Warning);
         return;
@@ -2641,8 +2641,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (Chart.RecordCount > 5000)
       {
         MessageBox.Show(
-          StringTable.clj(2108548578),
-          StringTable.clj(2108554540),
+          StringTable.Get(2108548578),
+          StringTable.Get(2108554540),
           MessageBoxButtons.OK,
           MessageBoxIcon.Warning);
         return;
@@ -2659,14 +2659,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       string dataFileName;
 
       dataFileName = e;
-      int slashPos = e.LastIndexOf(StringTable.clj(2108548179));
-      dataFileName = dataFileName.Substring(slashPos + 1).Replace(StringTable.clj(2108548171), string.Empty);
+      int slashPos = e.LastIndexOf(StringTable.Get(2108548179));
+      dataFileName = dataFileName.Substring(slashPos + 1).Replace(StringTable.Get(2108548171), string.Empty);
 
       if (CollectAnalysisBars() == false)
       {
         MessageBox.Show(
-          StringTable.clj(2108548220),
-          StringTable.clj(2108554540),
+          StringTable.Get(2108548220),
+          StringTable.Get(2108554540),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error);
         return;
@@ -2695,8 +2695,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (Chart.PriceStyle != STOCKCHARTXLib.PriceStyle.psStandard)
       {
         MessageBox.Show(
-          StringTable.clj(2108548100),
-          StringTable.clj(2108554540),
+          StringTable.Get(2108548100),
+          StringTable.Get(2108554540),
           MessageBoxButtons.OK,
           MessageBoxIcon.Warning);
         return;
@@ -2730,8 +2730,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void ClearStepCloses()
     {
       if (MessageBox.Show(
-        StringTable.clj(2108548347),
-        StringTable.clj(2108548949),
+        StringTable.Get(2108548347),
+        StringTable.Get(2108548949),
         MessageBoxButtons.OKCancel,
         MessageBoxIcon.Question) == DialogResult.OK)
       {
@@ -2768,7 +2768,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         trendLinePtr = i; break;
       }
 
-      if (x.seriesName == Chart.Symbol + StringTable.clj(2108553534))
+      if (x.seriesName == Chart.Symbol + StringTable.Get(2108553534))
       {
         if (trendLinePtr != -1) // Found step close.
         {
@@ -2780,14 +2780,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             trendLines[trendLinePtr].Labeled = true;
             x1 = Chart.GetXPixel(trendLines[trendLinePtr].Record - Chart.FirstVisibleRecord);
             y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.afi);
-            txtname = ((int)trendLines[trendLinePtr].Mode.aff == 0 ? StringTable.clj(2108549144) : StringTable.clj(2108549226)) +
+            txtname = ((int)trendLines[trendLinePtr].Mode.aff == 0 ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
                       (trendLinePtr + 1).ToString();
 
             Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.afi, Chart.RecordCount,
               STOCKCHARTXLib.SymbolType.soBuySymbolObject, txtname,
               ((int)trendLines[trendLinePtr].Mode.aff == 0 ?
-               StringTable.clj(2108548978) :
-               StringTable.clj(2108548933) + trendLines[trendLinePtr].Mode.afi));
+               StringTable.Get(2108548978) :
+               StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.afi));
 
             Chart.set_ObjectSelectable(
               (int)trendLines[trendLinePtr].Mode.aff == 0 ?
@@ -2800,14 +2800,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
             Chart.AddStaticText(0,
                               (int)trendLines[trendLinePtr].Mode.aff != 0 ?
-                               StringTable.clj(2108549127) +
+                               StringTable.Get(2108549127) +
                                trendLines[trendLinePtr].Mode.afg +
-                               StringTable.clj(2108548960) +
+                               StringTable.Get(2108548960) +
                                Math.Round(trendLines[trendLinePtr].Mode.afi, 4) :
-                               StringTable.clj(2108549144),
-                              StringTable.clj(2108549144) +
+                               StringTable.Get(2108549144),
+                              StringTable.Get(2108549144) +
                               (trendLinePtr + 1) +
-                              StringTable.clj(2108549594),
+                              StringTable.Get(2108549594),
                               (uint)ColorTranslator.ToOle(System.Drawing.Color.Green),
                               false,
                               x1,
@@ -2857,7 +2857,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       try
       {
         NativeFileWriter.byw(Application.StartupPath +
-                StringTable.clj(2108548875), 0, PlaySoundFlags);
+                StringTable.Get(2108548875), 0, PlaySoundFlags);
       }
       catch (Exception)
       {
@@ -2882,7 +2882,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       try
       {
         NativeFileWriter.byw(Application.StartupPath +
-                StringTable.clj(2108548902), 0, PlaySoundFlags);
+                StringTable.Get(2108548902), 0, PlaySoundFlags);
       }
       catch (Exception)
       {
@@ -2893,8 +2893,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void ShowWarning(string e, string x, string y)
     {
       scheduler.amo.aqt(
-          StringTable.clj(2108549056) +
-          x + StringTable.clj(2108549112) + y,
+          StringTable.Get(2108549056) +
+          x + StringTable.Get(2108549112) + y,
         LogCategories.MessageSeverity.Warning);
     }
 
@@ -2939,7 +2939,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       NPopupNotify wkr;
       wkr = new NPopupNotify();
 
-      Stream shapeStream = GetType().Assembly.GetManifestResourceStream(StringTable.clj(2108549004));
+      Stream shapeStream = GetType().Assembly.GetManifestResourceStream(StringTable.Get(2108549004));
       Bitmap shape = new Bitmap(shapeStream);
       shapeStream.Close();
 
@@ -2953,10 +2953,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       wkr.ContentBounds = new Rectangle(5, 24, 361, 150);
 
       wkr.Content.Text =
-        StringTable.clj(2108549029) +
-          text + StringTable.clj(2108548722) +
-          this.ChartRequestState.vn.bkf + StringTable.clj(2108548707) +
-          DateTime.Now + StringTable.clj(2108548632) +
+        StringTable.Get(2108549029) +
+          text + StringTable.Get(2108548722) +
+          this.ChartRequestState.vn.bkf + StringTable.Get(2108548707) +
+          DateTime.Now + StringTable.Get(2108548632) +
           message;
 
       NUIItemImageSet closeButton = wkr.CloseButtonImageSet;
@@ -2993,8 +2993,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (curveFitRunning)
       {
         MessageBox.Show(
-                StringTable.clj(2108548608),
-                StringTable.clj(2108548811),
+                StringTable.Get(2108548608),
+                StringTable.Get(2108548811),
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Warning);
         return;
@@ -3036,7 +3036,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       if (!curveFitStarted) return;
 
-      analysisTextBox.Text = StringTable.clj(2108548853);
+      analysisTextBox.Text = StringTable.Get(2108548853);
       this.signalGenerator.ml(0f);
       // Discard data and run again.
       RunCurveFit(false);
@@ -3056,7 +3056,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void ShowTweets()
     {
       Application.DoEvents();
-      automaticTweetCheckBox.Checked = Settings.Default.TweetTrades == StringTable.clj(2108548836);
+      automaticTweetCheckBox.Checked = Settings.Default.TweetTrades == StringTable.Get(2108548836);
       tweetsPanel.Height = this.Height;
       tweetsPanel.Left = this.Width - tweetsPanel.Width;
       chartLayoutPanel.Width = this.Width - tweetsPanel.Width - 4;
@@ -3076,9 +3076,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         var twitterAccount = new OAuthClient();
         var uri = new Uri(twitterAccount.chb());
-        requestToken = HttpUtility.ParseQueryString(uri.Query)[StringTable.clj(2108548764)];
-        twitterBrowser.DocumentText = StringTable.clj(2108548746) + uri.ToString() +
-            StringTable.clj(2108545195);
+        requestToken = HttpUtility.ParseQueryString(uri.Query)[StringTable.Get(2108548764)];
+        twitterBrowser.DocumentText = StringTable.Get(2108548746) + uri.ToString() +
+            StringTable.Get(2108545195);
         LoadTweetsButton.Enabled = false;
         PostTweetButton.Enabled = false;
         twitterBrowser.Top = chartLayoutPanel.Top;
@@ -3097,7 +3097,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       twitterAccount.cgx(Settings.Default.oauth_token);
       twitterAccount.cgy(Settings.Default.oauth_secret);
 
-      var test = StringTable.clj(2108546011);
+      var test = StringTable.Get(2108546011);
       z = string.Empty;
       try
       {
@@ -3107,10 +3107,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         return;
       }
-      var index = z.IndexOf(StringTable.clj(2108546019));
+      var index = z.IndexOf(StringTable.Get(2108546019));
       if (index <= 0) return;
       z = z.Substring(index + 13);
-      index = z.IndexOf(StringTable.clj(2108545935));
+      index = z.IndexOf(StringTable.Get(2108545935));
       if (index <= 0) return;
       Settings.Default.display_name = z.Substring(0, index).Trim();
       Settings.Default.Save();
@@ -3131,7 +3131,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
         twitterAccount.cgx(Settings.Default.oauth_token);
         twitterAccount.cgy(Settings.Default.oauth_secret);
-        string tmp = StringTable.clj(2108545978) + count.ToString() + StringTable.clj(2108545663) + screenName;
+        string tmp = StringTable.Get(2108545978) + count.ToString() + StringTable.Get(2108545663) + screenName;
         string result = string.Empty;
         result = twitterAccount.cgv(OAuthClient.HttpMethodKind.GET, tmp, string.Empty);
         var xd = new XmlDocument();
@@ -3174,14 +3174,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         twitterBrowser.Document.Body.OuterHtml.ToLower();
       int i;
 
-      i = document.IndexOf(StringTable.clj(2108545643));
+      i = document.IndexOf(StringTable.Get(2108545643));
       if (i <= 0)
       {
         return;
       }
 
       document = document.Substring(i + 13);
-      i = document.IndexOf(StringTable.clj(2108545560));
+      i = document.IndexOf(StringTable.Get(2108545560));
 
       if (i <= 0)
       {
@@ -3210,8 +3210,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
       catch (Exception)
       {
-        MessageBox.Show(StringTable.clj(2108545547),
-                        StringTable.clj(2108554540),
+        MessageBox.Show(StringTable.Get(2108545547),
+                        StringTable.Get(2108554540),
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
         return;
@@ -3249,8 +3249,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       catch (Exception)
       {
         MessageBox.Show(
-          StringTable.clj(2108545583),
-          StringTable.clj(2108554540),
+          StringTable.Get(2108545583),
+          StringTable.Get(2108554540),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error);
         PostTweetButton.Enabled = false;
@@ -3288,7 +3288,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           pictureUrl = selectNodes.Item(0).InnerText;
           firstRecord = false;
           tweetProfilePicture.LoadAsync(pictureUrl);
-          tweetUserNameLabel.Text = userName + StringTable.clj(2108545718);
+          tweetUserNameLabel.Text = userName + StringTable.Get(2108545718);
         }
 
         var xmlNodeList1 = xmlNode.SelectNodes("//status/text");
@@ -3313,7 +3313,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       System.EventArgs x)
     {
       Settings.Default.TweetTrades = automaticTweetCheckBox.Checked ?
-        StringTable.clj(2108548836) : StringTable.clj(2108546374);
+        StringTable.Get(2108548836) : StringTable.Get(2108546374);
     }
 
     private void OnPostTweetClick(
@@ -3437,8 +3437,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         state.Context = context;
         state.IsFirst = true;
         runner.wb += new ExpertAdvisorRunner.bl(state.OnProgress);
-        context.Message.__n7203833736158d93d23dd523(StringTable.clj(2108546430));
-        context.Message.__n71e9a832cc21a5cbd5f48770(StringTable.clj(2108546407));
+        context.Message.__n7203833736158d93d23dd523(StringTable.Get(2108546430));
+        context.Message.__n71e9a832cc21a5cbd5f48770(StringTable.Get(2108546407));
         context.Message.__n7203833736158d93d23dd523(0, runner.wl());
         state.Result = runner.wl(this, 10);
         AsyncHelper.nq(asyncOperation, new Action(state.ShowReport));
@@ -3585,8 +3585,8 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       public void Show()
       {
         MessageBox.Show(
-          StringTable.clj(2108549340) + Environment.NewLine + Error.Message,
-          StringTable.clj(2108549273),
+          StringTable.Get(2108549340) + Environment.NewLine + Error.Message,
+          StringTable.Get(2108549273),
           MessageBoxButtons.OK,
           MessageBoxIcon.Error);
       }

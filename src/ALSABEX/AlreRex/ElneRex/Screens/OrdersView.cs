@@ -59,7 +59,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.mainForm = mainForm;
         this.statusMonitor = statusMonitor;
 
-        LoadOrders(StringTable.clj(2108544115), StringTable.clj(2108548836));
+        LoadOrders(StringTable.Get(2108544115), StringTable.Get(2108548836));
 
         this.OrdersGrid.AllowUserToResizeColumns = true;
         foreach (DataGridViewColumn column in OrdersGrid.Columns)
@@ -146,23 +146,23 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.MainPanel.Dock = DockStyle.Fill;
         this.MainPanel.FillInfo.FillStyle = FillStyle.Gradient;
         this.MainPanel.Location = new Point(0, 0);
-        this.MainPanel.Name = StringTable.clj(2108541311);
+        this.MainPanel.Name = StringTable.Get(2108541311);
         this.MainPanel.Palette.Scheme = ColorScheme.WindowsDefault;
         this.MainPanel.Size = new Size(1157, 392);
         this.MainPanel.TabIndex = 2;
-        this.MainPanel.Text = StringTable.clj(2108541292);
+        this.MainPanel.Text = StringTable.Get(2108541292);
         // 
         // HeaderGrouper
         // 
         this.HeaderGrouper.FooterItem.ContentAlign = ContentAlignment.MiddleCenter;
         this.HeaderGrouper.FooterItem.Text = string.Empty;
-        this.HeaderGrouper.HeaderItem.Text = StringTable.clj(2108541212);
+        this.HeaderGrouper.HeaderItem.Text = StringTable.Get(2108541212);
         this.HeaderGrouper.Location = new Point(514, 80);
-        this.HeaderGrouper.Name = StringTable.clj(2108541190);
+        this.HeaderGrouper.Name = StringTable.Get(2108541190);
         this.HeaderGrouper.Palette.Scheme = ColorScheme.WindowsDefault;
         this.HeaderGrouper.Size = new Size(615, 46);
         this.HeaderGrouper.TabIndex = 63;
-        this.HeaderGrouper.Text = StringTable.clj(2108541212);
+        this.HeaderGrouper.Text = StringTable.Get(2108541212);
         this.HeaderGrouper.Visible = false;
         // 
         // OrdersGrid
@@ -175,7 +175,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.OrdersGrid.BackgroundColor = Color.White;
         this.OrdersGrid.BorderStyle = BorderStyle.Fixed3D;
         headerStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-        headerStyle.Font = new Font(StringTable.clj(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
+        headerStyle.Font = new Font(StringTable.Get(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
         headerStyle.SelectionBackColor = SystemColors.Highlight;
         headerStyle.SelectionForeColor = SystemColors.HighlightText;
         headerStyle.WrapMode = DataGridViewTriState.True;
@@ -195,7 +195,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             this.colSwap});
         defaultStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         defaultStyle.BackColor = SystemColors.Window;
-        defaultStyle.Font = new Font(StringTable.clj(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
+        defaultStyle.Font = new Font(StringTable.Get(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
         defaultStyle.ForeColor = SystemColors.ControlText;
         defaultStyle.SelectionBackColor = SystemColors.ButtonShadow;
         defaultStyle.SelectionForeColor = SystemColors.HighlightText;
@@ -207,11 +207,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.OrdersGrid.GridColor = SystemColors.ControlDarkDark;
         this.OrdersGrid.Location = new Point(0, 0);
         this.OrdersGrid.MultiSelect = false;
-        this.OrdersGrid.Name = StringTable.clj(2108541167);
+        this.OrdersGrid.Name = StringTable.Get(2108541167);
         this.OrdersGrid.ReadOnly = true;
         rowHeaderStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         rowHeaderStyle.BackColor = SystemColors.Control;
-        rowHeaderStyle.Font = new Font(StringTable.clj(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
+        rowHeaderStyle.Font = new Font(StringTable.Get(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
         rowHeaderStyle.ForeColor = SystemColors.WindowText;
         rowHeaderStyle.SelectionBackColor = SystemColors.ButtonShadow;
         rowHeaderStyle.SelectionForeColor = SystemColors.HighlightText;
@@ -230,11 +230,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // ClearButton
         // 
         this.ClearButton.Location = new Point(-1, 112);
-        this.ClearButton.Name = StringTable.clj(2108541037);
+        this.ClearButton.Name = StringTable.Get(2108541037);
         this.ClearButton.Palette.Scheme = ColorScheme.WindowsDefault;
         this.ClearButton.Size = new Size(80, 25);
         this.ClearButton.TabIndex = 65;
-        this.ClearButton.Text = StringTable.clj(2108540959);
+        this.ClearButton.Text = StringTable.Get(2108540959);
         this.ClearButton.UseVisualStyleBackColor = false;
         this.ClearButton.Visible = false;
         this.ClearButton.Click += new EventHandler(this.ClearButton_Click);
@@ -242,11 +242,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // ResetButton
         // 
         this.ResetButton.Location = new Point(115, 139);
-        this.ResetButton.Name = StringTable.clj(2108540945);
+        this.ResetButton.Name = StringTable.Get(2108540945);
         this.ResetButton.Palette.Scheme = ColorScheme.WindowsDefault;
         this.ResetButton.Size = new Size(80, 25);
         this.ResetButton.TabIndex = 66;
-        this.ResetButton.Text = StringTable.clj(2108540930);
+        this.ResetButton.Text = StringTable.Get(2108540930);
         this.ResetButton.UseVisualStyleBackColor = false;
         this.ResetButton.Visible = false;
         this.ResetButton.Click += new EventHandler(this.ResetButton_Click);
@@ -254,11 +254,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // CloseButton
         // 
         this.CloseButton.Location = new Point(345, 149);
-        this.CloseButton.Name = StringTable.clj(2108540982);
+        this.CloseButton.Name = StringTable.Get(2108540982);
         this.CloseButton.Palette.Scheme = ColorScheme.WindowsDefault;
         this.CloseButton.Size = new Size(80, 25);
         this.CloseButton.TabIndex = 69;
-        this.CloseButton.Text = StringTable.clj(2108548475);
+        this.CloseButton.Text = StringTable.Get(2108548475);
         this.CloseButton.UseVisualStyleBackColor = false;
         this.CloseButton.Visible = false;
         this.CloseButton.Click += new EventHandler(this.CloseButton_Click);
@@ -266,11 +266,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // SendButton
         // 
         this.SendButton.Location = new Point(235, 139);
-        this.SendButton.Name = StringTable.clj(2108540968);
+        this.SendButton.Name = StringTable.Get(2108540968);
         this.SendButton.Palette.Scheme = ColorScheme.WindowsDefault;
         this.SendButton.Size = new Size(80, 25);
         this.SendButton.TabIndex = 67;
-        this.SendButton.Text = StringTable.clj(2108541147);
+        this.SendButton.Text = StringTable.Get(2108541147);
         this.SendButton.UseVisualStyleBackColor = false;
         this.SendButton.Visible = false;
         this.SendButton.Click += new EventHandler(this.SendButton_Click);
@@ -282,35 +282,35 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             this.EditMenuItem,
             this.thirdMenuItem,
             this.fourthMenuItem});
-        this.GridContextMenu.Name = StringTable.clj(2108541230);
+        this.GridContextMenu.Name = StringTable.Get(2108541230);
         this.GridContextMenu.Size = new Size(160, 92);
         // 
         // ConfirmMenuItem
         // 
-        this.ConfirmMenuItem.Name = StringTable.clj(2108541879);
+        this.ConfirmMenuItem.Name = StringTable.Get(2108541879);
         this.ConfirmMenuItem.Size = new Size(159, 22);
-        this.ConfirmMenuItem.Text = StringTable.clj(2108541859);
+        this.ConfirmMenuItem.Text = StringTable.Get(2108541859);
         this.ConfirmMenuItem.Click += new EventHandler(this.ConfirmMenuItem_Click);
         // 
         // EditMenuItem
         // 
-        this.EditMenuItem.Name = StringTable.clj(2108541397);
+        this.EditMenuItem.Name = StringTable.Get(2108541397);
         this.EditMenuItem.Size = new Size(159, 22);
-        this.EditMenuItem.Text = StringTable.clj(2108541519);
+        this.EditMenuItem.Text = StringTable.Get(2108541519);
         this.EditMenuItem.Click += new EventHandler(this.EditMenuItem_Click);
         // 
         // thirdMenuItem
         // 
-        this.thirdMenuItem.Name = StringTable.clj(2108541426);
+        this.thirdMenuItem.Name = StringTable.Get(2108541426);
         this.thirdMenuItem.Size = new Size(159, 22);
-        this.thirdMenuItem.Text = StringTable.clj(2108541564);
+        this.thirdMenuItem.Text = StringTable.Get(2108541564);
         this.thirdMenuItem.Click += new EventHandler(this.thirdMenuItem_Click);
         // 
         // fourthMenuItem
         // 
-        this.fourthMenuItem.Name = StringTable.clj(2108541327);
+        this.fourthMenuItem.Name = StringTable.Get(2108541327);
         this.fourthMenuItem.Size = new Size(159, 22);
-        this.fourthMenuItem.Text = StringTable.clj(2108541546);
+        this.fourthMenuItem.Text = StringTable.Get(2108541546);
         this.fourthMenuItem.Click += new EventHandler(this.fourthMenuItem_Click);
         // 
         // CommandMenu
@@ -321,7 +321,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // 
         // RefreshCommand
         // 
-        this.RefreshCommand.Properties.Text = StringTable.clj(2108541133);
+        this.RefreshCommand.Properties.Text = StringTable.Get(2108541133);
         // 
         // RefreshTimer
         // 
@@ -332,21 +332,21 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // 
         codeStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colCode.DefaultCellStyle = codeStyle;
-        this.colCode.HeaderText = StringTable.clj(2108541465);
-        this.colCode.Name = StringTable.clj(2108544317);
+        this.colCode.HeaderText = StringTable.Get(2108541465);
+        this.colCode.Name = StringTable.Get(2108544317);
         this.colCode.ReadOnly = true;
         // 
         // colDirection
         // 
-        this.colDirection.HeaderText = StringTable.clj(2108541066);
-        this.colDirection.Name = StringTable.clj(2108541066);
+        this.colDirection.HeaderText = StringTable.Get(2108541066);
+        this.colDirection.Name = StringTable.Get(2108541066);
         this.colDirection.ReadOnly = true;
         this.colDirection.Visible = false;
         // 
         // colBoard
         // 
-        this.colBoard.HeaderText = StringTable.clj(2108544655);
-        this.colBoard.Name = StringTable.clj(2108544655);
+        this.colBoard.HeaderText = StringTable.Get(2108544655);
+        this.colBoard.Name = StringTable.Get(2108544655);
         this.colBoard.ReadOnly = true;
         this.colBoard.Visible = false;
         // 
@@ -354,16 +354,16 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // 
         dateStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colDate.DefaultCellStyle = dateStyle;
-        this.colDate.HeaderText = StringTable.clj(2108541450);
-        this.colDate.Name = StringTable.clj(2108541101);
+        this.colDate.HeaderText = StringTable.Get(2108541450);
+        this.colDate.Name = StringTable.Get(2108541101);
         this.colDate.ReadOnly = true;
         // 
         // colTradeType
         // 
         tradeTypeStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colTradeType.DefaultCellStyle = tradeTypeStyle;
-        this.colTradeType.HeaderText = StringTable.clj(2108541090);
-        this.colTradeType.Name = StringTable.clj(2108551979);
+        this.colTradeType.HeaderText = StringTable.Get(2108541090);
+        this.colTradeType.Name = StringTable.Get(2108551979);
         this.colTradeType.ReadOnly = true;
         this.colTradeType.Resizable = DataGridViewTriState.True;
         // 
@@ -371,56 +371,56 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         // 
         buySellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colBuySell.DefaultCellStyle = buySellStyle;
-        this.colBuySell.HeaderText = StringTable.clj(2108541779);
-        this.colBuySell.Name = StringTable.clj(2108544881);
+        this.colBuySell.HeaderText = StringTable.Get(2108541779);
+        this.colBuySell.Name = StringTable.Get(2108544881);
         this.colBuySell.ReadOnly = true;
         // 
         // colAmount
         // 
         amountStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colAmount.DefaultCellStyle = amountStyle;
-        this.colAmount.HeaderText = StringTable.clj(2108541499);
-        this.colAmount.Name = StringTable.clj(2108544007);
+        this.colAmount.HeaderText = StringTable.Get(2108541499);
+        this.colAmount.Name = StringTable.Get(2108544007);
         this.colAmount.ReadOnly = true;
         // 
         // colOpenPrice
         // 
         openPriceStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colOpenPrice.DefaultCellStyle = openPriceStyle;
-        this.colOpenPrice.HeaderText = StringTable.clj(2108541488);
-        this.colOpenPrice.Name = StringTable.clj(2108544019);
+        this.colOpenPrice.HeaderText = StringTable.Get(2108541488);
+        this.colOpenPrice.Name = StringTable.Get(2108544019);
         this.colOpenPrice.ReadOnly = true;
         // 
         // colSellPrice
         // 
         sellPriceStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colSellPrice.DefaultCellStyle = sellPriceStyle;
-        this.colSellPrice.HeaderText = StringTable.clj(2108541712);
-        this.colSellPrice.Name = StringTable.clj(2108541699);
+        this.colSellPrice.HeaderText = StringTable.Get(2108541712);
+        this.colSellPrice.Name = StringTable.Get(2108541699);
         this.colSellPrice.ReadOnly = true;
         // 
         // colBuyPrice
         // 
         buyPriceStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colBuyPrice.DefaultCellStyle = buyPriceStyle;
-        this.colBuyPrice.HeaderText = StringTable.clj(2108541475);
-        this.colBuyPrice.Name = StringTable.clj(2108541654);
+        this.colBuyPrice.HeaderText = StringTable.Get(2108541475);
+        this.colBuyPrice.Name = StringTable.Get(2108541654);
         this.colBuyPrice.ReadOnly = true;
         // 
         // colProfit
         // 
         profitStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colProfit.DefaultCellStyle = profitStyle;
-        this.colProfit.HeaderText = StringTable.clj(2108541637);
-        this.colProfit.Name = StringTable.clj(2108541690);
+        this.colProfit.HeaderText = StringTable.Get(2108541637);
+        this.colProfit.Name = StringTable.Get(2108541690);
         this.colProfit.ReadOnly = true;
         // 
         // colSwap
         // 
         swapStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         this.colSwap.DefaultCellStyle = swapStyle;
-        this.colSwap.HeaderText = StringTable.clj(2108541673);
-        this.colSwap.Name = StringTable.clj(2108541596);
+        this.colSwap.HeaderText = StringTable.Get(2108541673);
+        this.colSwap.Name = StringTable.Get(2108541596);
         this.colSwap.ReadOnly = true;
         this.colSwap.Visible = false;
         // 
@@ -429,7 +429,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.AutoScaleDimensions = new SizeF(6f, 12f);
         this.AutoScaleMode = AutoScaleMode.Font;
         this.Controls.Add(this.MainPanel);
-        this.Name = StringTable.clj(2108541580);
+        this.Name = StringTable.Get(2108541580);
         this.Size = new Size(1157, 392);
         this.Resize += new EventHandler(this.OrdersView_Resize);
         this.MainPanel.ResumeLayout(false);
@@ -445,7 +445,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         foreach (Control c in this.MainPanel.Controls)
         {
-            if (c.Name != StringTable.clj(2108544373) && c.Name != StringTable.clj(2108544354))
+            if (c.Name != StringTable.Get(2108544373) && c.Name != StringTable.Get(2108544354))
             {
                 c.Enabled = isEnable;
             }
@@ -463,12 +463,12 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 DataGridView.HitTestInfo hit = OrdersGrid.HitTest(e.X, e.Y);
                 if (hit.Type == DataGridViewHitTestType.Cell)
                 {
-                    contractCode = OrdersGrid.Rows[hit.RowIndex].Cells[StringTable.clj(2108551979)].Value.ToString();
+                    contractCode = OrdersGrid.Rows[hit.RowIndex].Cells[StringTable.Get(2108551979)].Value.ToString();
                     menuRowIndex = hit.RowIndex;
                 }
                 else
                 {
-                    contractCode = OrdersGrid.SelectedRows[0].Cells[StringTable.clj(2108551979)].Value.ToString();
+                    contractCode = OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value.ToString();
                 }
                 this.EditMenuItem.Enabled = true;
                 this.EditMenuItem.Text = "双击" + contractCode;
@@ -488,9 +488,9 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 return;
             }
 
-            string code = OrdersGrid.SelectedRows[0].Cells[StringTable.clj(2108544317)].Value.ToString();
-            string board = Convert.ToString(OrdersGrid.SelectedRows[0].Cells[StringTable.clj(2108551979)].Value);
-            if (MessageBox.Show(StringTable.clj(2108544303) + code + StringTable.clj(2108544475) + board + StringTable.clj(2108555000), StringTable.clj(2108554610), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK)
+            string code = OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
+            string board = Convert.ToString(OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value);
+            if (MessageBox.Show(StringTable.Get(2108544303) + code + StringTable.Get(2108544475) + board + StringTable.Get(2108555000), StringTable.Get(2108554610), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK)
             {
                 UpsertOrderRow(code, OrderCodes.OrderStatus.Limit, board, DateTime.MinValue, OrderCodes.OrderType2.CloseToday, 0, 0, OrderRecord.ValueMode.None, OrderRecord.ValueKind.None, 0);
             }
@@ -599,17 +599,17 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in OrdersGrid.Rows)
         {
-            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.clj(2108544107)].Value));
+            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
             if (orderType != OrderCodes.OrderStatus.Market && orderType != OrderCodes.OrderStatus.Rejected && orderType != OrderCodes.OrderStatus.Canceled)
             {
                 double rate = 0;
                 double profit = 0;
-                double closePrice = DecimalHelper.cno(row.Cells[StringTable.clj(2108544030)].Value);
-                double openPrice = DecimalHelper.cno(row.Cells[StringTable.clj(2108544019)].Value);
-                int volume = (int)Math.Round((double)DecimalHelper.dts(row.Cells[StringTable.clj(2108544007)].Value));
-                string side = row.Cells[StringTable.clj(2108544881)].Value.ToString();
+                double closePrice = DecimalHelper.cno(row.Cells[StringTable.Get(2108544030)].Value);
+                double openPrice = DecimalHelper.cno(row.Cells[StringTable.Get(2108544019)].Value);
+                int volume = (int)Math.Round((double)DecimalHelper.dts(row.Cells[StringTable.Get(2108544007)].Value));
+                string side = row.Cells[StringTable.Get(2108544881)].Value.ToString();
 
-                if (side == StringTable.clj(2108546305))
+                if (side == StringTable.Get(2108546305))
                 {
                     if (closePrice != 0 && openPrice != 0)
                     {
@@ -617,7 +617,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                         rate = Math.Round(closePrice / openPrice - 1, 4) * 100;
                     }
                 }
-                else if (side == StringTable.clj(2108546316))
+                else if (side == StringTable.Get(2108546316))
                 {
                     if (closePrice != 0 && openPrice != 0)
                     {
@@ -644,11 +644,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 {
                     color = Color.DarkBlue;
                 }
-                row.Cells[StringTable.clj(2108544061)].Style.ForeColor = color;
-                row.Cells[StringTable.clj(2108544044)].Style.ForeColor = color;
+                row.Cells[StringTable.Get(2108544061)].Style.ForeColor = color;
+                row.Cells[StringTable.Get(2108544044)].Style.ForeColor = color;
 
-                row.Cells[StringTable.clj(2108544061)].Value = DecimalHelper.cno(profit * volume);
-                row.Cells[StringTable.clj(2108544044)].Value = Convert.ToString(Math.Round(rate, 2)) + StringTable.clj(2108549629);
+                row.Cells[StringTable.Get(2108544061)].Value = DecimalHelper.cno(profit * volume);
+                row.Cells[StringTable.Get(2108544044)].Value = Convert.ToString(Math.Round(rate, 2)) + StringTable.Get(2108549629);
             }
         }
     }
@@ -678,13 +678,13 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in OrdersGrid.Rows)
         {
-            string code = Convert.ToString(row.Cells[StringTable.clj(2108551979)].Value);
-            BuySell BuyOrSell = row.Cells[StringTable.clj(2108544881)].Value.ToString() == StringTable.clj(2108546305) ? BuySell.Buy : BuySell.Sell;
+            string code = Convert.ToString(row.Cells[StringTable.Get(2108551979)].Value);
+            BuySell BuyOrSell = row.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305) ? BuySell.Buy : BuySell.Sell;
 
-            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.clj(2108544107)].Value));
+            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
             if (orderType == OrderCodes.OrderStatus.StopLimit || orderType == OrderCodes.OrderStatus.Market)
             {
-                row.Cells[StringTable.clj(2108544030)].Value = DecimalHelper.cno(QueryTemplates.bys(code, BuyOrSell));
+                row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.cno(QueryTemplates.bys(code, BuyOrSell));
             }
         }
     }
@@ -701,7 +701,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
         try
         {
-            string request = string.Format(StringTable.clj(2108544870), code);
+            string request = string.Format(StringTable.Get(2108544870), code);
             string response = new HttpRequester().cdk(request).Replace('[', ' ').Replace(']', ' ');
 
             PriceQuote quote = QueryTemplates.dsb(response);
@@ -733,7 +733,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 {
                     intResult = Convert.ToString((char)(int)Math.Round(rd.NextDouble() * 25 + 65));
                 }
-                while (StringTable.clj(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
+                while (StringTable.Get(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
                 strResult += intResult;
             }
             else
@@ -742,7 +742,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 {
                     intResult = Convert.ToString((char)(int)Math.Round(rd.NextDouble() * 9 + 48));
                 }
-                while (StringTable.clj(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
+                while (StringTable.Get(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
                 strResult += intResult;
             }
         }
@@ -755,11 +755,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
         if (hedgeType == OrderRecord.ValueMode.Fixed)
         {
-            direction = OrderRecord.cax(hedgeType) + StringTable.clj(2108549437) + OrderRecord.cax(orderType);
+            direction = OrderRecord.cax(hedgeType) + StringTable.Get(2108549437) + OrderRecord.cax(orderType);
         }
         else
         {
-            direction = OrderRecord.cax(hedgeType) + StringTable.clj(2108544999) + Convert.ToString(idx) + StringTable.clj(2108544926) + OrderRecord.cax(orderType);
+            direction = OrderRecord.cax(hedgeType) + StringTable.Get(2108544999) + Convert.ToString(idx) + StringTable.Get(2108544926) + OrderRecord.cax(orderType);
         }
         if (datetime == DateTime.MinValue || datetime == Convert.ToDateTime("0001/1/1 0:00:00"))
             datetime = DateTime.Now;
@@ -767,23 +767,23 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         int count = 0;
         for (; count <= OrdersGrid.Rows.Count - 1; ++count)
         {
-            if (OrdersGrid.Rows[count].Cells[StringTable.clj(2108544899)].Value.ToString().ToLower() != code.ToLower())
+            if (OrdersGrid.Rows[count].Cells[StringTable.Get(2108544899)].Value.ToString().ToLower() != code.ToLower())
                 continue;
 
             if (type != OrderCodes.OrderStatus.Conditional)
-                OrdersGrid.Rows[count].Cells[StringTable.clj(2108544107)].Value = OrderCodes.cay(type);
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544107)].Value = OrderCodes.cay(type);
             if (board != string.Empty)
-                OrdersGrid.Rows[count].Cells[StringTable.clj(2108547897)].Value = board;
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108547897)].Value = board;
             if (closeFlag != OrderCodes.OrderType2.CloseToday)
-                OrdersGrid.Rows[count].Cells[StringTable.clj(2108544881)].Value = OrderCodes.cay(closeFlag);
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544881)].Value = OrderCodes.cay(closeFlag);
             if (volume != 0)
-                OrdersGrid.Rows[count].Cells[StringTable.clj(2108544007)].Value = volume;
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544007)].Value = volume;
             if (orderPrice != 0)
-                OrdersGrid.Rows[count].Cells[StringTable.clj(2108544019)].Value = orderPrice;
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544019)].Value = orderPrice;
 
             OrderDataByText(code, type, board, datetime, closeFlag, volume, orderPrice, hedgeType, orderType, idx);
             string msg = OrderCodes.cay(type);
-            mainForm.QueueSend(StringTable.clj(2108544949) + msg + StringTable.clj(2108544593) + board + StringTable.clj(2108555204));
+            mainForm.QueueSend(StringTable.Get(2108544949) + msg + StringTable.Get(2108544593) + board + StringTable.Get(2108555204));
             return;
         }
         try
@@ -797,10 +797,10 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             switch (closeFlag)
             {
                 case OrderCodes.OrderType2.Open:
-                    mainForm.QueueSend(StringTable.clj(2108544637) + Convert.ToString(volume) + StringTable.clj(2108544534) + board + StringTable.clj(2108555204));
+                    mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(volume) + StringTable.Get(2108544534) + board + StringTable.Get(2108555204));
                     break;
                 case OrderCodes.OrderType2.Close:
-                    mainForm.QueueSend(StringTable.clj(2108544571) + Convert.ToString(volume) + StringTable.clj(2108544723) + board + StringTable.clj(2108555204));
+                    mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(volume) + StringTable.Get(2108544723) + board + StringTable.Get(2108555204));
                     break;
             }
         }
@@ -813,8 +813,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     private void OrderDataByText(String code, OrderCodes.OrderStatus type, String board, DateTime datetime, OrderCodes.OrderType2 closeFlag,
                                     int volume, double orderPrice, OrderRecord.ValueMode hedgeType, OrderRecord.ValueKind orderType, double idx)
     {
-        string separator = StringTable.clj(2108544663);
-        string header = StringTable.clj(2108544754) + Convert.ToString(datetime) + StringTable.clj(2108544741) + board + separator + code;
+        string separator = StringTable.Get(2108544663);
+        string header = StringTable.Get(2108544754) + Convert.ToString(datetime) + StringTable.Get(2108544741) + board + separator + code;
         string detail = code + separator + OrderCodes.cay(type) + separator + board + separator + Convert.ToString(datetime)
                         + separator + OrderCodes.cay(closeFlag) + separator + Convert.ToString(volume) + separator + Convert.ToString(orderPrice)
                         + separator + OrderRecord.cax(hedgeType) + separator + OrderRecord.cax(orderType) + separator + Convert.ToString(idx);
@@ -822,19 +822,19 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
     public void ApplyTheme(string theme)
     {
-        if (theme == StringTable.clj(2108542462))
+        if (theme == StringTable.Get(2108542462))
         {
             OrdersGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(208, 233, 251);
             OrdersGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(241, 249, 254);
             OrdersGrid.DefaultCellStyle.SelectionForeColor = Color.Black;
         }
-        else if (theme == StringTable.clj(2108542441))
+        else if (theme == StringTable.Get(2108542441))
         {
             OrdersGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(223, 223, 233);
             OrdersGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(233, 233, 243);
             OrdersGrid.DefaultCellStyle.SelectionForeColor = Color.Black;
         }
-        else if (theme == StringTable.clj(2108542354))
+        else if (theme == StringTable.Get(2108542354))
         {
             OrdersGrid.DefaultCellStyle.SelectionBackColor = Color.FromArgb(240, 240, 240);
             OrdersGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.FromArgb(158, 158, 158);
