@@ -291,7 +291,7 @@ public sealed class TradeReportForm : Form
             string response = string.Empty;
             try
             {
-                response = new HttpRequester().GetResponse(string.Format(QueryTemplates.TradeReportUrl, new object[]
+                response = new HttpRequester().Get(string.Format(QueryTemplates.TradeReportUrl, new object[]
                 {
                     AppConfig.SiteId,
                     this.mainForm.TraderId,
@@ -366,7 +366,7 @@ public sealed class TradeReportForm : Form
             string response = string.Empty;
             try
             {
-                response = new HttpRequester().GetResponse(string.Format(QueryTemplates.TradeReportUrl, new object[]
+                response = new HttpRequester().Get(string.Format(QueryTemplates.TradeReportUrl, new object[]
                 {
                     AppConfig.SiteId,
                     this.mainForm.TraderId,
@@ -431,7 +431,7 @@ public sealed class TradeReportForm : Form
             string response = string.Empty;
             try
             {
-                response = new HttpRequester().GetResponse(string.Format(QueryTemplates.TradeReportUrl, new object[]
+                response = new HttpRequester().Get(string.Format(QueryTemplates.TradeReportUrl, new object[]
                 {
                     AppConfig.SiteId,
                     this.mainForm.TraderId,
@@ -506,7 +506,7 @@ public sealed class TradeReportForm : Form
             string response = string.Empty;
             try
             {
-                response = new HttpRequester().GetResponse(string.Format(QueryTemplates.Section4ReportUrl, AppConfig.SiteId, this.mainForm.TraderId, startDate, endDate));
+                response = new HttpRequester().Get(string.Format(QueryTemplates.Section4ReportUrl, AppConfig.SiteId, this.mainForm.TraderId, startDate, endDate));
             }
             catch (Exception)
             {
@@ -562,7 +562,7 @@ public sealed class TradeReportForm : Form
             string response = string.Empty;
             try
             {
-                response = new HttpRequester().GetResponse(string.Format(QueryTemplates.Section5ReportUrl, AppConfig.SiteId, this.mainForm.TraderId, startDate, endDate));
+                response = new HttpRequester().Get(string.Format(QueryTemplates.Section5ReportUrl, AppConfig.SiteId, this.mainForm.TraderId, startDate, endDate));
             }
             catch (Exception)
             {

@@ -759,7 +759,7 @@ public sealed class PagedQueryForm : Form
         try
         {
             string url = string.Format(QueryTemplates.QueryUrlFormat, AppConfig.SiteId, account, startDate, endDate);
-            string response = new HttpRequester().GetResponse(url);
+            string response = new HttpRequester().Get(url);
             return response.Split(new string[] { StringTable.Get(2108552590) }, StringSplitOptions.RemoveEmptyEntries);
         }
         catch (Exception)
@@ -776,7 +776,7 @@ public sealed class PagedQueryForm : Form
         try
         {
             string url = string.Format(QueryTemplates.RangeQueryUrlFormat, account, startDate, endDate, exitStartDate, exitEndDate);
-            string response = new HttpRequester().GetResponse(url);
+            string response = new HttpRequester().Get(url);
             return response.Split(new string[] { StringTable.Get(2108552590) }, StringSplitOptions.RemoveEmptyEntries);
         }
         catch (Exception)
