@@ -236,7 +236,7 @@ public static class StringTable
         {2108542758, "ProgressBar"}, {2108542772, "ProgressTextLabel"}, {2108542793, "Edit the alert settings"},
         {2108542811, "Start or stop the alert"}, {2108542819, "Script Only"}, {2108542837, "Auto Start"}, {2108542859, "Edit"},
         {2108542879, "EditButton"}, {2108542881, "SettingsGroup"}, {2108542904, "Settings"}, {2108542913, "SetLabel"},
-        {2108542931, "SetSelector"}, {2108542962, "Alert set:"}, {2108543506, "sell"}, {2108543515, "Buy"}, {2108544007, "Lots"},
+        {2108542931, "SetSelector"}, {2108542962, "Alert set:"}, {2108543506, "sell"}, {2108543515, "buy"}, {2108544007, "Lots"},
         {2108544019, "Price"}, {2108544030, "ExchangeMiddle"}, {2108544044, "Margin"}, {2108544061, "PL"}, {2108544073, "Profit"},
         {2108544089, "CurrentPrice"}, {2108544107, "Side"}, {2108544115, "12346"}, {2108544123, "12344"},
         {2108544218, "Balance: {0}  Equity: {1}  Margin level: {2}%  Account: {3}  Margin: {4}  Free margin: {5}  P/L: {6}  Positions: {7}"},

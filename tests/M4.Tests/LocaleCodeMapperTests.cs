@@ -12,7 +12,7 @@ namespace M4.Tests
                 Assert.Equal(code, LocaleCodeMapper.ToLongCode(LocaleCodeMapper.ToShortCode(code)));
             }
             Assert.Equal("使用畫面商品", LocaleCodeMapper.ToShortCode("UseSelectProduct"));
-            Assert.Equal(string.Empty, LocaleCodeMapper.ToLongCode("unknown"));
+            Assert.Equal("EURUSD", LocaleCodeMapper.ToLongCode("EURUSD"));
         }
     }
 }

@@ -6,7 +6,7 @@ public sealed class LocaleCodeMapper
 
     public static string ToLongCode(string Text)
     {
-        string str = string.Empty;
+        string str = Text;
         string s = Text;
         switch (s)
         {
@@ -25,7 +25,7 @@ public sealed class LocaleCodeMapper
 
     public static string ToShortCode(string Text)
     {
-        string str = string.Empty;
+        string str = Text;
         string s = Text;
         switch (s)
         {
