@@ -2214,7 +2214,7 @@ public sealed partial class MainForm : NForm, IMainView
         if (ActiveChart != null)
         {
             ActiveChart.IsRedrawPending = true;
-            ActiveChart.SetLineStudyMode(true);
+            ActiveChart.SetPaused(true);
             ActiveChart.Chart.AddUserTrendLine(Convert.ToString(System.DateTime.Now));
         }
     }
@@ -2224,7 +2224,7 @@ public sealed partial class MainForm : NForm, IMainView
         if (ActiveChart != null)
         {
             ActiveChart.IsRedrawPending = true;
-            ActiveChart.SetLineStudyMode(true);
+            ActiveChart.SetPaused(true);
             ActiveChart.Chart.DrawLineStudy(studyType, Convert.ToString(System.DateTime.Now));
         }
     }
@@ -2314,7 +2314,7 @@ public sealed partial class MainForm : NForm, IMainView
     private void periodCombo_Click(object sender, CommandEventArgs e)
     {
         if (ActiveChart != null)
-            ActiveChart.ChangePeriod(periodCombo.HostedControl.Text, ((NComboBox)periodCombo.HostedControl).SelectedIndex);
+            ActiveChart.AddIndicator(periodCombo.HostedControl.Text, ((NComboBox)periodCombo.HostedControl).SelectedIndex);
     }
 
     private void loadGeneralTemplateCommand_Click(object sender, CommandEventArgs e)
@@ -2459,7 +2459,7 @@ public sealed partial class MainForm : NForm, IMainView
 
     private void showSettingsCommand_Click(object sender, CommandEventArgs e)
     {
-        new SettingsDialog2().ShowDialog();
+        new SettingsDialog().ShowDialog();
     }
 
     private void showExpertAdvisorCommand_Click(object sender, CommandEventArgs e)
@@ -2790,7 +2790,7 @@ public sealed partial class MainForm : NForm, IMainView
                     return;
                 }
                 monitor.Unsubscribe(chart.ChartRequestState.Source, chart);
-                chart.Remove();
+                chart.Release();
             }
             else if (name == StringTable.Get(2108546243))
             {

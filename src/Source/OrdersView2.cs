@@ -397,7 +397,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 {
                     if ((this.mainForm != null) && (this.statusMonitor != null))
                     {
-                        if (this.statusMonitor.anx && this.mainForm.IsAuthenticated)
+                        if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                         {
                             int id = Convert.ToInt32(this.OrderGrid.SelectedRows[0].Cells["OrderId"].Value);
                             string symbol = LocaleCodeMapper.ToShortCode(Convert.ToString(this.OrderGrid.SelectedRows[0].Cells["sCode"].Value));
@@ -465,8 +465,8 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
 
             try
             {
-                string strRequest = string.Format(QueryTemplates.byi, AppConfig.SiteId, mainForm.TraderId, AccountID, AccountName);
-                response = new HttpRequester().cdk(strRequest);
+                string strRequest = string.Format(QueryTemplates.OrdersQuery, AppConfig.SiteId, mainForm.TraderId, AccountID, AccountName);
+                response = new HttpRequester().Get(strRequest);
             }
             catch (Exception) { MessageBox.Show("Exception found in retreiving Order.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
 
@@ -530,9 +530,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             {
                 double num = 0.0;
                 double num2 = 0.0;
-                double num3 = DecimalHelper.cno(row.Cells["MarketPrice"].Value);
-                double num4 = DecimalHelper.cno(row.Cells["colCumQty"].Value);
-                int num5 = (int)Math.Round((double)DecimalHelper.dts(row.Cells["colQty"].Value));
+                double num3 = DecimalHelper.Format(row.Cells["MarketPrice"].Value);
+                double num4 = DecimalHelper.Format(row.Cells["colCumQty"].Value);
+                int num5 = (int)Math.Round((double)DecimalHelper.ToDecimal(row.Cells["colQty"].Value));
                 if (row.Cells["colSide"].Value.ToString() == "Open")
                 {
                     if ((num3 != 0.0) && (num4 != 0.0))
@@ -569,7 +569,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                     row.Cells["MarketValue"].Style.ForeColor = Color.DarkBlue;
                     row.Cells["Return"].Style.ForeColor = Color.DarkBlue;
                 }
-                row.Cells["MarketValue"].Value = DecimalHelper.cno((double)(num * num5));
+                row.Cells["MarketValue"].Value = DecimalHelper.Format((double)(num * num5));
                 row.Cells["Return"].Value = Convert.ToString(Math.Round(num2, 2)) + " %";
             }
         }
@@ -578,9 +578,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         try
         {
-            string request1 = string.Format(QueryTemplates.byj, AppConfig.SiteId, mainForm.TraderId);
+            string request1 = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId, mainForm.TraderId);
 
-            string strAccum1 = new HttpRequester().cdk(request1);
+            string strAccum1 = new HttpRequester().Get(request1);
             if (strAccum1 != string.Empty)
             {
                 string[] sdata1 = strAccum1.Split(('|'));
@@ -601,7 +601,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["Status"].Value));
             if ((code == OrderConverter.OrderState.PartiallyFilled) || (code == OrderConverter.OrderState.Filled))
             {
-                row.Cells["MarketPrice"].Value = DecimalHelper.cno(QueryTemplates.bys(str, side));
+                row.Cells["MarketPrice"].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(str, side));
             }
         }
     }
@@ -619,14 +619,14 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         {
             string request = string.Format(StringTable.Get(2108544870), sCode);
 
-            string sPrice = new HttpRequester().cdk(request).Replace('[', ' ').Replace(']', ' ');
-            PriceQuote acc = QueryTemplates.dsb(sPrice);
-            mkPrc = acc.ot();
+            string sPrice = new HttpRequester().Get(request).Replace('[', ' ').Replace(']', ' ');
+            PriceQuote acc = QueryTemplates.ParseQuote(sPrice);
+            mkPrc = acc.GetPrice();
         }
         catch (Exception)
         {
         }
-        double dPrice = CharCodes.bzc(mkPrc) ? Convert.ToDouble(mkPrc) : 0.0;
+        double dPrice = CharCodes.IsNumeric(mkPrc) ? Convert.ToDouble(mkPrc) : 0.0;
         return dPrice;
     }
     private void RefreshTimer_Tick(object e, EventArgs x)
@@ -807,7 +807,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             {
                 if ((mainForm != null) && (statusMonitor != null))
                 {
-                    if (statusMonitor.anx && mainForm.IsAuthenticated)
+                    if (statusMonitor.IsConnected && mainForm.IsAuthenticated)
                     {
                         int id = Convert.ToInt32(OrderGrid.SelectedRows[0].Cells["OrderId"].Value);
                         string symbol = LocaleCodeMapper.ToShortCode(Convert.ToString(OrderGrid.SelectedRows[0].Cells["sCode"].Value));

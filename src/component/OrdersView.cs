@@ -240,8 +240,8 @@ public sealed partial class OrdersView : UserControl,
                     flag = (this.mainForm != null && this.mainForm.PositionsView != null && this.mainForm.HistoryView != null);
                     if (flag)
                     {
-                        this.mainForm.PositionsView.LoadPositions(StringTable.Get(2108544123), StringTable.Get(2108544123));
-                        this.mainForm.HistoryView.LoadHistory(StringTable.Get(2108544115), StringTable.Get(2108544123));
+                        this.mainForm.PositionsView.LoadOrders(StringTable.Get(2108544123), StringTable.Get(2108544123));
+                        this.mainForm.HistoryView.LoadOrders(StringTable.Get(2108544115), StringTable.Get(2108544123));
                     }
                 }
                 else

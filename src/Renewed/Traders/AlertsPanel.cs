@@ -524,11 +524,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     if (GetSymbols().Count > 1)
       ProgressBar.Properties.Maximum = GetSymbols().Count - 1;
     var fetchArgs = new ChartRequest();
-    fetchArgs.vo = GetPeriodicity();
-    fetchArgs.vp = GetBarCount();
-    fetchArgs.vq = GetDayRange() * 3;
-    if (fetchArgs.vq < 50)
-      fetchArgs.vq = 50;
+    fetchArgs.Periodicity = GetPeriodicity();
+    fetchArgs.Interval = GetBarCount();
+    fetchArgs.BarCount = GetDayRange() * 3;
+    if (fetchArgs.BarCount < 50)
+      fetchArgs.BarCount = 50;
     ProgressTextLabel.Text = StringTable.Get(2108542669);
     for (var i = 0; i < GetSymbols().Count; i++)
     {
@@ -539,7 +539,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
         break;
       if (alerts.ContainsKey(scope.SymbolName))
         continue;
-      fetchArgs.vn = new DataSource { bkf = scope.SymbolName, bkp = scope.SymbolName };
+      fetchArgs.Source = new DataSource { Symbol = scope.SymbolName, bkp = scope.SymbolName };
       ProgressBar.Properties.Value = i;
       CurrentSymbolLabel.Text = scope.SymbolName;
       Application.DoEvents();
@@ -697,11 +697,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   {
     var fetchArgs = new ChartRequest
     {
-      vo = GetPeriodicity(),
-      vp = GetBarCount(),
-      vq = GetDayRange()
+      Periodicity = GetPeriodicity(),
+      Interval = GetBarCount(),
+      BarCount = GetDayRange()
     };
-    fetchArgs.vn = new DataSource { bkf = symbol };
+    fetchArgs.Source = new DataSource { Symbol = symbol };
     return fetchArgs;
   }
 
@@ -996,8 +996,8 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       return;
 
     row.Cells[StringTable.Get(2108542201)].Value = lastBarTime;
-    row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.cno(bar.Close);
-    row.Cells[StringTable.Get(2108542184)].Value = DecimalHelper.cno((int)bar.Volume);
+    row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(bar.Close);
+    row.Cells[StringTable.Get(2108542184)].Value = DecimalHelper.Format((int)bar.Volume);
   }
 
   public IntPtr GetWindowHandle()

@@ -141,7 +141,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       InitializeLicense();
       scheduler = e;
       ChartRequestState = new ChartRequest();
-      ChartRequestState.vn = new DataSource();
+      ChartRequestState.Source = new DataSource();
       ApplyTheme(MainForm.Instance.SelectedTheme);
       ImportFromExcel();
       HookCommands();
@@ -747,7 +747,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void InitializeLicense()
     {
       Chart.License = "YOUR-STOCKCHARTX-LICENSE-KEY";
-      asyncOperation = AsyncHelper.no();
+      asyncOperation = AsyncHelper.CreateOperation();
     }
 
     public void HookCommands()
@@ -900,17 +900,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // Write each series value in j-th column.
       for (int i = 1; i <= Chart.RecordCount; i++)
       {
-        string dateTime = Chart.FromJulianDate(Chart.GetJDate(ChartRequestState.vn.bkf + StringTable.Get(2108553534), i));
+        string dateTime = Chart.FromJulianDate(Chart.GetJDate(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), i));
         if (GetChartFileName().IndexOf("yyyyMMdd") > 0)
         {
           dateTime = dateTime.Substring(0, dateTime.IndexOf(StringTable.Get(2108549437)));
         }
         csv += dateTime + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), i));
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553870), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553858), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553910), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553899), i));
 
         for (int j = 4; j <= seriesNames.Count - 2; j++)
         {
@@ -1650,10 +1650,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
       request.aus = TradeSession.clz(this);
       ChartRequest x = new ChartRequest();
-      x.vn = ChartRequestState.vn;
-      x.vo = request.auq;
-      x.vp = request.aur;
-      x.vq = ChartRequestState.vq;
+      x.Source = ChartRequestState.Source;
+      x.Periodicity = request.auq;
+      x.Interval = request.aur;
+      x.BarCount = ChartRequestState.BarCount;
       scheduler.aoh(this, x, request.auu);
     }
 
@@ -1688,25 +1688,25 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psPointAndFigure;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
-        new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
+        new ChartStyleApplier().Apply(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
       else if (e == StringTable.Get(2108548083))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psRenko;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
-        new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
+        new ChartStyleApplier().Apply(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
       else if (e == StringTable.Get(2108548071))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psKagi;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
-        new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
+        new ChartStyleApplier().Apply(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
       else if (e == StringTable.Get(2108547996))
       {
         Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psThreeLineBreak;
         MainForm.Instance.ExportTemplateCommand.Enabled = true;
-        new ChartStyleApplier().dgk(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
+        new ChartStyleApplier().Apply(Chart, MainForm.Instance.symbolCombo.HostedControl.Text);
       }
       else if (e == StringTable.Get(2108547973))
       {
@@ -1761,7 +1761,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.ToggleLayersCommand.Enabled = e;
         MainForm.Instance.ChartDefaultsCommand.Enabled = e;
         MainForm.Instance.SaveGeneralTemplateCommand.Enabled = e;
-        MainForm.Instance.csv.Enabled = e;
+        MainForm.Instance.PrintSetupCommand.Enabled = e;
         MainForm.Instance.PrintChartCommand.Enabled = e;
         MainForm.Instance.ToggleThreeDCommand.Enabled = e;
         MainForm.Instance.ToggleLogScaleCommand.Enabled = e;
@@ -1772,7 +1772,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.ColorsMenu.Enabled = e;
         MainForm.Instance.ObjectsMenu.Enabled = e;
         MainForm.Instance.ZoomCustomCommand.Enabled = e;
-        MainForm.Instance.ctx.Enabled = e;
+        MainForm.Instance.ResetZoomCommand.Enabled = e;
         MainForm.Instance.LoadTemplateCommand.Enabled = e;
         MainForm.Instance.ScrollLeftCommand.Enabled = e;
         MainForm.Instance.ScrollRightCommand.Enabled = e;
@@ -1970,7 +1970,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       UpdateBackColors();
     }
 
-    public void __n02137fd9cc7e3c42051336e0(DateTime e)
+    public void OnTimeChanged(DateTime e)
     {
     }
 
@@ -1978,7 +1978,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public string GetChartFileName()
     {
       string z;
-      z = scheduler.dra(ChartRequestState);
+      z = scheduler.DescribeRequest(ChartRequestState);
       return (z);
     }
 
@@ -2210,7 +2210,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         bx.Add(e[i].Volume);
       }
 
-      Chart.AddOHLCV(ChartRequestState.vn.bkf,
+      Chart.AddOHLCV(ChartRequestState.Source.Symbol,
        bs.ToArray(),
        bt.ToArray(),
        bu.ToArray(),
@@ -2218,7 +2218,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
        bw.ToArray(),
        bx.ToArray(), x);
 
-      Chart.RealTimeXLabels = ChartRequestState.vo < M4.DataServer.Periodicity.Daily;
+      Chart.RealTimeXLabels = ChartRequestState.Periodicity < M4.DataServer.Periodicity.Daily;
       UpdateTickSize();
       if (Chart.RecordCount > 100)
       {
@@ -2236,7 +2236,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.ToggleLogScaleCommand.Enabled = true;
       }
 
-      if (ChartRequestState.vo != M4.DataServer.Periodicity.Daily && ChartRequestState.vo != M4.DataServer.Periodicity.Weekly)
+      if (ChartRequestState.Periodicity != M4.DataServer.Periodicity.Daily && ChartRequestState.Periodicity != M4.DataServer.Periodicity.Weekly)
       {
         AddDaySeparators(e);
       }
@@ -2285,14 +2285,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public ChartRequest CloneChartRequest()
     {
       ChartRequest z = new ChartRequest();
-      z.vn = ChartRequestState.vn;
-      z.vo = ChartRequestState.vo;
-      z.vp = ChartRequestState.vp;
-      z.vq = ChartRequestState.vq;
+      z.Source = ChartRequestState.Source;
+      z.Periodicity = ChartRequestState.Periodicity;
+      z.Interval = ChartRequestState.Interval;
+      z.BarCount = ChartRequestState.BarCount;
       return (z);
     }
 
-    public void __n02137fd9cc7e3c42051336e0(
+    public void SetLastBarTime(
      string e,
      DateTime x,
      double y,
@@ -2300,14 +2300,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
     }
 
-    public void __n02137fd9cc7e3c42051336e0(
+    public void OnBarReceived(
       string symbol,
       M4.DataServer.Periodicity periodicity,
       int interval,
       M4.DataServer.Bar bar,
       bool isNew)
     {
-      if (IsLive == false || IsDisposing == true || periodicity != ChartRequestState.vo || interval != ChartRequestState.vp) return;
+      if (IsLive == false || IsDisposing == true || periodicity != ChartRequestState.Periodicity || interval != ChartRequestState.Interval) return;
 
       if (Chart.UserEditing || IsRedrawPending)
       {
@@ -2329,7 +2329,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             updatesSuspended = true; // Disable updates.
             foreach (QueuedBar queued in queuedBars)
             {
-              __n02137fd9cc7e3c42051336e0(queued.Symbol, queued.Periodicity, interval, queued.Bar, queued.IsNew);
+              OnBarReceived(queued.Symbol, queued.Periodicity, interval, queued.Bar, queued.IsNew);
               if (IsDisposing == true) return;  // Chart no longer needed.
             }
             queuedBars.Clear();                 // Delete bars.
@@ -2350,11 +2350,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           bar.Date.Minute,
           bar.Date.Second);
 
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), jdate, bar.Open);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), jdate, bar.High);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), jdate, bar.Low);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), jdate, bar.Close);
-        Chart.AppendValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), jdate, bar.Volume);
+        Chart.AppendValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553870), jdate, bar.Open);
+        Chart.AppendValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553858), jdate, bar.High);
+        Chart.AppendValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553910), jdate, bar.Low);
+        Chart.AppendValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), jdate, bar.Close);
+        Chart.AppendValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553899), jdate, bar.Volume);
 
         foreach (string seriesName in stepSeriesNames)
           Chart.AppendValue(seriesName, jdate, NoValue);
@@ -2364,14 +2364,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       else
       {
         var jdate = Chart.GetJDate(
-          ChartRequestState.vn.bkf + StringTable.Get(2108553534), Chart.RecordCount);
+          ChartRequestState.Source.Symbol + StringTable.Get(2108553534), Chart.RecordCount);
 
         // Edit bar.
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553870), jdate, bar.Open);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553858), jdate, bar.High);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553910), jdate, bar.Low);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553534), jdate, bar.Close);
-        Chart.EditValue(ChartRequestState.vn.bkf + StringTable.Get(2108553899), jdate, bar.Volume);
+        Chart.EditValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553870), jdate, bar.Open);
+        Chart.EditValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553858), jdate, bar.High);
+        Chart.EditValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553910), jdate, bar.Low);
+        Chart.EditValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), jdate, bar.Close);
+        Chart.EditValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553899), jdate, bar.Volume);
 
         jdate = Chart.ToJulianDate(
           bar.Date.Year,
@@ -2432,7 +2432,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     }
 
     // Return chart's HWND.
-    public IntPtr __n02137fd9cc7e3c42051336e0()
+    public IntPtr GetWindowHandle()
     {
       IntPtr x = this.IsHandleCreated ? this.Handle : IntPtr.Zero;
       return x;
@@ -2709,7 +2709,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         return;
       }
-      holder.avj.__n8e727cf4ac377f0fdf38d10e(ChartRequestState.vn, e);
+      holder.avj.__n8e727cf4ac377f0fdf38d10e(ChartRequestState.Source, e);
       holder.avj.Left = Chart.GetXPixel(mouseRecord - Chart.FirstVisibleRecord) - 50;
       holder.avj.Top = Chart.GetYPixel(0, mouseValue) - 20;
       if (holder.avj.Left + holder.avj.Width > chartLayoutPanel.Left + chartLayoutPanel.Width)
@@ -2856,7 +2856,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       try
       {
-        NativeFileWriter.byw(Application.StartupPath +
+        NativeFileWriter.PlaySound(Application.StartupPath +
                 StringTable.Get(2108548875), 0, PlaySoundFlags);
       }
       catch (Exception)
@@ -2881,7 +2881,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       try
       {
-        NativeFileWriter.byw(Application.StartupPath +
+        NativeFileWriter.PlaySound(Application.StartupPath +
                 StringTable.Get(2108548902), 0, PlaySoundFlags);
       }
       catch (Exception)
@@ -2892,7 +2892,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Logs a warning message.
     private void ShowWarning(string e, string x, string y)
     {
-      scheduler.amo.aqt(
+      scheduler.Messages.Add(
           StringTable.Get(2108549056) +
           x + StringTable.Get(2108549112) + y,
         LogCategories.MessageSeverity.Warning);
@@ -2955,7 +2955,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       wkr.Content.Text =
         StringTable.Get(2108549029) +
           text + StringTable.Get(2108548722) +
-          this.ChartRequestState.vn.bkf + StringTable.Get(2108548707) +
+          this.ChartRequestState.Source.Symbol + StringTable.Get(2108548707) +
           DateTime.Now + StringTable.Get(2108548632) +
           message;
 
@@ -3007,7 +3007,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       {
         expertAdvisorDialog = new ExpertAdvisorDialog(MainForm.Instance.ExpertAdvisors);
         expertAdvisorDialog.cre(runner);
-        AsyncHelper.nq(asyncOperation, () => expertAdvisorDialog.ShowDialog(MainForm.Instance));
+        AsyncHelper.Run(asyncOperation, () => expertAdvisorDialog.ShowDialog(MainForm.Instance));
       }
       else
       {
@@ -3094,14 +3094,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       var twitterAccount = new OAuthClient();
       string z;
-      twitterAccount.cgx(Settings.Default.oauth_token);
-      twitterAccount.cgy(Settings.Default.oauth_secret);
+      twitterAccount.SetToken(Settings.Default.oauth_token);
+      twitterAccount.SetTokenSecret(Settings.Default.oauth_secret);
 
       var test = StringTable.Get(2108546011);
       z = string.Empty;
       try
       {
-        z = twitterAccount.cgv(OAuthClient.HttpMethodKind.GET, test, string.Empty);
+        z = twitterAccount.Send(OAuthClient.HttpMethodKind.GET, test, string.Empty);
       }
       catch (Exception)
       {
@@ -3129,11 +3129,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           count = 1;
         var twitterAccount = new OAuthClient();
 
-        twitterAccount.cgx(Settings.Default.oauth_token);
-        twitterAccount.cgy(Settings.Default.oauth_secret);
+        twitterAccount.SetToken(Settings.Default.oauth_token);
+        twitterAccount.SetTokenSecret(Settings.Default.oauth_secret);
         string tmp = StringTable.Get(2108545978) + count.ToString() + StringTable.Get(2108545663) + screenName;
         string result = string.Empty;
-        result = twitterAccount.cgv(OAuthClient.HttpMethodKind.GET, tmp, string.Empty);
+        result = twitterAccount.Send(OAuthClient.HttpMethodKind.GET, tmp, string.Empty);
         var xd = new XmlDocument();
         xd.XmlResolver = null;
         xd.LoadXml(result);
@@ -3203,7 +3203,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
       var twitterAccount = new OAuthClient();
-      twitterAccount.cgx(requestToken);
+      twitterAccount.SetToken(requestToken);
       try
       {
         twitterAccount.cgv(requestToken, pinTextBox.Text.Trim());
@@ -3441,30 +3441,30 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         context.Message.__n71e9a832cc21a5cbd5f48770(StringTable.Get(2108546407));
         context.Message.__n7203833736158d93d23dd523(0, runner.wl());
         state.Result = runner.wl(this, 10);
-        AsyncHelper.nq(asyncOperation, new Action(state.ShowReport));
-        AsyncHelper.nq(asyncOperation, () => analysisPanel.Height = this.Height);
-        AsyncHelper.nq(asyncOperation, () => analysisPanel.Left = this.Width - analysisPanel.Width);
+        AsyncHelper.Run(asyncOperation, new Action(state.ShowReport));
+        AsyncHelper.Run(asyncOperation, () => analysisPanel.Height = this.Height);
+        AsyncHelper.Run(asyncOperation, () => analysisPanel.Left = this.Width - analysisPanel.Width);
         // This sets the width of the chart area.
-        AsyncHelper.nq(asyncOperation, () => chartLayoutPanel.Width = this.Width - analysisPanel.Width - 4);
-        AsyncHelper.nq(asyncOperation, () => analysisTextBox.Height = this.Height - analysisTextBox.Top);
+        AsyncHelper.Run(asyncOperation, () => chartLayoutPanel.Width = this.Width - analysisPanel.Width - 4);
+        AsyncHelper.Run(asyncOperation, () => analysisTextBox.Height = this.Height - analysisTextBox.Top);
         // Same color as the main form.
-        AsyncHelper.nq(asyncOperation, () => analysisPanel.BackColor = MainForm.Instance.BackColor);
-        AsyncHelper.nq(asyncOperation, () => analysisTextBox.ReadOnly = true);
-        AsyncHelper.nq(asyncOperation, () => analysisPanel.Visible = true);
+        AsyncHelper.Run(asyncOperation, () => analysisPanel.BackColor = MainForm.Instance.BackColor);
+        AsyncHelper.Run(asyncOperation, () => analysisTextBox.ReadOnly = true);
+        AsyncHelper.Run(asyncOperation, () => analysisPanel.Visible = true);
         // Hide Twitter pane if visible.
-        AsyncHelper.nq(asyncOperation, () => tweetsPanel.Visible = false);
-        AsyncHelper.nq(asyncOperation, () => chartLayoutPanel.Left = 0);
-        AsyncHelper.nq(asyncOperation, () => CloseButton.Visible = true);
-        AsyncHelper.nq(asyncOperation, () => CancelButton.Visible = true);
-        AsyncHelper.nq(asyncOperation, () => signalGenerator.Visible = true);
-        AsyncHelper.nq(asyncOperation, new Action(state.ShowScore));
+        AsyncHelper.Run(asyncOperation, () => tweetsPanel.Visible = false);
+        AsyncHelper.Run(asyncOperation, () => chartLayoutPanel.Left = 0);
+        AsyncHelper.Run(asyncOperation, () => CloseButton.Visible = true);
+        AsyncHelper.Run(asyncOperation, () => CancelButton.Visible = true);
+        AsyncHelper.Run(asyncOperation, () => signalGenerator.Visible = true);
+        AsyncHelper.Run(asyncOperation, new Action(state.ShowScore));
       }
       catch (Exception ex)
       {
         FailureReporter reporter = new FailureReporter();
         reporter.Context = context;
         reporter.Error = ex;
-        AsyncHelper.no(asyncOperation, new Action(reporter.Show));
+        AsyncHelper.Run(asyncOperation, new Action(reporter.Show));
       }
       finally
       {

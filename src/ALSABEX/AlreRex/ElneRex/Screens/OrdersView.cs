@@ -526,8 +526,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             String value;
             try
             {
-                String request = string.Format(QueryTemplates.byi, AppConfig.SiteId, this.mainForm.TraderId, queryType, queryValue);
-                value = new HttpRequester().cdk(request);
+                String request = string.Format(QueryTemplates.OrdersQuery, AppConfig.SiteId, this.mainForm.TraderId, queryType, queryValue);
+                value = new HttpRequester().Get(request);
             }
             catch (Exception)
             {
@@ -604,9 +604,9 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             {
                 double rate = 0;
                 double profit = 0;
-                double closePrice = DecimalHelper.cno(row.Cells[StringTable.Get(2108544030)].Value);
-                double openPrice = DecimalHelper.cno(row.Cells[StringTable.Get(2108544019)].Value);
-                int volume = (int)Math.Round((double)DecimalHelper.dts(row.Cells[StringTable.Get(2108544007)].Value));
+                double closePrice = DecimalHelper.Format(row.Cells[StringTable.Get(2108544030)].Value);
+                double openPrice = DecimalHelper.Format(row.Cells[StringTable.Get(2108544019)].Value);
+                int volume = (int)Math.Round((double)DecimalHelper.ToDecimal(row.Cells[StringTable.Get(2108544007)].Value));
                 string side = row.Cells[StringTable.Get(2108544881)].Value.ToString();
 
                 if (side == StringTable.Get(2108546305))
@@ -647,7 +647,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 row.Cells[StringTable.Get(2108544061)].Style.ForeColor = color;
                 row.Cells[StringTable.Get(2108544044)].Style.ForeColor = color;
 
-                row.Cells[StringTable.Get(2108544061)].Value = DecimalHelper.cno(profit * volume);
+                row.Cells[StringTable.Get(2108544061)].Value = DecimalHelper.Format(profit * volume);
                 row.Cells[StringTable.Get(2108544044)].Value = Convert.ToString(Math.Round(rate, 2)) + StringTable.Get(2108549629);
             }
         }
@@ -657,8 +657,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         try
         {
-            String request = string.Format(QueryTemplates.byj, AppConfig.SiteId, this.mainForm.TraderId);
-            String value = new HttpRequester().cdk(request);
+            String request = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId, this.mainForm.TraderId);
+            String value = new HttpRequester().Get(request);
 
             if (value != string.Empty)
             {
@@ -684,7 +684,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
             if (orderType == OrderCodes.OrderStatus.StopLimit || orderType == OrderCodes.OrderStatus.Market)
             {
-                row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.cno(QueryTemplates.bys(code, BuyOrSell));
+                row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(code, BuyOrSell));
             }
         }
     }
@@ -702,17 +702,17 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         try
         {
             string request = string.Format(StringTable.Get(2108544870), code);
-            string response = new HttpRequester().cdk(request).Replace('[', ' ').Replace(']', ' ');
+            string response = new HttpRequester().Get(request).Replace('[', ' ').Replace(']', ' ');
 
-            PriceQuote quote = QueryTemplates.dsb(response);
+            PriceQuote quote = QueryTemplates.ParseQuote(response);
 
-            requestString = quote.ot();
+            requestString = quote.GetPrice();
         }
         catch (Exception)
         {
         }
 
-        double price = CharCodes.bzc(requestString) ? Convert.ToDouble(requestString) : 0;
+        double price = CharCodes.IsNumeric(requestString) ? Convert.ToDouble(requestString) : 0;
         return price;
     }
 

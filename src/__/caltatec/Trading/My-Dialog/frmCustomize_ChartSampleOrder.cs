@@ -62,7 +62,7 @@ public sealed class EntryEditorForm : SourceEditorDialog
         DetailsExpander.State = Nevron.UI.WinForm.Controls.ExpanderState.Collapsed;
         EntryEditorForm entryEditorForm = this;
         DataSource dataSource = new DataSource();
-        dataSource.bkf = "（預設）";
+        dataSource.Symbol = "（預設）";
         entryEditorForm.LoadEntry(dataSource);
         if (MainForm.ActivePalette != null)
             this.Palette = MainForm.ActivePalette;
@@ -385,7 +385,7 @@ public sealed class EntryEditorForm : SourceEditorDialog
 
     public override void LoadEntry(DataSource chartSampleOrder)
     {
-        this.TitleBox.Text = chartSampleOrder.bkf;
+        this.TitleBox.Text = chartSampleOrder.Symbol;
         this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.bkg);
         this.NoteBox.Text = chartSampleOrder.bkh;
         this.PriceUpDown.Value = (Decimal)chartSampleOrder.bkj;
@@ -426,7 +426,7 @@ public sealed class EntryEditorForm : SourceEditorDialog
         else
         {
             DataSource settings = new DataSource();
-            settings.bkf = this.TitleBox.Text;
+            settings.Symbol = this.TitleBox.Text;
             settings.bkg = this.CategoryCombo.Text;
             settings.bkh = this.NoteBox.Text;
             settings.bkj = (double)this.PriceUpDown.Value;

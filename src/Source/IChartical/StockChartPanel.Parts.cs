@@ -1,0 +1,366 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Linq;
+using System.Windows.Forms;
+using Nevron.UI.WinForm.Controls;
+
+// StockChartPanel members called by MainForm, and the closure methods of the panel's nested helpers.
+public sealed partial class StockChartPanel
+{
+    private bool layersHidden;
+    private List<IndicatorRecord> hiddenIndicators = new List<IndicatorRecord>();
+    private List<LineStudyRecord> hiddenLineStudies = new List<LineStudyRecord>();
+    private PageSettings pageSettings;
+
+    // Resets the chart look to the defaults the menus start with.
+    public void ApplyDefaults()
+    {
+        Chart.PriceStyle = STOCKCHARTXLib.PriceStyle.psStandard;
+        Chart.ScaleType = STOCKCHARTXLib.ScaleType.stLinearScale;
+        Chart.XGrid = false;
+        Chart.YGrid = true;
+        Chart.HorizontalSeparators = true;
+        Chart.ThreeDStyle = true;
+        Chart.DarvasBoxes = false;
+        ApplyTheme(MainForm.Instance.SelectedTheme);
+        ((NComboBox)MainForm.Instance.symbolCombo.HostedControl).SelectedIndex = 0;
+        SyncMenus();
+        Chart.Update();
+    }
+
+    public void ShowIndicators()
+    {
+        string key = Chart.SelectedKey;
+        if (string.IsNullOrEmpty(key) && indicators.Count > 0)
+        {
+            key = indicators[indicators.Count - 1].nj;
+        }
+        if (!string.IsNullOrEmpty(key))
+        {
+            Chart.ShowIndicatorDialog(key);
+        }
+    }
+
+    public void ShowPrintSetup()
+    {
+        try
+        {
+            using (PageSetupDialog dialog = new PageSetupDialog())
+            {
+                dialog.PageSettings = pageSettings ?? new PageSettings();
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    pageSettings = dialog.PageSettings;
+                }
+            }
+        }
+        catch (InvalidPrinterException ex)
+        {
+            MessageBox.Show(ex.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+    }
+
+    // Hides the indicators and line studies of the chart, or brings them back.
+    public void ToggleLayers()
+    {
+        layersHidden = !layersHidden;
+        if (layersHidden)
+        {
+            hiddenIndicators = GetIndicators().ToList();
+            hiddenLineStudies = GetLineStudies();
+            RemoveAllIndicators();
+            RemoveAllLineStudies();
+        }
+        else
+        {
+            foreach (IndicatorRecord indicator in hiddenIndicators)
+            {
+                RestoreIndicator(indicator);
+            }
+            foreach (LineStudyRecord study in hiddenLineStudies)
+            {
+                RestoreLineStudy(study);
+            }
+        }
+        MainForm.Instance.ToggleLayersCommand.Checked = layersHidden;
+        Chart.Update();
+    }
+
+    // Closes the side panels and shows all the bars again.
+    public void ResetLayout()
+    {
+        OnCloseClick(this, EventArgs.Empty);
+        OnTweetButtonClick(this, EventArgs.Empty);
+        twitterBrowser.Visible = false;
+        twitterPinPanel.Visible = false;
+        Chart.ResetZoom();
+        OnPanelResize(this, EventArgs.Empty);
+        SyncRangeSlider();
+        Chart.Update();
+    }
+
+    public void StopUpdates()
+    {
+        IsLive = false;
+        if (scheduler != null && ChartRequestState != null)
+        {
+            scheduler.Unsubscribe(ChartRequestState.Source, this);
+        }
+    }
+
+    // Subscribes the chart again; the reload brings the bars missed meanwhile.
+    public void StartUpdates()
+    {
+        if (IsLive)
+        {
+            return;
+        }
+        IsLive = true;
+        Reload(null);
+    }
+
+    public void SetActive(bool e)
+    {
+        EnableMenus(e && Chart.RecordCount > 0);
+        if (e)
+        {
+            SyncMenus();
+            MainForm.Instance.ToggleLayersCommand.Checked = layersHidden;
+        }
+    }
+
+    public void ExportChart()
+    {
+        SaveChartImage();
+    }
+
+    internal void AddExpertAdvisor(M4.ExpertAdvisor e)
+    {
+        ExpertAdvisorEntry entry = new ExpertAdvisorEntry();
+        entry.Advisor = e;
+        entry.PrimaryAlert = CreateAlert(e.Name, e.BuyScript);
+        entry.SecondaryAlert = CreateAlert(e.Name, e.SellScript);
+        ExpertAdvisors.Add(entry);
+        expertAdvisorButton.Visible = true;
+    }
+
+    private TradeScriptLib.Alert CreateAlert(string name, string script)
+    {
+        TradeScriptLib.Alert alert = new TradeScriptLib.AlertClass();
+        alert.License = StringTable.Get(2108553962);
+        alert.AlertName = name;
+        alert.AlertScript = script;
+        foreach (M4.DataServer.Bar bar in ReadBarsFromChart())
+        {
+            alert.AppendRecord(Chart.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second),
+                bar.Open, bar.High, bar.Low, bar.Close, (int)bar.Volume);
+        }
+        return alert;
+    }
+
+    // Loads the bars into an empty chart, else appends the newer ones and updates the last one.
+    private void MergeBars(IList<M4.DataServer.Bar> e)
+    {
+        if (Chart.RecordCount == 0)
+        {
+            LoadBars(e, e.Count);
+            return;
+        }
+        string symbol = ChartRequestState.Source.Symbol;
+        double last = Chart.GetJDate(symbol + StringTable.Get(2108553534), Chart.RecordCount);
+        foreach (M4.DataServer.Bar bar in e)
+        {
+            double jdate = Chart.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second);
+            if (jdate >= last)
+            {
+                OnBarReceived(symbol, ChartRequestState.Periodicity, ChartRequestState.Interval, bar, jdate > last);
+            }
+        }
+    }
+
+    // Shows the bars of another periodicity: the drawings (placed on the old bars) go, the indicators are added again.
+    private void ReplaceBars(M4.DataServer.Periodicity periodicity, int interval, List<M4.DataServer.Bar> e)
+    {
+        ChartRequestState.Periodicity = periodicity;
+        ChartRequestState.Interval = interval;
+        queuedBars.Clear();
+        Chart.RemoveAllSeries();
+        lineStudies.Clear();
+        hiddenLineStudies.Clear();
+        trendLines.Clear();
+        horizontalLines.Clear();
+        LoadBars(e, e.Count);
+        if (!layersHidden)
+        {
+            foreach (IndicatorRecord indicator in indicators.ToList())
+            {
+                RestoreIndicator(indicator);
+            }
+        }
+        foreach (NUIDocument document in MainForm.Instance.dockManager.DocumentManager.Documents)
+        {
+            if (document.Client == this)
+            {
+                document.Text = GetChartFileName();
+            }
+        }
+    }
+
+    private void ShowSteps(string file, Color color, double[] upper, double[] lower)
+    {
+        CreateStepSeries(file, color);
+        for (int i = 0; i < upper.Length && i < Chart.RecordCount; i++)
+        {
+            double jdate = Chart.GetJDate(Chart.Symbol + StringTable.Get(2108553534), i + 1);
+            Chart.EditValue(stepSeriesNames[0], jdate, upper[i]);
+            Chart.EditValue(stepSeriesNames[1], jdate, lower[i]);
+        }
+        Chart.Update();
+    }
+
+    // Draws a step close line at the price of the mode and watches it for penetration.
+    private void AddStepClose(ChartMode e)
+    {
+        TrendLineRecord line = new TrendLineRecord();
+        line.Mode = e;
+        line.Record = mouseRecord;
+        line.LineName = "StepClose" + DateTime.Now.Ticks;
+        line.ArrowName = string.Empty;
+        line.TextName = string.Empty;
+        Chart.DrawTrendLine(0, e.afi, mouseRecord, e.afi, Chart.RecordCount, line.LineName);
+        Chart.AddTrendLineWatch(line.LineName, Chart.Symbol + StringTable.Get(2108553534));
+        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(e.aff == ChartModeKind.Single ? Color.Green : Color.Red));
+        trendLines.Add(line);
+        Chart.Update();
+    }
+
+    private sealed partial class IndicatorFilter
+    {
+        public bool aup(string e)
+        {
+            return e.Length > 0 && auo.IndexOf(e, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+    }
+
+    private sealed partial class HistoryRequest2
+    {
+        public void auu(AlertScheduler.BarResult e)
+        {
+            HistoryBarsHolder holder = new HistoryBarsHolder();
+            holder.azy = this;
+            holder.azz = e.axe;
+            if (!e.axf && holder.azz != null && holder.azz.Count >= 2 && !aut.IsDisposing)
+            {
+                aut.BeginInvoke(new Action(() => holder.azy.aut.ReplaceBars(holder.azy.auq, holder.azy.aur, holder.azz)));
+            }
+        }
+    }
+
+    private sealed partial class IndicatorEventArgsHolder
+    {
+        private readonly int index = MainForm.Instance.periodCombo.Items.Count;
+
+        // Adds the indicator the command stands for.
+        public void aux(object e, CommandEventArgs x)
+        {
+            auv.AddIndicator(QueryTemplates.dsd(auw.indicatorName), index);
+        }
+    }
+
+    private sealed partial class BarsLoadedHandler
+    {
+        public void ava()
+        {
+            if (!auz.IsDisposing)
+            {
+                auz.MergeBars(auy);
+            }
+        }
+    }
+
+    private sealed partial class ReloadCallbackHolder
+    {
+        public void avd(AlertScheduler.BarResult e)
+        {
+            ReloadCallbackState state = new ReloadCallbackState();
+            state.bab = this;
+            state.bac = e;
+            if (avb.IsDisposing)
+            {
+                return;
+            }
+            avb.BeginInvoke(new Action(() =>
+            {
+                bool loaded = !state.bac.axf && state.bac.axe != null && state.bac.axe.Count > 0;
+                if (loaded)
+                {
+                    state.bab.avb.MergeBars(state.bac.axe);
+                }
+                if (state.bab.avc != null)
+                {
+                    state.bab.avc(loaded);
+                }
+            }));
+        }
+    }
+
+    private sealed partial class TradeMarkerRequest
+    {
+        private const int StepLength = 10;
+
+        // Computes the step channel (highest high / lowest low of the last bars) of the collected bars.
+        public void avi(ExpertAdvisorMessage e)
+        {
+            TradeMarkerPayload payload = new TradeMarkerPayload();
+            payload.baf = e;
+            try
+            {
+                TradeMarkerState state = new TradeMarkerState();
+                state.bag = payload;
+                state.bah = this;
+                List<ModulusFE.APR.Ohlcv> bars = ave.analysisBars;
+                double[] upper = new double[bars.Count];
+                double[] lower = new double[bars.Count];
+                payload.baf.__n71e9a832cc21a5cbd5f48770(avg);
+                payload.baf.__n7203833736158d93d23dd523(avf);
+                payload.baf.__n7203833736158d93d23dd523(0, bars.Count);
+                for (int i = 0; i < bars.Count && !state.bai; i++)
+                {
+                    int first = Math.Max(0, i - StepLength + 1);
+                    upper[i] = bars.Skip(first).Take(i - first + 1).Max(b => b.High);
+                    lower[i] = bars.Skip(first).Take(i - first + 1).Min(b => b.Low);
+                    payload.baf.__n7203833736158d93d23dd523(i + 1);
+                    state.bai = payload.baf.__n7203833736158d93d23dd523();
+                }
+                if (!state.bai)
+                {
+                    AsyncHelper.Run(ave.asyncOperation, () => state.bah.ave.ShowSteps(state.bah.avf, state.bah.avh, upper, lower));
+                }
+            }
+            catch (Exception ex)
+            {
+                TradeMarkerFailure failure = new TradeMarkerFailure();
+                failure.bak = payload;
+                failure.bal = this;
+                failure.bam = ex;
+                AsyncHelper.Run(ave.asyncOperation, () => MessageBox.Show(failure.bam.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Error));
+            }
+        }
+    }
+
+    private sealed partial class ChartMenuHolder
+    {
+        public void avl(ChartMode e)
+        {
+            avk.Controls.Remove(avj);
+            avk.AddStepClose(e);
+        }
+
+        public void avl()
+        {
+            avk.Controls.Remove(avj);
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Missing members of OrdersView's nested helpers: the enums and their display texts ("Buy"/"Sell" are the words the
+// view compares its "Side" cells with).
+using MOMS.Comm.Common;
+
+public sealed partial class OrdersView
+{
+    public sealed partial class OrderHelpers
+    {
+        public enum OrderStatus
+        {
+            Limit_Order,
+            Market_Order,
+            Close_Market,
+            Attach_TP,
+            Attach_SL
+        }
+
+        public enum OrderKind
+        {
+            Market,
+            Buy,
+            Sell
+        }
+
+        public static string ToText(BuySell side)
+        {
+            return side.ToString();
+        }
+
+        public static string ToText(OrderStatus status)
+        {
+            return EnumText.Of(status);
+        }
+
+        public static string ToText(OrderKind kind)
+        {
+            return EnumText.Of(kind);
+        }
+
+        public static OrderStatus ParseStatus(string text)
+        {
+            return EnumText.Parse<OrderStatus>(text);
+        }
+    }
+
+    public sealed partial class OrderRecord
+    {
+        public enum ExecutionType
+        {
+            TradeIn,
+            Stop
+        }
+
+        public enum TradeDirection
+        {
+            Open,
+            Close
+        }
+
+        public static string ToText(ExecutionType execution)
+        {
+            return EnumText.Of(execution);
+        }
+
+        public static string ToText(TradeDirection direction)
+        {
+            return EnumText.Of(direction);
+        }
+    }
+}
