@@ -253,7 +253,7 @@ public static class StringTable
         {2108545547, "The PIN was not accepted."}, {2108545560, "</"}, {2108545583, "The messages could not be loaded."},
         {2108545643, "id=\"oauth_pin"}, {2108545663, "&screen_name="}, {2108545718, " (Twitter)"}, {2108545935, "</screen_name>"},
         {2108545978, "statuses/user_timeline.xml?count="}, {2108546011, "account/verify_credentials.xml"}, {2108546019, "<screen_name>"},
-        {2108546243, "BrowserView"}, {2108546293, "TradeWatch"}, {2108546305, "Buy"}, {2108546316, "Sell"}, {2108546374, "0"},
+        {2108546243, "BrowserView"}, {2108546293, "TradeWatch"}, {2108546305, "buy"}, {2108546316, "sell"}, {2108546374, "0"},
         {2108546407, "Please wait"}, {2108546430, "Running the expert advisor..."}, {2108546480, "$this"}, {2108546548, "cancelButton"},
         {2108547108, "Series "}, {2108547147, "Import Error"}, {2108547187, "Select at least 4 columns."},
         {2108547211, "Linear Regression"}, {2108547227, "Parabolic SAR"}, {2108547234, "Price Channel"}, {2108547254, "Keltner"},

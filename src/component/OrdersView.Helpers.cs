@@ -1,5 +1,5 @@
-// Missing members of OrdersView's nested helpers: the enums and their display texts ("Buy"/"Sell" are the words the
-// view compares its "Side" cells with).
+// Missing members of OrdersView's nested helpers: the enums and their display texts (sides are "buy"/"sell": the view
+// compares its "Side" cells with StringTable "buy", with and without ToLower()).
 using MOMS.Comm.Common;
 
 public sealed partial class OrdersView
@@ -24,7 +24,7 @@ public sealed partial class OrdersView
 
         public static string ToText(BuySell side)
         {
-            return side.ToString();
+            return side.ToString().ToLower();
         }
 
         public static string ToText(OrderStatus status)
@@ -34,7 +34,7 @@ public sealed partial class OrdersView
 
         public static string ToText(OrderKind kind)
         {
-            return EnumText.Of(kind);
+            return kind.ToString().ToLower();
         }
 
         public static OrderStatus ParseStatus(string text)

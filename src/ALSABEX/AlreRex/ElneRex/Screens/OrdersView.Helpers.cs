@@ -1,5 +1,5 @@
-// Missing members of OrdersView3's nested helpers: the enums and their display texts ("Buy"/"Sell" are the words the
-// view compares its side cells with).
+// Missing members of OrdersView3's nested helpers: the enums and their display texts (sides "buy"/"sell" like
+// OrdersView's, the words the view compares its side cells with).
 using MOMS.Comm.Common;
 
 public sealed partial class OrdersView3
@@ -25,7 +25,7 @@ public sealed partial class OrdersView3
 
         public static string cay(BuySell side)
         {
-            return side.ToString();
+            return side.ToString().ToLower();
         }
 
         public static string cay(OrderStatus status)
@@ -35,7 +35,7 @@ public sealed partial class OrdersView3
 
         public static string cay(OrderType2 type)
         {
-            return EnumText.Of(type);
+            return EnumText.Of(type).ToLower();
         }
 
         public static OrderStatus dsr(string text)
