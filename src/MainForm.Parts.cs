@@ -12,7 +12,7 @@ public sealed partial class MainForm
         {
             string header = (statusText ?? string.Empty).Replace("&", "   ").Replace("\r", " ");
             string ping = summaryText + "   " + owner.lossStatsText + (isOk ? string.Empty : "   (!)");
-            owner.messageStatusPanel.Text = header.Length > 0 ? header + "      " + ping : ping;
+            owner.messageStatusPanel.Text = header.Length > 0 ? ping + "      " + header : ping;
         }
     }
 }

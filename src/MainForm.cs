@@ -1653,7 +1653,7 @@ public sealed partial class MainForm : NForm, IMainView
                 messageShowThread.Abort();
             if (placeOrderThread != null)
                 placeOrderThread.Abort();
-            if (OrdersView.RefreshTimer != null)
+            if (OrdersView != null && OrdersView.RefreshTimer != null)
                 OrdersView.RefreshTimer.Stop();
             if (ActiveConnectionDialog.DelayTimer != null)
                 ActiveConnectionDialog.DelayTimer.Stop();
@@ -2998,6 +2998,7 @@ public sealed partial class MainForm : NForm, IMainView
             ApplyColorScheme();
             if (!M4.Properties.Settings.Default.LastPos.IsEmpty)
             {
+                StartPosition = FormStartPosition.Manual;
                 Location = M4.Properties.Settings.Default.LastPos;
                 Size = M4.Properties.Settings.Default.LastSize;
                 if (Width < 800)

@@ -33,7 +33,7 @@ public sealed class HelpDialog : Form
         "Log in: enter the server host, port, trader id and password. The main window opens with the Monitor (left),",
         "the Orders, Positions and History panels (bottom) and the chart of the default symbol.",
         "Status line: ping time, average and loss to the server, and your account summary.",
-        "Orders: right-click an order for Chart, Open Limit, Open Market, Attach TP and Attach SL; double-click to modify.",
+        "Orders: right-click an order for Chart, Open Limit, Open Market, Attach TP and Attach SL.",
         "Positions: Fill Order opens the chart choice; Cancel Order (or double-click) cancels the order after a confirm.",
         "History: closed trades with the total profit.",
         "Trade > Order ticket: place an order; the confirmation shows the server's answer.",
@@ -50,7 +50,7 @@ public sealed class HelpDialog : Form
         StartPosition = FormStartPosition.CenterParent;
         ClientSize = new Size(720, 360);
         Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-        Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, Text = string.Join(Environment.NewLine, HelpLines) });
+        Controls.Add(new TextBox { Multiline = true, ReadOnly = true, TabStop = false, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, Text = string.Join(Environment.NewLine, HelpLines) });
         Controls.Add(ok);
         AcceptButton = ok;
         CancelButton = ok;

@@ -2,7 +2,6 @@
 // journal) and the settings dialog's text box.
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using M4.DataServer;

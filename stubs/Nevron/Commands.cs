@@ -135,7 +135,7 @@ namespace Nevron.UI.WinForm.Controls
 
         public NComboBoxCommand()
         {
-            combo.SelectedIndexChanged += (s, e) => OnClick();
+            combo.SelectionChangeCommitted += (s, e) => OnClick();
         }
 
         public Control HostedControl => combo;
