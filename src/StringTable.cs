@@ -7,9 +7,9 @@ public static class StringTable
     {
         {2108504141, "Account summary"}, {2108504173, "Trade Report"}, {2108504190, "TradeReportForm"}, {2108504333, "cbTiaoXie"},
         {2108504348, "Account ledger"}, {2108504363, "cbZhengLi"}, {2108504378, "Open positions"}, {2108504390, " Query: "},
-        {2108504431, "cbChuChang"}, {2108504459, "ebhQueryReport"}, {2108504474, "End date:"}, {2108504480, "cbzhiquan"},
+        {2108504431, "cbChuChang"}, {2108504459, "ebhQueryReport"}, {2108504474, "Start date:"}, {2108504480, "cbzhiquan"},
         {2108504495, "dtp1Start"}, {2108504508, "dtp2End"}, {2108504524, "cbWuYou"}, {2108504539, "Working orders"},
-        {2108504553, "Start date:"}, {2108504568, "Closed trades"}, {2108506207, "Result"},
+        {2108504553, "End date:"}, {2108504568, "Closed trades"}, {2108506207, "Result"},
         {2108506385, "The end date must not be in the future."}, {2108506412, "The start date is after the end date."},
         {2108506486, "The start date must not be in the future."}, {2108506504, "Order"}, {2108506515, "Ticket"}, {2108506542, "Closed"},
         {2108506557, "Opened"}, {2108506567, "The exit start date is after the exit end date."}, {2108506594, "yyyy-MM-dd"},

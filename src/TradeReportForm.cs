@@ -38,6 +38,7 @@ public sealed class TradeReportForm : Form
             this.dtp2End.Value = AppConfig.CurrentDate.AddDays(-1.0);
             this.dtp1Start.Format = DateTimePickerFormat.Custom;
             this.dtp2End.Format = DateTimePickerFormat.Custom;
+            this.dtp1Start.CustomFormat = this.dtp2End.CustomFormat = StringTable.Get(2108515973);
             ReportDataSource source1 = new ReportDataSource();
             ReportDataSource source2 = new ReportDataSource();
             ReportDataSource source3 = new ReportDataSource();

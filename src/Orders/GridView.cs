@@ -1,4 +1,6 @@
-// Stand-in for the program's grid control used by the orders views: a double-buffered DataGridView.
+// Stand-in for the program's grid control used by the orders views: a double-buffered DataGridView whose rows
+// are written in white (the views paint their grids black and leave the cell text at the designer's black).
+using System.Drawing;
 using System.Windows.Forms;
 
 public class GridView : DataGridView
@@ -6,5 +8,6 @@ public class GridView : DataGridView
     public GridView()
     {
         this.DoubleBuffered = true;
+        this.RowsDefaultCellStyle.ForeColor = Color.White;
     }
 }

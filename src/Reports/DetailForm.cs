@@ -28,7 +28,7 @@ public class DetailForm : Form
     {
         this.Text = this.RecordId;
         string response = new HttpRequester().Get(string.Format(DetailUrlFormat, AppConfig.SiteId, this.RecordId));
-        string[] names = new string[] { ColumnNames.Id, ColumnNames.Title, ColumnNames.Department, ColumnNames.Location, ColumnNames.Remarks };
+        string[] names = new string[] { StringTable.Get(2108506515), StringTable.Get(2108506504), StringTable.Get(2108506557), StringTable.Get(2108506542), StringTable.Get(2108506207) };
         string[] fields = response.Trim().Split('|');
         for (int i = 0; i < names.Length && i < fields.Length; i++)
         {

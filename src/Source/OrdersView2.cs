@@ -84,7 +84,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.OrderGrid.BackgroundColor = Color.Black;
         OrderGrid.DefaultCellStyle.SelectionBackColor = ColorTranslator.FromHtml("#FFFFFF");
 
-        OrderGrid.DefaultCellStyle.SelectionForeColor = Color.White; 
+        OrderGrid.DefaultCellStyle.SelectionForeColor = Color.Black; 
             this.OrderGrid.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
     }
 

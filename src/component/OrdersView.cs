@@ -79,6 +79,7 @@ public sealed partial class OrdersView : UserControl,
         }
         System.Timers.Timer timer = new System.Timers.Timer(3000.0);
         timer.Elapsed += this.OnRefreshElapsed;
+        timer.SynchronizingObject = this;
         timer.Enabled = true;
     }
 
@@ -668,7 +669,7 @@ public sealed partial class OrdersView : UserControl,
                 string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value.ToString();
             }
             this.SelectSymbolMenuItem.Enabled = true;
-            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544271)].Value.ToString()) <=
+            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544262)].Value.ToString()) <=
                             0m);
             if (flag)
             {
@@ -678,7 +679,7 @@ public sealed partial class OrdersView : UserControl,
             {
                 this.AttachTakeProfitMenuItem.Enabled = true;
             }
-            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544262)].Value.ToString()) <=
+            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544271)].Value.ToString()) <=
                             0m);
             if (flag)
             {

@@ -107,9 +107,9 @@ static class HttpServer
         {
             case "1":
                 return string.Join("\r\n", new[] { "OK", "account|trader|ticket|type|time|symbol|side|qty|margin|sl|tp|price|current|pl|ref|accountid" }
-                    .Concat(orders.Where(o => o.Live).Select(o => string.Join("|", o.Trader, o.Trader, o.Id, (int)o.Type,
+                    .Concat(orders.Where(o => o.Live).Select(o => string.Join("|", o.Id, o.Trader, o.Id, (int)o.Type,
                         T(o.State == OrderState.Open ? o.Opened : o.Placed), o.Symbol, (int)o.Side, o.Qty, N(Math.Round(o.Margin, 2)), N(o.SL), N(o.TP),
-                        P(o, o.Price), P(o, o.Current), N(o.Profit), o.Id, o.Trader))));
+                        P(o, o.Price), P(o, o.Current), N(o.Profit), o.Id, o.Id))));
             case "12344":
             case "2":
                 return string.Join(";", new[] { "success", "order|trader|ticket|type|time|symbol|side|qty|cumqty|leavesqty|price|notional|status" }

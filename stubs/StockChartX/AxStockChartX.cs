@@ -241,7 +241,7 @@ namespace AxSTOCKCHARTXLib
             {
                 if (Find(symbol + PriceFields[f]) == null)
                 {
-                    AddSeries(symbol + PriceFields[f], f < 4 ? SeriesType.stStockBarChart : SeriesType.stVolumeChart, f < 4 ? 0 : volumePanel);
+                    AddSeries(symbol + PriceFields[f], f < 4 ? SeriesType.stCandleChart : SeriesType.stVolumeChart, f < 4 ? 0 : volumePanel);
                 }
             }
             for (int i = 0; i < count; i++)
@@ -324,7 +324,8 @@ namespace AxSTOCKCHARTXLib
             lastTick = value;
         }
 
-        // Indicators: a series with a type and parameters (source series, periods); values are not computed by this stand-in.
+        // Indicators: a series with a type and parameters (source series, periods); drawn as a moving average of the source
+        // (the stand-in does not compute the real formulas).
         public void EnumIndicators()
         {
             foreach (Indicator type in Enum.GetValues(typeof(Indicator)))
@@ -819,6 +820,13 @@ namespace AxSTOCKCHARTXLib
             base.OnFontChanged(e);
         }
 
+        // The control's own window is created on top of its siblings when it is activated in place (first shown).
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            BringToFront();
+        }
+
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
@@ -863,6 +871,7 @@ namespace AxSTOCKCHARTXLib
             {
                 return;
             }
+            s.Series.Where(x => x.Indicator != null).ToList().ForEach(Compute);
             int first = FirstVisibleRecord, last = LastVisibleRecord, w = PlotWidth;
             using (Pen grid = new Pen(Gridcolor), axis = new Pen(ChartForeColor))
             using (SolidBrush text = new SolidBrush(ChartForeColor))
@@ -886,11 +895,15 @@ namespace AxSTOCKCHARTXLib
                     List<Series> shown = s.Series.Where(x => x.Panel == p && Drawn(x)).ToList();
                     if (DisplayTitles)
                     {
-                        g.DrawString(string.Join("  ", shown.Select(x => x.Name)), Font, text, 2, a.R.Top + 2);
+                        g.DrawString(string.Join("  ", shown.Select(x => x.Name)) + (p == 0 && PriceStyle != PriceStyle.psStandard ? "  [" + PriceStyle.ToString().Substring(2) + "]" : ""), Font, text, 2, a.R.Top + 2);
                     }
                     foreach (Series x in shown)
                     {
                         DrawSeries(g, x, a, first, last);
+                    }
+                    if (p == 0 && DarvasBoxes)
+                    {
+                        DrawDarvasBoxes(g, a, first, last);
                     }
                 }
                 int step = Math.Max(1, (last - first + 1) / 6);
@@ -914,6 +927,11 @@ namespace AxSTOCKCHARTXLib
         private void DrawSeries(Graphics g, Series x, Axis a, int first, int last)
         {
             bool close = string.Equals(x.Name, Symbol + PriceFields[3], StringComparison.OrdinalIgnoreCase);
+            if (close && (x.Type == SeriesType.stCandleChart || x.Type == SeriesType.stStockBarChart || PriceStyle == PriceStyle.psHeikinAshi))
+            {
+                DrawBars(g, a, first, last, x.Type == SeriesType.stCandleChart || PriceStyle == PriceStyle.psHeikinAshi);
+                return;
+            }
             Point? prev = null;
             for (int i = first; i <= last; i++)
             {
@@ -935,6 +953,98 @@ namespace AxSTOCKCHARTXLib
                     }
                 }
                 prev = v == NoValue ? (Point?)null : pt;
+            }
+        }
+
+        private void Compute(Series ind)
+        {
+            Series src = Find(Convert.ToString(ind.Params.ElementAtOrDefault(0), CultureInfo.InvariantCulture));
+            int n = Math.Max(1, Convert.ToInt32(ind.Params.ElementAtOrDefault(1) ?? 14, CultureInfo.InvariantCulture));
+            for (int i = 0; i < ind.Values.Count; i++)
+            {
+                List<double> w = src == null || src == ind || i + 1 < n ? null : src.Values.GetRange(i + 1 - n, n);
+                ind.Values[i] = w == null || w.Contains(NoValue) ? NoValue : w.Average();
+            }
+        }
+
+        // Open, high, low and close of a record; Heikin Ashi values when that price style is set.
+        private List<double[]> Ohlc()
+        {
+            Series[] f = PriceFields.Take(4).Select(p => Find(Symbol + p)).ToArray();
+            List<double[]> bars = new List<double[]>();
+            for (int i = 0; i < RecordCount; i++)
+            {
+                double[] v = f.Select(z => z?.Values[i] ?? NoValue).ToArray();
+                double[] prev = bars.LastOrDefault();
+                if (PriceStyle == PriceStyle.psHeikinAshi && !v.Contains(NoValue))
+                {
+                    double c = v.Average(), o = prev == null || prev.Contains(NoValue) ? (v[0] + v[3]) / 2 : (prev[0] + prev[3]) / 2;
+                    v = new[] { o, Math.Max(v[1], Math.Max(o, c)), Math.Min(v[2], Math.Min(o, c)), c };
+                }
+                bars.Add(v);
+            }
+            return bars;
+        }
+
+        private void DrawBars(Graphics g, Axis a, int first, int last, bool candles)
+        {
+            List<double[]> bars = Ohlc();
+            int w = Math.Max(1, (int)(BarWidth * 0.6));
+            for (int i = first; i <= last; i++)
+            {
+                double[] v = bars[i - 1];
+                if (v.Contains(NoValue))
+                {
+                    continue;
+                }
+                int x = X(i), top = a.Y(Math.Max(v[0], v[3])), bottom = a.Y(Math.Min(v[0], v[3]));
+                using (Pen pen = new Pen(v[3] >= v[0] ? UpColor : DownColor))
+                {
+                    g.DrawLine(pen, x, a.Y(v[1]), x, a.Y(v[2]));
+                    if (candles)
+                    {
+                        using (SolidBrush brush = new SolidBrush(pen.Color))
+                        {
+                            g.FillRectangle(brush, x - w / 2, top, w, Math.Max(1, bottom - top));
+                        }
+                    }
+                    else
+                    {
+                        g.DrawLine(pen, x - w / 2, a.Y(v[0]), x, a.Y(v[0]));
+                        g.DrawLine(pen, x, a.Y(v[3]), x + w / 2, a.Y(v[3]));
+                    }
+                }
+            }
+        }
+
+        // A box holds while the bars stay inside the range of its first three bars; a bar outside starts the next box.
+        private void DrawDarvasBoxes(Graphics g, Axis a, int first, int last)
+        {
+            List<double[]> bars = Ohlc();
+            int start = first;
+            double top = double.MinValue, bottom = double.MaxValue;
+            using (Pen pen = new Pen(ChartForeColor) { DashStyle = DashStyle.Dash })
+            {
+                for (int i = first; i <= last + 1; i++)
+                {
+                    double[] v = i <= last ? bars[i - 1] : null;
+                    bool outside = v == null || v[1] > top || v[2] < bottom;
+                    if (i - start >= 3 && outside)
+                    {
+                        if (top >= bottom)
+                        {
+                            g.DrawRectangle(pen, X(start), a.Y(top), Math.Max(1, X(i - 1) - X(start)), Math.Max(1, a.Y(bottom) - a.Y(top)));
+                        }
+                        start = i;
+                        top = double.MinValue;
+                        bottom = double.MaxValue;
+                    }
+                    if (v != null && !v.Contains(NoValue) && i - start < 3)
+                    {
+                        top = Math.Max(top, v[1]);
+                        bottom = Math.Min(bottom, v[2]);
+                    }
+                }
             }
         }
 

@@ -68,7 +68,7 @@ public sealed partial class StockChartPanel
         layersHidden = !layersHidden;
         if (layersHidden)
         {
-            hiddenIndicators = GetIndicators().ToList();
+            hiddenIndicators = GetIndicators().Where(IsOnChart).ToList();
             hiddenLineStudies = GetLineStudies();
             RemoveAllIndicators();
             RemoveAllLineStudies();
@@ -185,6 +185,7 @@ public sealed partial class StockChartPanel
     {
         ChartRequestState.Periodicity = periodicity;
         ChartRequestState.Interval = interval;
+        List<IndicatorRecord> shown = indicators.Where(IsOnChart).ToList();
         queuedBars.Clear();
         Chart.RemoveAllSeries();
         lineStudies.Clear();
@@ -194,7 +195,7 @@ public sealed partial class StockChartPanel
         LoadBars(e, e.Count);
         if (!layersHidden)
         {
-            foreach (IndicatorRecord indicator in indicators.ToList())
+            foreach (IndicatorRecord indicator in shown)
             {
                 RestoreIndicator(indicator);
             }
@@ -206,6 +207,12 @@ public sealed partial class StockChartPanel
                 document.Text = GetChartFileName();
             }
         }
+    }
+
+    // An indicator the user removed (series context menu) stays in the list but is no longer on the chart.
+    private bool IsOnChart(IndicatorRecord e)
+    {
+        return Chart.GetPanelBySeriesName(e.nj) >= 0;
     }
 
     private void ShowSteps(string file, Color color, double[] upper, double[] lower)

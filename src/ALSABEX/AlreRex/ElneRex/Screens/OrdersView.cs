@@ -193,6 +193,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             this.colBuyPrice,
             this.colProfit,
             this.colSwap});
+        this.OrdersGrid.ContextMenuStrip = this.GridContextMenu;
         defaultStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
         defaultStyle.BackColor = SystemColors.Window;
         defaultStyle.Font = new Font(StringTable.Get(2108551782), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 204);
