@@ -3338,8 +3338,6 @@ public sealed partial class MainForm : NForm, IMainView
     {
         try
         {
-            messageShowThread = new Thread(new ThreadStart(BeginShowMessage));
-            messageShowThread.Start();
             if (args.Length > 0 && args[0].ToString() != string.Empty)
             {
                 if (args[0].ToString().Contains(StringTable.Get(2108544663)))
@@ -3352,6 +3350,8 @@ public sealed partial class MainForm : NForm, IMainView
                     messageText = args[0].ToString();
                 }
             }
+            messageShowThread = new Thread(new ThreadStart(BeginShowMessage));
+            messageShowThread.Start();
         }
         catch (Exception)
         {

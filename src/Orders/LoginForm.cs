@@ -33,6 +33,7 @@ public class LoginForm : Form
         this.PasswordBox.Text = reconnect ? MainForm.CurrentTraderPassword ?? string.Empty : string.Empty;
         this.ServerHost = this.HostBox.Text;
         this.ServerPortText = this.PortBox.Text;
+        this.ActiveControl = this.TraderIdBox;
     }
 
     public string ServerHost { get; private set; }

@@ -1,0 +1,118 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using M4.DataServer;
+using Xunit;
+
+namespace M4.Tests
+{
+    [Collection("BackEnd")]
+    public class ScreensTests
+    {
+        private static T F<T>(object o, string name) { return Modal.Field<T>(o, name); }
+
+        [Fact]
+        public void InputDialogRefusesANonNumericAmountThenReturnsTheEntry()
+        {
+            using (InputDialog dialog = new InputDialog())
+            {
+                TextBox amount = F<TextBox>(dialog, "AmountBox");
+                InputDialog.InputResult result = default(InputDialog.InputResult);
+                Assert.Equal(new[] { StringTable.Get(2108525733) }, Modal.Run(dialog, () => result = dialog.GetInput(),
+                    () => { F<TextBox>(dialog, "NameBox").Text = " Alpha "; amount.Text = "12x"; Assert.Equal("", amount.Text); Modal.Click(F<Button>(dialog, "ConfirmButton")); },
+                    () => { amount.Text = "12.5"; Modal.Click(F<Button>(dialog, "ConfirmButton")); }));
+                Assert.Equal("Alpha 12.5", result.Name + " " + result.Amount);
+            }
+        }
+
+        [Fact]
+        public void ProgramPickerListsTheProgramFolderBesideTheExeAndReturnsTheChoice()
+        {
+            string folder = Path.GetDirectoryName(Application.ExecutablePath) + "/Programs", name = "Picked" + Guid.NewGuid().ToString("N");
+            bool made = !Directory.Exists(folder);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, name + ".exe"), string.Empty);
+            try
+            {
+                using (ProgramPickerDialog dialog = new ProgramPickerDialog())
+                {
+                    ComboBox list = F<ComboBox>(dialog, "ProgramList");
+                    string picked = null;
+                    Modal.Run(dialog, () => picked = dialog.PickProgram(), () =>
+                    {
+                        Assert.Equal(StringTable.Get(2108523500), list.Items[0].ToString());
+                        list.SelectedIndex = list.FindStringExact(name);
+                        Modal.Click(F<Button>(dialog, "OkButton"));
+                    });
+                    Assert.Equal(name, picked);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(folder, name + ".exe"));
+                if (made)
+                    Directory.Delete(folder);
+            }
+        }
+
+        [Fact]
+        public void SettingsDialogShowsItsCaptionsRestartsTheJournalTimerAndSaves()
+        {
+            M4.Properties.Settings.Default.Refresh = 3;
+            using (JournalView journal = new JournalView())
+            using (SettingsDialog dialog = new SettingsDialog())
+            {
+                journal.RefreshTimer.Stop();
+                Modal.Run(dialog, () => dialog.ShowDialog(), () =>
+                {
+                    Assert.Equal("&OK minutes", F<Button>(dialog, "okButton").Text + " " + F<Label>(dialog, "refreshUnitLabel").Text);
+                    Assert.True(journal.RefreshTimer.Enabled && journal.RefreshTimer.Interval == 3 * 60000);
+                    F<NumericUpDown>(dialog, "refreshUpDown").Value = 4;
+                    F<TextBox>(dialog, "errorLogBox").Text = "errors.log";
+                    Modal.Click(F<Button>(dialog, "okButton"));
+                });
+            }
+            Assert.Equal("4 errors.log", M4.Properties.Settings.Default.Refresh + " " + M4.Properties.Settings.Default.ErrorLog);
+        }
+
+        [Fact]
+        public void EntryEditorNamesEachEmptyRequiredFieldThenKeepsTheEntry()
+        {
+            using (EntryEditorForm form = new EntryEditorForm())
+            {
+                Func<string, string, Action> set = (box, text) => () => { F<TextBox>(form, box).Text = text; Modal.Click(F<Button>(form, "OkButton")); };
+                Assert.Equal("（預設）", F<TextBox>(form, "TitleBox").Text);
+                Assert.Equal(new[] { "請輸入訂單名稱！", "請輸入操作選項", "請輸入預設商品代號", "請輸入沒收市條件判斷" }, Modal.Run(form, () => form.ShowDialog(),
+                    set("TitleBox", ""), set("TitleBox", "Breakout"), set("ValueBox", "cross 20"), set("NameBox", "TXF"),
+                    () => { F<ComboBox>(form, "CategoryCombo").SelectedIndex = 1; F<NumericUpDown>(form, "PriceUpDown").Value = 1.5m; set("CodeBox", "close>ma")(); }));
+                DataSource e = form.Entry;
+                Assert.Equal("OK Breakout|逆向日K線|1.5|cross 20|TXF|close>ma", form.DialogResult + " " + string.Join("|", e.Symbol, e.bkg, e.bkj, e.bkl, e.bkm, e.bko));
+            }
+        }
+
+        [Fact]
+        public void QuoteGridMovesTheCardOfTheTickedSymbolWithItsArrows()
+        {
+            using (QuoteGrid grid = new QuoteGrid(null))
+            {
+                grid.PopulateFromNames(new System.Collections.Generic.List<AlertScheduler.Quote>
+                {
+                    new AlertScheduler.Quote { Symbol = "EURUSD", Close = 1.0850m, SellVolume = 10 }, new AlertScheduler.Quote { Symbol = "GBPUSD", Close = 1.2650m }
+                });
+                QuoteCard card = grid.FindCard("EURUSD");
+                Func<string, Label> label = name => F<Label>(card, name);
+                Action<string, double> tick = (symbol, price) => grid.UpdateSymbol(symbol, new Tick { Symbol = new TickSymbol { Symbol = symbol }, Buy = price, Sell = price });
+                Assert.Equal("1 0|85|10", label("sellWhole").Text + "|" + label("sellFraction").Text + "|" + card.ReadVolume());
+                tick("eurusd", 1.0855);
+                Assert.Null(F<PictureBox>(card, "sellArrow").Image);
+                tick("EURUSD", 1.0861);
+                Assert.Equal("1 08|61", label("sellWhole").Text + "|" + label("sellFraction").Text);
+                Assert.True(label("sellFraction").ForeColor == Color.Lime && F<PictureBox>(card, "sellArrow").Image != null);
+                tick("EURUSD", 1.0852);
+                Assert.True(label("buyFraction").ForeColor == Color.White && F<PictureBox>(card, "buyArrow").Image != null);
+                Assert.Equal("65|0", F<Label>(grid.FindCard("GBPUSD"), "sellFraction").Text + "|" + grid.FindCard("GBPUSD").GetLastSell());
+            }
+        }
+    }
+}
