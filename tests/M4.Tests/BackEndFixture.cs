@@ -37,6 +37,7 @@ namespace M4.Tests
             info.RedirectStandardOutput = true;
             info.WorkingDirectory = copy;
             this.process = Process.Start(info);
+            this.process.BeginOutputReadLine();
             M4.Properties.Settings.Default["BackEndUrl"] = "http://127.0.0.1:" + this.HttpPort + "/";
             M4.Properties.Settings.Default["ServerHost"] = "127.0.0.1";
             M4.Properties.Settings.Default["ServerPort"] = this.OrderPort;

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -12,6 +13,9 @@ namespace M4.Tests
         [Fact]
         public void MainFormLoadShowsTheLoginDialogOverTheMainWindow()
         {
+            object thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic).GetProperty("Current").GetValue(null);
+            PropertyInfo context = thread.GetType().GetProperty("Context");
+            object loop = context.GetValue(thread);
             using (MainForm form = new MainForm())
             {
                 LoginForm login = null;
@@ -23,6 +27,7 @@ namespace M4.Tests
                         Modal.Field<TextBox>(login, "HostBox").Text + ":" + Modal.Field<TextBox>(login, "PortBox").Text);
                     throw new Exception("login shown");
                 }));
+                context.SetValue(thread, loop); // Mono would have restored the thread's loop had the dialog ended
                 login.Dispose();
             }
         }
