@@ -16,22 +16,10 @@ namespace M4.Tests
     // The Orders panel (OrdersView) against the private BackEnd: the test is the order-server client (IMainView) of
     // trader 1001, so it places orders and receives the answers to what the panel sends over the same connection.
     [Collection("BackEnd")]
-    public class OrdersViewTests : IMainView
+    public class OrdersViewTests : TraderClient
     {
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-        private readonly BackEndFixture backEnd;
-        private readonly AutoResetEvent authenticated = new AutoResetEvent(false);
-        private readonly AutoResetEvent answered = new AutoResetEvent(false);
-        private readonly MainPresenter presenter;
-        private PlaceOrderAnswer answer;
-
-        public OrdersViewTests(BackEndFixture backEnd)
+        public OrdersViewTests(BackEndFixture backEnd) : base(backEnd)
         {
-            this.backEnd = backEnd;
-            MainForm.CurrentTraderId = "1001";
-            this.presenter = new MainPresenter(this);
-            this.presenter.ConnectAndAuthenticate(true);
-            Assert.True(this.authenticated.WaitOne(5000), "trader 1001 could not log in");
         }
 
         [Fact]
@@ -198,29 +186,5 @@ namespace M4.Tests
                 throw error;
             return texts;
         }
-
-        private static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
-
-        private static void Call(object o, string name, params object[] args)
-        {
-            o.GetType().GetMethod(name, Any).Invoke(o, args.Length == 0 ? null : args);
-        }
-
-        public IPAddress ServerAddress { get { return IPAddress.Loopback; } }
-        public int ServerPort { get { return this.backEnd.OrderPort; } }
-        public string TraderId { get { return "1001"; } }
-        public string TraderPassword { get { return "pass1001"; } }
-        public void SetTraderPassword(string password) { }
-        public void LogInfo(string fmt, params object[] args) { }
-        public void LogError(string fmt, params object[] args) { }
-        public void LogInfoOrder(PlaceOrderAnswer a, params object[] args) { this.answer = a; this.answered.Set(); }
-        public void HandleConnectionLost() { }
-        public void HandleAuthenticated() { this.authenticated.Set(); }
-        public void HandleAuthenticationFailed() { }
-        public void HandleOrderFilledNotification(OrderInfo info) { }
-        public void HandleChangePwd(ChangePWDAnswer ans) { }
     }
 }
