@@ -226,7 +226,7 @@ public static class StringTable
         {2108541450, "Date"}, {2108541465, "Code"}, {2108541475, "Buy Price"}, {2108541488, "Open Price"}, {2108541499, "Amount"},
         {2108541519, "Edit"}, {2108541546, "Refresh"}, {2108541564, "Chart"}, {2108541580, "HistoryView"}, {2108541596, "Margin"},
         {2108541637, "Profit"}, {2108541654, "BuyPrice"}, {2108541673, "Margin"}, {2108541690, "PL"}, {2108541699, "ExchangeMiddle"},
-        {2108541712, "Close Price"}, {2108541779, "Side"}, {2108541834, "ScreenerView"}, {2108541859, "Close Order"},
+        {2108541712, "Sell Price"}, {2108541779, "Side"}, {2108541834, "ScreenerView"}, {2108541859, "Close Order"},
         {2108541879, "ConfirmMenuItem"}, {2108542083, "Settings"}, {2108542095, "Script"}, {2108542107, "Start"},
         {2108542120, "AutoStart"}, {2108542132, "ScriptOnly"}, {2108542154, "Status"}, {2108542184, "Volume"}, {2108542201, "Time"},
         {2108542354, "WindowsDefault"}, {2108542441, "Office2007Blue"}, {2108542462, "Office2007Black"}, {2108542466, "Start"},

@@ -1,5 +1,6 @@
 // Stand-in for the Trade > Order ticket dialog: a new order (symbol, side, quantity, price, market or limit).
-// A market order goes out as TradeType.Buy / TradeType.Sell, a limit order as TradeType.LimitOrder.
+// A market order goes out as TradeType.Buy / TradeType.Sell, a limit order as TradeType.LimitOrder; an optional take profit
+// and stop loss (empty = 0 = none) go with it.
 using System;
 using System.Globalization;
 using System.Windows.Forms;
@@ -12,6 +13,8 @@ public class OrderTicketDialog : Form
     internal TextBox QuantityBox;
     internal TextBox PriceBox;
     internal ComboBox TypeBox;
+    internal TextBox TakeProfitBox;
+    internal TextBox StopLossBox;
     internal Button OkButton;
     internal Button DismissButton;
 
@@ -38,19 +41,26 @@ public class OrderTicketDialog : Form
         this.TypeBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
         this.TypeBox.Items.AddRange(new object[] { "Market", "Limit" });
         this.TypeBox.SelectedIndex = 0;
+        this.TakeProfitBox = new TextBox();
+        this.StopLossBox = new TextBox();
         this.OkButton = new Button { Text = "Place" };
         this.OkButton.Click += new EventHandler(this.OnOkClick);
         this.DismissButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
         DialogLayout.Build(this, "Order ticket", new object[]
             {
                 "Symbol", this.SymbolBox, "Side", this.SideBox, "Quantity", this.QuantityBox, "Order type", this.TypeBox,
-                "Limit price", this.PriceBox
+                "Limit price", this.PriceBox, "Take profit", this.TakeProfitBox, "Stop loss", this.StopLossBox
             }, this.OkButton, this.DismissButton);
     }
 
     private bool IsLimit
     {
         get { return this.TypeBox.SelectedIndex == 1; }
+    }
+
+    private static decimal Level(TextBox box)
+    {
+        return box.Text.Trim().Length == 0 ? 0m : decimal.Parse(box.Text, CultureInfo.CurrentCulture);
     }
 
     public void SetSymbol(string symbol)
@@ -66,15 +76,23 @@ public class OrderTicketDialog : Form
         order.OrderType = side;
         order.Quantity = int.Parse(this.QuantityBox.Text, CultureInfo.CurrentCulture);
         order.Price = this.IsLimit ? decimal.Parse(this.PriceBox.Text, CultureInfo.CurrentCulture) : 0m;
+        order.TP = Level(this.TakeProfitBox);
+        order.SL = Level(this.StopLossBox);
         order.OrderTypeReal = this.IsLimit ? TradeType.LimitOrder : side == BuySell.Buy ? TradeType.Buy : TradeType.Sell;
         order.AcceptedAd = DateTime.Now;
         return order;
     }
 
+    private static bool TryLevel(TextBox box, out decimal level)
+    {
+        level = 0m;
+        return box.Text.Trim().Length == 0 || decimal.TryParse(box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out level) && level >= 0m;
+    }
+
     private void OnOkClick(object sender, EventArgs e)
     {
         int quantity;
-        decimal price;
+        decimal price, tp, sl;
         string error = null;
         if (this.SymbolBox.Text.Trim().Length == 0)
         {
@@ -87,6 +105,10 @@ public class OrderTicketDialog : Form
         else if (this.IsLimit && (!decimal.TryParse(this.PriceBox.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out price) || price <= 0m))
         {
             error = "A limit order needs a price above 0.";
+        }
+        else if (!TryLevel(this.TakeProfitBox, out tp) || !TryLevel(this.StopLossBox, out sl))
+        {
+            error = "Take profit and stop loss must be empty or a number of 0 or more.";
         }
         if (error != null)
         {

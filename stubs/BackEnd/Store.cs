@@ -55,6 +55,7 @@ static class Store
     public static readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
     public static readonly List<Order> Orders = new List<Order>();
     public static event Action<string, OrderInfo> Filled;
+    static readonly List<Order> closes = new List<Order>();
     static string accountsFile;
 
     public static IEnumerable<string[]> ReadData(string file)
@@ -156,7 +157,7 @@ static class Store
         o.Closed = DateTime.Now;
         o.State = OrderState.Closed;
         o.CloseReason = reason;
-        Filled?.Invoke(o.Trader, Info(o, o.Side == BuySell.Buy ? TradeType.Sell : TradeType.Buy, o.ClosePrice));
+        closes.Add(o); // its fill goes out at the end of Match: a client's close is answered first
     }
 
     public static void Match()
@@ -179,5 +180,8 @@ static class Store
             else if (o.SL > 0 && (buy ? bid <= o.SL : ask >= o.SL))
                 Close(o, "SL");
         }
+        foreach (Order o in closes)
+            Filled?.Invoke(o.Trader, Info(o, o.Side == BuySell.Buy ? TradeType.Sell : TradeType.Buy, o.ClosePrice));
+        closes.Clear();
     }
 }

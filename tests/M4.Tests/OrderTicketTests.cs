@@ -139,7 +139,7 @@ namespace M4.Tests
         }
 
         [Fact]
-        public void AMarketSellIsConfirmedWithItsFillAndALimitFarFromThePriceStaysWorking()
+        public void AMarketSellWithTpAndSlIsConfirmedWithItsFillAndALimitFarFromThePriceStaysWorking()
         {
             using (MainForm form = LoggedIn(backEnd, "1002", "pass1002"))
             {
@@ -147,11 +147,13 @@ namespace M4.Tests
                 {
                     F<ComboBox>(t, "SideBox").SelectedItem = BuySell.Sell;
                     F<TextBox>(t, "QuantityBox").Text = "3";
+                    F<TextBox>(t, "TakeProfitBox").Text = "0.5";
+                    F<TextBox>(t, "StopLossBox").Text = "2";
                 });
                 Assert.Equal(StringTable.Get(2108525895), texts[0]);
                 string ticket = Regex.Match(texts[1], @"^Order (\d+) filled: Sell 3 EURUSD at 1\.\d+$").Groups[1].Value;
                 DataGridViewRow order = Rows(form.OrdersView, "OrdersGrid").Single(r => r.Cells[2].Value.Equals(ticket));
-                Assert.Equal("sell 3", order.Cells[5].Value + " " + order.Cells[6].Value);
+                Assert.Equal("sell 3 2 0.5", string.Join(" ", order.Cells[5].Value, order.Cells[6].Value, order.Cells[8].Value, order.Cells[9].Value));
                 Assert.Single(Rows(form.PositionsView, "OrderGrid"), r => r.Cells[2].Value.Equals(ticket));
 
                 texts = Place(form, t =>
@@ -185,7 +187,7 @@ namespace M4.Tests
         }
 
         [Fact]
-        public void TheTicketRefusesABadQuantityALimitWithoutPriceAndNoSymbol()
+        public void TheTicketRefusesABadQuantityALimitWithoutPriceNoSymbolAndABadStopLoss()
         {
             using (OrderTicketDialog dialog = new OrderTicketDialog(null))
             {
@@ -198,10 +200,15 @@ namespace M4.Tests
                     F<ComboBox>(dialog, "TypeBox").SelectedIndex = type;
                     Modal.Click(F<Button>(dialog, "OkButton"));
                 };
+                Func<string, Action> stopLoss = level => delegate
+                {
+                    F<TextBox>(dialog, "StopLossBox").Text = level;
+                    entry("EURUSD", "2", "", 0)();
+                };
                 DialogResult result = DialogResult.None;
                 List<string> messages = Modal.Run(dialog, () => result = dialog.ShowDialog(), entry("EURUSD", "", "", 0), entry("EURUSD", "ab", "", 0),
-                    entry("EURUSD", "0", "", 0), entry("EURUSD", "2.5", "", 0), entry("EURUSD", "2", "x", 1), entry(" ", "2", "", 0), entry("EURUSD", "2", "", 0));
-                Assert.Equal("quantity quantity quantity quantity price symbol", string.Join(" ", messages.Select(m => Regex.Match(m, "quantity|price|symbol").Value)));
+                    entry("EURUSD", "0", "", 0), entry("EURUSD", "2.5", "", 0), entry("EURUSD", "2", "x", 1), entry(" ", "2", "", 0), stopLoss("-1"), stopLoss("x"), stopLoss(""));
+                Assert.Equal("quantity quantity quantity quantity price symbol loss loss", string.Join(" ", messages.Select(m => Regex.Match(m, "quantity|price|symbol|loss").Value)));
                 Assert.Equal(DialogResult.OK, result);
             }
         }
