@@ -615,7 +615,15 @@ namespace AxSTOCKCHARTXLib
                 };
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    document.Print();
+                    try
+                    {
+                        document.Print();
+                    }
+                    catch (InvalidPrinterException ex)
+                    {
+                        // Reported as the print setup (PageSetupDialog) reports it: "No printers are installed."
+                        MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
             }
         }
@@ -847,11 +855,44 @@ namespace AxSTOCKCHARTXLib
             {
                 int y = GetYPixel(panel, v);
                 e.Graphics.FillRectangle(Brushes.Yellow, PlotWidth + 1, y - Font.Height / 2, RightDrawingSpacePixels - 2, Font.Height);
-                e.Graphics.DrawString(ValueText(v), Font, Brushes.Black, PlotWidth + 2, y - Font.Height / 2);
+                e.Graphics.DrawString(ValueText(v, DataDecimals(panel)), Font, Brushes.Black, PlotWidth + 2, y - Font.Height / 2);
             }
         }
 
-        private string ValueText(double v) => (YScaleMinTick > 0 ? Math.Round(v / YScaleMinTick) * YScaleMinTick : v).ToString("0.####", CultureInfo.CurrentCulture);
+        // Price labels are written with the data's own precision, not rounded to YScaleMinTick.
+        private static string ValueText(double v, int decimals) => v.ToString("F" + decimals, CultureInfo.CurrentCulture);
+
+        private static int LabelY(Axis a, int k) => a.R.Bottom - 4 - k * (a.R.Height - 8) / 4;
+
+        // The fewest decimals, at most the data's own, that tell the five scale labels of the axis apart.
+        private static int LabelDecimals(Axis a, int most)
+        {
+            double[] v = Enumerable.Range(0, 5).Select(k => a.V(LabelY(a, k))).ToArray();
+            int d = 0;
+            while (d < most && v.Select(x => Math.Round(x, d)).Distinct().Count() < v.Length)
+            {
+                d++;
+            }
+            return d;
+        }
+
+        // Decimals of the panel's visible values (at most 8: past that a double carries noise, not data).
+        private int DataDecimals(int panel)
+        {
+            int most = 0;
+            foreach (Series x in s.Series.Where(x => x.Panel == panel))
+            {
+                for (int i = FirstVisibleRecord; i <= LastVisibleRecord && i <= x.Values.Count; i++)
+                {
+                    double v = x.Values[i - 1];
+                    while (v != NoValue && most < 8 && Math.Abs(v - Math.Round(v, most)) > 1e-9 * Math.Max(1, Math.Abs(v)))
+                    {
+                        most++;
+                    }
+                }
+            }
+            return most;
+        }
 
         private void Render(Graphics g)
         {
@@ -879,14 +920,15 @@ namespace AxSTOCKCHARTXLib
                 foreach (int p in Panels())
                 {
                     Axis a = AxisOf(p);
+                    int decimals = LabelDecimals(a, DataDecimals(p));
                     for (int k = 0; k <= 4; k++)
                     {
-                        int y = a.R.Bottom - 4 - k * (a.R.Height - 8) / 4;
+                        int y = LabelY(a, k);
                         if (YGrid)
                         {
                             g.DrawLine(grid, 0, y, w, y);
                         }
-                        g.DrawString(ValueText(a.V(y)), Font, text, w + 2, y - Font.Height / 2);
+                        g.DrawString(ValueText(a.V(y), decimals), Font, text, w + 2, y - Font.Height / 2);
                     }
                     if (HorizontalSeparators)
                     {
