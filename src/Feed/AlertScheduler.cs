@@ -1,4 +1,4 @@
-// Stand-in for the program's own data scheduler: loads bar history from the back end, polls it for new bars
+// The data scheduler: loads bar history from the back end, polls it for new bars
 // and ticks while feeds are subscribed, and shows the message log (time, severity, text).
 using System;
 using System.Collections.Generic;

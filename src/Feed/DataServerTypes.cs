@@ -1,4 +1,4 @@
-// Stand-in for the program's data-server contracts (M4.DataServer): bar periodicity and the live tick.
+// The data-server contracts (M4.DataServer): bar periodicity and the live tick.
 namespace M4.DataServer
 {
     public enum Periodicity

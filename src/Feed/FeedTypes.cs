@@ -1,4 +1,4 @@
-// Stand-in for the program's own chart-request and feed types: requests, data sources, the feed interface,
+// The chart-request and feed types: requests, data sources, the feed interface,
 // the monitor's message log and the UI-thread helper.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the program's own monitor panel: the scheduler docked on the left of MainForm, which also opens,
+// The monitor panel: the scheduler docked on the left of MainForm, which also opens,
 // finds and updates the chart documents for chart requests.
 using System;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for File > Change password: the new password typed twice; empty or different entries are refused.
+// The File > Change password dialog: the new password typed twice; empty or different entries are refused.
 using System;
 using System.Windows.Forms;
 

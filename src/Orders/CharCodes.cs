@@ -1,4 +1,4 @@
-// Stand-in for the program's character helpers: number checks for text input and character codes for separators.
+// The character helpers: number checks for text input and character codes for separators.
 using System.Globalization;
 
 public static class CharCodes

@@ -1,4 +1,4 @@
-// Stand-in for the program's configuration loader: re-reads the appSettings section of M4.exe.config, so the
+// The configuration loader: re-reads the appSettings section of M4.exe.config, so the
 // views' next back-end query uses the file's current values.
 using System.Configuration;
 

@@ -1,4 +1,4 @@
-// Stand-in for the program's number helpers: grid cell values to rounded doubles / decimals (0 when not a number).
+// The number helpers: grid cell values to rounded doubles / decimals (0 when not a number).
 using System;
 using System.Globalization;
 

@@ -1,4 +1,4 @@
-// Stand-in for the program's grid control used by the orders views: a double-buffered DataGridView whose rows
+// The grid control of the orders views: a double-buffered DataGridView whose rows
 // are written in white (the views paint their grids black and leave the cell text at the designer's black).
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the login dialog: server host/port (defaults from settings), trader id and password. Login hands them
+// The login dialog: server host/port (defaults from settings), trader id and password. Login hands them
 // to MainForm (IMainView setters) and asks its presenter to connect and authenticate (a refusal comes back as a
 // message from the presenter); DelayTimer waits for MainForm.IsAuthenticated (HandleAuthenticated hides this dialog)
 // and gives the Login button back after 3 s without it. Reconnect mode logs in with the current values on showing.

@@ -1,4 +1,4 @@
-// Stand-in for the order form the Orders panel opens for "Open Market": the same fields as OrderTicketForm.
+// The order form the Orders panel opens for "Open Market": the same fields as OrderTicketForm.
 public class ModifyOrderForm : OrderTicketForm
 {
     public ModifyOrderForm()

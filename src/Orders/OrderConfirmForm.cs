@@ -1,4 +1,4 @@
-// Stand-in for the order confirmation dialog: shows the order server's answer (MessageLabel); ConfirmButton
+// The order confirmation dialog: shows the order server's answer (MessageLabel); ConfirmButton
 // closes it with OK (MainForm enables it when the fill arrives).
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the Trade > Order ticket dialog: a new order (symbol, side, quantity, price, market or limit).
+// The Trade > Order ticket dialog: a new order (symbol, side, quantity, price, market or limit).
 // A market order goes out as TradeType.Buy / TradeType.Sell, a limit order as TradeType.LimitOrder; an optional take profit
 // and stop loss (empty = 0 = none) go with it.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the order form the Orders panel opens on a row (Open Limit, double-click): shows the applied
+// The order form the Orders panel opens on a row (Open Limit, double-click): shows the applied
 // symbol, quantity, price, side, ticket and order type, lets the user edit them and returns the edited order.
 using System;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Stand-in for the program's own alert-panel parts: the saved-set list, the per-symbol load callback, the grid's
+// The alert panel's parts: the saved-set list, the per-symbol load callback, the grid's
 // column and cell types and the two dialogs AlertsPanel opens.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
-// Stand-in for the "modulusfe platform" web-service proxy: keeps each user-data value in a file under the user's
-// application data folder, keyed by the three account strings and the key.
+// Stand-in for the maker's "modulusfe platform" web service, reached through the proxy M4.modulusfe.platform.Service:
+// keeps each user-data value in a file under the user's application data folder, keyed by the three account strings
+// and the key.
 using System;
 using System.IO;
 
