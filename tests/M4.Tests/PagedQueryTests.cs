@@ -16,7 +16,7 @@ namespace M4.Tests
             this.trades = Trades.Make(backEnd);
         }
 
-        // Sets the radio and the pickers (checked: s/e start/end, x/y exit start/end), clicks Search; returns warnings, grid tickets.
+        // Sets the radio and the pickers (checked: s/e start/end, x/y exit start/end), clicks Search; returns the warnings, else the grid tickets.
         private static string Search(PagedQueryForm form, bool range, string check, int start, int end, int exitStart, int exitEnd)
         {
             Modal.Field<RadioButton>(form, range ? "rangeRadio" : "singleDayRadio").Checked = true;
@@ -29,9 +29,8 @@ namespace M4.Tests
                 picker.Checked = check.Contains("sexy"[i]);
             }
             DataGridView grid = Modal.Field<DataGridView>(form, "resultGrid");
-            grid.DataSource = null;
             string warnings = string.Join("|", Modal.Run(form, () => Trades.Call(form, "SearchButton_Click", form, EventArgs.Empty)));
-            return warnings + (grid.DataSource == null ? string.Empty : "rows:" + string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Id"].Value)));
+            return warnings.Length > 0 ? warnings : "rows:" + string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Id"].Value));
         }
 
         [Fact]
@@ -51,6 +50,7 @@ namespace M4.Tests
                 Assert.Empty(range.Split(':', ',').Intersect(new[] { trades.Open, trades.Working }));
 
                 DataGridView grid = Modal.Field<DataGridView>(form, "resultGrid");
+                Assert.Equal(new[] { "Ticket", "Order", "Opened", "Closed", "Result" }, grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
                 int index = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Id"].Value == trades.Closed).Index;
                 string[] detail = null;
                 Modal.Run(form, () => Trades.Call(form, "ResultGrid_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, index)), () =>

@@ -790,7 +790,7 @@ public sealed class PagedQueryForm : Form
         try
         {
             string[] lines = FetchPageRows(account, startDate, endDate);
-            DataTable table = gridTemplate.Copy();
+            DataTable table = gridTemplate;
             table.Rows.Clear();
             if (lines.Length > 0 && lines[0] != StringTable.Get(2108546374) && lines[0] != "0")
             {
@@ -820,7 +820,7 @@ public sealed class PagedQueryForm : Form
         try
         {
             string[] lines = FetchRangeRows(account, startDate, endDate, exitStartDate, exitEndDate);
-            DataTable table = gridTemplate.Copy();
+            DataTable table = gridTemplate;
             table.Rows.Clear();
             if (lines.Length > 0 && lines[0] != StringTable.Get(2108546374) && lines[0] != "0")
             {
