@@ -118,7 +118,7 @@ namespace Microsoft.Reporting.WinForms
             foreach (string name in this.localReport.DataSources.Select(s => s.Name).Distinct())
             {
                 object value = this.localReport.DataSources.Last(s => s.Name == name).Value;
-                if (value == null)
+                if (value == null || this.localReport.Parameters.Any(p => p.Name == "Hide" + name && p.Value == "True"))
                 {
                     continue;
                 }

@@ -114,6 +114,7 @@ namespace M4.Tests
                 Assert.Equal(closed, (decimal)summary["ClosedPL"]);
                 Assert.Equal(25000m + closed, decimal.Parse((string)summary["Balance"], System.Globalization.CultureInfo.InvariantCulture));
                 string parameters = string.Join(" ", Modal.Field<System.Collections.Generic.List<ReportParameter>>(report, "Parameters").Select(p => p.Name + "=" + p.Value));
+                Assert.Equal(new[] { "Section1", "Section2", "Section4", "Section5" }, Modal.Field<FlowLayoutPanel>(Modal.Field<ReportViewer>(form, "reportViewer1"), "sectionPanel").Controls.OfType<Label>().Select(l => l.Text));
                 Assert.Contains("HideSection3=True HideSection4=False HideSection5=False TraderId=1002 AccountName= StartDate="
                     + DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd") + " EndDate=" + DateTime.Today.ToString("yyyy-MM-dd"), parameters);
 
