@@ -82,7 +82,7 @@ public sealed class InputDialog : NForm
 		{
 			text = string.Empty;
 		}
-		this.AmountBox.SelectedText += text;
+		this.AmountBox.SelectedText = text;
 		e.Handled = true;
 	}
 	/// <summary> Resets a non numeric amount when the form closes. </summary>
