@@ -58,9 +58,15 @@ public class OrderTicketDialog : Form
         get { return this.TypeBox.SelectedIndex == 1; }
     }
 
-    private static decimal Level(TextBox box)
+    // A take-profit / stop-loss box: 0 (none) when empty, null when not a number of 0 or more.
+    private static decimal? Level(TextBox box)
     {
-        return box.Text.Trim().Length == 0 ? 0m : decimal.Parse(box.Text, CultureInfo.CurrentCulture);
+        decimal level;
+        if (box.Text.Trim().Length == 0)
+        {
+            return 0m;
+        }
+        return decimal.TryParse(box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out level) && level >= 0m ? level : (decimal?)null;
     }
 
     public void SetSymbol(string symbol)
@@ -76,23 +82,17 @@ public class OrderTicketDialog : Form
         order.OrderType = side;
         order.Quantity = int.Parse(this.QuantityBox.Text, CultureInfo.CurrentCulture);
         order.Price = this.IsLimit ? decimal.Parse(this.PriceBox.Text, CultureInfo.CurrentCulture) : 0m;
-        order.TP = Level(this.TakeProfitBox);
-        order.SL = Level(this.StopLossBox);
+        order.TP = Level(this.TakeProfitBox).Value;
+        order.SL = Level(this.StopLossBox).Value;
         order.OrderTypeReal = this.IsLimit ? TradeType.LimitOrder : side == BuySell.Buy ? TradeType.Buy : TradeType.Sell;
         order.AcceptedAd = DateTime.Now;
         return order;
     }
 
-    private static bool TryLevel(TextBox box, out decimal level)
-    {
-        level = 0m;
-        return box.Text.Trim().Length == 0 || decimal.TryParse(box.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out level) && level >= 0m;
-    }
-
     private void OnOkClick(object sender, EventArgs e)
     {
         int quantity;
-        decimal price, tp, sl;
+        decimal price;
         string error = null;
         if (this.SymbolBox.Text.Trim().Length == 0)
         {
@@ -106,7 +106,7 @@ public class OrderTicketDialog : Form
         {
             error = "A limit order needs a price above 0.";
         }
-        else if (!TryLevel(this.TakeProfitBox, out tp) || !TryLevel(this.StopLossBox, out sl))
+        else if (Level(this.TakeProfitBox) == null || Level(this.StopLossBox) == null)
         {
             error = "Take profit and stop loss must be empty or a number of 0 or more.";
         }
