@@ -129,6 +129,11 @@ public static class DockManager
         worker.RunWorkerCompleted += (s, e) =>
         {
             p.Close();
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, p.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             done();
         };
         worker.RunWorkerAsync();
