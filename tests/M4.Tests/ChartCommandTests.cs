@@ -203,6 +203,14 @@ namespace M4.Tests
                 Assert.Equal(objects + 1, ax.GetObjectCount(ObjectType.otAll));
                 Assert.Equal(0, ax.GetPanelBySeriesName("Simple Moving Average"));
                 Assert.Equal(-1, ax.GetPanelBySeriesName("Weighted Moving Average"));
+
+                // The menu of a right-clicked drawing offers to delete it and does.
+                Mouse(ax, "OnMouseDown", MouseButtons.Right, 120, 105);
+                ToolStripItem entry = Modal.Field<NContextMenu>(chart, "ChartContextMenu").Items.Cast<ToolStripItem>().Single();
+                Assert.Equal("Delete Object", entry.Text);
+                entry.PerformClick();
+                Assert.Equal(objects, ax.GetObjectCount(ObjectType.otAll));
+                Assert.Empty(chart.GetLineStudies());
             }
         }
 
@@ -227,6 +235,7 @@ namespace M4.Tests
                 Documents(form).RemoveDocument(Documents(form).ActiveDocument);
                 Assert.False(subscribed());
                 Assert.Empty(Documents(form).Documents);
+                Assert.True(chart.IsDisposed);
             }
         }
 

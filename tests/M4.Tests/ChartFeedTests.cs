@@ -233,6 +233,19 @@ namespace M4.Tests
                 Assert.Equal(1, chart.ChartRequestState.Interval);
                 Assert.Equal("EURUSD 1 Daily", Documents(form).ActiveDocument.Text);
                 AssertShows(chart, Served("EURUSD", "Daily", 1, 200));
+
+                // Each minute entry loads the bars its text names.
+                NCommand periods = Modal.Field<NCommand>(chart, "periodicityCommand");
+                int shown = 1;
+                foreach (int interval in new[] { 5, 15 })
+                {
+                    NCommand entry = periods.Commands.First(c => c.Properties.Text == interval + "-Minute");
+                    typeof(NCommand).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, null);
+                    Pump(() => chart.ChartRequestState.Periodicity == Periodicity.Minutely && chart.ChartRequestState.Interval != shown, 20);
+                    Assert.Equal(interval, chart.ChartRequestState.Interval);
+                    Assert.Equal("EURUSD " + interval + " Minutely", Documents(form).ActiveDocument.Text);
+                    shown = interval;
+                }
             }
         }
     }

@@ -233,7 +233,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       this.ChartContextMenu.Commands.AddRange(new NCommand[] {
             this.SaveChartCommand});
-      this.SaveChartCommand.Properties.Text = "Add a horizontal line";
+      this.SaveChartCommand.Properties.Text = "Delete Object";
       // 
       // DrawingContextMenu
       // 
@@ -268,9 +268,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.twoMinuteCommand.Properties.Text = "2-Minute";
       this.twoMinuteCommand.Click += new CommandEventHandler(this.OnFiveMinutesClick);
       this.fiveMinuteCommand.Properties.Text = "5-Minute";
-      this.fiveMinuteCommand.Click += new CommandEventHandler(this.OnFifteenMinutesClick);
+      this.fiveMinuteCommand.Click += new CommandEventHandler(this.OnFiveMinutesClick);
       this.fifteenMinuteCommand.Properties.Text = "15-Minute";
-      this.fifteenMinuteCommand.Click += new CommandEventHandler(this.OnOneMinuteClick);
+      this.fifteenMinuteCommand.Click += new CommandEventHandler(this.OnFifteenMinutesClick);
       this.hourCommand.Properties.Text = "Hour";
       this.hourCommand.Click += new CommandEventHandler(this.OnOneHourClick);
       this.fourHourCommand.Properties.Text = "4-Hour";
@@ -802,6 +802,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           }
         }
         disposed = true;
+        base.Dispose(disposing);
       }
     }
 
@@ -900,17 +901,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // Write each series value in j-th column.
       for (int i = 1; i <= Chart.RecordCount; i++)
       {
-        string dateTime = Chart.FromJulianDate(Chart.GetJDate(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), i));
+        string dateTime = Chart.FromJulianDate(Chart.GetJDate(Chart.Symbol + StringTable.Get(2108553534), i));
         if (GetChartFileName().IndexOf("yyyyMMdd") > 0)
         {
           dateTime = dateTime.Substring(0, dateTime.IndexOf(StringTable.Get(2108549437)));
         }
         csv += dateTime + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553870), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553858), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553910), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553534), i)) + ",";
-        csv += Convert.ToString(Chart.GetValue(ChartRequestState.Source.Symbol + StringTable.Get(2108553899), i));
+        csv += Convert.ToString(Chart.GetValue(Chart.Symbol + StringTable.Get(2108553870), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(Chart.Symbol + StringTable.Get(2108553858), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(Chart.Symbol + StringTable.Get(2108553910), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(Chart.Symbol + StringTable.Get(2108553534), i)) + ",";
+        csv += Convert.ToString(Chart.GetValue(Chart.Symbol + StringTable.Get(2108553899), i));
 
         for (int j = 4; j <= seriesNames.Count - 2; j++)
         {
@@ -1022,7 +1023,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       var dashPos = Chart.Symbol.IndexOf("-");
       if (dashPos > -1)
       {
-        Chart.Symbol = Chart.Symbol.Substring(0, dashPos - 1);
+        Chart.Symbol = Chart.Symbol.Substring(0, dashPos);
       }
 
       /////////////////////
@@ -1031,12 +1032,16 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       excel.Visible = true;
 
       // InputBox for range of region.
-      Excel.Range region = (Excel.Range)excel.InputBox(
+      Excel.Range region = excel.InputBox(
           StringTable.Get(2108547434),
           StringTable.Get(2108551190),
           System.Type.Missing,
           System.Type.Missing, System.Type.Missing, System.Type.Missing,
-          System.Type.Missing, 8);
+          System.Type.Missing, 8) as Excel.Range;
+      if (region == null)
+      {
+        return;
+      }
 
       /////////////////////
       // Date format:
@@ -2330,7 +2335,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             foreach (QueuedBar queued in queuedBars)
             {
               OnBarReceived(queued.Symbol, queued.Periodicity, interval, queued.Bar, queued.IsNew);
-              if (IsDisposing == true) return;  // Chart no longer needed.
+              if (IsDisposing == true)          // Chart no longer needed.
+              {
+                updatesSuspended = false;
+                return;
+              }
             }
             queuedBars.Clear();                 // Delete bars.
             updatesSuspended = false;           // Enable updates.
@@ -2534,7 +2543,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       analysisBars.Clear();
 
       // Add data to array.
-      for (int i = 1; i < Chart.RecordCount; i++)
+      for (int i = 1; i <= Chart.RecordCount; i++)
       {
         var d = Chart.GetJDate(
                 Chart.Symbol + StringTable.Get(2108553534), i);
@@ -3024,6 +3033,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       y.oe(true);
       x = y;
 
+      curveFitRunning = true;
       DockManager.nx(x, RunCurveFitCore, () => { });
 
       selectedExperts = runner.wi; // store selected experts in chart object
@@ -3291,9 +3301,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           tweetUserNameLabel.Text = userName + StringTable.Get(2108545718);
         }
 
-        var xmlNodeList1 = xmlNode.SelectNodes("//status/text");
+        var xmlNodeList1 = xmlNode.SelectNodes("text");
         tweetMessage = xmlNodeList1.Item(0).InnerText;
-        var xmlNodeList2 = xmlNode.SelectNodes("//status/created_at");
+        var xmlNodeList2 = xmlNode.SelectNodes("created_at");
         tweetDate = xmlNodeList2.Item(0).InnerText;
 
         tweetsFlowPanel.Controls.Add(new PositionRowControl(tweetMessage, tweetDate));
