@@ -645,6 +645,7 @@ public sealed class TradeReportForm : Form
         try
         {
             this.reportViewer1.Clear();
+            this.reportViewer1.LocalReport.DataSources.Clear();
             if (this.ValidateInput())
             {
                 DateTime dateTime = Convert.ToDateTime(this.dtp1Start.Text);

@@ -103,7 +103,7 @@ namespace M4.Tests
                 Choose(form, -3, 0, "cbWuYou", "cbZhengLi", "cbChuChang", "cbzhiquan");
                 Trades.Call(form, "OnQueryClick", null, EventArgs.Empty);
                 LocalReport report = Modal.Field<ReportViewer>(form, "reportViewer1").LocalReport;
-                Func<string, DataRow[]> section = name => ((DataTable)report.DataSources.Last(s => s.Name == name).Value).Rows.Cast<DataRow>().ToArray();
+                Func<string, DataRow[]> section = name => ((DataTable)report.DataSources.Single(s => s.Name == name).Value).Rows.Cast<DataRow>().ToArray();
                 Func<string, string, string> row = (name, ticket) => string.Join("|", section(name).Single(r => (string)r["TicketID"] == ticket).ItemArray.Skip(2));
                 Assert.Matches(@"^EURUSD\|Buy\|1\|1\.\d+\|1\.\d+\|0\|0\|[\d: -]+\|-?[\d.]+\|Closed\|Market$", row("Section1", trades.Closed));
                 Assert.Matches(@"^EURUSD\|3\|0\.5\d*\|[\d.]+\|[\d: -]+\|Limit$", row("Section2", trades.Working));
