@@ -41,11 +41,11 @@ namespace M4.Tests
                 IntPtr handle = form.Handle;
                 Trades.Call(form, "PagedQueryForm_Load", form, EventArgs.Empty);
                 Modal.Field<TextBox>(form, "accountTextBox").Text = Trades.Trader;
-                string single = Search(form, false, "", 0, 0, 0, 0);
+                string single = Search(form, false, "", -1, -1, 0, 0);
                 Assert.Subset(new HashSet<string>(single.Split(':', ',')), new HashSet<string> { trades.Closed, trades.Open, trades.Working });
-                Assert.Equal("rows:", Search(form, false, "", -1, -1, 0, 0));
-                Assert.Equal("rows:", Search(form, true, "", 0, 0, -2, -1));
-                string range = Search(form, true, "", 0, 0, 0, 0);
+                Assert.Equal("rows:", Search(form, false, "se", -1, -1, 0, 0));
+                Assert.Equal("rows:", Search(form, true, "xy", 0, 0, -2, -1));
+                string range = Search(form, true, "", -1, -1, -2, -1);
                 Assert.Contains(trades.Closed, range.Split(':', ','));
                 Assert.Empty(range.Split(':', ',').Intersect(new[] { trades.Open, trades.Working }));
 
@@ -80,6 +80,19 @@ namespace M4.Tests
                 Assert.StartsWith("rows:", Search(form, false, "xy", 0, 0, 0, -1));
                 Assert.StartsWith("rows:", Search(form, false, "e", 1, 0, 0, 0));
                 Assert.StartsWith("rows:", Search(form, true, "sexy", -1, 0, -1, 0));
+
+                string url = M4.Properties.Settings.Default.BackEndUrl;
+                M4.Properties.Settings.Default["BackEndUrl"] = "http://127.0.0.1:1/";
+                try
+                {
+                    string down = Assert.ThrowsAny<System.Net.WebException>(() => new HttpRequester().Get("history")).Message;
+                    Assert.Equal(down, Search(form, false, "", 0, 0, 0, 0));
+                    Assert.Equal(down, Search(form, true, "", 0, 0, 0, 0));
+                }
+                finally
+                {
+                    M4.Properties.Settings.Default["BackEndUrl"] = url;
+                }
             }
         }
     }

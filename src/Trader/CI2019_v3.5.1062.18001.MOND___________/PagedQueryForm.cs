@@ -511,6 +511,7 @@ public sealed class PagedQueryForm : Form
                 DetailForm detailForm = new DetailForm();
                 detailForm.RecordId = recordId;
                 detailForm.ShowDialog();
+                detailForm.Dispose();
             }
         }
         catch (Exception)
@@ -667,16 +668,16 @@ public sealed class PagedQueryForm : Form
 
             if (singleDayRadio.Checked)
             {
-                string startDate = dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594));
-                string endDate = dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594));
+                string startDate = dateStartPicker.Checked ? dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string endDate = dateEndPicker.Checked ? dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
                 LoadSingleDayResults(accountTextBox.Text.Trim(), startDate, endDate);
             }
             else if (rangeRadio.Checked)
             {
-                string startDate = dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594));
-                string endDate = dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594));
-                string exitStartDate = exitStartPicker.Value.Date.ToString(StringTable.Get(2108506594));
-                string exitEndDate = exitEndPicker.Value.Date.ToString(StringTable.Get(2108506594));
+                string startDate = dateStartPicker.Checked ? dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string endDate = dateEndPicker.Checked ? dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string exitStartDate = exitStartPicker.Checked ? exitStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string exitEndDate = exitEndPicker.Checked ? exitEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
                 LoadRangeResults(accountTextBox.Text.Trim(), startDate, endDate, exitStartDate, exitEndDate);
             }
         }
@@ -762,9 +763,10 @@ public sealed class PagedQueryForm : Form
             string response = new HttpRequester().Get(url);
             return response.Split(new string[] { StringTable.Get(2108552590) }, StringSplitOptions.RemoveEmptyEntries);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return null;
+            MessageBox.Show(ex.Message, StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return new string[0];
         }
     }
 
@@ -779,9 +781,10 @@ public sealed class PagedQueryForm : Form
             string response = new HttpRequester().Get(url);
             return response.Split(new string[] { StringTable.Get(2108552590) }, StringSplitOptions.RemoveEmptyEntries);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return null;
+            MessageBox.Show(ex.Message, StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return new string[0];
         }
     }
 
