@@ -2555,8 +2555,9 @@ public sealed partial class MainForm : NForm, IMainView
                 Presenter.ChangePWD(TraderId, dialog.GetNewPassword());
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, StringTable.Get(2108525265), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
 
@@ -2574,8 +2575,9 @@ public sealed partial class MainForm : NForm, IMainView
             request.BarCount = 200;
             OpenChart(request);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, StringTable.Get(2108525265), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
 
@@ -2832,7 +2834,7 @@ public sealed partial class MainForm : NForm, IMainView
         if (!System.IO.File.Exists(filetolaod))
             return;
         System.Collections.Generic.List<string> contentRows = new System.Collections.Generic.List<string>();
-        System.IO.StreamReader strgy = new System.IO.StreamReader(filetolaod);
+        System.IO.StreamReader strgy = new System.IO.StreamReader(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(filetolaod)));
         int tag = -1;
         while (!strgy.EndOfStream)
         {
@@ -3347,6 +3349,7 @@ public sealed partial class MainForm : NForm, IMainView
                 }
                 else
                 {
+                    messageCode = string.Empty;
                     messageText = args[0].ToString();
                 }
             }
@@ -3412,7 +3415,7 @@ public sealed partial class MainForm : NForm, IMainView
     {
         try
         {
-            LogFormatted(answer.Message, args);
+            LogFormatted("{0}", new object[] { answer.Message });
             lastPlaceOrderAns = new PlaceOrderAnswer();
             lastPlaceOrderAns.OrderInfo = new OrderInfo();
             lastPlaceOrderAns.OrderInfo.Symbol = answer.OrderInfo.Symbol;
