@@ -1,5 +1,5 @@
-// The configuration loader: re-reads the appSettings section of M4.exe.config, so the
-// views' next back-end query uses the file's current values.
+// The configuration loader: re-reads the appSettings section of M4.exe.config. The back-end URL is a
+// typed setting (M4.Properties.Settings), read once, so an edited URL takes effect at the next start.
 using System.Configuration;
 
 public class ConfigLoader
