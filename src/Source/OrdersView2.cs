@@ -49,6 +49,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     private DataGridViewTextBoxColumn PriceColumn;
     private DataGridViewTextBoxColumn NotionalColumn;
     private DataGridViewTextBoxColumn StatusColumn;
+    private DataGridViewTextBoxColumn MarketPriceColumn;
+    private DataGridViewTextBoxColumn MarketValueColumn;
+    private DataGridViewTextBoxColumn ReturnColumn;
     private int selectedRowIndex;
     private string lastResult;
     private readonly CultureInfo usCulture = new CultureInfo(@"en-US");
@@ -127,6 +130,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.PriceColumn = new DataGridViewTextBoxColumn();
         this.NotionalColumn = new DataGridViewTextBoxColumn();
         this.StatusColumn = new DataGridViewTextBoxColumn();
+        this.MarketPriceColumn = new DataGridViewTextBoxColumn();
+        this.MarketValueColumn = new DataGridViewTextBoxColumn();
+        this.ReturnColumn = new DataGridViewTextBoxColumn();
         this.GridContextMenu = new ContextMenuStrip(this.components);
         this.OpenChartMenuItem = new ToolStripMenuItem();
         this.PlaceOrderMenuItem = new ToolStripMenuItem();
@@ -179,7 +185,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         style.SelectionForeColor = SystemColors.HighlightText;
         style.WrapMode = DataGridViewTriState.True;
         this.OrderGrid.ColumnHeadersDefaultCellStyle = style;
-        this.OrderGrid.Columns.AddRange(new DataGridViewColumn[] { this.OrderIdColumn, this.TicketColumn, this.OrderTypeColumn, this.TimeColumn, this.SymbolColumn, this.SideColumn, this.QuantityColumn, this.CumQtyColumn, this.LeavesQtyColumn, this.PriceColumn, this.NotionalColumn, this.StatusColumn });
+        this.OrderGrid.Columns.AddRange(new DataGridViewColumn[] { this.OrderIdColumn, this.TicketColumn, this.OrderTypeColumn, this.TimeColumn, this.SymbolColumn, this.SideColumn, this.QuantityColumn, this.CumQtyColumn, this.LeavesQtyColumn, this.PriceColumn, this.NotionalColumn, this.StatusColumn, this.MarketPriceColumn, this.MarketValueColumn, this.ReturnColumn });
         this.OrderGrid.ContextMenuStrip = this.GridContextMenu;
         style2.Alignment = DataGridViewContentAlignment.MiddleLeft;
         style2.BackColor = SystemColors.Window;
@@ -327,6 +333,18 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.StatusColumn.HeaderText = "Status";
         this.StatusColumn.Name = "colStatus";
         this.StatusColumn.ReadOnly = true;
+        this.MarketPriceColumn.HeaderText = "Market Price";
+        this.MarketPriceColumn.Name = "MarketPrice";
+        this.MarketPriceColumn.ReadOnly = true;
+        this.MarketPriceColumn.Visible = false;
+        this.MarketValueColumn.HeaderText = "Market Value";
+        this.MarketValueColumn.Name = "MarketValue";
+        this.MarketValueColumn.ReadOnly = true;
+        this.MarketValueColumn.Visible = false;
+        this.ReturnColumn.HeaderText = "Return";
+        this.ReturnColumn.Name = "Return";
+        this.ReturnColumn.ReadOnly = true;
+        this.ReturnColumn.Visible = false;
         this.AutoScaleDimensions = new SizeF(6f, 12f);
         this.AutoScaleMode = AutoScaleMode.Font;
         this.Controls.Add(this.MainPanel);
@@ -378,7 +396,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 string s = this.OrderGrid.Rows[info.RowIndex].Cells["sCode"].Value.ToString();
                 this.selectedRowIndex = info.RowIndex;
             }
-            else
+            else if (this.OrderGrid.SelectedRows.Count > 0)
             {
                 string text2 = this.OrderGrid.SelectedRows[0].Cells["sCode"].Value.ToString();
             }
@@ -423,8 +441,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
     }
 
@@ -513,7 +532,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
 
             }
         }
-        catch (Exception) { }
+        catch (Exception) { MessageBox.Show("Exception found in retreiving Order.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }
     }
     private void RefreshMarketData()
     {
@@ -525,7 +544,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in this.OrderGrid.Rows)
         {
-            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["Status"].Value));
+            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["colStatus"].Value));
             if ((code != OrderConverter.OrderState.Filled) && (code != OrderConverter.OrderState.Rejected) && (code != OrderConverter.OrderState.Cancelled))
             {
                 double num = 0.0;
@@ -598,7 +617,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         {
             string str = Convert.ToString(row.Cells["sCode"].Value);
             BuySell side = (row.Cells["colSide"].Value.ToString() == "Open") ? BuySell.Buy : BuySell.Sell;
-            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["Status"].Value));
+            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["colStatus"].Value));
             if ((code == OrderConverter.OrderState.PartiallyFilled) || (code == OrderConverter.OrderState.Filled))
             {
                 row.Cells["MarketPrice"].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(str, side));
@@ -673,14 +692,14 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         int i;
         for (i = 0; i <= OrderGrid.Rows.Count - 1; ++i)
         {
-            if (OrderGrid.Rows[i].Cells["colTime"].Value.ToString().ToLower() != key.ToLower())
+            if (OrderGrid.Rows[i].Cells["OrderId"].Value.ToString().ToLower() != key.ToLower())
                 continue;
 
             if (orgStatus != OrderConverter.OrderState.Unchanged)
-                OrderGrid.Rows[i].Cells["Status"].Value = OrderConverter.caj(orgStatus);
+                OrderGrid.Rows[i].Cells["colStatus"].Value = OrderConverter.caj(orgStatus);
 
             if (msg != string.Empty)
-                OrderGrid.Rows[i].Cells["colNotional"].Value = msg;
+                OrderGrid.Rows[i].Cells["sCode"].Value = msg;
 
             if (bs != OrderConverter.OrderAction.None)
                 OrderGrid.Rows[i].Cells["colSide"].Value = OrderConverter.caj(bs);
@@ -832,8 +851,9 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
     }
 

@@ -41,6 +41,14 @@ namespace M4.Tests
                 Call(view, "OpenChartMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal("EURUSD", M4.Properties.Settings.Default.Symbol);
 
+                string notional = Cells(view, sellLimit, "colNotional");
+                view.UpsertOrder(sellLimit.ToString(), OrdersView2.OrderConverter.OrderState.Cancelled, "EURUSD", DateTime.MinValue, OrdersView2.OrderConverter.OrderAction.None,
+                    0, 0, OrdersView2.OrderData.OrderKind.Normal, OrdersView2.OrderData.OrderSource.Manual, 0);
+                Assert.Equal("Cancelled|EURUSD|" + notional, Cells(view, sellLimit, "colStatus", "sCode", "colNotional"));
+                view.UpsertOrder("99999", OrdersView2.OrderConverter.OrderState.Unchanged, "GBPUSD", DateTime.Now, OrdersView2.OrderConverter.OrderAction.Buy,
+                    4, 1.5, OrdersView2.OrderData.OrderKind.Normal, OrdersView2.OrderData.OrderSource.Manual, 0);
+                Assert.Equal("GBPUSD|Open|4", Cells(view, 99999, "sCode", "colSide", "colQty"));
+
                 MainForm.CurrentTraderId = "1003";
                 view.LoadOrders("12344", "12344");
                 Assert.Empty(Rows(view));
