@@ -81,6 +81,7 @@ public sealed partial class OrdersView : UserControl,
         timer.Elapsed += this.OnRefreshElapsed;
         timer.SynchronizingObject = this;
         timer.Enabled = true;
+        this.components.Add(timer);
     }
 
     #endregion
@@ -454,9 +455,16 @@ public sealed partial class OrdersView : UserControl,
             if (!flag) continue;
 
             double num = 0.0;
-            DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544030)].Value);
-            DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544019)].Value);
+            double currentPrice = DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544030)].Value);
+            double price = DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544019)].Value);
             int quantity = (int) Math.Round((double) DecimalHelper.ToDecimal(dataGridViewRow.Cells[StringTable.Get(2108544007)].Value));
+            flag = currentPrice != 0.0 && price != 0.0;
+            if (flag)
+            {
+                num = Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108544881)].Value) == StringTable.Get(2108546305)
+                          ? currentPrice - price
+                          : price - currentPrice;
+            }
             flag = num > 0.0;
             if (flag)
             {
@@ -663,9 +671,15 @@ public sealed partial class OrdersView : UserControl,
             {
                 string text = this.OrdersGrid.Rows[hitTestInfo.RowIndex].Cells[StringTable.Get(2108551979)].Value.ToString();
                 this.contextRowIndex = hitTestInfo.RowIndex;
+                this.OrdersGrid.Rows[this.contextRowIndex].Selected = true;
             }
             else
             {
+                flag = this.OrdersGrid.SelectedRows.Count == 0;
+                if (flag)
+                {
+                    return;
+                }
                 string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value.ToString();
             }
             this.SelectSymbolMenuItem.Enabled = true;
@@ -700,9 +714,18 @@ public sealed partial class OrdersView : UserControl,
             this.OrdersGrid.Rows[this.contextRowIndex].Selected = true;
             string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
             string text2 = Convert.ToString(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value);
-            MessageBox.Show(StringTable.Get(2108544303) + text + StringTable.Get(2108544475) + text2 +
+            flag = (MessageBox.Show(StringTable.Get(2108544303) + text + StringTable.Get(2108544475) + text2 +
                                 StringTable.Get(2108555000), StringTable.Get(2108554610), MessageBoxButtons.OKCancel,
-                            MessageBoxIcon.Question);
+                            MessageBoxIcon.Question) == DialogResult.OK);
+            if (flag)
+            {
+                OrderInfo orderInfo = new OrderInfo();
+                orderInfo.Symbol = LocaleCodeMapper.ToShortCode(text2);
+                orderInfo.TicketId = Convert.ToInt32(text);
+                orderInfo.OrderTypeReal = MOMS.Comm.Common.TradeType.CancelOrder;
+                orderInfo.AcceptedAd = DateTime.Now;
+                this.presenter.PlaceOrder(orderInfo);
+            }
         }
     }
 
@@ -801,6 +824,7 @@ public sealed partial class OrdersView : UserControl,
         }
         catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, StringTable.Get(2108551105), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
 
@@ -938,6 +962,7 @@ public sealed partial class OrdersView : UserControl,
         }
         catch (Exception ex)
         {
+            MessageBox.Show(ex.Message, StringTable.Get(2108551105), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -45,6 +46,12 @@ namespace M4.Tests
                 Call(view, "OnChartMenuClick", null, EventArgs.Empty);
                 Assert.Equal("GBPUSD", M4.Properties.Settings.Default.Symbol);
                 M4.Properties.Settings.Default.Symbol = symbol;
+
+                Call(view, "ColorRows");
+                Assert.Equal(Color.Green, row.Cells["PL"].Style.ForeColor); // sold at 2.0, the market is below
+                Assert.Equal(new[] { "Close order " + second + " for GBPUSD?" }, Modal(() => Call(view, "OnConfirmClose", null, EventArgs.Empty), f => f.DialogResult = DialogResult.OK));
+                Assert.True(this.answered.WaitOne(5000));
+                Assert.Equal("CancelOrder " + second, this.answer.OrderInfo.OrderTypeReal + " " + this.answer.OrderInfo.Id);
             }
         }
 
@@ -66,6 +73,9 @@ namespace M4.Tests
                 Assert.NotEqual(ticket, this.answer.OrderInfo.Id);
                 Assert.Equal("LimitOrder EURUSD Sell 4 2.4", string.Join(" ", this.answer.OrderInfo.OrderTypeReal, this.answer.OrderInfo.Symbol,
                     this.answer.OrderInfo.OrderType, this.answer.OrderInfo.Quantity, this.answer.OrderInfo.Price));
+
+                Field<DataGridView>(view, "OrdersGrid").ClearSelection();
+                Assert.Single(Modal(() => Call(view, "OnOpenLimitClick", null, EventArgs.Empty), f => f.DialogResult = DialogResult.OK));
             }
         }
 
@@ -93,6 +103,15 @@ namespace M4.Tests
                 Assert.Equal("0.5 1.6", row.Cells["SL"].Value + " " + row.Cells["TP"].Value);
                 DataGridViewRow untouched = Rows(view).Single(r => Ticket(r) == other);
                 Assert.Equal("0 0", untouched.Cells["SL"].Value + " " + untouched.Cells["TP"].Value);
+
+                DataGridView grid = Field<DataGridView>(view, "OrdersGrid");
+                grid.FirstDisplayedScrollingRowIndex = untouched.Index;
+                Rectangle cell = grid.GetCellDisplayRectangle(4, untouched.Index, false);
+                Call(view, "OnGridMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, cell.X + 2, cell.Y + 2, 0));
+                Assert.True(untouched.Selected);
+                Assert.False(Field<ToolStripMenuItem>(view, "AttachTakeProfitMenuItem").Enabled);
+                grid.ClearSelection();
+                Call(view, "OnGridMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, -10, -10, 0));
             }
         }
 
