@@ -584,6 +584,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         }
         catch (Exception)
         {
+            MessageBox.Show("持仓请求出错(fc-00023)", "服务器出错", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
     }
 
