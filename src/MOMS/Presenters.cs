@@ -98,7 +98,15 @@ namespace MOMS.SampleClient.Presenters
                 client.Close();
                 throw new TimeoutException("no answer");
             }
-            client.EndConnect(pending);
+            try
+            {
+                client.EndConnect(pending);
+            }
+            catch (Exception)
+            {
+                client.Close();
+                throw;
+            }
             lock (sendLock)
             {
                 writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false));
