@@ -198,6 +198,8 @@ public sealed partial class OrdersView : UserControl,
         }
         catch (Exception ex2)
         {
+            MessageBox.Show(StringTable.Get(2108544508), StringTable.Get(2108554540), MessageBoxButtons.OK,
+                            MessageBoxIcon.Exclamation);
         }
     }
 
