@@ -44,8 +44,7 @@ public sealed class ProgramPickerDialog : NForm
 	public string PickProgram()
 	{
 		this.selectedProgram = string.Empty;
-		this.ShowDialog();
-		return this.selectedProgram;
+		return this.ShowDialog() == DialogResult.OK ? this.selectedProgram : string.Empty;
 	}
 	/// <summary> Fills the list with the programs found in the program folder. </summary>
 	private void LoadPrograms()

@@ -231,7 +231,7 @@ public sealed class SettingsDialog : NForm
 		this.PerformLayout();
 	}
 	#endregion
-	/// <summary> Saves the settings and closes the dialog. </summary>
+	/// <summary> Saves the settings, restarts the refresh timer and closes the dialog. </summary>
 	/// <param name="sender"> The sender. </param>
 	/// <param name="e"> The <see cref="System.EventArgs" /> instance containing the event data. </param>
 	private void okButton_Click(object sender, EventArgs e)
@@ -242,10 +242,16 @@ public sealed class SettingsDialog : NForm
 		M4.Properties.Settings.Default.History = (int)this.historyUpDown.Value;
 		M4.Properties.Settings.Default.Refresh = (int)this.refreshUpDown.Value;
 		M4.Properties.Settings.Default.Save();
+		if (JournalView.Instance != null)
+		{
+			JournalView.Instance.RefreshTimer.Stop();
+			JournalView.Instance.RefreshTimer.Interval = (int)this.refreshUpDown.Value * 60000;
+			JournalView.Instance.RefreshTimer.Start();
+		}
 		this.DialogResult = DialogResult.OK;
 		this.Close();
 	}
-	/// <summary> Fills the controls from the settings and restarts the refresh timer. </summary>
+	/// <summary> Fills the controls from the settings. </summary>
 	/// <param name="sender"> The sender. </param>
 	/// <param name="e"> The <see cref="System.EventArgs" /> instance containing the event data. </param>
 	private void SettingsDialog_Load(object sender, EventArgs e)
@@ -257,12 +263,6 @@ public sealed class SettingsDialog : NForm
 		if (M4.Properties.Settings.Default.InactiveFeeds != string.Empty)
 		{
 			this.inactiveFeedsBox.Text = M4.Properties.Settings.Default.InactiveFeeds;
-		}
-		if (JournalView.Instance != null)
-		{
-			JournalView.Instance.RefreshTimer.Stop();
-			JournalView.Instance.RefreshTimer.Interval = (int)this.refreshUpDown.Value * 60000;
-			JournalView.Instance.RefreshTimer.Start();
 		}
 		this.LoadCaptions();
 	}

@@ -27,7 +27,7 @@ namespace M4.Tests
         }
 
         [Fact]
-        public void ProgramPickerListsTheProgramFolderBesideTheExeAndReturnsTheChoice()
+        public void ProgramPickerListsTheProgramFolderBesideTheExeAndReturnsTheChoiceOnlyOnOk()
         {
             string folder = Path.GetDirectoryName(Application.ExecutablePath) + "/Programs", name = "Picked" + Guid.NewGuid().ToString("N");
             bool made = !Directory.Exists(folder);
@@ -39,6 +39,12 @@ namespace M4.Tests
                 {
                     ComboBox list = F<ComboBox>(dialog, "ProgramList");
                     string picked = null;
+                    Modal.Run(dialog, () => picked = dialog.PickProgram(), () =>
+                    {
+                        list.SelectedIndex = list.FindStringExact(name);
+                        Modal.Click(F<Button>(dialog, "CloseButton"));
+                    });
+                    Assert.Equal(string.Empty, picked);
                     Modal.Run(dialog, () => picked = dialog.PickProgram(), () =>
                     {
                         Assert.Equal(StringTable.Get(2108523500), list.Items[0].ToString());
@@ -57,7 +63,7 @@ namespace M4.Tests
         }
 
         [Fact]
-        public void SettingsDialogShowsItsCaptionsRestartsTheJournalTimerAndSaves()
+        public void SettingsDialogShowsItsCaptionsSavesAndRestartsTheJournalTimerOnOk()
         {
             M4.Properties.Settings.Default.Refresh = 3;
             using (JournalView journal = new JournalView())
@@ -67,11 +73,12 @@ namespace M4.Tests
                 Modal.Run(dialog, () => dialog.ShowDialog(), () =>
                 {
                     Assert.Equal("&OK minutes", F<Button>(dialog, "okButton").Text + " " + F<Label>(dialog, "refreshUnitLabel").Text);
-                    Assert.True(journal.RefreshTimer.Enabled && journal.RefreshTimer.Interval == 3 * 60000);
+                    Assert.False(journal.RefreshTimer.Enabled);
                     F<NumericUpDown>(dialog, "refreshUpDown").Value = 4;
                     F<TextBox>(dialog, "errorLogBox").Text = "errors.log";
                     Modal.Click(F<Button>(dialog, "okButton"));
                 });
+                Assert.True(journal.RefreshTimer.Enabled && journal.RefreshTimer.Interval == 4 * 60000);
             }
             Assert.Equal("4 errors.log", M4.Properties.Settings.Default.Refresh + " " + M4.Properties.Settings.Default.ErrorLog);
         }
@@ -98,20 +105,29 @@ namespace M4.Tests
             {
                 grid.PopulateFromNames(new System.Collections.Generic.List<AlertScheduler.Quote>
                 {
-                    new AlertScheduler.Quote { Symbol = "EURUSD", Close = 1.0850m, SellVolume = 10 }, new AlertScheduler.Quote { Symbol = "GBPUSD", Close = 1.2650m }
+                    new AlertScheduler.Quote { Symbol = "EURUSD", Close = 1.0850m, SellVolume = 10 }, new AlertScheduler.Quote { Symbol = "GBPUSD", Close = 1.2650m },
+                    new AlertScheduler.Quote { Symbol = "XAUUSD", Close = 5m }
                 });
                 QuoteCard card = grid.FindCard("EURUSD");
                 Func<string, Label> label = name => F<Label>(card, name);
-                Action<string, double> tick = (symbol, price) => grid.UpdateSymbol(symbol, new Tick { Symbol = new TickSymbol { Symbol = symbol }, Buy = price, Sell = price });
-                Assert.Equal("1 0|85|10", label("sellWhole").Text + "|" + label("sellFraction").Text + "|" + card.ReadVolume());
+                Action<string, double> tick = (symbol, price) => grid.UpdateSymbol(symbol, new Tick { Symbol = new TickSymbol { Symbol = symbol }, Buy = price, Sell = price, High = price });
+                Assert.Equal(" 1 0|85|10", label("sellWhole").Text + "|" + label("sellFraction").Text + "|" + card.ReadVolume());
+                Assert.Equal(new Point(card.Width, 0), grid.FindCard("GBPUSD").Location);
+                Assert.Equal(" 5|0|" + card.Height, F<Label>(grid.FindCard("XAUUSD"), "sellFraction").Text + "|" + grid.FindCard("XAUUSD").Left + "|" + grid.FindCard("XAUUSD").Top);
                 tick("eurusd", 1.0855);
-                Assert.Null(F<PictureBox>(card, "sellArrow").Image);
+                Assert.NotNull(F<PictureBox>(card, "sellArrow").Image);
                 tick("EURUSD", 1.0861);
                 Assert.Equal("1 08|61", label("sellWhole").Text + "|" + label("sellFraction").Text);
                 Assert.True(label("sellFraction").ForeColor == Color.Lime && F<PictureBox>(card, "sellArrow").Image != null);
                 tick("EURUSD", 1.0852);
                 Assert.True(label("buyFraction").ForeColor == Color.White && F<PictureBox>(card, "buyArrow").Image != null);
-                Assert.Equal("65|0", F<Label>(grid.FindCard("GBPUSD"), "sellFraction").Text + "|" + grid.FindCard("GBPUSD").GetLastSell());
+                Assert.Equal(1, card.ReadTradeCount());
+                Image buyTrend = F<PictureBox>(card, "buyPanel").Image;
+                card.UpdateSell(1.0870, 0);
+                Assert.Same(buyTrend, F<PictureBox>(card, "buyPanel").Image);
+                Assert.Equal("65|1.265", F<Label>(grid.FindCard("GBPUSD"), "sellFraction").Text + "|" + grid.FindCard("GBPUSD").GetLastSell());
+                grid.PopulateFromNames(new System.Collections.Generic.List<string> { "USDJPY" });
+                Assert.Equal(0, grid.FindCard("USDJPY").ReadVolume());
             }
         }
     }

@@ -49,6 +49,7 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
             wq.Visible = true;
             Cards.Add(wq);
         }
+        OnResize(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -71,6 +72,7 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
             wq.Visible = true;
             Cards.Add(wq);
         }
+        OnResize(this, EventArgs.Empty);
     }
 
     #endregion

@@ -78,15 +78,17 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
         InitializeComponent();
 
         symbolLabel.Text = t.Symbol;
+        pOfferPreviousPrice = t.Sell;
+        pBidPreviousPrice = t.Buy;
 
-        string sell = t.Sell.ToString();
+        string sell = t.Sell.ToString().PadLeft(6, ' ');
         string sellLast = sell.Substring(sell.Length - 2);
         string sellBegining = sell.Substring(0, sell.Length - 2);
         sellWhole.Text = sellBegining.Replace('.', ' ');
         sellFraction.Text = sellLast.Replace('.', ' ');
         sellVolume.Text = t.SellVolume.ToString();
 
-        string buy = t.Buy.ToString();
+        string buy = t.Buy.ToString().PadLeft(6, ' ');
         string buyLast = buy.Substring(buy.Length - 2);
         string buyBegining = buy.Substring(0, buy.Length - 2);
         buyWhole.Text = buyBegining.Replace('.', ' ');
@@ -162,7 +164,7 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
     /// <returns>Returns sell side quantity</returns>
     public int ReadVolume()
     {
-        int size = Convert.ToInt32(sellVolume.Text);
+        int size = string.IsNullOrEmpty(sellVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(sellVolume.Text));
         return size;
     }
 
@@ -172,7 +174,7 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
     /// <returns>Returns buy side quantity</returns>
     public int ReadTradeCount()
     {
-        int size = Convert.ToInt32(buyVolume.Text);
+        int size = string.IsNullOrEmpty(buyVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(buyVolume.Text));
         return size;
     }
 
@@ -199,19 +201,19 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
         {
             sellFraction.ForeColor = Color.RoyalBlue;
             sellArrow.Image = null;
-            buyPanel.Image = trendImages.Images["Gren"];
+            sellPanel.Image = trendImages.Images["Gren"];
         }
         else if (difference > 0)
         {
             sellFraction.ForeColor = Color.Lime;
             sellArrow.Image = arrowImages.Images[0];
-            buyPanel.Image = trendImages.Images["upArrow"];
+            sellPanel.Image = trendImages.Images["upArrow"];
         }
         else if (difference < 0)
         {
             sellFraction.ForeColor = System.Drawing.Color.White;
             sellArrow.Image = arrowImages.Images[1];
-            buyPanel.Image = trendImages.Images["downArrow"];
+            sellPanel.Image = trendImages.Images["downArrow"];
         }
 
 
@@ -252,19 +254,19 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
 
         if (difference == 0)
         {
-            sellPanel.Image = trendImages.Images["Gren"];
+            buyPanel.Image = trendImages.Images["Gren"];
             buyFraction.ForeColor = System.Drawing.Color.RoyalBlue;
             buyArrow.Image = null;
         }
         else if (difference > 0)
         {
-            sellPanel.Image = trendImages.Images["upArrow"];
+            buyPanel.Image = trendImages.Images["upArrow"];
             buyFraction.ForeColor = System.Drawing.Color.Lime;
             buyArrow.Image = arrowImages.Images[0];
         }
         else if (difference < 0)
         {               
-            sellPanel.Image = trendImages.Images["downArrow"];
+            buyPanel.Image = trendImages.Images["downArrow"];
             buyFraction.ForeColor = System.Drawing.Color.White;
             buyArrow.Image = arrowImages.Images[1];
         }
