@@ -555,17 +555,17 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   private void UpdateStatus(string symbol, string status)
   {
     if (isLoading || stopRequested) return;
-    var row = rows[symbol];
+    var row = rows.ContainsKey(symbol) ? rows[symbol] : null;
     if (row == null) return;
-    row.Cells[StringTable.Get(2108542154)].Value = row.Cells[StringTable.Get(2108542201)].Value;
+    row.Cells[StringTable.Get(2108542154)].Value = status;
   }
 
   private void EditAlertScript(string symbol, string scriptName, string script)
   {
     if (isLoading || isEditing) return;
-    isEditing = true;
-    var alert = alerts[symbol];
+    var alert = FindAlert(symbol);
     if (alert == null) return;
+    isEditing = true;
 
     var rowIndex = -1;
     for (var i = 0; i < AlertGrid.Rows.Count; i++)
@@ -597,7 +597,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
                           StringTable.Get(2108542592),
                           StringTable.Get(2108554540), MessageBoxButtons.YesNo,
                           MessageBoxIcon.Exclamation) == DialogResult.Yes)
-        MessageBox.Show(helpAlert.ScriptHelp, symbol,
+        MessageBox.Show(alert.ScriptHelp, symbol,
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
     else
@@ -679,7 +679,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       {
         if (MessageBox.Show(StringTable.Get(2108539333), StringTable.Get(2108554610),
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-          MessageBox.Show(helpAlert.ScriptHelp, StringTable.Get(2108539309),
+          MessageBox.Show(validate.ScriptHelp, StringTable.Get(2108539309),
                           MessageBoxButtons.OK, MessageBoxIcon.Stop);
       }
       else
@@ -825,6 +825,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     catch (Exception)
     {
       MessageBox.Show(StringTable.Get(2108538927), StringTable.Get(2108551105), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+      isLoading = false;
       SaveButton.Enabled = true;
       CreateButton.Enabled = true;
       SetSelector.Enabled = true;
@@ -833,8 +834,14 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     var lines = fileContent.Split(new[] { CharCodes.bzc(134) });
 
-    if (lines.Length < 4)
+    if (lines.Length < 5)
+    {
+      isLoading = false;
+      SaveButton.Enabled = true;
+      CreateButton.Enabled = true;
+      SetSelector.Enabled = true;
       return;
+    }
 
     var entries = new List<string>(lines[0].Split(new[] { CharCodes.bzc(145) }));
 
@@ -879,7 +886,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     for (var i = 0; i < entries.Count - 1; i++)
     {
       var tokens = entries[i].Split(new[] { pipe });
-      if (tokens.Length < 3)
+      if (tokens.Length < 4)
         continue;
       for (var j = 0; j < AlertGrid.Rows.Count; j++)
       {
@@ -892,7 +899,10 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
           if (!cellShowScriptOnly.cdi())
             alert.AlertScript = tokens[1];
           else
-            alert.AlertScript = tokens[1];
+          {
+            alert.AlertName = tokens[1];
+            alert.AlertScript = string.Empty;
+          }
         }
         var cellAutoStart = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.Get(2108542120)];
         cellAutoStart.cdi(string.Compare(tokens[2], StringTable.Get(2108539112), true) == 0);
@@ -1008,13 +1018,13 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   public static Image LoadIconImage(int width, int height)
   {
     var assem = Assembly.GetExecutingAssembly();
-    var resource = assem.GetManifestResourceStream(StringTable.Get(2108539748));
-    var orig = new Bitmap(resource);
+    using var resource = assem.GetManifestResourceStream(StringTable.Get(2108539748));
+    using var orig = new Bitmap(resource);
     Image imageToResize = orig;
     imageToResize = ResizeImage(imageToResize, width, height);
-    var resized = (Bitmap)imageToResize;
+    using var resized = (Bitmap)imageToResize;
     var backgroundBitmap = new Bitmap(resized.Width, resized.Height);
-    var backgroundGraphics = Graphics.FromImage(backgroundBitmap);
+    using var backgroundGraphics = Graphics.FromImage(backgroundBitmap);
     backgroundGraphics.DrawImage(resized, 0, 0, resized.Width, resized.Height);
     return backgroundBitmap;
   }
@@ -1027,7 +1037,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       newHeight = 1;
 
     Image img = new Bitmap(newWidth, newHeight);
-    var drawing = Graphics.FromImage(img);
+    using var drawing = Graphics.FromImage(img);
 
     // maintain good quality 
     drawing.CompositingQuality = CompositingQuality.HighQuality;
