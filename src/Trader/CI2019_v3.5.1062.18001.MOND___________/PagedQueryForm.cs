@@ -668,16 +668,16 @@ public sealed class PagedQueryForm : Form
 
             if (singleDayRadio.Checked)
             {
-                string startDate = dateStartPicker.Checked ? dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
-                string endDate = dateEndPicker.Checked ? dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string startDate = DateFilter(dateStartPicker);
+                string endDate = DateFilter(dateEndPicker);
                 LoadSingleDayResults(accountTextBox.Text.Trim(), startDate, endDate);
             }
             else if (rangeRadio.Checked)
             {
-                string startDate = dateStartPicker.Checked ? dateStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
-                string endDate = dateEndPicker.Checked ? dateEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
-                string exitStartDate = exitStartPicker.Checked ? exitStartPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
-                string exitEndDate = exitEndPicker.Checked ? exitEndPicker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
+                string startDate = DateFilter(dateStartPicker);
+                string endDate = DateFilter(dateEndPicker);
+                string exitStartDate = DateFilter(exitStartPicker);
+                string exitEndDate = DateFilter(exitEndPicker);
                 LoadRangeResults(accountTextBox.Text.Trim(), startDate, endDate, exitStartDate, exitEndDate);
             }
         }
@@ -685,6 +685,12 @@ public sealed class PagedQueryForm : Form
         {
             // ignored
         }
+    }
+
+    /// <summary> The picker's date as the query sends it, or empty (no limit) when the picker is not ticked. </summary>
+    private static string DateFilter(DateTimePicker picker)
+    {
+        return picker.Checked ? picker.Value.Date.ToString(StringTable.Get(2108506594)) : string.Empty;
     }
     #endregion
     #region GridView 欄位設定
