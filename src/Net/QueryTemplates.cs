@@ -44,7 +44,7 @@ public static class QueryTemplates
         return i < 0 ? null : StringTable.Get(priceStyles[i]);
     }
 
-    public static string dsd(string s)
+    public static string SplitWords(string s)
     {
         StringBuilder text = new StringBuilder();
         for (int i = 0; i < s.Length; i++)

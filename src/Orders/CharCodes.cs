@@ -14,7 +14,7 @@ public static class CharCodes
         return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
     }
 
-    public static char bzc(int code)
+    public static char ToChar(int code)
     {
         return (char)code;
     }

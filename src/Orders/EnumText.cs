@@ -1,4 +1,4 @@
-// Display texts of the orders views' enums (stands in for the lost text tables): words split, parsing inverts it
+// Display texts of the orders views' enums: words split, parsing inverts it
 // (a defined number parses too; unknown text gives the enum's 0 member, the views' "no status").
 using System;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Missing members of OrdersView's nested helpers: the enums and their display texts (sides are "buy"/"sell": the view
+// OrdersView's nested helpers: the enums and their display texts (sides are "buy"/"sell": the view
 // compares its "Side" cells with StringTable "buy", with and without ToLower()).
 using MOMS.Comm.Common;
 

@@ -1,4 +1,4 @@
-// Missing members of OrdersView2's nested helpers: the enums and their display texts (the side texts are the
+// OrdersView2's nested helpers: the enums and their display texts (the side texts are the
 // "Open"/"Close" words the view compares its "colSide" cells with; states also parse from the back end's FIX numbers).
 using MOMS.Comm.Common;
 
@@ -22,22 +22,22 @@ public sealed partial class OrdersView2
             Sell
         }
 
-        public static string caj(BuySell side)
+        public static string ToText(BuySell side)
         {
             return side == BuySell.Buy ? "Open" : "Close";
         }
 
-        public static string caj(OrderState state)
+        public static string ToText(OrderState state)
         {
             return EnumText.Of(state);
         }
 
-        public static string caj(OrderAction action)
+        public static string ToText(OrderAction action)
         {
-            return action == OrderAction.None ? string.Empty : caj(action == OrderAction.Buy ? BuySell.Buy : BuySell.Sell);
+            return action == OrderAction.None ? string.Empty : ToText(action == OrderAction.Buy ? BuySell.Buy : BuySell.Sell);
         }
 
-        public static OrderState dsp(string text)
+        public static OrderState ParseState(string text)
         {
             return EnumText.Parse<OrderState>(text);
         }
@@ -57,12 +57,12 @@ public sealed partial class OrdersView2
             Auto
         }
 
-        public static string cai(OrderKind kind)
+        public static string ToText(OrderKind kind)
         {
             return EnumText.Of(kind);
         }
 
-        public static string cai(OrderSource source)
+        public static string ToText(OrderSource source)
         {
             return EnumText.Of(source);
         }

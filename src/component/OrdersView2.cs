@@ -505,7 +505,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                         string org_ticket_id = a[2];
                         DateTime satTime = DateTime.Parse(a[4], usCulture);
                         string shetr_code = LocaleCodeMapper.ToLongCode(a[5]);
-                        string sOrderType = OrderConverter.caj((BuySell)Int32.Parse(a[6]));
+                        string sOrderType = OrderConverter.ToText((BuySell)Int32.Parse(a[6]));
                         double dPrice = Double.Parse(a[7], usCulture);
                         double dQty = Double.Parse(a[8], usCulture);
                         double dMatchedQty = Double.Parse(a[9], usCulture);
@@ -544,7 +544,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in this.OrderGrid.Rows)
         {
-            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["colStatus"].Value));
+            OrderConverter.OrderState code = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
             if ((code != OrderConverter.OrderState.Filled) && (code != OrderConverter.OrderState.Rejected) && (code != OrderConverter.OrderState.Cancelled))
             {
                 double num = 0.0;
@@ -617,7 +617,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         {
             string str = Convert.ToString(row.Cells["sCode"].Value);
             BuySell side = (row.Cells["colSide"].Value.ToString() == "Open") ? BuySell.Buy : BuySell.Sell;
-            OrderConverter.OrderState code = OrderConverter.dsp(Convert.ToString(row.Cells["colStatus"].Value));
+            OrderConverter.OrderState code = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
             if ((code == OrderConverter.OrderState.PartiallyFilled) || (code == OrderConverter.OrderState.Filled))
             {
                 row.Cells["MarketPrice"].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(str, side));
@@ -684,7 +684,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     public void UpsertOrder(string key, OrderConverter.OrderState orgStatus, string msg, System.DateTime t, OrderConverter.OrderAction bs, int handsize, double nPrice, OrderData.OrderKind oDur, OrderData.OrderSource oOrdf, double stopOrderPrice)
     {
         string openMsg;
-        openMsg = (oDur != OrderData.OrderKind.Normal) ? OrderData.cai(oDur) + ", Trigger: " + Convert.ToString(stopOrderPrice) + ", " + OrderData.cai(oOrdf) : OrderData.cai(oDur) + ", " + OrderData.cai(oOrdf);
+        openMsg = (oDur != OrderData.OrderKind.Normal) ? OrderData.ToText(oDur) + ", Trigger: " + Convert.ToString(stopOrderPrice) + ", " + OrderData.ToText(oOrdf) : OrderData.ToText(oDur) + ", " + OrderData.ToText(oOrdf);
 
         if (DateTime.Compare(t, DateTime.MinValue) == 0 || DateTime.Compare(t, Convert.ToDateTime("1900/1/1 0:00:00")) == 0)
             t = System.DateTime.Now;
@@ -696,13 +696,13 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 continue;
 
             if (orgStatus != OrderConverter.OrderState.Unchanged)
-                OrderGrid.Rows[i].Cells["colStatus"].Value = OrderConverter.caj(orgStatus);
+                OrderGrid.Rows[i].Cells["colStatus"].Value = OrderConverter.ToText(orgStatus);
 
             if (msg != string.Empty)
                 OrderGrid.Rows[i].Cells["sCode"].Value = msg;
 
             if (bs != OrderConverter.OrderAction.None)
-                OrderGrid.Rows[i].Cells["colSide"].Value = OrderConverter.caj(bs);
+                OrderGrid.Rows[i].Cells["colSide"].Value = OrderConverter.ToText(bs);
 
             if (handsize != 0)
                 OrderGrid.Rows[i].Cells["colQty"].Value = handsize;
@@ -712,7 +712,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
 
             LogOrderUpdate(key, orgStatus, msg, t, bs, handsize, nPrice, oDur, oOrdf, stopOrderPrice);
 
-            string stOrd = OrderConverter.caj(orgStatus);
+            string stOrd = OrderConverter.ToText(orgStatus);
             MainForm hal = mainForm;
             hal.QueueSend(StringTable.Get(2108544949) + stOrd + StringTable.Get(2108544593) + msg + StringTable.Get(2108555204));
 
@@ -723,7 +723,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         {
             if ((i > OrderGrid.Rows.Count - 1))
             {
-                OrderGrid.Rows.Add(key, OrderConverter.caj(orgStatus), openMsg, t, msg, OrderConverter.caj(bs), handsize, nPrice);
+                OrderGrid.Rows.Add(key, OrderConverter.ToText(orgStatus), openMsg, t, msg, OrderConverter.ToText(bs), handsize, nPrice);
 
                 switch (bs)
                 {
@@ -743,7 +743,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     private void LogOrderUpdate(string key, OrderConverter.OrderState orgStatus, string msg, System.DateTime t, OrderConverter.OrderAction bs, int handsize, double nPrice, OrderData.OrderKind oDur, OrderData.OrderSource oOrdf, double indexofSO)
     {
         string str = StringTable.Get(2108544754) + Convert.ToString(t) + StringTable.Get(2108544741) + msg + StringTable.Get(2108544663) + key;
-        string str2 = key + StringTable.Get(2108544663) + OrderConverter.caj(orgStatus) + StringTable.Get(2108544663) + msg + StringTable.Get(2108544663) + Convert.ToString(t) + StringTable.Get(2108544663) + OrderConverter.caj(bs) + StringTable.Get(2108544663) + Convert.ToString(handsize) + StringTable.Get(2108544663) + Convert.ToString(nPrice) + StringTable.Get(2108544663) + OrderData.cai(oDur) + StringTable.Get(2108544663) + OrderData.cai(oOrdf) + StringTable.Get(2108544663) + Convert.ToString(indexofSO);
+        string str2 = key + StringTable.Get(2108544663) + OrderConverter.ToText(orgStatus) + StringTable.Get(2108544663) + msg + StringTable.Get(2108544663) + Convert.ToString(t) + StringTable.Get(2108544663) + OrderConverter.ToText(bs) + StringTable.Get(2108544663) + Convert.ToString(handsize) + StringTable.Get(2108544663) + Convert.ToString(nPrice) + StringTable.Get(2108544663) + OrderData.ToText(oDur) + StringTable.Get(2108544663) + OrderData.ToText(oOrdf) + StringTable.Get(2108544663) + Convert.ToString(indexofSO);
         try
         {
         }

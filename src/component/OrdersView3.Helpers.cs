@@ -1,4 +1,4 @@
-// Missing members of OrdersView3's nested helpers: the enums and their display texts (sides "buy"/"sell" like
+// OrdersView3's nested helpers: the enums and their display texts (sides "buy"/"sell" like
 // OrdersView's, the words the view compares its side cells with).
 using MOMS.Comm.Common;
 
@@ -23,22 +23,22 @@ public sealed partial class OrdersView3
             Close
         }
 
-        public static string cay(BuySell side)
+        public static string ToText(BuySell side)
         {
             return side.ToString().ToLower();
         }
 
-        public static string cay(OrderStatus status)
+        public static string ToText(OrderStatus status)
         {
             return EnumText.Of(status);
         }
 
-        public static string cay(OrderType2 type)
+        public static string ToText(OrderType2 type)
         {
             return EnumText.Of(type).ToLower();
         }
 
-        public static OrderStatus dsr(string text)
+        public static OrderStatus ParseStatus(string text)
         {
             return EnumText.Parse<OrderStatus>(text);
         }
@@ -57,12 +57,12 @@ public sealed partial class OrdersView3
             None
         }
 
-        public static string cax(ValueMode mode)
+        public static string ToText(ValueMode mode)
         {
             return EnumText.Of(mode);
         }
 
-        public static string cax(ValueKind kind)
+        public static string ToText(ValueKind kind)
         {
             return EnumText.Of(kind);
         }

@@ -554,7 +554,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                         string direct = info[2];
                         DateTime dt = DateTime.Parse(info[4], culture);
                         string tradeType = LocaleCodeMapper.ToLongCode(info[5]);
-                        string buysell = OrderCodes.cay((BuySell)int.Parse(info[6]));
+                        string buysell = OrderCodes.ToText((BuySell)int.Parse(info[6]));
                         double amount = double.Parse(info[7], culture);
                         double opPrice = double.Parse(info[8], culture);
                         double buyPrice = double.Parse(info[9], culture);
@@ -601,7 +601,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in OrdersGrid.Rows)
         {
-            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
+            OrderCodes.OrderStatus orderType = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
             if (orderType != OrderCodes.OrderStatus.Market && orderType != OrderCodes.OrderStatus.Rejected && orderType != OrderCodes.OrderStatus.Canceled)
             {
                 double rate = 0;
@@ -683,7 +683,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             string code = Convert.ToString(row.Cells[StringTable.Get(2108551979)].Value);
             BuySell BuyOrSell = row.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305) ? BuySell.Buy : BuySell.Sell;
 
-            OrderCodes.OrderStatus orderType = OrderCodes.dsr(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
+            OrderCodes.OrderStatus orderType = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
             if (orderType == OrderCodes.OrderStatus.StopLimit || orderType == OrderCodes.OrderStatus.Market)
             {
                 row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(code, BuyOrSell));
@@ -757,11 +757,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
         if (hedgeType == OrderRecord.ValueMode.Fixed)
         {
-            direction = OrderRecord.cax(hedgeType) + StringTable.Get(2108549437) + OrderRecord.cax(orderType);
+            direction = OrderRecord.ToText(hedgeType) + StringTable.Get(2108549437) + OrderRecord.ToText(orderType);
         }
         else
         {
-            direction = OrderRecord.cax(hedgeType) + StringTable.Get(2108544999) + Convert.ToString(idx) + StringTable.Get(2108544926) + OrderRecord.cax(orderType);
+            direction = OrderRecord.ToText(hedgeType) + StringTable.Get(2108544999) + Convert.ToString(idx) + StringTable.Get(2108544926) + OrderRecord.ToText(orderType);
         }
         if (datetime == DateTime.MinValue || datetime == Convert.ToDateTime("0001/1/1 0:00:00"))
             datetime = DateTime.Now;
@@ -773,27 +773,27 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 continue;
 
             if (type != OrderCodes.OrderStatus.Conditional)
-                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544107)].Value = OrderCodes.cay(type);
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544107)].Value = OrderCodes.ToText(type);
             if (board != string.Empty)
                 OrdersGrid.Rows[count].Cells[StringTable.Get(2108547897)].Value = board;
             if (closeFlag != OrderCodes.OrderType2.CloseToday)
-                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544881)].Value = OrderCodes.cay(closeFlag);
+                OrdersGrid.Rows[count].Cells[StringTable.Get(2108544881)].Value = OrderCodes.ToText(closeFlag);
             if (volume != 0)
                 OrdersGrid.Rows[count].Cells[StringTable.Get(2108544007)].Value = volume;
             if (orderPrice != 0)
                 OrdersGrid.Rows[count].Cells[StringTable.Get(2108544019)].Value = orderPrice;
 
             OrderDataByText(code, type, board, datetime, closeFlag, volume, orderPrice, hedgeType, orderType, idx);
-            string msg = OrderCodes.cay(type);
+            string msg = OrderCodes.ToText(type);
             mainForm.QueueSend(StringTable.Get(2108544949) + msg + StringTable.Get(2108544593) + board + StringTable.Get(2108555204));
             return;
         }
         try
         {
             DataGridViewRowCollection rows = OrdersGrid.Rows;
-            rows.Add(code, OrderCodes.cay(type),
+            rows.Add(code, OrderCodes.ToText(type),
                     direction, datetime,
-                    board, OrderCodes.cay(closeFlag), volume,
+                    board, OrderCodes.ToText(closeFlag), volume,
                     orderPrice);
 
             switch (closeFlag)
@@ -817,9 +817,9 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         string separator = StringTable.Get(2108544663);
         string header = StringTable.Get(2108544754) + Convert.ToString(datetime) + StringTable.Get(2108544741) + board + separator + code;
-        string detail = code + separator + OrderCodes.cay(type) + separator + board + separator + Convert.ToString(datetime)
-                        + separator + OrderCodes.cay(closeFlag) + separator + Convert.ToString(volume) + separator + Convert.ToString(orderPrice)
-                        + separator + OrderRecord.cax(hedgeType) + separator + OrderRecord.cax(orderType) + separator + Convert.ToString(idx);
+        string detail = code + separator + OrderCodes.ToText(type) + separator + board + separator + Convert.ToString(datetime)
+                        + separator + OrderCodes.ToText(closeFlag) + separator + Convert.ToString(volume) + separator + Convert.ToString(orderPrice)
+                        + separator + OrderRecord.ToText(hedgeType) + separator + OrderRecord.ToText(orderType) + separator + Convert.ToString(idx);
     }
 
     public void ApplyTheme(string theme)

@@ -736,9 +736,9 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     CreateButton.Enabled = false;
     SetSelector.Enabled = false;
 
-    var separator = CharCodes.bzc(134);
+    var separator = CharCodes.ToChar(134);
     var fileContents = string.Empty;
-    var pipe = CharCodes.bzc(182);
+    var pipe = CharCodes.ToChar(182);
 
     // add current grid rows to the saved set
     var sb = new StringBuilder();
@@ -763,7 +763,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
           .Append(bAutoStart)
           .Append(pipe)
           .Append(showScriptOnly)
-          .Append(CharCodes.bzc(145));
+          .Append(CharCodes.ToChar(145));
       }
     }
 
@@ -832,7 +832,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       return;
     }
 
-    var lines = fileContent.Split(new[] { CharCodes.bzc(134) });
+    var lines = fileContent.Split(new[] { CharCodes.ToChar(134) });
 
     if (lines.Length < 5)
     {
@@ -843,9 +843,9 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       return;
     }
 
-    var entries = new List<string>(lines[0].Split(new[] { CharCodes.bzc(145) }));
+    var entries = new List<string>(lines[0].Split(new[] { CharCodes.ToChar(145) }));
 
-    var pipe = CharCodes.bzc(182);
+    var pipe = CharCodes.ToChar(182);
     stopRequested = false;
 
     // remove Alert scripts.

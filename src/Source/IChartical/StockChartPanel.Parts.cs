@@ -272,7 +272,7 @@ public sealed partial class StockChartPanel
         // Adds the indicator the command stands for.
         public void aux(object e, CommandEventArgs x)
         {
-            auv.AddIndicator(QueryTemplates.dsd(auw.indicatorName), index);
+            auv.AddIndicator(QueryTemplates.SplitWords(auw.indicatorName), index);
         }
     }
 

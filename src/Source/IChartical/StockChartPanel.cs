@@ -1886,7 +1886,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       IndicatorEventArgsHolder holder = new IndicatorEventArgsHolder();
       holder.auw = x;
       holder.auv = this;
-      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.dsd(holder.auw.indicatorName));
+      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.auw.indicatorName));
       string name = holder.auw.indicatorName.ToLower();
       if (name.IndexOf(StringTable.Get(2108547807)) == -1 &&
           name.IndexOf(StringTable.Get(2108547795)) == -1 &&
@@ -1899,7 +1899,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.periodCombo.Items[MainForm.Instance.periodCombo.Items.Count - 1].ImageIndex = 10;
       }
       NCommandProperties properties = new NCommandProperties();
-      properties.Text = QueryTemplates.dsd(holder.auw.indicatorName);
+      properties.Text = QueryTemplates.SplitWords(holder.auw.indicatorName);
       NCommand command = new NCommand(properties);
       command.Click += new CommandEventHandler(holder.aux);
       editIndicatorCommand.Commands.Add(command);
