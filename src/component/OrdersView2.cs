@@ -21,7 +21,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     internal NUIPanel MainPanel;
     internal NGrouper HeaderGrouper;
     internal ContextMenuStrip GridContextMenu;
-    internal ToolStripMenuItem PlaceOrderMenuItem;
+    internal ToolStripMenuItem CancelOrderMenuItem;
     internal ToolStripMenuItem OpenChartMenuItem;
     internal NContextMenu RowMenu;
     internal NCommand RowMenuCommand;
@@ -58,26 +58,26 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     private readonly Random random = new Random();
     private int lastSelectedRow = 0;
 
-    public OrdersView2(MainForm e, StatusMonitor x)
+    public OrdersView2(MainForm mainForm, StatusMonitor statusMonitor)
     {
         this.InitializeComponent();
         this.presenter = new OrdersPresenter(this);
         this.asyncOperation = AsyncOperationManager.CreateOperation(null);
-        this.mainForm = e;
-        this.statusMonitor = x;
+        this.mainForm = mainForm;
+        this.statusMonitor = statusMonitor;
         this.LoadOrders("12344", "12345");
 
         OrderGrid.AllowUserToResizeColumns = true;
 
-        foreach (DataGridViewColumn cColumn in OrderGrid.Columns)
+        foreach (DataGridViewColumn column in OrderGrid.Columns)
         {
-            cColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+            column.SortMode = DataGridViewColumnSortMode.NotSortable;
         }
 
         if (OrderGrid.Rows.Count == 0)
         {
             OpenChartMenuItem.Enabled = false;
-            PlaceOrderMenuItem.Enabled = false;
+            CancelOrderMenuItem.Enabled = false;
         }
 
         this.OrderGrid.ColumnHeadersDefaultCellStyle.BackColor = Color.Black;
@@ -91,13 +91,13 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             this.OrderGrid.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
     }
 
-    protected override void Dispose(bool e)
+    protected override void Dispose(bool disposing)
     {
-        if (e && this.components != null)
+        if (disposing && this.components != null)
         {
             this.components.Dispose();
         }
-        base.Dispose(e);
+        base.Dispose(disposing);
     }
     private void InitializeComponent()
     {
@@ -135,7 +135,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.ReturnColumn = new DataGridViewTextBoxColumn();
         this.GridContextMenu = new ContextMenuStrip(this.components);
         this.OpenChartMenuItem = new ToolStripMenuItem();
-        this.PlaceOrderMenuItem = new ToolStripMenuItem();
+        this.CancelOrderMenuItem = new ToolStripMenuItem();
         this.RefreshButton = new NButton();
         this.CancelButton = new NButton();
         this.CloseButton = new NButton();
@@ -143,35 +143,35 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.RowMenu = new NContextMenu();
         this.RowMenuCommand = new NCommand();
         this.RefreshTimer = new Timer(this.components);
-        ((Control)this.MainPanel).SuspendLayout();
+        this.MainPanel.SuspendLayout();
         ((ISupportInitialize)this.HeaderGrouper).BeginInit();
         ((ISupportInitialize)this.OrderGrid).BeginInit();
         this.GridContextMenu.SuspendLayout();
         base.SuspendLayout();
-        ((Control)this.MainPanel).Controls.Add(this.HeaderGrouper);
-        ((Control)this.MainPanel).Controls.Add(this.OrderGrid);
-        ((Control)this.MainPanel).Controls.Add(this.RefreshButton);
-        ((Control)this.MainPanel).Controls.Add(this.CancelButton);
-        ((Control)this.MainPanel).Controls.Add(this.CloseButton);
-        ((Control)this.MainPanel).Controls.Add(this.SubmitButton);
+        this.MainPanel.Controls.Add(this.HeaderGrouper);
+        this.MainPanel.Controls.Add(this.OrderGrid);
+        this.MainPanel.Controls.Add(this.RefreshButton);
+        this.MainPanel.Controls.Add(this.CancelButton);
+        this.MainPanel.Controls.Add(this.CloseButton);
+        this.MainPanel.Controls.Add(this.SubmitButton);
         this.MainPanel.Dock = DockStyle.Fill;
         this.MainPanel.FillInfo.FillStyle = FillStyle.Solid;
-        ((Control)this.MainPanel).Location = new Point(0, 0);
-        ((Control)this.MainPanel).Name = "pnlMain";
+        this.MainPanel.Location = new Point(0, 0);
+        this.MainPanel.Name = "pnlMain";
         this.MainPanel.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.MainPanel).Size = new Size(0x485, 0x188);
-        ((Control)this.MainPanel).TabIndex = 2;
-        ((Control)this.MainPanel).Text = "nUIPanel1";
+        this.MainPanel.Size = new Size(0x485, 0x188);
+        this.MainPanel.TabIndex = 2;
+        this.MainPanel.Text = "nUIPanel1";
         this.HeaderGrouper.FooterItem.ContentAlign = ContentAlignment.MiddleCenter;
         this.HeaderGrouper.FooterItem.Text = string.Empty;
         this.HeaderGrouper.HeaderItem.Text = "SELLAVIA Order Status";
-        ((Control)this.HeaderGrouper).Location = new Point(0x202, 80);
-        ((Control)this.HeaderGrouper).Name = "ngOrders";
+        this.HeaderGrouper.Location = new Point(0x202, 80);
+        this.HeaderGrouper.Name = "ngOrders";
         this.HeaderGrouper.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.HeaderGrouper).Size = new Size(0x267, 0x2e);
-        ((Control)this.HeaderGrouper).TabIndex = 0x3f;
-        ((Control)this.HeaderGrouper).Text = "SELLAVIA Order Status";
-        ((Control)this.HeaderGrouper).Visible = false;
+        this.HeaderGrouper.Size = new Size(0x267, 0x2e);
+        this.HeaderGrouper.TabIndex = 0x3f;
+        this.HeaderGrouper.Text = "SELLAVIA Order Status";
+        this.HeaderGrouper.Visible = false;
         this.OrderGrid.AllowUserToAddRows = false;
         this.OrderGrid.AllowUserToDeleteRows = false;
         this.OrderGrid.AllowUserToResizeColumns = false;
@@ -222,53 +222,53 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.OrderGrid.CellContentDoubleClick += new DataGridViewCellEventHandler(OrderGrid_CellContentDoubleClick);
         this.OrderGrid.CellDoubleClick += new DataGridViewCellEventHandler(OrderGrid_CellDoubleClick);
         this.OrderGrid.MouseUp += new MouseEventHandler(OrderGrid_MouseUp);
-        this.GridContextMenu.Items.AddRange(new ToolStripItem[] { this.OpenChartMenuItem, this.PlaceOrderMenuItem });
+        this.GridContextMenu.Items.AddRange(new ToolStripItem[] { this.OpenChartMenuItem, this.CancelOrderMenuItem });
         this.GridContextMenu.Name = "cmOrd";
         this.GridContextMenu.Size = new Size(0x87, 0x30);
         this.OpenChartMenuItem.Name = "tsSend";
         this.OpenChartMenuItem.Size = new Size(0x86, 0x16);
         this.OpenChartMenuItem.Text = "Fill Order";
         this.OpenChartMenuItem.Click += new EventHandler(OpenChartMenuItem_Click);
-        this.PlaceOrderMenuItem.Name = "tsCancel";
-        this.PlaceOrderMenuItem.Size = new Size(0x86, 0x16);
-        this.PlaceOrderMenuItem.Text = "Cancel Order";
-        this.PlaceOrderMenuItem.Click += new EventHandler(PlaceOrderMenuItem_Click);
-        ((Control)this.RefreshButton).Location = new Point(-1, 0x70);
-        ((Control)this.RefreshButton).Name = "btnGPL";
+        this.CancelOrderMenuItem.Name = "tsCancel";
+        this.CancelOrderMenuItem.Size = new Size(0x86, 0x16);
+        this.CancelOrderMenuItem.Text = "Cancel Order";
+        this.CancelOrderMenuItem.Click += new EventHandler(CancelOrderMenuItem_Click);
+        this.RefreshButton.Location = new Point(-1, 0x70);
+        this.RefreshButton.Name = "btnGPL";
         this.RefreshButton.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.RefreshButton).Size = new Size(80, 0x19);
-        ((Control)this.RefreshButton).TabIndex = 0x41;
-        ((Control)this.RefreshButton).Text = "GPLORD";
+        this.RefreshButton.Size = new Size(80, 0x19);
+        this.RefreshButton.TabIndex = 0x41;
+        this.RefreshButton.Text = "GPLORD";
         this.RefreshButton.UseVisualStyleBackColor = false;
-        ((Control)this.RefreshButton).Visible = false;
-        ((Control)this.RefreshButton).Click += new EventHandler(RefreshButton_Click);
-        ((Control)this.CancelButton).Location = new Point(0x73, 0x8b);
-        ((Control)this.CancelButton).Name = "btnGPO";
+        this.RefreshButton.Visible = false;
+        this.RefreshButton.Click += new EventHandler(RefreshButton_Click);
+        this.CancelButton.Location = new Point(0x73, 0x8b);
+        this.CancelButton.Name = "btnGPO";
         this.CancelButton.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.CancelButton).Size = new Size(80, 0x19);
-        ((Control)this.CancelButton).TabIndex = 0x42;
-        ((Control)this.CancelButton).Text = "GPORD";
+        this.CancelButton.Size = new Size(80, 0x19);
+        this.CancelButton.TabIndex = 0x42;
+        this.CancelButton.Text = "GPORD";
         this.CancelButton.UseVisualStyleBackColor = false;
-        ((Control)this.CancelButton).Visible = false;
-        ((Control)this.CancelButton).Click += new EventHandler(CancelButton_Click);
-        ((Control)this.CloseButton).Location = new Point(0x159, 0x95);
-        ((Control)this.CloseButton).Name = "btnGAL";
+        this.CancelButton.Visible = false;
+        this.CancelButton.Click += new EventHandler(CancelButton_Click);
+        this.CloseButton.Location = new Point(0x159, 0x95);
+        this.CloseButton.Name = "btnGAL";
         this.CloseButton.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.CloseButton).Size = new Size(80, 0x19);
-        ((Control)this.CloseButton).TabIndex = 0x45;
-        ((Control)this.CloseButton).Text = "Reload";
+        this.CloseButton.Size = new Size(80, 0x19);
+        this.CloseButton.TabIndex = 0x45;
+        this.CloseButton.Text = "Reload";
         this.CloseButton.UseVisualStyleBackColor = false;
-        ((Control)this.CloseButton).Visible = false;
-        ((Control)this.CloseButton).Click += new EventHandler(CloseButton_Click);
-        ((Control)this.SubmitButton).Location = new Point(0xeb, 0x8b);
-        ((Control)this.SubmitButton).Name = "btnGPC";
+        this.CloseButton.Visible = false;
+        this.CloseButton.Click += new EventHandler(CloseButton_Click);
+        this.SubmitButton.Location = new Point(0xeb, 0x8b);
+        this.SubmitButton.Name = "btnGPC";
         this.SubmitButton.Palette.Scheme = ColorScheme.XP;
-        ((Control)this.SubmitButton).Size = new Size(80, 0x19);
-        ((Control)this.SubmitButton).TabIndex = 0x43;
-        ((Control)this.SubmitButton).Text = "DCLEAR";
+        this.SubmitButton.Size = new Size(80, 0x19);
+        this.SubmitButton.TabIndex = 0x43;
+        this.SubmitButton.Text = "DCLEAR";
         this.SubmitButton.UseVisualStyleBackColor = false;
-        ((Control)this.SubmitButton).Visible = false;
-        ((Control)this.SubmitButton).Click += new EventHandler(SubmitButton_Click);
+        this.SubmitButton.Visible = false;
+        this.SubmitButton.Click += new EventHandler(SubmitButton_Click);
         this.RowMenu.Commands.AddRange(new NCommand[] { this.RowMenuCommand });
         this.RowMenu.MenuOptions.ColumnOnLeft = false;
         this.RowMenuCommand.Properties.Text = "Edit Order";
@@ -351,7 +351,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         this.Name = "orders";
         this.Size = new Size(0x485, 0x188);
         this.Resize += new EventHandler(this.OrdersView2_Resize);
-        ((Control)this.MainPanel).ResumeLayout(false);
+        this.MainPanel.ResumeLayout(false);
         ((ISupportInitialize)this.HeaderGrouper).EndInit();
         ((ISupportInitialize)this.OrderGrid).EndInit();
         this.GridContextMenu.ResumeLayout(false);
@@ -373,17 +373,17 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         MessageBox.Show(string.Format(message, args));
     }
-    private void SetControlsEnabled(bool x)
+    private void SetControlsEnabled(bool enabled)
     {
-        foreach (Control cont in this.MainPanel.Controls)
+        foreach (Control control in this.MainPanel.Controls)
         {
-            if (cont.Name != "btnReload" && cont.Name != "btUpdate")
+            if (control.Name != "btnReload" && control.Name != "btUpdate")
             {
-                ((Control)cont).Enabled = x;
+                control.Enabled = enabled;
             }
         }
         OpenChartMenuItem.Enabled = true;
-        PlaceOrderMenuItem.Enabled = true;
+        CancelOrderMenuItem.Enabled = true;
         Application.DoEvents();
     }
     private void OrderGrid_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -404,14 +404,14 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             this.OpenChartMenuItem.Enabled = true;
         }
     }
-    private void PlaceOrderMenuItem_Click(object e, EventArgs x)
+    private void CancelOrderMenuItem_Click(object sender, EventArgs e)
     {
         try
         {
             if (this.selectedRowIndex < this.OrderGrid.Rows.Count)
             {
                 this.OrderGrid.Rows[this.selectedRowIndex].Selected = true;
-                if (this.PlaceOrderMenuItem.Enabled)
+                if (this.CancelOrderMenuItem.Enabled)
                 {
                     if ((this.mainForm != null) && (this.statusMonitor != null))
                     {
@@ -447,7 +447,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         }
     }
 
-    private void OpenChartMenuItem_Click(object e, EventArgs x)
+    private void OpenChartMenuItem_Click(object sender, EventArgs e)
     {
         string str;
         if (OrderGrid.Rows.Count <= 0 || selectedRowIndex >= OrderGrid.Rows.Count) return;
@@ -460,7 +460,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         mainForm.OpenChartFromSelection();
     }
     //主窗口缩放时，调整下单界面大小
-    private void OrdersView2_Resize(object e, EventArgs x)
+    private void OrdersView2_Resize(object sender, EventArgs e)
     {
         try
         {
@@ -473,49 +473,49 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     public void Reset()
     {
     }
-    public void LoadOrders(string AccountID, string AccountName)
+    public void LoadOrders(string filter, string option)
     {
         try
         {
             new ConfigLoader();
 
             string response;
-            string[] a;
+            string[] fields;
 
             try
             {
-                string strRequest = string.Format(QueryTemplates.OrdersQuery, AppConfig.SiteId, mainForm.TraderId, AccountID, AccountName);
-                response = new HttpRequester().Get(strRequest);
+                string request = string.Format(QueryTemplates.OrdersQuery, AppConfig.SiteId, mainForm.TraderId, filter, option);
+                response = new HttpRequester().Get(request);
             }
             catch (Exception) { MessageBox.Show("Exception found in retreiving Order.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
 
-            string[] strResults = response.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
-            lastResult = strResults[0];
+            string[] results = response.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            lastResult = results[0];
 
             if (lastResult == "success")
             {
-                if (strResults.Length > 2)
+                if (results.Length > 2)
                 {
                     OrderGrid.Rows.Clear();
-                    for (int i = 2; i < strResults.Length; i++)
+                    for (int i = 2; i < results.Length; i++)
                     {
-                        a = strResults[i].Split(('|'));
-                        string strOrg_order_id = a[0];
-                        string org_acc_id = a[1];
-                        string org_ticket_id = a[2];
-                        DateTime satTime = DateTime.Parse(a[4], usCulture);
-                        string shetr_code = LocaleCodeMapper.ToLongCode(a[5]);
-                        string sOrderType = OrderConverter.ToText((BuySell)Int32.Parse(a[6]));
-                        double dPrice = Double.Parse(a[7], usCulture);
-                        double dQty = Double.Parse(a[8], usCulture);
-                        double dMatchedQty = Double.Parse(a[9], usCulture);
-                        double dQtyMatched = Double.Parse(a[10], usCulture);
-                        double dQtyLeft = Double.Parse(a[11], usCulture);
-                        double dNexttradestamp = Double.Parse(a[12], usCulture);
+                        fields = results[i].Split(('|'));
+                        string orderId = fields[0];
+                        string accountId = fields[1];
+                        string ticketId = fields[2];
+                        DateTime time = DateTime.Parse(fields[4], usCulture);
+                        string symbol = LocaleCodeMapper.ToLongCode(fields[5]);
+                        string side = OrderConverter.ToText((BuySell)Int32.Parse(fields[6]));
+                        double quantity = Double.Parse(fields[7], usCulture);
+                        double cumQty = Double.Parse(fields[8], usCulture);
+                        double leavesQty = Double.Parse(fields[9], usCulture);
+                        double price = Double.Parse(fields[10], usCulture);
+                        double notional = Double.Parse(fields[11], usCulture);
+                        double status = Double.Parse(fields[12], usCulture);
 
                         OrderGrid.Rows.Add(new object[] { 
-                            strOrg_order_id, org_acc_id, org_ticket_id, satTime, shetr_code, sOrderType, 
-                            dPrice, dQty, dMatchedQty, dQtyMatched, dQtyLeft, dNexttradestamp });
+                            orderId, accountId, ticketId, time, symbol, side, 
+                            quantity, cumQty, leavesQty, price, notional, status });
                     }
                     SetControlsEnabled(true);
                 }
@@ -544,41 +544,41 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in this.OrderGrid.Rows)
         {
-            OrderConverter.OrderState code = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
-            if ((code != OrderConverter.OrderState.Filled) && (code != OrderConverter.OrderState.Rejected) && (code != OrderConverter.OrderState.Cancelled))
+            OrderConverter.OrderState state = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
+            if ((state != OrderConverter.OrderState.Filled) && (state != OrderConverter.OrderState.Rejected) && (state != OrderConverter.OrderState.Cancelled))
             {
-                double num = 0.0;
-                double num2 = 0.0;
-                double num3 = DecimalHelper.Format(row.Cells["MarketPrice"].Value);
-                double num4 = DecimalHelper.Format(row.Cells["colCumQty"].Value);
-                int num5 = (int)Math.Round((double)DecimalHelper.ToDecimal(row.Cells["colQty"].Value));
+                double profit = 0.0;
+                double rate = 0.0;
+                double marketPrice = DecimalHelper.Format(row.Cells["MarketPrice"].Value);
+                double openPrice = DecimalHelper.Format(row.Cells["colCumQty"].Value);
+                int quantity = (int)Math.Round((double)DecimalHelper.ToDecimal(row.Cells["colQty"].Value));
                 if (row.Cells["colSide"].Value.ToString() == "Open")
                 {
-                    if ((num3 != 0.0) && (num4 != 0.0))
+                    if ((marketPrice != 0.0) && (openPrice != 0.0))
                     {
-                        num = num3 - num4;
-                        num2 = Math.Round((double)((num3 / num4) - 1.0), 4) * 100.0;
+                        profit = marketPrice - openPrice;
+                        rate = Math.Round((marketPrice / openPrice) - 1.0, 4) * 100.0;
                     }
                 }
                 else if (row.Cells["colSide"].Value.ToString() == "Close")
                 {
-                    if ((num3 != 0.0) && (num4 != 0.0))
+                    if ((marketPrice != 0.0) && (openPrice != 0.0))
                     {
-                        num = num4 - num3;
-                        num2 = Math.Round((double)((num4 / num3) - 1.0), 4) * 100.0;
+                        profit = openPrice - marketPrice;
+                        rate = Math.Round((openPrice / marketPrice) - 1.0, 4) * 100.0;
                     }
                 }
                 else
                 {
-                    num = 0.0;
-                    num2 = 0.0;
+                    profit = 0.0;
+                    rate = 0.0;
                 }
-                if (num > 0.0)
+                if (profit > 0.0)
                 {
                     row.Cells["MarketValue"].Style.ForeColor = Color.Green;
                     row.Cells["Return"].Style.ForeColor = Color.Green;
                 }
-                else if (num < 0.0)
+                else if (profit < 0.0)
                 {
                     row.Cells["MarketValue"].Style.ForeColor = Color.Red;
                     row.Cells["Return"].Style.ForeColor = Color.Red;
@@ -588,8 +588,8 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                     row.Cells["MarketValue"].Style.ForeColor = Color.DarkBlue;
                     row.Cells["Return"].Style.ForeColor = Color.DarkBlue;
                 }
-                row.Cells["MarketValue"].Value = DecimalHelper.Format((double)(num * num5));
-                row.Cells["Return"].Value = Convert.ToString(Math.Round(num2, 2)) + " %";
+                row.Cells["MarketValue"].Value = DecimalHelper.Format(profit * quantity);
+                row.Cells["Return"].Value = Convert.ToString(Math.Round(rate, 2)) + " %";
             }
         }
     }
@@ -597,14 +597,14 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         try
         {
-            string request1 = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId, mainForm.TraderId);
+            string request = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId, mainForm.TraderId);
 
-            string strAccum1 = new HttpRequester().Get(request1);
-            if (strAccum1 != string.Empty)
+            string response = new HttpRequester().Get(request);
+            if (response != string.Empty)
             {
-                string[] sdata1 = strAccum1.Split(('|'));
-                if (sdata1.Length == 8)
-                    MainForm.StatusHeaderText = string.Format("Hang Seng Index: {0} ({4})\r \r{1}\r{2}\rHS China Enterprises Index: {3} ({4})\rHS China Enterprises Futures ({7})\r\rShanghai 180 Index\r{5} ({6})", sdata1[0], sdata1[1], sdata1[2], sdata1[3], sdata1[4], sdata1[5], sdata1[6], sdata1[7]);
+                string[] fields = response.Split(('|'));
+                if (fields.Length == 8)
+                    MainForm.StatusHeaderText = string.Format("Hang Seng Index: {0} ({4})\r \r{1}\r{2}\rHS China Enterprises Index: {3} ({4})\rHS China Enterprises Futures ({7})\r\rShanghai 180 Index\r{5} ({6})", fields[0], fields[1], fields[2], fields[3], fields[4], fields[5], fields[6], fields[7]);
 
             }
         }
@@ -615,46 +615,44 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in this.OrderGrid.Rows)
         {
-            string str = Convert.ToString(row.Cells["sCode"].Value);
+            string symbol = Convert.ToString(row.Cells["sCode"].Value);
             BuySell side = (row.Cells["colSide"].Value.ToString() == "Open") ? BuySell.Buy : BuySell.Sell;
-            OrderConverter.OrderState code = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
-            if ((code == OrderConverter.OrderState.PartiallyFilled) || (code == OrderConverter.OrderState.Filled))
+            OrderConverter.OrderState state = OrderConverter.ParseState(Convert.ToString(row.Cells["colStatus"].Value));
+            if ((state == OrderConverter.OrderState.PartiallyFilled) || (state == OrderConverter.OrderState.Filled))
             {
-                row.Cells["MarketPrice"].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(str, side));
+                row.Cells["MarketPrice"].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(symbol, side));
             }
         }
     }
 
     public double GetLastPrice(string sCode)
     {
-        double mkPrc = 0;
-        return mkPrc;
+        return 0;
     }
     public double FetchPrice(string sCode)
     {
-        string mkPrc = string.Empty;
+        string priceText = string.Empty;
 
         try
         {
             string request = string.Format(StringTable.Get(2108544870), sCode);
 
-            string sPrice = new HttpRequester().Get(request).Replace('[', ' ').Replace(']', ' ');
-            PriceQuote acc = QueryTemplates.ParseQuote(sPrice);
-            mkPrc = acc.GetPrice();
+            string response = new HttpRequester().Get(request).Replace('[', ' ').Replace(']', ' ');
+            PriceQuote quote = QueryTemplates.ParseQuote(response);
+            priceText = quote.GetPrice();
         }
         catch (Exception)
         {
         }
-        double dPrice = CharCodes.IsNumeric(mkPrc) ? Convert.ToDouble(mkPrc) : 0.0;
-        return dPrice;
+        return CharCodes.IsNumeric(priceText) ? Convert.ToDouble(priceText) : 0.0;
     }
-    private void RefreshTimer_Tick(object e, EventArgs x)
+    private void RefreshTimer_Tick(object sender, EventArgs e)
     {
     }
     public string GenerateRandomCode()
     {
         string key;
-        string allowchar = "";
+        string code = "";
         for (int i = 1; i <= 15; ++i)
         {
             if (random.NextDouble() > 0.5)
@@ -664,7 +662,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                     key = Convert.ToString((char)(((int)Math.Round(random.NextDouble() * 25) + ((int)'A'))));
                 }
                 while (StringTable.Get(2108545015).IndexOf(key) > -1);
-                allowchar += key;
+                code += key;
             }
             else
             {
@@ -673,48 +671,47 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                     key = Convert.ToString((char)(((int)Math.Round(random.NextDouble() * 9) + ((int)'0'))));
                 }
                 while (StringTable.Get(2108545015).IndexOf(key) > -1);
-                allowchar += key;
+                code += key;
             }
         }
 
-        return allowchar;
+        return code;
     }
 
     //更新下单记录界面
-    public void UpsertOrder(string key, OrderConverter.OrderState orgStatus, string msg, System.DateTime t, OrderConverter.OrderAction bs, int handsize, double nPrice, OrderData.OrderKind oDur, OrderData.OrderSource oOrdf, double stopOrderPrice)
+    public void UpsertOrder(string orderId, OrderConverter.OrderState status, string symbol, System.DateTime time, OrderConverter.OrderAction action, int quantity, double price, OrderData.OrderKind kind, OrderData.OrderSource source, double triggerPrice)
     {
         string openMsg;
-        openMsg = (oDur != OrderData.OrderKind.Normal) ? OrderData.ToText(oDur) + ", Trigger: " + Convert.ToString(stopOrderPrice) + ", " + OrderData.ToText(oOrdf) : OrderData.ToText(oDur) + ", " + OrderData.ToText(oOrdf);
+        openMsg = (kind != OrderData.OrderKind.Normal) ? OrderData.ToText(kind) + ", Trigger: " + Convert.ToString(triggerPrice) + ", " + OrderData.ToText(source) : OrderData.ToText(kind) + ", " + OrderData.ToText(source);
 
-        if (DateTime.Compare(t, DateTime.MinValue) == 0 || DateTime.Compare(t, Convert.ToDateTime("1900/1/1 0:00:00")) == 0)
-            t = System.DateTime.Now;
+        if (DateTime.Compare(time, DateTime.MinValue) == 0 || DateTime.Compare(time, Convert.ToDateTime("1900/1/1 0:00:00")) == 0)
+            time = System.DateTime.Now;
 
         int i;
         for (i = 0; i <= OrderGrid.Rows.Count - 1; ++i)
         {
-            if (OrderGrid.Rows[i].Cells["OrderId"].Value.ToString().ToLower() != key.ToLower())
+            if (OrderGrid.Rows[i].Cells["OrderId"].Value.ToString().ToLower() != orderId.ToLower())
                 continue;
 
-            if (orgStatus != OrderConverter.OrderState.Unchanged)
-                OrderGrid.Rows[i].Cells["colStatus"].Value = OrderConverter.ToText(orgStatus);
+            if (status != OrderConverter.OrderState.Unchanged)
+                OrderGrid.Rows[i].Cells["colStatus"].Value = OrderConverter.ToText(status);
 
-            if (msg != string.Empty)
-                OrderGrid.Rows[i].Cells["sCode"].Value = msg;
+            if (symbol != string.Empty)
+                OrderGrid.Rows[i].Cells["sCode"].Value = symbol;
 
-            if (bs != OrderConverter.OrderAction.None)
-                OrderGrid.Rows[i].Cells["colSide"].Value = OrderConverter.ToText(bs);
+            if (action != OrderConverter.OrderAction.None)
+                OrderGrid.Rows[i].Cells["colSide"].Value = OrderConverter.ToText(action);
 
-            if (handsize != 0)
-                OrderGrid.Rows[i].Cells["colQty"].Value = handsize;
+            if (quantity != 0)
+                OrderGrid.Rows[i].Cells["colQty"].Value = quantity;
 
-            if (nPrice != 0)
-                OrderGrid.Rows[i].Cells["colCumQty"].Value = nPrice;
+            if (price != 0)
+                OrderGrid.Rows[i].Cells["colCumQty"].Value = price;
 
-            LogOrderUpdate(key, orgStatus, msg, t, bs, handsize, nPrice, oDur, oOrdf, stopOrderPrice);
+            LogOrderUpdate(orderId, status, symbol, time, action, quantity, price, kind, source, triggerPrice);
 
-            string stOrd = OrderConverter.ToText(orgStatus);
-            MainForm hal = mainForm;
-            hal.QueueSend(StringTable.Get(2108544949) + stOrd + StringTable.Get(2108544593) + msg + StringTable.Get(2108555204));
+            string statusText = OrderConverter.ToText(status);
+            mainForm.QueueSend(StringTable.Get(2108544949) + statusText + StringTable.Get(2108544593) + symbol + StringTable.Get(2108555204));
 
             return;
         }
@@ -723,15 +720,15 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         {
             if ((i > OrderGrid.Rows.Count - 1))
             {
-                OrderGrid.Rows.Add(key, OrderConverter.ToText(orgStatus), openMsg, t, msg, OrderConverter.ToText(bs), handsize, nPrice);
+                OrderGrid.Rows.Add(orderId, OrderConverter.ToText(status), openMsg, time, symbol, OrderConverter.ToText(action), quantity, price);
 
-                switch (bs)
+                switch (action)
                 {
                     case OrderConverter.OrderAction.Buy:
-                        mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(handsize) + StringTable.Get(2108544534) + msg + StringTable.Get(2108555204));
+                        mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(quantity) + StringTable.Get(2108544534) + symbol + StringTable.Get(2108555204));
                         break;
                     case OrderConverter.OrderAction.Sell:
-                        mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(handsize) + StringTable.Get(2108544723) + msg + StringTable.Get(2108555204));
+                        mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(quantity) + StringTable.Get(2108544723) + symbol + StringTable.Get(2108555204));
                         break;
                 }
 
@@ -740,10 +737,10 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         catch (Exception) { }
         RefreshMarketData();
     }
-    private void LogOrderUpdate(string key, OrderConverter.OrderState orgStatus, string msg, System.DateTime t, OrderConverter.OrderAction bs, int handsize, double nPrice, OrderData.OrderKind oDur, OrderData.OrderSource oOrdf, double indexofSO)
+    private void LogOrderUpdate(string orderId, OrderConverter.OrderState status, string symbol, System.DateTime time, OrderConverter.OrderAction action, int quantity, double price, OrderData.OrderKind kind, OrderData.OrderSource source, double triggerPrice)
     {
-        string str = StringTable.Get(2108544754) + Convert.ToString(t) + StringTable.Get(2108544741) + msg + StringTable.Get(2108544663) + key;
-        string str2 = key + StringTable.Get(2108544663) + OrderConverter.ToText(orgStatus) + StringTable.Get(2108544663) + msg + StringTable.Get(2108544663) + Convert.ToString(t) + StringTable.Get(2108544663) + OrderConverter.ToText(bs) + StringTable.Get(2108544663) + Convert.ToString(handsize) + StringTable.Get(2108544663) + Convert.ToString(nPrice) + StringTable.Get(2108544663) + OrderData.ToText(oDur) + StringTable.Get(2108544663) + OrderData.ToText(oOrdf) + StringTable.Get(2108544663) + Convert.ToString(indexofSO);
+        string header = StringTable.Get(2108544754) + Convert.ToString(time) + StringTable.Get(2108544741) + symbol + StringTable.Get(2108544663) + orderId;
+        string detail = orderId + StringTable.Get(2108544663) + OrderConverter.ToText(status) + StringTable.Get(2108544663) + symbol + StringTable.Get(2108544663) + Convert.ToString(time) + StringTable.Get(2108544663) + OrderConverter.ToText(action) + StringTable.Get(2108544663) + Convert.ToString(quantity) + StringTable.Get(2108544663) + Convert.ToString(price) + StringTable.Get(2108544663) + OrderData.ToText(kind) + StringTable.Get(2108544663) + OrderData.ToText(source) + StringTable.Get(2108544663) + Convert.ToString(triggerPrice);
         try
         {
         }
@@ -788,19 +785,19 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             }
         }
     }
-    private void RefreshButton_Click(object e, EventArgs x)
+    private void RefreshButton_Click(object sender, EventArgs e)
     {
     }
-    private void CancelButton_Click(object e, EventArgs x)
+    private void CancelButton_Click(object sender, EventArgs e)
     {
     }
-    private void SubmitButton_Click(object e, EventArgs x)
+    private void SubmitButton_Click(object sender, EventArgs e)
     {
     }
-    private void CloseButton_Click(object e, EventArgs x)
+    private void CloseButton_Click(object sender, EventArgs e)
     {
     }
-    private void OrderGrid_CellClick(object e, DataGridViewCellEventArgs x)
+    private void OrderGrid_CellClick(object sender, DataGridViewCellEventArgs e)
     {
         try
         {
@@ -814,15 +811,15 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
         }
     }
 
-    private void OrderGrid_CellContentDoubleClick(object e, DataGridViewCellEventArgs x)
+    private void OrderGrid_CellContentDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
     }
 
-    private void OrderGrid_CellDoubleClick(object e, DataGridViewCellEventArgs x)
+    private void OrderGrid_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
     {
         try
         {
-            if (PlaceOrderMenuItem.Enabled)
+            if (CancelOrderMenuItem.Enabled)
             {
                 if ((mainForm != null) && (statusMonitor != null))
                 {

@@ -35,7 +35,7 @@ namespace M4.Tests
                 Assert.Equal("Open|2|0|2|0.5|0", Cells(view, buyLimit, "colSide", "colQty", "colCumQty", "colLeavesQty", "colPrice", "colStatus"));
                 Assert.Equal("Close|3|0|3|5|0", Cells(view, sellLimit, "colSide", "colQty", "colCumQty", "colLeavesQty", "colPrice", "colStatus"));
                 Assert.Equal("Open|1|1|0|2", Cells(view, filled, "colSide", "colQty", "colCumQty", "colLeavesQty", "colStatus"));
-                Assert.True(Field<ToolStripMenuItem>(view, "PlaceOrderMenuItem").Enabled);
+                Assert.True(Field<ToolStripMenuItem>(view, "CancelOrderMenuItem").Enabled);
 
                 view.GetType().GetField("selectedRowIndex", Any).SetValue(view, Row(view, filled).Index);
                 Call(view, "OpenChartMenuItem_Click", null, EventArgs.Empty);
@@ -62,9 +62,9 @@ namespace M4.Tests
             using (OrdersView2 view = Owner<OrdersView2>(true))
             {
                 view.GetType().GetField("selectedRowIndex", Any).SetValue(view, Row(view, first).Index);
-                Assert.Equal(new[] { "Would like to cancel this order?" }, Modal(() => Call(view, "PlaceOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.Cancel));
+                Assert.Equal(new[] { "Would like to cancel this order?" }, Modal(() => Call(view, "CancelOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.Cancel));
                 Assert.False(this.answered.WaitOne(1000));
-                Modal(() => Call(view, "PlaceOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.OK);
+                Modal(() => Call(view, "CancelOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.OK);
                 Assert.True(this.answered.WaitOne(5000));
                 Assert.Equal("CancelOrder " + first, this.answer.OrderInfo.OrderTypeReal + " " + this.answer.OrderInfo.Id);
                 view.LoadOrders("12344", "12344");
@@ -90,7 +90,7 @@ namespace M4.Tests
                 Select(view, ticket);
                 view.GetType().GetField("selectedRowIndex", Any).SetValue(view, Row(view, ticket).Index);
                 string refused = "Authorisation error: You do not have rights to cancel order. Please contact your administrator.";
-                Assert.Equal(new[] { refused }, Modal(() => Call(view, "PlaceOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.OK));
+                Assert.Equal(new[] { refused }, Modal(() => Call(view, "CancelOrderMenuItem_Click", null, EventArgs.Empty), DialogResult.OK));
                 Assert.Equal(new[] { refused }, Modal(() => Call(view, "OrderGrid_CellDoubleClick", null, new DataGridViewCellEventArgs(0, 0)), DialogResult.OK));
                 Assert.False(this.answered.WaitOne(1000));
                 Assert.Contains(Lines("12344", ";"), l => l.StartsWith(ticket + "|"));
