@@ -222,7 +222,7 @@ public static class StringTable
         {2108540982, "CloseButton"}, {2108541037, "ClearButton"}, {2108541066, "Direction"}, {2108541090, "Symbol"}, {2108541101, "Time"},
         {2108541133, "Refresh"}, {2108541147, "Send"}, {2108541167, "OrdersGrid"}, {2108541190, "HeaderGrouper"}, {2108541212, "History"},
         {2108541230, "GridContextMenu"}, {2108541272, "Attach a stop-loss order to the selected position?"}, {2108541292, ""},
-        {2108541311, "MainPanel"}, {2108541327, "fourthMenuItem"}, {2108541397, "EditMenuItem"}, {2108541426, "thirdMenuItem"},
+        {2108541311, "MainPanel"}, {2108541327, "refreshMenuItem"}, {2108541397, "EditMenuItem"}, {2108541426, "chartMenuItem"},
         {2108541450, "Date"}, {2108541465, "Code"}, {2108541475, "Buy Price"}, {2108541488, "Open Price"}, {2108541499, "Amount"},
         {2108541519, "Edit"}, {2108541546, "Refresh"}, {2108541564, "Chart"}, {2108541580, "HistoryView"}, {2108541596, "Margin"},
         {2108541637, "Profit"}, {2108541654, "BuyPrice"}, {2108541673, "Margin"}, {2108541690, "PL"}, {2108541699, "ExchangeMiddle"},

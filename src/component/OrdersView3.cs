@@ -19,8 +19,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     internal NCommand RefreshCommand;
     internal System.Windows.Forms.Timer RefreshTimer;
     internal GridView OrdersGrid;
-    private ToolStripMenuItem thirdMenuItem;
-    private ToolStripMenuItem fourthMenuItem;
+    private ToolStripMenuItem chartMenuItem;
+    private ToolStripMenuItem refreshMenuItem;
     internal NButton SendButton;
     internal NButton ResetButton;
     internal NButton ClearButton;
@@ -39,7 +39,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     private DataGridViewTextBoxColumn colSwap;
 
     private readonly OrdersPresenter _presenter;
-    private readonly AsyncOperation AOper;
+    private readonly AsyncOperation asyncOperation;
     private readonly MainForm mainForm;
     private readonly StatusMonitor statusMonitor;
     private int menuRowIndex;
@@ -47,7 +47,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     private IContainer components = null;
     private readonly M4.modulusfe.platform.Service service = new M4.modulusfe.platform.Service();
     private readonly CultureInfo culture = new CultureInfo("zh-CN");
-    private readonly Random rd = new Random();
+    private readonly Random random = new Random();
     private int selectedRowIndex = 0;
 
     public OrdersView3(MainForm mainForm, StatusMonitor statusMonitor)
@@ -55,7 +55,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         InitializeComponent();
 
         _presenter = new OrdersPresenter(this);
-        this.AOper = AsyncOperationManager.CreateOperation(null);
+        this.asyncOperation = AsyncOperationManager.CreateOperation(null);
         this.mainForm = mainForm;
         this.statusMonitor = statusMonitor;
 
@@ -112,8 +112,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.GridContextMenu = new ContextMenuStrip(this.components);
         this.ConfirmMenuItem = new ToolStripMenuItem();
         this.EditMenuItem = new ToolStripMenuItem();
-        this.thirdMenuItem = new ToolStripMenuItem();
-        this.fourthMenuItem = new ToolStripMenuItem();
+        this.chartMenuItem = new ToolStripMenuItem();
+        this.refreshMenuItem = new ToolStripMenuItem();
         this.CommandMenu = new NContextMenu();
         this.RefreshCommand = new NCommand();
         this.RefreshTimer = new System.Windows.Forms.Timer(this.components);
@@ -281,8 +281,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.GridContextMenu.Items.AddRange(new ToolStripItem[] {
             this.ConfirmMenuItem,
             this.EditMenuItem,
-            this.thirdMenuItem,
-            this.fourthMenuItem});
+            this.chartMenuItem,
+            this.refreshMenuItem});
         this.GridContextMenu.Name = StringTable.Get(2108541230);
         this.GridContextMenu.Size = new Size(160, 92);
         // 
@@ -300,19 +300,19 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         this.EditMenuItem.Text = StringTable.Get(2108541519);
         this.EditMenuItem.Click += new EventHandler(this.EditMenuItem_Click);
         // 
-        // thirdMenuItem
+        // chartMenuItem
         // 
-        this.thirdMenuItem.Name = StringTable.Get(2108541426);
-        this.thirdMenuItem.Size = new Size(159, 22);
-        this.thirdMenuItem.Text = StringTable.Get(2108541564);
-        this.thirdMenuItem.Click += new EventHandler(this.thirdMenuItem_Click);
+        this.chartMenuItem.Name = StringTable.Get(2108541426);
+        this.chartMenuItem.Size = new Size(159, 22);
+        this.chartMenuItem.Text = StringTable.Get(2108541564);
+        this.chartMenuItem.Click += new EventHandler(this.chartMenuItem_Click);
         // 
-        // fourthMenuItem
+        // refreshMenuItem
         // 
-        this.fourthMenuItem.Name = StringTable.Get(2108541327);
-        this.fourthMenuItem.Size = new Size(159, 22);
-        this.fourthMenuItem.Text = StringTable.Get(2108541546);
-        this.fourthMenuItem.Click += new EventHandler(this.fourthMenuItem_Click);
+        this.refreshMenuItem.Name = StringTable.Get(2108541327);
+        this.refreshMenuItem.Size = new Size(159, 22);
+        this.refreshMenuItem.Text = StringTable.Get(2108541546);
+        this.refreshMenuItem.Click += new EventHandler(this.refreshMenuItem_Click);
         // 
         // CommandMenu
         // 
@@ -536,37 +536,37 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
                 return;
             }
 
-            String[] info;
-            String[] sArray = value.Split(new string[] { "&&" }, StringSplitOptions.RemoveEmptyEntries);
+            String[] fields;
+            String[] records = value.Split(new string[] { "&&" }, StringSplitOptions.RemoveEmptyEntries);
 
-            loginStatus = sArray[0];
+            loginStatus = records[0];
             if (loginStatus == "(成功登陆)")
             {
-                if (sArray.Length > 2)
+                if (records.Length > 2)
                 {
                     OrdersGrid.Rows.Clear();
-                    double totallsy = 0;
-                    for (int i = 2; i < sArray.Length; i++)
+                    double totalProfit = 0;
+                    for (int i = 2; i < records.Length; i++)
                     {
-                        info = sArray[i].Split('|');
-                        string contractCode = info[0];
-                        string board = info[1];
-                        string direct = info[2];
-                        DateTime dt = DateTime.Parse(info[4], culture);
-                        string tradeType = LocaleCodeMapper.ToLongCode(info[5]);
-                        string buysell = OrderCodes.ToText((BuySell)int.Parse(info[6]));
-                        double amount = double.Parse(info[7], culture);
-                        double opPrice = double.Parse(info[8], culture);
-                        double buyPrice = double.Parse(info[9], culture);
-                        double lsy = double.Parse(info[10], culture);
-                        double SW = double.Parse(info[11], culture);
-                        double sellPrice = double.Parse(info[12], culture);
+                        fields = records[i].Split('|');
+                        string contractCode = fields[0];
+                        string board = fields[1];
+                        string direction = fields[2];
+                        DateTime time = DateTime.Parse(fields[4], culture);
+                        string tradeType = LocaleCodeMapper.ToLongCode(fields[5]);
+                        string side = OrderCodes.ToText((BuySell)int.Parse(fields[6]));
+                        double amount = double.Parse(fields[7], culture);
+                        double openPrice = double.Parse(fields[8], culture);
+                        double buyPrice = double.Parse(fields[9], culture);
+                        double profit = double.Parse(fields[10], culture);
+                        double swap = double.Parse(fields[11], culture);
+                        double sellPrice = double.Parse(fields[12], culture);
 
-                        totallsy = totallsy + lsy;
+                        totalProfit = totalProfit + profit;
 
-                        this.OrdersGrid.Rows.Add(contractCode, board, direct, dt, tradeType, buysell, amount, opPrice, sellPrice, buyPrice, lsy, SW);
+                        this.OrdersGrid.Rows.Add(contractCode, board, direction, time, tradeType, side, amount, openPrice, sellPrice, buyPrice, profit, swap);
                     }
-                    this.OrdersGrid.Rows.Add(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, totallsy, string.Empty);
+                    this.OrdersGrid.Rows.Add(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, totalProfit, string.Empty);
                     EnableControls(true);
                 }
                 else
@@ -601,8 +601,8 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
     {
         foreach (DataGridViewRow row in OrdersGrid.Rows)
         {
-            OrderCodes.OrderStatus orderType = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
-            if (orderType != OrderCodes.OrderStatus.Market && orderType != OrderCodes.OrderStatus.Rejected && orderType != OrderCodes.OrderStatus.Canceled)
+            OrderCodes.OrderStatus status = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
+            if (status != OrderCodes.OrderStatus.Market && status != OrderCodes.OrderStatus.Rejected && status != OrderCodes.OrderStatus.Canceled)
             {
                 double rate = 0;
                 double profit = 0;
@@ -681,25 +681,24 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
         foreach (DataGridViewRow row in OrdersGrid.Rows)
         {
             string code = Convert.ToString(row.Cells[StringTable.Get(2108551979)].Value);
-            BuySell BuyOrSell = row.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305) ? BuySell.Buy : BuySell.Sell;
+            BuySell side = row.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305) ? BuySell.Buy : BuySell.Sell;
 
-            OrderCodes.OrderStatus orderType = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
-            if (orderType == OrderCodes.OrderStatus.StopLimit || orderType == OrderCodes.OrderStatus.Market)
+            OrderCodes.OrderStatus status = OrderCodes.ParseStatus(Convert.ToString(row.Cells[StringTable.Get(2108544107)].Value));
+            if (status == OrderCodes.OrderStatus.StopLimit || status == OrderCodes.OrderStatus.Market)
             {
-                row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(code, BuyOrSell));
+                row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(QueryTemplates.GetCurrentPrice(code, side));
             }
         }
     }
 
     public double ReadDefaultAmount(String code)
     {
-        double r = 0;
-        return r;
+        return 0;
     }
 
     public double FetchNumericQuote(String code)
     {
-        string requestString = string.Empty;
+        string priceText = string.Empty;
 
         try
         {
@@ -708,14 +707,13 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
             PriceQuote quote = QueryTemplates.ParseQuote(response);
 
-            requestString = quote.GetPrice();
+            priceText = quote.GetPrice();
         }
         catch (Exception)
         {
         }
 
-        double price = CharCodes.IsNumeric(requestString) ? Convert.ToDouble(requestString) : 0;
-        return price;
+        return CharCodes.IsNumeric(priceText) ? Convert.ToDouble(priceText) : 0;
     }
 
     private void OrderTimer_Tick(object sender, EventArgs e)
@@ -724,31 +722,31 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
     public string GenerateRandomCode()
     {
-        string intResult;
-        string strResult = string.Empty;
+        string character;
+        string code = string.Empty;
         int count = 1;
         while (count++ <= 15)
         {
-            if (rd.NextDouble() > 0.5)
+            if (random.NextDouble() > 0.5)
             {
                 do
                 {
-                    intResult = Convert.ToString((char)(int)Math.Round(rd.NextDouble() * 25 + 65));
+                    character = Convert.ToString((char)(int)Math.Round(random.NextDouble() * 25 + 65));
                 }
-                while (StringTable.Get(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
-                strResult += intResult;
+                while (StringTable.Get(2108545015).IndexOf(character) > -1);  //验证该字符是否存在
+                code += character;
             }
             else
             {
                 do
                 {
-                    intResult = Convert.ToString((char)(int)Math.Round(rd.NextDouble() * 9 + 48));
+                    character = Convert.ToString((char)(int)Math.Round(random.NextDouble() * 9 + 48));
                 }
-                while (StringTable.Get(2108545015).IndexOf(intResult) > -1);  //验证该字符是否存在
-                strResult += intResult;
+                while (StringTable.Get(2108545015).IndexOf(character) > -1);  //验证该字符是否存在
+                code += character;
             }
         }
-        return strResult;
+        return code;
     }
 
     public void UpsertOrderRow(String code, OrderCodes.OrderStatus type, String board, DateTime datetime, OrderCodes.OrderType2 closeFlag, int volume, double orderPrice, OrderRecord.ValueMode hedgeType, OrderRecord.ValueKind orderType, double idx)
@@ -874,11 +872,11 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
     #endregion
 
-    private void thirdMenuItem_Click(object sender, EventArgs e)
+    private void chartMenuItem_Click(object sender, EventArgs e)
     {
     }
 
-    private void fourthMenuItem_Click(object sender, EventArgs e)
+    private void refreshMenuItem_Click(object sender, EventArgs e)
     {
     }
 
