@@ -119,11 +119,9 @@ public sealed partial class OrdersView : UserControl,
                     StringTable.Get(2108552590)
                 }, StringSplitOptions.RemoveEmptyEntries);
             this.responseStatus = data[0];
-            bool flag = this.responseStatus == StringTable.Get(2108544413);
-            if (flag)
+            if (this.responseStatus == StringTable.Get(2108544413))
             {
-                flag = data.Length > 2;
-                if (flag)
+                if (data.Length > 2)
                 {
                     this.OrdersGrid.Rows.Clear();
                     for (int i = 2; i < data.Length; i++)
@@ -183,14 +181,12 @@ public sealed partial class OrdersView : UserControl,
                 }
                 else
                 {
-                    flag = this.OrdersGrid.Rows.Count > 0;
-                    if (flag)
+                    if (this.OrdersGrid.Rows.Count > 0)
                     {
                         this.OrdersGrid.Rows.Clear();
                     }
                 }
-                flag = ((this.selectedRowIndex >= 0) && (this.selectedRowIndex < this.OrdersGrid.Rows.Count));
-                if (flag)
+                if ((this.selectedRowIndex >= 0) && (this.selectedRowIndex < this.OrdersGrid.Rows.Count))
                 {
                     this.OrdersGrid.Rows[this.selectedRowIndex].Selected = true;
                 }
@@ -229,20 +225,17 @@ public sealed partial class OrdersView : UserControl,
             catch (Exception ex)
             {
             }
-            string[] array = response.Split(new string[]
+            string[] records = response.Split(new string[]
                 {
                     StringTable.Get(2108552590)
                 }, StringSplitOptions.RemoveEmptyEntries);
-            this.responseStatus = array[0];
-            bool flag = this.responseStatus == StringTable.Get(2108544413);
-            if (flag)
+            this.responseStatus = records[0];
+            if (this.responseStatus == StringTable.Get(2108544413))
             {
-                flag = (this.OrdersGrid.Rows.Count == array.Length - 2);
-                if (!flag)
+                if (this.OrdersGrid.Rows.Count != records.Length - 2)
                 {
                     this.LoadOrders(StringTable.Get(2108548836), StringTable.Get(2108548836));
-                    flag = (this.mainForm != null && this.mainForm.PositionsView != null && this.mainForm.HistoryView != null);
-                    if (flag)
+                    if (this.mainForm != null && this.mainForm.PositionsView != null && this.mainForm.HistoryView != null)
                     {
                         this.mainForm.PositionsView.LoadOrders(StringTable.Get(2108544123), StringTable.Get(2108544123));
                         this.mainForm.HistoryView.LoadOrders(StringTable.Get(2108544115), StringTable.Get(2108544123));
@@ -250,12 +243,11 @@ public sealed partial class OrdersView : UserControl,
                 }
                 else
                 {
-                    flag = array.Length > 2;
-                    if (flag)
+                    if (records.Length > 2)
                     {
-                        for (int i = 2; i < array.Length; i++)
+                        for (int i = 2; i < records.Length; i++)
                         {
-                            string[] fields = array[i].Split(new char[]
+                            string[] fields = records[i].Split(new char[]
                                 {
                                     '|'
                                 });
@@ -297,108 +289,95 @@ public sealed partial class OrdersView : UserControl,
 
     public double GetQuote(string symbol)
     {
-        double num = 0.0;
-        return num;
+        return 0.0;
     }
 
     public double FetchQuote(string symbol)
     {
-        string text = string.Empty;
-        double result;
+        string priceText = string.Empty;
         try
         {
-            string arg = string.Format(StringTable.Get(2108544870), symbol);
-            string response = new HttpRequester().Get(arg).Replace('[', ' ').Replace(']', ' ');
+            string url = string.Format(StringTable.Get(2108544870), symbol);
+            string response = new HttpRequester().Get(url).Replace('[', ' ').Replace(']', ' ');
             PriceQuote quote = QueryTemplates.ParseQuote(response);
-            text = quote.GetPrice();
+            priceText = quote.GetPrice();
         }
         catch (Exception ex)
         {
         }
-        result = (CharCodes.IsNumeric(text) ? Convert.ToDouble(text) : 0.0);
-        return result;
+        return CharCodes.IsNumeric(priceText) ? Convert.ToDouble(priceText) : 0.0;
     }
 
     public string GenerateRandomId()
     {
-        string str;
-        string text = string.Empty;
+        string character;
+        string id = string.Empty;
         for (int i = 1; i <= 15; i++)
         {
-            bool flag = this.random.NextDouble() > 0.5;
-            if (flag)
+            if (this.random.NextDouble() > 0.5)
             {
-                str = Convert.ToString((char)Math.Round(this.random.NextDouble() * 25.0 + 65.0));
+                character = Convert.ToString((char)Math.Round(this.random.NextDouble() * 25.0 + 65.0));
                 while (true)
                 {
-                    flag = (StringTable.Get(2108545015).IndexOf(str) > -1);
-                    if (!flag)
+                    if (StringTable.Get(2108545015).IndexOf(character) <= -1)
                     {
                         break;
                     }
-                    str = Convert.ToString((char)Math.Round(this.random.NextDouble() * 25.0 + 65.0));
+                    character = Convert.ToString((char)Math.Round(this.random.NextDouble() * 25.0 + 65.0));
                 }
-                text += str;
+                id += character;
             }
             else
             {
-                str = Convert.ToString((char)Math.Round(this.random.NextDouble() * 9.0 + 48.0));
+                character = Convert.ToString((char)Math.Round(this.random.NextDouble() * 9.0 + 48.0));
                 while (true)
                 {
-                    flag = (StringTable.Get(2108545015).IndexOf(str) > -1);
-                    if (!flag)
+                    if (StringTable.Get(2108545015).IndexOf(character) <= -1)
                     {
                         break;
                     }
-                    str = Convert.ToString((char)Math.Round(this.random.NextDouble() * 9.0 + 48.0));
+                    character = Convert.ToString((char)Math.Round(this.random.NextDouble() * 9.0 + 48.0));
                 }
-                text += str;
+                id += character;
             }
         }
-        return text;
+        return id;
     }
 
     public void UpsertOrderRow(string orderId, OrderHelpers.OrderStatus status, string symbol, DateTime time,
                     OrderHelpers.OrderKind kind, int quantity, double price, OrderRecord.ExecutionType execution,
                     OrderRecord.TradeDirection direction, double executionPrice)
     {
-        string str = execution == OrderRecord.ExecutionType.TradeIn ? OrderRecord.ToText(execution) + StringTable.Get(2108549437) + OrderRecord.ToText(direction) : OrderRecord.ToText(execution) +
+        string description = execution == OrderRecord.ExecutionType.TradeIn ? OrderRecord.ToText(execution) + StringTable.Get(2108549437) + OrderRecord.ToText(direction) : OrderRecord.ToText(execution) +
                         StringTable.Get(2108544999) + Convert.ToString(executionPrice) +
                         StringTable.Get(2108544926) + OrderRecord.ToText(direction);
-        bool flag = DateTime.Compare(time, DateTime.MinValue) == 0 ||
-                    DateTime.Compare(time, Convert.ToDateTime(StringTable.Get(2108544917))) == 0;
-        if (flag)
+        if (DateTime.Compare(time, DateTime.MinValue) == 0 ||
+                    DateTime.Compare(time, Convert.ToDateTime(StringTable.Get(2108544917))) == 0)
         {
             time = DateTime.Now;
         }
         for (int i = 0; i <= this.OrdersGrid.Rows.Count - 1; i++)
         {
-            flag = this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544899)].Value.ToString().ToLower() !=
-                        orderId.ToLower();
-            if (!flag)
+            if (this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544899)].Value.ToString().ToLower() ==
+                        orderId.ToLower())
             {
-                flag = (status == OrderHelpers.OrderStatus.Limit_Order);
-                if (!flag)
+                if (status != OrderHelpers.OrderStatus.Limit_Order)
                 {
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544107)].Value = OrderHelpers.ToText(status);
                 }
-                flag = (symbol == string.Empty);
-                if (!flag)
+                if (symbol != string.Empty)
                 {
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108547897)].Value = symbol;
                 }
-                flag = (kind == OrderHelpers.OrderKind.Market);
-                if (!flag)
+                if (kind != OrderHelpers.OrderKind.Market)
                 {
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544881)].Value = OrderHelpers.ToText(kind);
                 }
-                flag = (quantity == 0);
-                if (!flag)
+                if (quantity != 0)
                 {
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544007)].Value = quantity;
                 }
-                flag = (price == 0.0);
-                if (!flag)
+                if (price != 0.0)
                 {
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544019)].Value = price;
                 }
@@ -410,7 +389,7 @@ public sealed partial class OrdersView : UserControl,
         }
         try
         {
-            this.OrdersGrid.Rows.Add(orderId, OrderHelpers.ToText(status), str, time, symbol, OrderHelpers.ToText(kind), quantity, price);
+            this.OrdersGrid.Rows.Add(orderId, OrderHelpers.ToText(status), description, time, symbol, OrderHelpers.ToText(kind), quantity, price);
             switch (kind)
             {
                 case OrderHelpers.OrderKind.Buy:
@@ -450,33 +429,29 @@ public sealed partial class OrdersView : UserControl,
     {
         foreach (DataGridViewRow dataGridViewRow in OrdersGrid.Rows)
         {
-            OrderHelpers.OrderStatus order_Type =
+            OrderHelpers.OrderStatus status =
                 OrderHelpers.ParseStatus(Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108544107)].Value));
-            bool flag = order_Type != OrderHelpers.OrderStatus.Attach_SL & order_Type != OrderHelpers.OrderStatus.Market_Order &
-                        order_Type != OrderHelpers.OrderStatus.Close_Market;
-            if (!flag) continue;
+            if (status == OrderHelpers.OrderStatus.Attach_SL || status == OrderHelpers.OrderStatus.Market_Order ||
+                        status == OrderHelpers.OrderStatus.Close_Market) continue;
 
-            double num = 0.0;
+            double profit = 0.0;
             double currentPrice = DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544030)].Value);
             double price = DecimalHelper.Format(dataGridViewRow.Cells[StringTable.Get(2108544019)].Value);
             int quantity = (int) Math.Round((double) DecimalHelper.ToDecimal(dataGridViewRow.Cells[StringTable.Get(2108544007)].Value));
-            flag = currentPrice != 0.0 && price != 0.0;
-            if (flag)
+            if (currentPrice != 0.0 && price != 0.0)
             {
-                num = Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108544881)].Value) == StringTable.Get(2108546305)
+                profit = Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108544881)].Value) == StringTable.Get(2108546305)
                           ? currentPrice - price
                           : price - currentPrice;
             }
-            flag = num > 0.0;
-            if (flag)
+            if (profit > 0.0)
             {
                 dataGridViewRow.Cells[StringTable.Get(2108544061)].Style.ForeColor = Color.Green;
                 dataGridViewRow.Cells[StringTable.Get(2108544044)].Style.ForeColor = Color.Green;
             }
             else
             {
-                flag = num < 0.0;
-                if (flag)
+                if (profit < 0.0)
                 {
                     dataGridViewRow.Cells[StringTable.Get(2108544061)].Style.ForeColor = Color.Red;
                     dataGridViewRow.Cells[StringTable.Get(2108544044)].Style.ForeColor = Color.Red;
@@ -494,29 +469,27 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            string arg = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId,
+            string url = string.Format(QueryTemplates.AccountSummaryQuery, AppConfig.SiteId,
                                         this.mainForm.TraderId);
-            string text = new HttpRequester().Get(arg);
-            bool flag = text != string.Empty;
-            if (flag)
+            string response = new HttpRequester().Get(url);
+            if (response != string.Empty)
             {
-                string[] source = text.Split(new char[]
+                string[] fields = response.Split(new char[]
                     {
                         '|'
                     });
-                flag = (source.Length == 8);
-                if (flag)
+                if (fields.Length == 8)
                 {
                     string format = StringTable.Get(2108544218);
                     object[] array = new object[8];
-                    array[0] = source[0];
-                    array[1] = source[1];
-                    array[2] = source[2];
-                    array[3] = source[3];
-                    array[4] = source[4];
-                    array[5] = source[5];
-                    array[6] = source[6];
-                    array[7] = source[7];
+                    array[0] = fields[0];
+                    array[1] = fields[1];
+                    array[2] = fields[2];
+                    array[3] = fields[3];
+                    array[4] = fields[4];
+                    array[5] = fields[5];
+                    array[6] = fields[6];
+                    array[7] = fields[7];
                     MainForm.StatusHeaderText = string.Format(format, array);
                 }
             }
@@ -530,17 +503,16 @@ public sealed partial class OrdersView : UserControl,
     {
         foreach (DataGridViewRow dataGridViewRow in OrdersGrid.Rows)
         {
-            string cashOpenID = Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108551979)].Value);
-            BuySell cashOpenType = dataGridViewRow.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305)
+            string symbol = Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108551979)].Value);
+            BuySell side = dataGridViewRow.Cells[StringTable.Get(2108544881)].Value.ToString() == StringTable.Get(2108546305)
                                             ? BuySell.Buy
                                             : BuySell.Sell;
-            OrderHelpers.OrderStatus order_Type =
+            OrderHelpers.OrderStatus status =
                 OrderHelpers.ParseStatus(Convert.ToString(dataGridViewRow.Cells[StringTable.Get(2108544107)].Value));
-            bool flag = !(order_Type != OrderHelpers.OrderStatus.Attach_TP & order_Type != OrderHelpers.OrderStatus.Attach_SL);
-            if (!flag)
+            if (status != OrderHelpers.OrderStatus.Attach_TP & status != OrderHelpers.OrderStatus.Attach_SL)
             {
                 dataGridViewRow.Cells[StringTable.Get(2108544030)].Value =
-                    DecimalHelper.Format(QueryTemplates.GetCurrentPrice(cashOpenID, cashOpenType));
+                    DecimalHelper.Format(QueryTemplates.GetCurrentPrice(symbol, side));
             }
         }
     }
@@ -668,8 +640,7 @@ public sealed partial class OrdersView : UserControl,
         if (e.Button == MouseButtons.Right && this.OrdersGrid.RowCount > 0)
         {
             DataGridView.HitTestInfo hitTestInfo = this.OrdersGrid.HitTest(e.X, e.Y);
-            bool flag = hitTestInfo.Type == DataGridViewHitTestType.Cell;
-            if (flag)
+            if (hitTestInfo.Type == DataGridViewHitTestType.Cell)
             {
                 string text = this.OrdersGrid.Rows[hitTestInfo.RowIndex].Cells[StringTable.Get(2108551979)].Value.ToString();
                 this.contextRowIndex = hitTestInfo.RowIndex;
@@ -677,17 +648,15 @@ public sealed partial class OrdersView : UserControl,
             }
             else
             {
-                flag = this.OrdersGrid.SelectedRows.Count == 0;
-                if (flag)
+                if (this.OrdersGrid.SelectedRows.Count == 0)
                 {
                     return;
                 }
                 string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value.ToString();
             }
             this.SelectSymbolMenuItem.Enabled = true;
-            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544262)].Value.ToString()) <=
-                            0m);
-            if (flag)
+            if (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544262)].Value.ToString()) <=
+                            0m)
             {
                 this.AttachTakeProfitMenuItem.Enabled = false;
             }
@@ -695,9 +664,8 @@ public sealed partial class OrdersView : UserControl,
             {
                 this.AttachTakeProfitMenuItem.Enabled = true;
             }
-            flag = (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544271)].Value.ToString()) <=
-                            0m);
-            if (flag)
+            if (decimal.Parse(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544271)].Value.ToString()) <=
+                            0m)
             {
                 this.AttachStopLossMenuItem.Enabled = false;
             }
@@ -710,20 +678,18 @@ public sealed partial class OrdersView : UserControl,
 
     private void OnConfirmClose(object sender, EventArgs e)
     {
-        bool flag = this.contextRowIndex >= this.OrdersGrid.Rows.Count;
-        if (!flag)
+        if (this.contextRowIndex < this.OrdersGrid.Rows.Count)
         {
             this.OrdersGrid.Rows[this.contextRowIndex].Selected = true;
-            string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
-            string text2 = Convert.ToString(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value);
-            flag = (MessageBox.Show(StringTable.Get(2108544303) + text + StringTable.Get(2108544475) + text2 +
+            string ticketId = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
+            string symbol = Convert.ToString(this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108551979)].Value);
+            if (MessageBox.Show(StringTable.Get(2108544303) + ticketId + StringTable.Get(2108544475) + symbol +
                                 StringTable.Get(2108555000), StringTable.Get(2108554610), MessageBoxButtons.OKCancel,
-                            MessageBoxIcon.Question) == DialogResult.OK);
-            if (flag)
+                            MessageBoxIcon.Question) == DialogResult.OK)
             {
                 OrderInfo orderInfo = new OrderInfo();
-                orderInfo.Symbol = LocaleCodeMapper.ToShortCode(text2);
-                orderInfo.TicketId = Convert.ToInt32(text);
+                orderInfo.Symbol = LocaleCodeMapper.ToShortCode(symbol);
+                orderInfo.TicketId = Convert.ToInt32(ticketId);
                 orderInfo.OrderTypeReal = MOMS.Comm.Common.TradeType.CancelOrder;
                 orderInfo.AcceptedAd = DateTime.Now;
                 this.presenter.PlaceOrder(orderInfo);
@@ -736,11 +702,9 @@ public sealed partial class OrdersView : UserControl,
         try
         {
             this.OrdersGrid.Rows[this.contextRowIndex].Selected = true;
-            bool flag = !this.SelectSymbolMenuItem.Enabled;
-            if (!flag)
+            if (this.SelectSymbolMenuItem.Enabled)
             {
-                flag = this.OrdersGrid.Rows.Count <= 0;
-                if (flag)
+                if (this.OrdersGrid.Rows.Count <= 0)
                 {
                     MessageBox.Show(StringTable.Get(2108544463));
                     return;
@@ -784,11 +748,9 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = this.mainForm == null || this.statusMonitor == null;
-            if (!flag)
+            if (this.mainForm != null && this.statusMonitor != null)
             {
-                flag = (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated);
-                if (flag)
+                if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                 {
                     string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
                     using (OrderTicketForm ticket = new OrderTicketForm())
@@ -812,8 +774,7 @@ public sealed partial class OrdersView : UserControl,
                             Convert.ToInt32(
                                 this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544655)].Value));
                         ticket.Apply(MOMS.Comm.Common.TradeType.LimitOrder);
-                        flag = (ticket.ShowDialog() == DialogResult.Cancel);
-                        if (!flag)
+                        if (ticket.ShowDialog() != DialogResult.Cancel)
                         {
                             this.presenter.PlaceOrder(ticket.GetOrder());
                         }
@@ -834,11 +795,9 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = (this.mainForm == null || this.statusMonitor == null);
-            if (!flag)
+            if (this.mainForm != null && this.statusMonitor != null)
             {
-                flag = (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated);
-                if (flag)
+                if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                 {
                     string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
                     using (ModifyOrderForm form = new ModifyOrderForm())
@@ -862,8 +821,7 @@ public sealed partial class OrdersView : UserControl,
                             Convert.ToInt32(
                                 this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544655)].Value));
                         form.Apply(MOMS.Comm.Common.TradeType.MarketOrder);
-                        flag = (form.ShowDialog() == DialogResult.Cancel);
-                        if (!flag)
+                        if (form.ShowDialog() != DialogResult.Cancel)
                         {
                             this.presenter.PlaceOrder(form.GetOrder());
                         }
@@ -907,8 +865,7 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = this.OrdersGrid.SelectedRows.Count > 0;
-            if (flag)
+            if (this.OrdersGrid.SelectedRows.Count > 0)
             {
                 selectedRowIndex = OrdersGrid.SelectedRows[0].Index;
             }
@@ -926,11 +883,9 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = this.mainForm == null || this.statusMonitor == null;
-            if (!flag)
+            if (this.mainForm != null && this.statusMonitor != null)
             {
-                flag = (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated);
-                if (flag)
+                if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                 {
                     string text = this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
                     using (OrderTicketForm ticket = new OrderTicketForm())
@@ -950,8 +905,7 @@ public sealed partial class OrdersView : UserControl,
                             Convert.ToInt32(
                                 this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544655)].Value));
                         ticket.Apply(MOMS.Comm.Common.TradeType.LimitOrder);
-                        flag = (ticket.ShowDialog() == DialogResult.Cancel);
-                        if (!flag)
+                        if (ticket.ShowDialog() != DialogResult.Cancel)
                         {
                             this.presenter.PlaceOrder(ticket.GetOrder());
                         }
@@ -972,15 +926,12 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = (this.mainForm == null || this.statusMonitor == null);
-            if (!flag)
+            if (this.mainForm != null && this.statusMonitor != null)
             {
-                flag = (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated);
-                if (flag)
+                if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                 {
-                    flag = (MessageBox.Show(StringTable.Get(2108544689), StringTable.Get(2108553674), MessageBoxButtons.OKCancel,
-                                            MessageBoxIcon.Question) == DialogResult.OK);
-                    if (flag)
+                    if (MessageBox.Show(StringTable.Get(2108544689), StringTable.Get(2108553674), MessageBoxButtons.OKCancel,
+                                            MessageBoxIcon.Question) == DialogResult.OK)
                     {
                         this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
                         OrderInfo orderInfo = new OrderInfo();
@@ -1025,15 +976,12 @@ public sealed partial class OrdersView : UserControl,
     {
         try
         {
-            bool flag = (this.mainForm == null || this.statusMonitor == null);
-            if (!flag)
+            if (this.mainForm != null && this.statusMonitor != null)
             {
-                flag = (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated);
-                if (flag)
+                if (this.statusMonitor.IsConnected && this.mainForm.IsAuthenticated)
                 {
-                    flag = (MessageBox.Show(StringTable.Get(2108541272), StringTable.Get(2108553674), MessageBoxButtons.OKCancel,
-                                            MessageBoxIcon.Question) == DialogResult.OK);
-                    if (flag)
+                    if (MessageBox.Show(StringTable.Get(2108541272), StringTable.Get(2108553674), MessageBoxButtons.OKCancel,
+                                            MessageBoxIcon.Question) == DialogResult.OK)
                     {
                         this.OrdersGrid.SelectedRows[0].Cells[StringTable.Get(2108544317)].Value.ToString();
                         OrderInfo orderInfo = new OrderInfo();
