@@ -3,9 +3,9 @@ partial class OrdersView
     private System.ComponentModel.IContainer components = null;
     internal Nevron.UI.WinForm.Controls.NUIPanel ContentPanel;
     internal Nevron.UI.WinForm.Controls.NGrouper InfoGrouper;
-    internal Nevron.UI.WinForm.Controls.NButton ActionButtonThree;
-    internal Nevron.UI.WinForm.Controls.NButton ActionButtonTwo;
-    internal Nevron.UI.WinForm.Controls.NButton ActionButtonOne;
+    internal Nevron.UI.WinForm.Controls.NButton ModifyButton;
+    internal Nevron.UI.WinForm.Controls.NButton CloseAllButton;
+    internal Nevron.UI.WinForm.Controls.NButton OpenLimitButton;
     internal System.Windows.Forms.ContextMenuStrip GridContextMenu;
     internal System.Windows.Forms.ToolStripMenuItem SelectSymbolMenuItem;
     private System.Windows.Forms.ToolStripMenuItem OpenLimitMenuItem;
@@ -16,7 +16,7 @@ partial class OrdersView
     internal Nevron.UI.WinForm.Controls.NCommand ContextCommand;
     public System.Windows.Forms.Timer RefreshTimer;
     internal GridView OrdersGrid;
-    internal Nevron.UI.WinForm.Controls.NButton ActionButtonFour;
+    internal Nevron.UI.WinForm.Controls.NButton CancelOrderButton;
     private System.Windows.Forms.DataGridViewTextBoxColumn AccountColumn;
     private System.Windows.Forms.DataGridViewTextBoxColumn TraderIdColumn;
     private System.Windows.Forms.DataGridViewTextBoxColumn TicketIdColumn;
@@ -69,10 +69,10 @@ partial class OrdersView
         this.OpenMarketMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.AttachTakeProfitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.AttachStopLossMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-        this.ActionButtonOne = new Nevron.UI.WinForm.Controls.NButton();
-        this.ActionButtonTwo = new Nevron.UI.WinForm.Controls.NButton();
-        this.ActionButtonFour = new Nevron.UI.WinForm.Controls.NButton();
-        this.ActionButtonThree = new Nevron.UI.WinForm.Controls.NButton();
+        this.OpenLimitButton = new Nevron.UI.WinForm.Controls.NButton();
+        this.CloseAllButton = new Nevron.UI.WinForm.Controls.NButton();
+        this.CancelOrderButton = new Nevron.UI.WinForm.Controls.NButton();
+        this.ModifyButton = new Nevron.UI.WinForm.Controls.NButton();
         this.NuiContextMenu = new Nevron.UI.WinForm.Controls.NContextMenu();
         this.ContextCommand = new Nevron.UI.WinForm.Controls.NCommand();
         this.RefreshTimer = new System.Windows.Forms.Timer(this.components);
@@ -102,10 +102,10 @@ partial class OrdersView
         // 
         this.ContentPanel.Controls.Add(this.InfoGrouper);
         this.ContentPanel.Controls.Add(this.OrdersGrid);
-        this.ContentPanel.Controls.Add(this.ActionButtonOne);
-        this.ContentPanel.Controls.Add(this.ActionButtonTwo);
-        this.ContentPanel.Controls.Add(this.ActionButtonFour);
-        this.ContentPanel.Controls.Add(this.ActionButtonThree);
+        this.ContentPanel.Controls.Add(this.OpenLimitButton);
+        this.ContentPanel.Controls.Add(this.CloseAllButton);
+        this.ContentPanel.Controls.Add(this.CancelOrderButton);
+        this.ContentPanel.Controls.Add(this.ModifyButton);
         this.ContentPanel.Dock = System.Windows.Forms.DockStyle.Fill;
         this.ContentPanel.FillInfo.FillStyle = Nevron.UI.WinForm.Controls.FillStyle.Solid;
         this.ContentPanel.Location = new System.Drawing.Point(0, 0);
@@ -174,53 +174,53 @@ partial class OrdersView
         this.AttachStopLossMenuItem.Text = "Attach SL";
         this.AttachStopLossMenuItem.Click += new System.EventHandler(this.OnAttachStopLossClick);
         // 
-        // ActionButtonOne
+        // OpenLimitButton
         // 
-        this.ActionButtonOne.Location = new System.Drawing.Point(-1, 112);
-        this.ActionButtonOne.Name = "nButtonOpenLimit";
-        this.ActionButtonOne.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
-        this.ActionButtonOne.Size = new System.Drawing.Size(80, 25);
-        this.ActionButtonOne.TabIndex = 65;
-        this.ActionButtonOne.Text = "Open Limit";
-        this.ActionButtonOne.UseVisualStyleBackColor = false;
-        this.ActionButtonOne.Visible = false;
-        this.ActionButtonOne.Click += new System.EventHandler(this.OnActionButtonOneClick);
+        this.OpenLimitButton.Location = new System.Drawing.Point(-1, 112);
+        this.OpenLimitButton.Name = "nButtonOpenLimit";
+        this.OpenLimitButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
+        this.OpenLimitButton.Size = new System.Drawing.Size(80, 25);
+        this.OpenLimitButton.TabIndex = 65;
+        this.OpenLimitButton.Text = "Open Limit";
+        this.OpenLimitButton.UseVisualStyleBackColor = false;
+        this.OpenLimitButton.Visible = false;
+        this.OpenLimitButton.Click += new System.EventHandler(this.OnOpenLimitButtonClick);
         // 
-        // ActionButtonTwo
+        // CloseAllButton
         // 
-        this.ActionButtonTwo.Location = new System.Drawing.Point(115, 139);
-        this.ActionButtonTwo.Name = "nButtonCloseAll";
-        this.ActionButtonTwo.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
-        this.ActionButtonTwo.Size = new System.Drawing.Size(80, 25);
-        this.ActionButtonTwo.TabIndex = 66;
-        this.ActionButtonTwo.Text = "CloseAll";
-        this.ActionButtonTwo.UseVisualStyleBackColor = false;
-        this.ActionButtonTwo.Visible = false;
-        this.ActionButtonTwo.Click += new System.EventHandler(this.OnActionButtonTwoClick);
+        this.CloseAllButton.Location = new System.Drawing.Point(115, 139);
+        this.CloseAllButton.Name = "nButtonCloseAll";
+        this.CloseAllButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
+        this.CloseAllButton.Size = new System.Drawing.Size(80, 25);
+        this.CloseAllButton.TabIndex = 66;
+        this.CloseAllButton.Text = "CloseAll";
+        this.CloseAllButton.UseVisualStyleBackColor = false;
+        this.CloseAllButton.Visible = false;
+        this.CloseAllButton.Click += new System.EventHandler(this.OnCloseAllButtonClick);
         // 
-        // ActionButtonFour
+        // CancelOrderButton
         // 
-        this.ActionButtonFour.Location = new System.Drawing.Point(345, 149);
-        this.ActionButtonFour.Name = "nButtonCancel";
-        this.ActionButtonFour.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
-        this.ActionButtonFour.Size = new System.Drawing.Size(80, 25);
-        this.ActionButtonFour.TabIndex = 69;
-        this.ActionButtonFour.Text = "Cancel";
-        this.ActionButtonFour.UseVisualStyleBackColor = false;
-        this.ActionButtonFour.Visible = false;
-        this.ActionButtonFour.Click += new System.EventHandler(this.OnActionButtonFourClick);
+        this.CancelOrderButton.Location = new System.Drawing.Point(345, 149);
+        this.CancelOrderButton.Name = "nButtonCancel";
+        this.CancelOrderButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
+        this.CancelOrderButton.Size = new System.Drawing.Size(80, 25);
+        this.CancelOrderButton.TabIndex = 69;
+        this.CancelOrderButton.Text = "Cancel";
+        this.CancelOrderButton.UseVisualStyleBackColor = false;
+        this.CancelOrderButton.Visible = false;
+        this.CancelOrderButton.Click += new System.EventHandler(this.OnCancelOrderButtonClick);
         // 
-        // ActionButtonThree
+        // ModifyButton
         // 
-        this.ActionButtonThree.Location = new System.Drawing.Point(235, 139);
-        this.ActionButtonThree.Name = "nButtonModify";
-        this.ActionButtonThree.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
-        this.ActionButtonThree.Size = new System.Drawing.Size(80, 25);
-        this.ActionButtonThree.TabIndex = 67;
-        this.ActionButtonThree.Text = "Modify";
-        this.ActionButtonThree.UseVisualStyleBackColor = false;
-        this.ActionButtonThree.Visible = false;
-        this.ActionButtonThree.Click += new System.EventHandler(this.OnActionButtonThreeClick);
+        this.ModifyButton.Location = new System.Drawing.Point(235, 139);
+        this.ModifyButton.Name = "nButtonModify";
+        this.ModifyButton.Palette.Scheme = Nevron.UI.WinForm.Controls.ColorScheme.VS;
+        this.ModifyButton.Size = new System.Drawing.Size(80, 25);
+        this.ModifyButton.TabIndex = 67;
+        this.ModifyButton.Text = "Modify";
+        this.ModifyButton.UseVisualStyleBackColor = false;
+        this.ModifyButton.Visible = false;
+        this.ModifyButton.Click += new System.EventHandler(this.OnModifyButtonClick);
         // 
         // NuiContextMenu
         // 

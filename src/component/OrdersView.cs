@@ -837,19 +837,19 @@ public sealed partial class OrdersView : UserControl,
         }
     }
 
-    private void OnActionButtonOneClick(object sender, EventArgs e)
+    private void OnOpenLimitButtonClick(object sender, EventArgs e)
     {
     }
 
-    private void OnActionButtonTwoClick(object sender, EventArgs e)
+    private void OnCloseAllButtonClick(object sender, EventArgs e)
     {
     }
 
-    private void OnActionButtonThreeClick(object sender, EventArgs e)
+    private void OnModifyButtonClick(object sender, EventArgs e)
     {
     }
 
-    private void OnActionButtonFourClick(object sender, EventArgs e)
+    private void OnCancelOrderButtonClick(object sender, EventArgs e)
     {
     }
 
