@@ -13,14 +13,14 @@ public class ChartMode
 {
     public ChartMode(ChartModeKind kind, string label, double price)
     {
-        aff = kind;
-        afg = label;
-        afi = price;
+        Kind = kind;
+        Label = label;
+        Price = price;
     }
 
-    public ChartModeKind aff { get; private set; }
-    public string afg { get; private set; }
-    public double afi { get; private set; }
+    public ChartModeKind Kind { get; private set; }
+    public string Label { get; private set; }
+    public double Price { get; private set; }
 }
 
 // Small in-chart menu asking for the label and price of a step close.
@@ -63,19 +63,19 @@ public class ChartMenu : UserControl
         Controls.AddRange(new Control[] { titleLabel, labelBox, priceBox, okButton, cancelButton });
     }
 
-    public void __n8e727cf4ac377f0fdf38d10e(DataSource s, ChartModeKind k)
+    public void Prepare(DataSource s, ChartModeKind k)
     {
         kind = k;
         titleLabel.Text = s.Symbol + " - " + k;
         labelBox.Text = s.Symbol;
     }
 
-    public void vl(Action<ChartMode> a)
+    public void SetAcceptedCallback(Action<ChartMode> a)
     {
         accepted = a;
     }
 
-    public void vl(Action a)
+    public void SetCancelledCallback(Action a)
     {
         closed = a;
     }

@@ -5,44 +5,44 @@ using AxSTOCKCHARTXLib;
 // What StockChartPanel keeps of its indicators, line studies and series styles to restore them.
 public class IndicatorRecord
 {
-    public string nj;
-    public STOCKCHARTXLib.Indicator nk;
-    public int nl;
-    public readonly List<object> nm = new List<object>();
-    public readonly List<SeriesStyleRecord> nn = new List<SeriesStyleRecord>();
+    public string Key;
+    public STOCKCHARTXLib.Indicator Type;
+    public int Panel;
+    public readonly List<object> Parameters = new List<object>();
+    public readonly List<SeriesStyleRecord> SeriesStyles = new List<SeriesStyleRecord>();
 }
 
 public class SeriesStyleRecord
 {
-    public string ckw;
-    public int ckx;
-    public int cky;
-    public int ckz;
+    public string SeriesName;
+    public int Color;
+    public int Weight;
+    public int Style;
 }
 
 public class LineStudyRecord
 {
-    public string jy;
-    public STOCKCHARTXLib.DrawingType jz;
-    // ka: the series a drawing watches for penetration (none for user drawings).
-    public double kb;
-    public double kc;
-    public double kd;
-    public double ke;
-    public bool kf;
-    public string kg;
-    public uint kh;
-    public int ki;
-    public int kj;
-    public int kk;
-    public string ka = string.Empty;
+    public string Key;
+    public STOCKCHARTXLib.DrawingType Type;
+    // Series: the series a drawing watches for penetration (none for user drawings).
+    public double X1;
+    public double Y1;
+    public double X2;
+    public double Y2;
+    public bool Selectable;
+    public string Text;
+    public uint Color;
+    public int LineStyle;
+    public int LineWidth;
+    public int ZOrder;
+    public string Series = string.Empty;
 }
 
 // Expert-advisor queries a chart answers.
 public interface IChartHost
 {
-    bool __n3e84087eeb6e963fbab332a0(string name);
-    void __n3e84087eeb6e963fbab332a0();
+    bool HasExpertAdvisor(string name);
+    void RemoveAllExpertAdvisors();
 }
 
 // Re-fits the chart after a price style that regroups the bars (point & figure, renko, kagi, line break).
@@ -59,17 +59,17 @@ public class ChartStyleApplier
 // Button art of the chart panel (blank placeholders).
 public static class ButtonImages
 {
-    public static Image arz()
+    public static Image ExpertAdvisorButtonImage()
     {
         return new Bitmap(57, 45);
     }
 
-    public static Image ass()
+    public static Image TwitterImage()
     {
         return new Bitmap(100, 66);
     }
 
-    public static Image ast()
+    public static Image PinImage()
     {
         return new Bitmap(243, 42);
     }

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 // that the single-value setters change.
 public class ChartSettings : Control
 {
-    public enum jg
+    public enum NeedleColorKind
     {
         Gray,
         Custom
@@ -21,7 +21,7 @@ public class ChartSettings : Control
     private string[] capTexts = { "", "", "", "", "" };
     private Point center = new Point(100, 100);
     private float minValue = -100f, maxValue = 100f, value;
-    private jg needleColor;
+    private NeedleColorKind needleColor;
     private Color needleColor2 = Color.DimGray;
     private int needleRadius = 80, needleType, needleWidth = 2;
     private byte rangeIndex;
@@ -42,59 +42,59 @@ public class ChartSettings : Control
         SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
     }
 
-    public void ml(int v) { baseArcRadius = v; Invalidate(); }
-    public void mm(int v) { baseArcStart = v; Invalidate(); }
-    public void mn(int v) { baseArcSweep = v; Invalidate(); }
-    public void mo(int v) { baseArcWidth = v; Invalidate(); }
-    public void mm(Color v) { baseArcColor = v; Invalidate(); }
-    public void ml(byte v) { capIndex = v; }
-    public void ml(Color[] v) { capColors = v; Invalidate(); }
-    public void ml(Point v) { capPositions[capIndex] = v; Invalidate(); }
-    public void ml(Point[] v) { capPositions = v; Invalidate(); }
-    public void ml(string[] v) { capTexts = v; Invalidate(); }
-    public void ml(string v) { capTexts[capIndex] = v; Invalidate(); }
-    public void mm(Point v) { center = v; Invalidate(); }
-    public void mn(float v) { maxValue = v; Invalidate(); }
-    public void mm(float v) { minValue = v; Invalidate(); }
-    public void ml(float v) { value = Math.Max(minValue, Math.Min(maxValue, v)); Invalidate(); }
-    public void ml(jg v) { needleColor = v; Invalidate(); }
-    public void ms(Color v) { needleColor2 = v; Invalidate(); }
-    public void ng(int v) { needleRadius = v; Invalidate(); }
-    public void nf(int v) { needleType = v; Invalidate(); }
-    public void nh(int v) { needleWidth = v; Invalidate(); }
-    public void mm(byte v) { rangeIndex = v; }
-    public void mq(Color v) { rangeColors[rangeIndex] = v; Invalidate(); }
-    public void mp(bool v) { rangeEnabled[rangeIndex] = v; Invalidate(); }
-    public void mq(float v) { rangeEnd[rangeIndex] = v; Invalidate(); }
-    public void mp(float v) { rangeStart[rangeIndex] = v; Invalidate(); }
-    public void mz(int v) { rangeInner[rangeIndex] = v; Invalidate(); }
-    public void na(int v) { rangeOuter[rangeIndex] = v; Invalidate(); }
-    public void mm(Color[] v) { rangeColors = v; Invalidate(); }
-    public void ml(bool[] v) { rangeEnabled = v; Invalidate(); }
-    public void mm(float[] v) { rangeEnd = v; Invalidate(); }
-    public void ml(float[] v) { rangeStart = v; Invalidate(); }
-    public void ml(int[] v) { rangeInner = v; Invalidate(); }
-    public void mm(int[] v) { rangeOuter = v; Invalidate(); }
-    public void mn(Color v) { interColor = v; Invalidate(); }
-    public void mp(int v) { interInner = v; Invalidate(); }
-    public void mq(int v) { interOuter = v; Invalidate(); }
-    public void mr(int v) { interWidth = v; Invalidate(); }
-    public void mp(Color v) { majorColor = v; Invalidate(); }
-    public void mw(int v) { majorInner = v; Invalidate(); }
-    public void mx(int v) { majorOuter = v; Invalidate(); }
-    public void mo(float v) { majorStep = v; Invalidate(); }
-    public void my(int v) { majorWidth = v; Invalidate(); }
-    public void mo(Color v) { minorColor = v; Invalidate(); }
-    public void mt(int v) { minorInner = v; Invalidate(); }
-    public void ms(int v) { minorCount = v; Invalidate(); }
-    public void mu(int v) { minorOuter = v; Invalidate(); }
-    public void mv(int v) { minorWidth = v; Invalidate(); }
-    public void mr(Color v) { numbersColor = v; Invalidate(); }
-    public void mm(string v) { numbersFormat = v; Invalidate(); }
-    public void nb(int v) { numbersRadius = v; Invalidate(); }
-    public void ne(int v) { numbersRotation = v; Invalidate(); }
-    public void nc(int v) { numbersStart = v; Invalidate(); }
-    public void nd(int v) { numbersStep = Math.Max(1, v); Invalidate(); }
+    public void SetBaseArcRadius(int v) { baseArcRadius = v; Invalidate(); }
+    public void SetBaseArcStart(int v) { baseArcStart = v; Invalidate(); }
+    public void SetBaseArcSweep(int v) { baseArcSweep = v; Invalidate(); }
+    public void SetBaseArcWidth(int v) { baseArcWidth = v; Invalidate(); }
+    public void SetBaseArcColor(Color v) { baseArcColor = v; Invalidate(); }
+    public void SetCapIndex(byte v) { capIndex = v; }
+    public void SetCapColors(Color[] v) { capColors = v; Invalidate(); }
+    public void SetCapPosition(Point v) { capPositions[capIndex] = v; Invalidate(); }
+    public void SetCapPositions(Point[] v) { capPositions = v; Invalidate(); }
+    public void SetCapTexts(string[] v) { capTexts = v; Invalidate(); }
+    public void SetCapText(string v) { capTexts[capIndex] = v; Invalidate(); }
+    public void SetCenter(Point v) { center = v; Invalidate(); }
+    public void SetMaxValue(float v) { maxValue = v; Invalidate(); }
+    public void SetMinValue(float v) { minValue = v; Invalidate(); }
+    public void SetValue(float v) { value = Math.Max(minValue, Math.Min(maxValue, v)); Invalidate(); }
+    public void SetNeedleColorKind(NeedleColorKind v) { needleColor = v; Invalidate(); }
+    public void SetNeedleCustomColor(Color v) { needleColor2 = v; Invalidate(); }
+    public void SetNeedleRadius(int v) { needleRadius = v; Invalidate(); }
+    public void SetNeedleType(int v) { needleType = v; Invalidate(); }
+    public void SetNeedleWidth(int v) { needleWidth = v; Invalidate(); }
+    public void SetRangeIndex(byte v) { rangeIndex = v; }
+    public void SetRangeColor(Color v) { rangeColors[rangeIndex] = v; Invalidate(); }
+    public void SetRangeEnabled(bool v) { rangeEnabled[rangeIndex] = v; Invalidate(); }
+    public void SetRangeEnd(float v) { rangeEnd[rangeIndex] = v; Invalidate(); }
+    public void SetRangeStart(float v) { rangeStart[rangeIndex] = v; Invalidate(); }
+    public void SetRangeInnerRadius(int v) { rangeInner[rangeIndex] = v; Invalidate(); }
+    public void SetRangeOuterRadius(int v) { rangeOuter[rangeIndex] = v; Invalidate(); }
+    public void SetRangeColors(Color[] v) { rangeColors = v; Invalidate(); }
+    public void SetRangesEnabled(bool[] v) { rangeEnabled = v; Invalidate(); }
+    public void SetRangeEnds(float[] v) { rangeEnd = v; Invalidate(); }
+    public void SetRangeStarts(float[] v) { rangeStart = v; Invalidate(); }
+    public void SetRangeInnerRadii(int[] v) { rangeInner = v; Invalidate(); }
+    public void SetRangeOuterRadii(int[] v) { rangeOuter = v; Invalidate(); }
+    public void SetInterLineColor(Color v) { interColor = v; Invalidate(); }
+    public void SetInterLineInnerRadius(int v) { interInner = v; Invalidate(); }
+    public void SetInterLineOuterRadius(int v) { interOuter = v; Invalidate(); }
+    public void SetInterLineWidth(int v) { interWidth = v; Invalidate(); }
+    public void SetMajorLineColor(Color v) { majorColor = v; Invalidate(); }
+    public void SetMajorLineInnerRadius(int v) { majorInner = v; Invalidate(); }
+    public void SetMajorLineOuterRadius(int v) { majorOuter = v; Invalidate(); }
+    public void SetMajorStep(float v) { majorStep = v; Invalidate(); }
+    public void SetMajorLineWidth(int v) { majorWidth = v; Invalidate(); }
+    public void SetMinorLineColor(Color v) { minorColor = v; Invalidate(); }
+    public void SetMinorLineInnerRadius(int v) { minorInner = v; Invalidate(); }
+    public void SetMinorLineCount(int v) { minorCount = v; Invalidate(); }
+    public void SetMinorLineOuterRadius(int v) { minorOuter = v; Invalidate(); }
+    public void SetMinorLineWidth(int v) { minorWidth = v; Invalidate(); }
+    public void SetNumbersColor(Color v) { numbersColor = v; Invalidate(); }
+    public void SetNumbersFormat(string v) { numbersFormat = v; Invalidate(); }
+    public void SetNumbersRadius(int v) { numbersRadius = v; Invalidate(); }
+    public void SetNumbersRotation(int v) { numbersRotation = v; Invalidate(); }
+    public void SetNumbersStart(int v) { numbersStart = v; Invalidate(); }
+    public void SetNumbersStep(int v) { numbersStep = Math.Max(1, v); Invalidate(); }
 
     private float AngleOf(float v)
     {
@@ -166,7 +166,7 @@ public class ChartSettings : Control
                 g.DrawString(capTexts[i] ?? string.Empty, Font, brush, capPositions[i]);
             }
         }
-        using (Pen needle = new Pen(needleColor == jg.Custom ? needleColor2 : Color.Gray, needleWidth))
+        using (Pen needle = new Pen(needleColor == NeedleColorKind.Custom ? needleColor2 : Color.Gray, needleWidth))
         {
             g.DrawLine(needle, center, At(AngleOf(value), needleType == 0 ? needleRadius : needleRadius * 0.8f));
             g.FillEllipse(Brushes.Black, Circle(center, needleWidth * 2));

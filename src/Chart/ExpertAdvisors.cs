@@ -40,30 +40,30 @@ namespace M4
 // and the report gives the side of each selected expert advisor.
 public class ExpertAdvisorRunner
 {
-    public delegate void bl(object sender, int total, int current, ref bool cancel);
+    public delegate void ProgressHandler(object sender, int total, int current, ref bool cancel);
 
-    public class bk
+    public class Result
     {
-        public bk(string report, double score)
+        public Result(string report, double score)
         {
-            agi = report;
-            agj = score;
+            Report = report;
+            Score = score;
         }
 
-        public string agi { get; private set; }
-        public double agj { get; private set; }
+        public string Report { get; private set; }
+        public double Score { get; private set; }
     }
 
-    public event bl wb;
+    public event ProgressHandler Progress;
 
-    public List<M4.ExpertAdvisor> wi { get; set; }
+    public List<M4.ExpertAdvisor> Experts { get; set; }
 
-    public int wl()
+    public int StepCount()
     {
-        return 1 + (wi == null ? 0 : wi.Count);
+        return 1 + (Experts == null ? 0 : Experts.Count);
     }
 
-    public bk wl(StockChartPanel p, int n)
+    public Result Run(StockChartPanel p, int n)
     {
         M4.DataServer.Bar[] bars = p.ReadBarsFromChart();
         if (bars.Length < Math.Max(n, 2))
@@ -89,7 +89,7 @@ public class ExpertAdvisorRunner
         Report(step, ref cancel);
         StringBuilder rtf = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\f0\fs18 ");
         rtf.AppendFormat(@"\b {0}\b0\par Bars: {1}\par Slope: {2:0.#####}\par Fit (r): {3:0.###}\par\par ", Escape(p.Chart.Symbol), bars.Length, slope, r);
-        foreach (M4.ExpertAdvisor expert in wi ?? new List<M4.ExpertAdvisor>())
+        foreach (M4.ExpertAdvisor expert in Experts ?? new List<M4.ExpertAdvisor>())
         {
             if (cancel)
             {
@@ -100,15 +100,15 @@ public class ExpertAdvisorRunner
             Report(++step, ref cancel);
         }
         rtf.Append("}");
-        return new bk(rtf.ToString(), r);
+        return new Result(rtf.ToString(), r);
     }
 
     private void Report(int current, ref bool cancel)
     {
-        bl handler = wb;
+        ProgressHandler handler = Progress;
         if (handler != null)
         {
-            handler(this, wl(), current, ref cancel);
+            handler(this, StepCount(), current, ref cancel);
         }
     }
 
@@ -147,7 +147,7 @@ public class ExpertAdvisorDialog : Form
         expertList.CheckOnClick = true;
         foreach (M4.ExpertAdvisor expert in experts)
         {
-            expertList.Items.Add(expert.Name, chart != null && ((IChartHost)chart).__n3e84087eeb6e963fbab332a0(expert.Name));
+            expertList.Items.Add(expert.Name, chart != null && ((IChartHost)chart).HasExpertAdvisor(expert.Name));
         }
         editor.SetBounds(8, 8, 344, 200);
         editor.Visible = false;
@@ -174,7 +174,7 @@ public class ExpertAdvisorDialog : Form
         Text = b ? "New expert advisor" : "Expert advisors";
     }
 
-    public void cre(ExpertAdvisorRunner r)
+    public void SetRunner(ExpertAdvisorRunner r)
     {
         runner = r;
     }
@@ -196,13 +196,13 @@ public class ExpertAdvisorDialog : Form
             List<M4.ExpertAdvisor> selected = expertList.CheckedIndices.Cast<int>().Select(i => experts[i]).ToList();
             if (runner != null)
             {
-                runner.wi = selected;
+                runner.Experts = selected;
             }
             if (chart != null)
             {
                 foreach (M4.ExpertAdvisor expert in experts)
                 {
-                    bool active = ((IChartHost)chart).__n3e84087eeb6e963fbab332a0(expert.Name);
+                    bool active = ((IChartHost)chart).HasExpertAdvisor(expert.Name);
                     if (selected.Contains(expert) && !active)
                     {
                         chart.AddExpertAdvisor(expert);

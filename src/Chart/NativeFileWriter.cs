@@ -8,19 +8,19 @@ public static class NativeFileWriter
     private static extern bool PlaySoundNative(string sound, IntPtr module, int flags);
 
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    public static extern IntPtr byw(IntPtr window, int message, int wParam, IntPtr lParam);
+    public static extern IntPtr SendMessage(IntPtr window, int message, int wParam, IntPtr lParam);
 
     [DllImport("user32.dll", EntryPoint = "IsWindowVisible")]
-    public static extern bool byx(IntPtr window);
+    public static extern bool IsWindowVisible(IntPtr window);
 
     [DllImport("user32.dll", EntryPoint = "ShowWindow")]
-    public static extern bool dsh(IntPtr window, int command);
+    public static extern bool ShowWindow(IntPtr window, int command);
 
     [DllImport("user32.dll", EntryPoint = "IsIconic")]
-    public static extern bool dsi(IntPtr window);
+    public static extern bool IsIconic(IntPtr window);
 
     [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
-    public static extern bool dsj(IntPtr window);
+    public static extern bool SetForegroundWindow(IntPtr window);
 
     public static void PlaySound(string file, int module, int flags)
     {

@@ -34,12 +34,12 @@ public class OAuthClient
         tokenSecret = t ?? string.Empty;
     }
 
-    public string cgx()
+    public string GetToken()
     {
         return token;
     }
 
-    public string cgy()
+    public string GetTokenSecret()
     {
         return tokenSecret;
     }
@@ -64,7 +64,7 @@ public class OAuthClient
     }
 
     // Gets a request token and returns the page where the user authorises it.
-    public string chb()
+    public string GetAuthorizeUrl()
     {
         token = string.Empty;
         tokenSecret = string.Empty;
@@ -73,7 +73,7 @@ public class OAuthClient
     }
 
     // Exchanges the authorised request token and its PIN for the access token.
-    public void cgv(string requestToken, string pin)
+    public void GetAccessToken(string requestToken, string pin)
     {
         token = requestToken;
         ReadTokens(Send(HttpMethodKind.POST, AccessTokenUrl, "oauth_verifier=" + UrlEncode(pin)));

@@ -28,22 +28,22 @@ public class Popup : Form
         Controls.AddRange(new Control[] { TextLabel, Progress, cancelButton });
     }
 
-    public void oe(ContentAlignment a)
+    public void SetAlignment(ContentAlignment a)
     {
         alignment = a;
     }
 
-    public void oe(Control c)
+    public void SetOwner(Control c)
     {
         owner = c;
     }
 
-    public void oe(bool b)
+    public void SetCancelVisible(bool b)
     {
         cancelButton.Visible = b;
     }
 
-    public void of(bool b)
+    public void SetTopMost(bool b)
     {
         TopMost = b;
     }
@@ -77,12 +77,12 @@ public class ExpertAdvisorMessage
         popup = p;
     }
 
-    public void __n7203833736158d93d23dd523(string text)
+    public void SetText(string text)
     {
         popup.Post(() => popup.TextLabel.Text = text);
     }
 
-    public void __n7203833736158d93d23dd523(int minimum, int maximum)
+    public void SetRange(int minimum, int maximum)
     {
         popup.Post(() =>
         {
@@ -91,17 +91,17 @@ public class ExpertAdvisorMessage
         });
     }
 
-    public void __n7203833736158d93d23dd523(int value)
+    public void SetValue(int value)
     {
         popup.Post(() => popup.Progress.Value = Math.Max(popup.Progress.Minimum, Math.Min(popup.Progress.Maximum, value)));
     }
 
-    public bool __n7203833736158d93d23dd523()
+    public bool IsCancelled()
     {
         return popup.Cancelled;
     }
 
-    public void __n71e9a832cc21a5cbd5f48770(string caption)
+    public void SetCaption(string caption)
     {
         popup.Post(() => popup.Text = caption);
     }
@@ -110,12 +110,12 @@ public class ExpertAdvisorMessage
 // Runs chart analyses in the background behind a progress popup.
 public static class DockManager
 {
-    public static void nw(Popup p, Action<ExpertAdvisorMessage> work, Action done)
+    public static void RunStepAnalysis(Popup p, Action<ExpertAdvisorMessage> work, Action done)
     {
         Run(p, work, done);
     }
 
-    public static void nx(Popup p, Action<ExpertAdvisorMessage> work, Action done)
+    public static void RunCurveFit(Popup p, Action<ExpertAdvisorMessage> work, Action done)
     {
         Run(p, work, done);
     }

@@ -35,7 +35,7 @@ public sealed partial class StockChartPanel
         string key = Chart.SelectedKey;
         if (string.IsNullOrEmpty(key) && indicators.Count > 0)
         {
-            key = indicators[indicators.Count - 1].nj;
+            key = indicators[indicators.Count - 1].Key;
         }
         if (!string.IsNullOrEmpty(key))
         {
@@ -212,7 +212,7 @@ public sealed partial class StockChartPanel
     // An indicator the user removed (series context menu) stays in the list but is no longer on the chart.
     private bool IsOnChart(IndicatorRecord e)
     {
-        return Chart.GetPanelBySeriesName(e.nj) >= 0;
+        return Chart.GetPanelBySeriesName(e.Key) >= 0;
     }
 
     private void ShowSteps(string file, Color color, double[] upper, double[] lower)
@@ -236,31 +236,31 @@ public sealed partial class StockChartPanel
         line.LineName = "StepClose" + DateTime.Now.Ticks;
         line.ArrowName = string.Empty;
         line.TextName = string.Empty;
-        Chart.DrawTrendLine(0, e.afi, mouseRecord, e.afi, Chart.RecordCount, line.LineName);
+        Chart.DrawTrendLine(0, e.Price, mouseRecord, e.Price, Chart.RecordCount, line.LineName);
         Chart.AddTrendLineWatch(line.LineName, Chart.Symbol + StringTable.Get(2108553534));
-        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(e.aff == ChartModeKind.Single ? Color.Green : Color.Red));
+        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(e.Kind == ChartModeKind.Single ? Color.Green : Color.Red));
         trendLines.Add(line);
         Chart.Update();
     }
 
     private sealed partial class IndicatorFilter
     {
-        public bool aup(string e)
+        public bool Contains(string e)
         {
-            return e.Length > 0 && auo.IndexOf(e, StringComparison.OrdinalIgnoreCase) >= 0;
+            return e.Length > 0 && Name.IndexOf(e, StringComparison.OrdinalIgnoreCase) >= 0;
         }
     }
 
     private sealed partial class HistoryRequest2
     {
-        public void auu(AlertScheduler.BarResult e)
+        public void OnBarsLoaded(AlertScheduler.BarResult e)
         {
             HistoryBarsHolder holder = new HistoryBarsHolder();
-            holder.azy = this;
-            holder.azz = e.axe;
-            if (!e.axf && holder.azz != null && holder.azz.Count >= 2 && !aut.IsDisposing)
+            holder.Request = this;
+            holder.Bars = e.axe;
+            if (!e.axf && holder.Bars != null && holder.Bars.Count >= 2 && !Owner.IsDisposing)
             {
-                aut.BeginInvoke(new Action(() => holder.azy.aut.ReplaceBars(holder.azy.auq, holder.azy.aur, holder.azz)));
+                Owner.BeginInvoke(new Action(() => holder.Request.Owner.ReplaceBars(holder.Request.Periodicity, holder.Request.Interval, holder.Bars)));
             }
         }
     }
@@ -270,44 +270,44 @@ public sealed partial class StockChartPanel
         private readonly int index = MainForm.Instance.periodCombo.Items.Count;
 
         // Adds the indicator the command stands for.
-        public void aux(object e, CommandEventArgs x)
+        public void OnClick(object e, CommandEventArgs x)
         {
-            auv.AddIndicator(QueryTemplates.SplitWords(auw.indicatorName), index);
+            Owner.AddIndicator(QueryTemplates.SplitWords(Event.indicatorName), index);
         }
     }
 
     private sealed partial class BarsLoadedHandler
     {
-        public void ava()
+        public void Merge()
         {
-            if (!auz.IsDisposing)
+            if (!Owner.IsDisposing)
             {
-                auz.MergeBars(auy);
+                Owner.MergeBars(Bars);
             }
         }
     }
 
     private sealed partial class ReloadCallbackHolder
     {
-        public void avd(AlertScheduler.BarResult e)
+        public void OnBarsLoaded(AlertScheduler.BarResult e)
         {
             ReloadCallbackState state = new ReloadCallbackState();
-            state.bab = this;
-            state.bac = e;
-            if (avb.IsDisposing)
+            state.Holder = this;
+            state.Result = e;
+            if (Owner.IsDisposing)
             {
                 return;
             }
-            avb.BeginInvoke(new Action(() =>
+            Owner.BeginInvoke(new Action(() =>
             {
-                bool loaded = !state.bac.axf && state.bac.axe != null && state.bac.axe.Count > 0;
+                bool loaded = !state.Result.axf && state.Result.axe != null && state.Result.axe.Count > 0;
                 if (loaded)
                 {
-                    state.bab.avb.MergeBars(state.bac.axe);
+                    state.Holder.Owner.MergeBars(state.Result.axe);
                 }
-                if (state.bab.avc != null)
+                if (state.Holder.Callback != null)
                 {
-                    state.bab.avc(loaded);
+                    state.Holder.Callback(loaded);
                 }
             }));
         }
@@ -318,56 +318,56 @@ public sealed partial class StockChartPanel
         private const int StepLength = 10;
 
         // Computes the step channel (highest high / lowest low of the last bars) of the collected bars.
-        public void avi(ExpertAdvisorMessage e)
+        public void Run(ExpertAdvisorMessage e)
         {
             TradeMarkerPayload payload = new TradeMarkerPayload();
-            payload.baf = e;
+            payload.Message = e;
             try
             {
                 TradeMarkerState state = new TradeMarkerState();
-                state.bag = payload;
-                state.bah = this;
-                List<ModulusFE.APR.Ohlcv> bars = ave.analysisBars;
+                state.Payload = payload;
+                state.Request = this;
+                List<ModulusFE.APR.Ohlcv> bars = Owner.analysisBars;
                 double[] upper = new double[bars.Count];
                 double[] lower = new double[bars.Count];
-                payload.baf.__n71e9a832cc21a5cbd5f48770(avg);
-                payload.baf.__n7203833736158d93d23dd523(avf);
-                payload.baf.__n7203833736158d93d23dd523(0, bars.Count);
-                for (int i = 0; i < bars.Count && !state.bai; i++)
+                payload.Message.SetCaption(ProgramName);
+                payload.Message.SetText(ProgramPath);
+                payload.Message.SetRange(0, bars.Count);
+                for (int i = 0; i < bars.Count && !state.Cancelled; i++)
                 {
                     int first = Math.Max(0, i - StepLength + 1);
                     upper[i] = bars.Skip(first).Take(i - first + 1).Max(b => b.High);
                     lower[i] = bars.Skip(first).Take(i - first + 1).Min(b => b.Low);
-                    payload.baf.__n7203833736158d93d23dd523(i + 1);
-                    state.bai = payload.baf.__n7203833736158d93d23dd523();
+                    payload.Message.SetValue(i + 1);
+                    state.Cancelled = payload.Message.IsCancelled();
                 }
-                if (!state.bai)
+                if (!state.Cancelled)
                 {
-                    AsyncHelper.Run(ave.asyncOperation, () => state.bah.ave.ShowSteps(state.bah.avf, state.bah.avh, upper, lower));
+                    AsyncHelper.Run(Owner.asyncOperation, () => state.Request.Owner.ShowSteps(state.Request.ProgramPath, state.Request.Color, upper, lower));
                 }
             }
             catch (Exception ex)
             {
                 TradeMarkerFailure failure = new TradeMarkerFailure();
-                failure.bak = payload;
-                failure.bal = this;
-                failure.bam = ex;
-                AsyncHelper.Run(ave.asyncOperation, () => MessageBox.Show(failure.bam.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Error));
+                failure.Payload = payload;
+                failure.Request = this;
+                failure.Error = ex;
+                AsyncHelper.Run(Owner.asyncOperation, () => MessageBox.Show(failure.Error.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Error));
             }
         }
     }
 
     private sealed partial class ChartMenuHolder
     {
-        public void avl(ChartMode e)
+        public void OnAccepted(ChartMode e)
         {
-            avk.Controls.Remove(avj);
-            avk.AddStepClose(e);
+            Owner.Controls.Remove(Menu);
+            Owner.AddStepClose(e);
         }
 
-        public void avl()
+        public void OnCancelled()
         {
-            avk.Controls.Remove(avj);
+            Owner.Controls.Remove(Menu);
         }
     }
 }

@@ -410,7 +410,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // twitterPicture
       // 
       this.twitterPicture.Anchor = System.Windows.Forms.AnchorStyles.None;
-      this.twitterPicture.Image = ButtonImages.ass();
+      this.twitterPicture.Image = ButtonImages.TwitterImage();
       this.twitterPicture.Location = new System.Drawing.Point(9, 135);
       this.twitterPicture.Name = "pictureBox14";
       this.twitterPicture.Size = new System.Drawing.Size(100, 66);
@@ -478,7 +478,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // pinPicture
       // 
-      this.pinPicture.Image = ButtonImages.ast();
+      this.pinPicture.Image = ButtonImages.PinImage();
       this.pinPicture.Location = new System.Drawing.Point(32, 6);
       this.pinPicture.Name = "pictureBox1";
       this.pinPicture.Size = new System.Drawing.Size(243, 42);
@@ -499,7 +499,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // expertAdvisorButton
       // 
-      this.expertAdvisorButton.BackgroundImage = ButtonImages.arz();
+      this.expertAdvisorButton.BackgroundImage = ButtonImages.ExpertAdvisorButtonImage();
       this.expertAdvisorButton.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
       this.expertAdvisorButton.FlatAppearance.BorderSize = 2;
       this.expertAdvisorButton.ForeColor = System.Drawing.Color.FromArgb(255, 255, 192);
@@ -610,80 +610,80 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // signalGenerator
       // 
-      signalGenerator.mm(Color.Gray);
-      signalGenerator.ml(130);
-      signalGenerator.mm(135);
-      signalGenerator.mn(270);
-      signalGenerator.mo(2);
-      signalGenerator.ml((byte)0);
-      signalGenerator.ml(new Color[5] { Color.Black, Color.Black, Color.Black, Color.Black, Color.Black });
-      signalGenerator.ml(new Point(115, 90));
-      signalGenerator.ml(new Point[5] {
+      signalGenerator.SetBaseArcColor(Color.Gray);
+      signalGenerator.SetBaseArcRadius(130);
+      signalGenerator.SetBaseArcStart(135);
+      signalGenerator.SetBaseArcSweep(270);
+      signalGenerator.SetBaseArcWidth(2);
+      signalGenerator.SetCapIndex((byte)0);
+      signalGenerator.SetCapColors(new Color[5] { Color.Black, Color.Black, Color.Black, Color.Black, Color.Black });
+      signalGenerator.SetCapPosition(new Point(115, 90));
+      signalGenerator.SetCapPositions(new Point[5] {
            new Point(115, 90),
            new Point(100, 200),
            new Point(10, 10),
            new Point(10, 10),
            new Point(10, 10) });
-      signalGenerator.ml(new string[5] {
+      signalGenerator.SetCapTexts(new string[5] {
            "DMI-Minus",
            "DMI-Plus",
            string.Empty,
            string.Empty,
            string.Empty });
-      signalGenerator.ml("DMI-Minus");
-      signalGenerator.mm(new Point(170, 170));
+      signalGenerator.SetCapText("DMI-Minus");
+      signalGenerator.SetCenter(new Point(170, 170));
       signalGenerator.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
       signalGenerator.Location = new Point(15, -3);
-      signalGenerator.mn(100f);
-      signalGenerator.mm(-100f);
+      signalGenerator.SetMaxValue(100f);
+      signalGenerator.SetMinValue(-100f);
       signalGenerator.Name = "signalGenerator";
-      signalGenerator.ml(ChartSettings.jg.Custom);
-      signalGenerator.ms(Color.Gold);
-      signalGenerator.ng(130);
-      signalGenerator.nf(0);
-      signalGenerator.nh(4);
-      signalGenerator.mm((byte)1);
-      signalGenerator.mq(Color.LimeGreen);
-      signalGenerator.mp(true);
-      signalGenerator.mq(100f);
-      signalGenerator.mz(100);
-      signalGenerator.na(130);
-      signalGenerator.mm(new Color[5] {
+      signalGenerator.SetNeedleColorKind(ChartSettings.NeedleColorKind.Custom);
+      signalGenerator.SetNeedleCustomColor(Color.Gold);
+      signalGenerator.SetNeedleRadius(130);
+      signalGenerator.SetNeedleType(0);
+      signalGenerator.SetNeedleWidth(4);
+      signalGenerator.SetRangeIndex((byte)1);
+      signalGenerator.SetRangeColor(Color.LimeGreen);
+      signalGenerator.SetRangeEnabled(true);
+      signalGenerator.SetRangeEnd(100f);
+      signalGenerator.SetRangeInnerRadius(100);
+      signalGenerator.SetRangeOuterRadius(130);
+      signalGenerator.SetRangeColors(new Color[5] {
            Color.FromArgb(255, 72, 72),
            Color.LimeGreen,
            SystemColors.Control,
            SystemColors.Control,
            SystemColors.Control });
-      signalGenerator.ml(new bool[5] { true, true, false, false, false });
-      signalGenerator.mm(new float[5] { 0, 100f, 0, 0, 0 });
-      signalGenerator.ml(new int[5] { 100, 100, 70, 70, 70 });
-      signalGenerator.mm(new int[5] { 130, 130, 80, 80, 80 });
-      signalGenerator.ml(new float[5] { -100f, 0, 0, 0, 0 });
-      signalGenerator.mp(0f);
-      signalGenerator.mn(Color.Black);
-      signalGenerator.mp(130);
-      signalGenerator.mq(140);
-      signalGenerator.mr(2);
-      signalGenerator.mp(Color.Black);
-      signalGenerator.mw(130);
-      signalGenerator.mx(142);
-      signalGenerator.mo(50f);
-      signalGenerator.my(3);
-      signalGenerator.mo(Color.Gray);
-      signalGenerator.mt(130);
-      signalGenerator.ms(9);
-      signalGenerator.mu(140);
-      signalGenerator.mv(1);
-      signalGenerator.mr(Color.Black);
-      signalGenerator.mm((string)null);
-      signalGenerator.nb(160);
-      signalGenerator.ne(0);
-      signalGenerator.nc(0);
-      signalGenerator.nd(1);
+      signalGenerator.SetRangesEnabled(new bool[5] { true, true, false, false, false });
+      signalGenerator.SetRangeEnds(new float[5] { 0, 100f, 0, 0, 0 });
+      signalGenerator.SetRangeInnerRadii(new int[5] { 100, 100, 70, 70, 70 });
+      signalGenerator.SetRangeOuterRadii(new int[5] { 130, 130, 80, 80, 80 });
+      signalGenerator.SetRangeStarts(new float[5] { -100f, 0, 0, 0, 0 });
+      signalGenerator.SetRangeStart(0f);
+      signalGenerator.SetInterLineColor(Color.Black);
+      signalGenerator.SetInterLineInnerRadius(130);
+      signalGenerator.SetInterLineOuterRadius(140);
+      signalGenerator.SetInterLineWidth(2);
+      signalGenerator.SetMajorLineColor(Color.Black);
+      signalGenerator.SetMajorLineInnerRadius(130);
+      signalGenerator.SetMajorLineOuterRadius(142);
+      signalGenerator.SetMajorStep(50f);
+      signalGenerator.SetMajorLineWidth(3);
+      signalGenerator.SetMinorLineColor(Color.Gray);
+      signalGenerator.SetMinorLineInnerRadius(130);
+      signalGenerator.SetMinorLineCount(9);
+      signalGenerator.SetMinorLineOuterRadius(140);
+      signalGenerator.SetMinorLineWidth(1);
+      signalGenerator.SetNumbersColor(Color.Black);
+      signalGenerator.SetNumbersFormat((string)null);
+      signalGenerator.SetNumbersRadius(160);
+      signalGenerator.SetNumbersRotation(0);
+      signalGenerator.SetNumbersStart(0);
+      signalGenerator.SetNumbersStep(1);
       signalGenerator.Size = new Size(347, 272);
       signalGenerator.TabIndex = 22;
       signalGenerator.Text = "signalGenerator";
-      signalGenerator.ml(0f);
+      signalGenerator.SetValue(0f);
       signalGenerator.Visible = false;
       // 
       // analysisTextBox
@@ -1287,15 +1287,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       // Show the chart.
       Chart.Visible = true;
-      if (!NativeFileWriter.byx(Handle))
+      if (!NativeFileWriter.IsWindowVisible(Handle))
       {
-        NativeFileWriter.dsh(Handle, 5);
+        NativeFileWriter.ShowWindow(Handle, 5);
       }
-      if (NativeFileWriter.dsi(Handle))
+      if (NativeFileWriter.IsIconic(Handle))
       {
-        NativeFileWriter.byw(Handle, WmSysCommand, ScRestore, IntPtr.Zero);
+        NativeFileWriter.SendMessage(Handle, WmSysCommand, ScRestore, IntPtr.Zero);
       }
-      NativeFileWriter.dsj(Handle);
+      NativeFileWriter.SetForegroundWindow(Handle);
     }
 
     /////////////////////////////
@@ -1330,7 +1330,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private bool UsesMainPanel(string e)
     {
       IndicatorFilter filter = new IndicatorFilter();
-      filter.auo = e;
+      filter.Name = e;
       string[] nameParts = {
                             StringTable.Get(2108547269),
                             StringTable.Get(2108547317),
@@ -1345,7 +1345,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                             StringTable.Get(2108547866),
                             StringTable.Get(2108547845)
                            };
-      var isNameInArray = nameParts.Any(filter.aup);
+      var isNameInArray = nameParts.Any(filter.Contains);
       return isNameInArray;
     }
 
@@ -1361,30 +1361,30 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       try
       {
-        Chart.AddIndicatorSeries(e.nk, e.nj, e.nl, false);
-        for (int i = 0; i < e.nm.Count; i++)
+        Chart.AddIndicatorSeries(e.Type, e.Key, e.Panel, false);
+        for (int i = 0; i < e.Parameters.Count; i++)
         {
-          if (e.nm[i] is string)
+          if (e.Parameters[i] is string)
           {
-            Chart.set_IndPropStr(e.nj, (short)(i + 1), ((string)e.nm[i]).Replace(StringTable.Get(2108547897), Chart.Symbol));
+            Chart.set_IndPropStr(e.Key, (short)(i + 1), ((string)e.Parameters[i]).Replace(StringTable.Get(2108547897), Chart.Symbol));
           }
-          else if (e.nm[i] is short)
+          else if (e.Parameters[i] is short)
           {
-            Chart.set_IndPropInt(e.nj, (short)(i + 1), (short)e.nm[i]);
+            Chart.set_IndPropInt(e.Key, (short)(i + 1), (short)e.Parameters[i]);
           }
-          else if (e.nm[i] is double)
+          else if (e.Parameters[i] is double)
           {
-            Chart.set_IndPropDbl(e.nj, (short)(i + 1), (double)e.nm[i]);
+            Chart.set_IndPropDbl(e.Key, (short)(i + 1), (double)e.Parameters[i]);
           }
         }
 
         Chart.Update();
 
-        foreach (SeriesStyleRecord sw in e.nn)
+        foreach (SeriesStyleRecord sw in e.SeriesStyles)
         {
-          Chart.set_SeriesColor(sw.ckw, sw.ckx);
-          Chart.set_SeriesStyle(sw.ckw, sw.ckz);
-          Chart.set_SeriesWeight(sw.ckw, sw.cky);
+          Chart.set_SeriesColor(sw.SeriesName, sw.Color);
+          Chart.set_SeriesStyle(sw.SeriesName, sw.Style);
+          Chart.set_SeriesWeight(sw.SeriesName, sw.Weight);
         }
       }
       catch
@@ -1397,7 +1397,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       foreach (IndicatorRecord indicator in indicators.ToList())
       {
-        Chart.RemoveSeries(indicator.nj);
+        Chart.RemoveSeries(indicator.Key);
       }
     }
 
@@ -1408,34 +1408,34 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
-        for (int i = 0; i < indicator.nm.Count; i++)
+        for (int i = 0; i < indicator.Parameters.Count; i++)
         {
-          if (indicator.nm[i] is string)
+          if (indicator.Parameters[i] is string)
           {
-            indicator.nm[i] = Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(i + 1));
           }
-          else if (indicator.nm[i] is short)
+          else if (indicator.Parameters[i] is short)
           {
-            indicator.nm[i] = Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(i + 1));
           }
-          else if (indicator.nm[i] is double)
+          else if (indicator.Parameters[i] is double)
           {
-            indicator.nm[i] = Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(i + 1));
           }
         }
-        for (int i = 0; i < indicator.nn.Count; i++)
+        for (int i = 0; i < indicator.SeriesStyles.Count; i++)
         {
-          indicator.nn[i].ckx = Chart.get_SeriesColor(indicator.nn[i].ckw);
-          indicator.nn[i].ckz = Chart.get_SeriesStyle(indicator.nn[i].ckw);
-          indicator.nn[i].cky = Chart.get_SeriesWeight(indicator.nn[i].ckw);
+          indicator.SeriesStyles[i].Color = Chart.get_SeriesColor(indicator.SeriesStyles[i].SeriesName);
+          indicator.SeriesStyles[i].Style = Chart.get_SeriesStyle(indicator.SeriesStyles[i].SeriesName);
+          indicator.SeriesStyles[i].Weight = Chart.get_SeriesWeight(indicator.SeriesStyles[i].SeriesName);
         }
       }
       else
       {
         indicator = new IndicatorRecord();
-        indicator.nj = matcher.Event.indicatorID;
-        indicator.nk = Chart.GetIndicatorType(matcher.Event.indicatorID);
-        indicator.nl = Chart.GetPanelBySeriesName(matcher.Event.indicatorID);
+        indicator.Key = matcher.Event.indicatorID;
+        indicator.Type = Chart.GetIndicatorType(matcher.Event.indicatorID);
+        indicator.Panel = Chart.GetPanelBySeriesName(matcher.Event.indicatorID);
 
         int index = 0;
         foreach (object parameterType in (Array)matcher.Event.parametersTypes)
@@ -1448,7 +1448,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 5:
             case 6:
             case 7:
-              indicator.nm.Add(Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(index + 1)));
               break;
             case 0:
             case 1:
@@ -1472,7 +1472,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 31:
             case 34:
             case 35:
-              indicator.nm.Add(Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(index + 1)));
               break;
             case 25:
             case 26:
@@ -1482,7 +1482,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 30:
             case 32:
             case 33:
-              indicator.nm.Add(Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(index + 1)));
               break;
           }
           index++;
@@ -1491,11 +1491,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         foreach (object seriesName in (Array)matcher.Event.seriesNames)
         {
           SeriesStyleRecord style = new SeriesStyleRecord();
-          style.ckw = (string)seriesName;
-          style.ckx = Chart.get_SeriesColor((string)seriesName);
-          style.ckz = Chart.get_SeriesStyle((string)seriesName);
-          style.cky = Chart.get_SeriesWeight((string)seriesName);
-          indicator.nn.Add(style);
+          style.SeriesName = (string)seriesName;
+          style.Color = Chart.get_SeriesColor((string)seriesName);
+          style.Style = Chart.get_SeriesStyle((string)seriesName);
+          style.Weight = Chart.get_SeriesWeight((string)seriesName);
+          indicator.SeriesStyles.Add(style);
         }
         indicators.Add(indicator);
       }
@@ -1508,7 +1508,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
-        indicator.nl = matcher.Event.toPanel;
+        indicator.Panel = matcher.Event.toPanel;
       }
     }
 
@@ -1516,7 +1516,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       try
       {
-        Chart.CreateLineStudy(e.jy, e.ka, (int)e.jz, e.kb, e.kc, e.kd, e.ke, e.kf, e.kg, e.kh, e.ki, e.kj, e.kk);
+        Chart.CreateLineStudy(e.Key, e.Series, (int)e.Type, e.X1, e.Y1, e.X2, e.Y2, e.Selectable, e.Text, e.Color, e.LineStyle, e.LineWidth, e.ZOrder);
       }
       catch
       {
@@ -1527,7 +1527,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       foreach (LineStudyRecord study in lineStudies.ToList())
       {
-        Chart.RemoveObject(study.jz, study.jy);
+        Chart.RemoveObject(study.Type, study.Key);
       }
     }
 
@@ -1544,26 +1544,26 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       LineStudyRecord study = lineStudies.FirstOrDefault(matcher.Matches);
       if (study != null)
       {
-        study.kb = matcher.Event.x1;
-        study.kc = matcher.Event.y1;
-        study.kd = matcher.Event.x2;
-        study.ke = matcher.Event.y2;
+        study.X1 = matcher.Event.x1;
+        study.Y1 = matcher.Event.y1;
+        study.X2 = matcher.Event.x2;
+        study.Y2 = matcher.Event.y2;
       }
       else
       {
         LineStudyRecord added = new LineStudyRecord();
-        added.jy = matcher.Event.name;
-        added.jz = matcher.Event.drawingType;
-        added.kb = matcher.Event.x1;
-        added.kc = matcher.Event.y1;
-        added.kd = matcher.Event.x2;
-        added.ke = matcher.Event.y2;
-        added.kf = matcher.Event.selectable;
-        added.kg = matcher.Event.text;
-        added.kh = matcher.Event.color;
-        added.ki = matcher.Event.lineStyle;
-        added.kj = matcher.Event.lineWidth;
-        added.kk = matcher.Event.zOrder;
+        added.Key = matcher.Event.name;
+        added.Type = matcher.Event.drawingType;
+        added.X1 = matcher.Event.x1;
+        added.Y1 = matcher.Event.y1;
+        added.X2 = matcher.Event.x2;
+        added.Y2 = matcher.Event.y2;
+        added.Selectable = matcher.Event.selectable;
+        added.Text = matcher.Event.text;
+        added.Color = matcher.Event.color;
+        added.LineStyle = matcher.Event.lineStyle;
+        added.LineWidth = matcher.Event.lineWidth;
+        added.ZOrder = matcher.Event.zOrder;
         lineStudies.Add(added);
       }
     }
@@ -1611,55 +1611,55 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void LoadPeriodicity(HistoryPeriodicity e)
     {
       HistoryRequest2 request = new HistoryRequest2();
-      request.aut = this;
-      request.auq = M4.DataServer.Periodicity.Minutely;
-      request.aur = 1;
+      request.Owner = this;
+      request.Periodicity = M4.DataServer.Periodicity.Minutely;
+      request.Interval = 1;
       switch (e)
       {
         case HistoryPeriodicity.h1Minute:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h5Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 5;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 5;
           break;
         case HistoryPeriodicity.h15Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 15;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 15;
           break;
         case HistoryPeriodicity.h30Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 30;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 30;
           break;
         case HistoryPeriodicity.h1Hour:
-          request.auq = M4.DataServer.Periodicity.Hourly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Hourly;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h4Hours:
-          request.auq = M4.DataServer.Periodicity.Hourly;
-          request.aur = 4;
+          request.Periodicity = M4.DataServer.Periodicity.Hourly;
+          request.Interval = 4;
           break;
         case HistoryPeriodicity.h1Day:
-          request.auq = M4.DataServer.Periodicity.Daily;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Daily;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h1Week:
-          request.auq = M4.DataServer.Periodicity.Weekly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Weekly;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h1Month:
-          request.auq = M4.DataServer.Periodicity.Monthly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Monthly;
+          request.Interval = 1;
           break;
       }
-      request.aus = TradeSession.clz(this);
+      request.Session = TradeSession.clz(this);
       ChartRequest x = new ChartRequest();
       x.Source = ChartRequestState.Source;
-      x.Periodicity = request.auq;
-      x.Interval = request.aur;
+      x.Periodicity = request.Periodicity;
+      x.Interval = request.Interval;
       x.BarCount = ChartRequestState.BarCount;
-      scheduler.aoh(this, x, request.auu);
+      scheduler.aoh(this, x, request.OnBarsLoaded);
     }
 
     private void SetBarStyle(bool e)
@@ -1884,10 +1884,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void OnEnumIndicator(object e, _DStockChartXEvents_EnumIndicatorEvent x)
     {
       IndicatorEventArgsHolder holder = new IndicatorEventArgsHolder();
-      holder.auw = x;
-      holder.auv = this;
-      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.auw.indicatorName));
-      string name = holder.auw.indicatorName.ToLower();
+      holder.Event = x;
+      holder.Owner = this;
+      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.Event.indicatorName));
+      string name = holder.Event.indicatorName.ToLower();
       if (name.IndexOf(StringTable.Get(2108547807)) == -1 &&
           name.IndexOf(StringTable.Get(2108547795)) == -1 &&
           name.IndexOf(StringTable.Get(2108547784)) == -1)
@@ -1899,9 +1899,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.periodCombo.Items[MainForm.Instance.periodCombo.Items.Count - 1].ImageIndex = 10;
       }
       NCommandProperties properties = new NCommandProperties();
-      properties.Text = QueryTemplates.SplitWords(holder.auw.indicatorName);
+      properties.Text = QueryTemplates.SplitWords(holder.Event.indicatorName);
       NCommand command = new NCommand(properties);
-      command.Click += new CommandEventHandler(holder.aux);
+      command.Click += new CommandEventHandler(holder.OnClick);
       editIndicatorCommand.Commands.Add(command);
     }
 
@@ -2255,11 +2255,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void Reload(System.Action<bool> e)
     {
       ReloadCallbackHolder holder = new ReloadCallbackHolder();
-      holder.avc = e;
-      holder.avb = this;
+      holder.Callback = e;
+      holder.Owner = this;
       if (scheduler != null)
       {
-        scheduler.aoh(this, ChartRequestState, holder.avd);
+        scheduler.aoh(this, ChartRequestState, holder.OnBarsLoaded);
       }
     }
 
@@ -2569,19 +2569,19 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void ShowTradeMarkers(string e, string x, System.Drawing.Color y)
     {
       TradeMarkerRequest request = new TradeMarkerRequest();
-      request.avf = e;
-      request.avg = x;
-      request.avh = y;
-      request.ave = this;
+      request.ProgramPath = e;
+      request.ProgramName = x;
+      request.Color = y;
+      request.Owner = this;
 
       // Show delayed dialog.
       Popup wks = new Popup();
-      wks.oe(System.Drawing.ContentAlignment.BottomLeft);
-      wks.of(true);
-      wks.oe(this);
-      wks.oe(true);
+      wks.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      wks.SetTopMost(true);
+      wks.SetOwner(this);
+      wks.SetCancelVisible(true);
 
-      DockManager.nw(wks, request.avi, () => { });
+      DockManager.RunStepAnalysis(wks, request.Run, () => { });
     }
 
     private void RemoveStepFile(string e)
@@ -2712,28 +2712,28 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
 
       ChartMenuHolder holder = new ChartMenuHolder();
-      holder.avk = this;
-      holder.avj = scheduler.dqt();
-      if (holder.avj == null)
+      holder.Owner = this;
+      holder.Menu = scheduler.dqt();
+      if (holder.Menu == null)
       {
         return;
       }
-      holder.avj.__n8e727cf4ac377f0fdf38d10e(ChartRequestState.Source, e);
-      holder.avj.Left = Chart.GetXPixel(mouseRecord - Chart.FirstVisibleRecord) - 50;
-      holder.avj.Top = Chart.GetYPixel(0, mouseValue) - 20;
-      if (holder.avj.Left + holder.avj.Width > chartLayoutPanel.Left + chartLayoutPanel.Width)
+      holder.Menu.Prepare(ChartRequestState.Source, e);
+      holder.Menu.Left = Chart.GetXPixel(mouseRecord - Chart.FirstVisibleRecord) - 50;
+      holder.Menu.Top = Chart.GetYPixel(0, mouseValue) - 20;
+      if (holder.Menu.Left + holder.Menu.Width > chartLayoutPanel.Left + chartLayoutPanel.Width)
       {
-        holder.avj.Left = chartLayoutPanel.Left + chartLayoutPanel.Width - holder.avj.Width;
+        holder.Menu.Left = chartLayoutPanel.Left + chartLayoutPanel.Width - holder.Menu.Width;
       }
-      if (holder.avj.Top + holder.avj.Height > chartLayoutPanel.Top + chartLayoutPanel.Height)
+      if (holder.Menu.Top + holder.Menu.Height > chartLayoutPanel.Top + chartLayoutPanel.Height)
       {
-        holder.avj.Top = chartLayoutPanel.Top + chartLayoutPanel.Height - holder.avj.Height;
+        holder.Menu.Top = chartLayoutPanel.Top + chartLayoutPanel.Height - holder.Menu.Height;
       }
-      Controls.Add(holder.avj);
-      holder.avj.Visible = true;
-      holder.avj.BringToFront();
-      holder.avj.vl(new Action<ChartMode>(holder.avl));
-      holder.avj.vl(new Action(holder.avl));
+      Controls.Add(holder.Menu);
+      holder.Menu.Visible = true;
+      holder.Menu.BringToFront();
+      holder.Menu.SetAcceptedCallback(new Action<ChartMode>(holder.OnAccepted));
+      holder.Menu.SetCancelledCallback(new Action(holder.OnCancelled));
     }
 
     public void ClearStepCloses()
@@ -2788,18 +2788,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
             trendLines[trendLinePtr].Labeled = true;
             x1 = Chart.GetXPixel(trendLines[trendLinePtr].Record - Chart.FirstVisibleRecord);
-            y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.afi);
-            txtname = ((int)trendLines[trendLinePtr].Mode.aff == 0 ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
+            y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.Price);
+            txtname = ((int)trendLines[trendLinePtr].Mode.Kind == 0 ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
                       (trendLinePtr + 1).ToString();
 
-            Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.afi, Chart.RecordCount,
+            Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.Price, Chart.RecordCount,
               STOCKCHARTXLib.SymbolType.soBuySymbolObject, txtname,
-              ((int)trendLines[trendLinePtr].Mode.aff == 0 ?
+              ((int)trendLines[trendLinePtr].Mode.Kind == 0 ?
                StringTable.Get(2108548978) :
-               StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.afi));
+               StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.Price));
 
             Chart.set_ObjectSelectable(
-              (int)trendLines[trendLinePtr].Mode.aff == 0 ?
+              (int)trendLines[trendLinePtr].Mode.Kind == 0 ?
                STOCKCHARTXLib.ObjectType.otBuySymbolObject : STOCKCHARTXLib.ObjectType.otSellSymbolObject,
               txtname, false);
 
@@ -2808,11 +2808,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
               trendLines[trendLinePtr].ArrowName);
 
             Chart.AddStaticText(0,
-                              (int)trendLines[trendLinePtr].Mode.aff != 0 ?
+                              (int)trendLines[trendLinePtr].Mode.Kind != 0 ?
                                StringTable.Get(2108549127) +
-                               trendLines[trendLinePtr].Mode.afg +
+                               trendLines[trendLinePtr].Mode.Label +
                                StringTable.Get(2108548960) +
-                               Math.Round(trendLines[trendLinePtr].Mode.afi, 4) :
+                               Math.Round(trendLines[trendLinePtr].Mode.Price, 4) :
                                StringTable.Get(2108549144),
                               StringTable.Get(2108549144) +
                               (trendLinePtr + 1) +
@@ -2915,7 +2915,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return z;
     }
 
-    public bool __n3e84087eeb6e963fbab332a0(string e)
+    public bool HasExpertAdvisor(string e)
     {
       bool z;
 
@@ -2924,7 +2924,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     }
 
     // Remove all Expert Advisors.
-    public void __n3e84087eeb6e963fbab332a0()
+    public void RemoveAllExpertAdvisors()
     {
       ExpertAdvisors.Clear();
       expertAdvisorButton.Visible = false;
@@ -3015,28 +3015,28 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (showForm)
       {
         expertAdvisorDialog = new ExpertAdvisorDialog(MainForm.Instance.ExpertAdvisors);
-        expertAdvisorDialog.cre(runner);
+        expertAdvisorDialog.SetRunner(runner);
         AsyncHelper.Run(asyncOperation, () => expertAdvisorDialog.ShowDialog(MainForm.Instance));
       }
       else
       {
-        runner.wi = selectedExperts;
+        runner.Experts = selectedExperts;
       }
 
       Popup x;
       Popup y;
 
       y = new Popup();
-      y.oe(System.Drawing.ContentAlignment.BottomLeft);
-      y.of(true);
-      y.oe(this);
-      y.oe(true);
+      y.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      y.SetTopMost(true);
+      y.SetOwner(this);
+      y.SetCancelVisible(true);
       x = y;
 
       curveFitRunning = true;
-      DockManager.nx(x, RunCurveFitCore, () => { });
+      DockManager.RunCurveFit(x, RunCurveFitCore, () => { });
 
-      selectedExperts = runner.wi; // store selected experts in chart object
+      selectedExperts = runner.Experts; // store selected experts in chart object
 
       curveFitStarted = true;
     }
@@ -3047,7 +3047,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (!curveFitStarted) return;
 
       analysisTextBox.Text = StringTable.Get(2108548853);
-      this.signalGenerator.ml(0f);
+      this.signalGenerator.SetValue(0f);
       // Discard data and run again.
       RunCurveFit(false);
     }
@@ -3085,7 +3085,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       else
       {
         var twitterAccount = new OAuthClient();
-        var uri = new Uri(twitterAccount.chb());
+        var uri = new Uri(twitterAccount.GetAuthorizeUrl());
         requestToken = HttpUtility.ParseQueryString(uri.Query)[StringTable.Get(2108548764)];
         twitterBrowser.DocumentText = StringTable.Get(2108548746) + uri.ToString() +
             StringTable.Get(2108545195);
@@ -3216,7 +3216,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       twitterAccount.SetToken(requestToken);
       try
       {
-        twitterAccount.cgv(requestToken, pinTextBox.Text.Trim());
+        twitterAccount.GetAccessToken(requestToken, pinTextBox.Text.Trim());
       }
       catch (Exception)
       {
@@ -3226,10 +3226,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                         MessageBoxIcon.Error);
         return;
       }
-      if (twitterAccount.cgy().Length > 0)
+      if (twitterAccount.GetTokenSecret().Length > 0)
       {
-        Settings.Default.oauth_token = twitterAccount.cgx();
-        Settings.Default.oauth_secret = twitterAccount.cgy();
+        Settings.Default.oauth_token = twitterAccount.GetToken();
+        Settings.Default.oauth_secret = twitterAccount.GetTokenSecret();
         Settings.Default.Save();
         LoadDisplayName();
         LoadTweets();
@@ -3417,7 +3417,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private bool IsSelectedObject(LineStudyRecord e)
     {
       bool z;
-      z = e.jy == selectedObjectName;
+      z = e.Key == selectedObjectName;
       return (z);
     }
 
@@ -3428,11 +3428,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
       BarsLoadedHandler handler = new BarsLoadedHandler();
-      handler.auz = this;
-      handler.auy = e.axe;
-      if (handler.auy.Count >= 2)
+      handler.Owner = this;
+      handler.Bars = e.axe;
+      if (handler.Bars.Count >= 2)
       {
-        BeginInvoke(new Action(handler.ava));
+        BeginInvoke(new Action(handler.Merge));
       }
     }
 
@@ -3446,11 +3446,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         RenderState state = new RenderState();
         state.Context = context;
         state.IsFirst = true;
-        runner.wb += new ExpertAdvisorRunner.bl(state.OnProgress);
-        context.Message.__n7203833736158d93d23dd523(StringTable.Get(2108546430));
-        context.Message.__n71e9a832cc21a5cbd5f48770(StringTable.Get(2108546407));
-        context.Message.__n7203833736158d93d23dd523(0, runner.wl());
-        state.Result = runner.wl(this, 10);
+        runner.Progress += new ExpertAdvisorRunner.ProgressHandler(state.OnProgress);
+        context.Message.SetText(StringTable.Get(2108546430));
+        context.Message.SetCaption(StringTable.Get(2108546407));
+        context.Message.SetRange(0, runner.StepCount());
+        state.Result = runner.Run(this, 10);
         AsyncHelper.Run(asyncOperation, new Action(state.ShowReport));
         AsyncHelper.Run(asyncOperation, () => analysisPanel.Height = this.Height);
         AsyncHelper.Run(asyncOperation, () => analysisPanel.Left = this.Width - analysisPanel.Width);
@@ -3484,78 +3484,78 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private sealed partial class IndicatorFilter
     {
-      public string auo;
+      public string Name;
     }
 
     private sealed partial class HistoryRequest2
     {
-      public M4.DataServer.Periodicity auq;
-      public int aur;
-      public TradeSession aus;
-      public StockChartPanel aut;
+      public M4.DataServer.Periodicity Periodicity;
+      public int Interval;
+      public TradeSession Session;
+      public StockChartPanel Owner;
 
       internal sealed class HistoryBarsHolder
       {
-        public HistoryRequest2 azy;
-        public List<M4.DataServer.Bar> azz;
+        public HistoryRequest2 Request;
+        public List<M4.DataServer.Bar> Bars;
       }
     }
 
     private sealed partial class IndicatorEventArgsHolder
     {
-      public StockChartPanel auv;
-      public _DStockChartXEvents_EnumIndicatorEvent auw;
+      public StockChartPanel Owner;
+      public _DStockChartXEvents_EnumIndicatorEvent Event;
     }
 
     private sealed partial class BarsLoadedHandler
     {
-      public List<M4.DataServer.Bar> auy;
-      public StockChartPanel auz;
+      public List<M4.DataServer.Bar> Bars;
+      public StockChartPanel Owner;
     }
 
     private sealed partial class ReloadCallbackHolder
     {
-      public StockChartPanel avb;
-      public System.Action<bool> avc;
+      public StockChartPanel Owner;
+      public System.Action<bool> Callback;
 
       internal sealed class ReloadCallbackState
       {
-        public ReloadCallbackHolder bab;
-        public AlertScheduler.BarResult bac;
+        public ReloadCallbackHolder Holder;
+        public AlertScheduler.BarResult Result;
       }
     }
 
     private sealed partial class TradeMarkerRequest
     {
-      public StockChartPanel ave;
-      public string avf;
-      public string avg;
-      public System.Drawing.Color avh;
+      public StockChartPanel Owner;
+      public string ProgramPath;
+      public string ProgramName;
+      public System.Drawing.Color Color;
 
       internal sealed class TradeMarkerPayload
       {
-        public ExpertAdvisorMessage baf;
+        public ExpertAdvisorMessage Message;
       }
 
       internal sealed class TradeMarkerState
       {
-        public TradeMarkerPayload bag;
-        public TradeMarkerRequest bah;
-        public bool bai;
+        public TradeMarkerPayload Payload;
+        public TradeMarkerRequest Request;
+        public bool Cancelled;
       }
 
       internal sealed class TradeMarkerFailure
       {
-        public TradeMarkerPayload bak;
-        public TradeMarkerRequest bal;
-        public Exception bam;
+        public TradeMarkerPayload Payload;
+        public TradeMarkerRequest Request;
+        public Exception Error;
       }
     }
 
     private sealed partial class ChartMenuHolder
     {
-      public ChartMenu avj;
-      public StockChartPanel avk;
+      public ChartMenu Menu;
+      public StockChartPanel Owner;
     }
 
     private sealed class NameMatcher
@@ -3576,7 +3576,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       public bool Matches(IndicatorRecord e)
       {
         bool z;
-        z = e.nj == Event.indicatorID;
+        z = e.Key == Event.indicatorID;
         return z;
       }
     }
@@ -3606,27 +3606,27 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       public UpdateContext Context;
       public bool IsFirst;
-      public ExpertAdvisorRunner.bk Result;
+      public ExpertAdvisorRunner.Result Result;
 
       public void OnProgress(object sender, int total, int current, ref bool cancel)
       {
         if (IsFirst)
         {
           IsFirst = false;
-          Context.Message.__n7203833736158d93d23dd523(0, total);
+          Context.Message.SetRange(0, total);
         }
-        Context.Message.__n7203833736158d93d23dd523(current);
-        cancel = Context.Message.__n7203833736158d93d23dd523();
+        Context.Message.SetValue(current);
+        cancel = Context.Message.IsCancelled();
       }
 
       public void ShowReport()
       {
-        Context.Owner.analysisTextBox.Rtf = Result.agi;
+        Context.Owner.analysisTextBox.Rtf = Result.Report;
       }
 
       public void ShowScore()
       {
-        Context.Owner.signalGenerator.ml((float)(int)(Result.agj * 100.0));
+        Context.Owner.signalGenerator.SetValue((float)(int)(Result.Score * 100.0));
       }
     }
 
@@ -3636,7 +3636,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(IndicatorRecord e)
       {
-        bool x = e.nj == Event.name;
+        bool x = e.Key == Event.name;
         return x;
       }
     }
@@ -3647,7 +3647,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(LineStudyRecord e)
       {
-        bool x = e.jy == Event.name;
+        bool x = e.Key == Event.name;
         return x;
       }
     }
