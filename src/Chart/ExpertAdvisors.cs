@@ -147,7 +147,7 @@ public class ExpertAdvisorDialog : Form
         expertList.CheckOnClick = true;
         foreach (M4.ExpertAdvisor expert in experts)
         {
-            expertList.Items.Add(expert.Name, chart != null && ((IChartHost)chart).HasExpertAdvisor(expert.Name));
+            expertList.Items.Add(expert.Name, chart != null && chart.HasExpertAdvisor(expert.Name));
         }
         editor.SetBounds(8, 8, 344, 200);
         editor.Visible = false;
@@ -202,7 +202,7 @@ public class ExpertAdvisorDialog : Form
             {
                 foreach (M4.ExpertAdvisor expert in experts)
                 {
-                    bool active = ((IChartHost)chart).HasExpertAdvisor(expert.Name);
+                    bool active = chart.HasExpertAdvisor(expert.Name);
                     if (selected.Contains(expert) && !active)
                     {
                         chart.AddExpertAdvisor(expert);

@@ -92,7 +92,7 @@ public sealed partial class StockChartPanel
     public void ResetLayout()
     {
         OnCloseClick(this, EventArgs.Empty);
-        OnTweetButtonClick(this, EventArgs.Empty);
+        OnCloseTweetsClick(this, EventArgs.Empty);
         twitterBrowser.Visible = false;
         twitterPinPanel.Visible = false;
         Chart.ResetZoom();

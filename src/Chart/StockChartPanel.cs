@@ -30,19 +30,19 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private const int PlaySoundFlags = 0x00020001;
 
     internal AxStockChartX Chart;
-    internal NContextMenu ChartContextMenu;
-    internal NCommand SaveChartCommand;
     internal NContextMenu DrawingContextMenu;
+    internal NCommand DeleteObjectCommand;
+    internal NContextMenu SeriesContextMenu;
     internal NCommand IndicatorDialogCommand;
     internal NCommand RemoveSeriesCommand;
     internal Timer MouseHoldTimer;
-    internal NContextMenu SeriesContextMenu;
+    internal NContextMenu ChartContextMenu;
 
     private Button expertAdvisorButton;
     private ImageList closeButtonImages;
     private Panel tweetsPanel;
     internal NButton LoadTweetsButton;
-    internal NButton TweetButton;
+    internal NButton CloseTweetsButton;
     private PictureBox twitterPicture;
     private Panel tweetActionsPanel;
     private Label tweetUserNameLabel;
@@ -60,7 +60,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private PictureBox pinPicture;
     private WebBrowser twitterBrowser;
 
-    private NCommand editIndicatorCommand;
+    private NCommand addIndicatorCommand;
     private NCommand periodicityCommand;
     private NCommand minuteCommand;
     private NCommand fiveMinuteCommand;
@@ -169,14 +169,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StockChartPanel));
-      this.ChartContextMenu = new NContextMenu();
-      this.SaveChartCommand = new NCommand();
       this.DrawingContextMenu = new NContextMenu();
+      this.DeleteObjectCommand = new NCommand();
+      this.SeriesContextMenu = new NContextMenu();
       this.IndicatorDialogCommand = new NCommand();
       this.RemoveSeriesCommand = new NCommand();
       this.MouseHoldTimer = new System.Windows.Forms.Timer(this.components);
-      this.SeriesContextMenu = new NContextMenu();
-      this.editIndicatorCommand = new NCommand();
+      this.ChartContextMenu = new NContextMenu();
+      this.addIndicatorCommand = new NCommand();
       this.periodicityCommand = new NCommand();
       this.minuteCommand = new NCommand();
       this.twoMinuteCommand = new NCommand();
@@ -199,7 +199,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.PostTweetButton = new NButton();
       this.tweetMessageBox = new System.Windows.Forms.TextBox();
       this.automaticTweetCheckBox = new System.Windows.Forms.CheckBox();
-      this.TweetButton = new NButton();
+      this.CloseTweetsButton = new NButton();
       this.twitterPicture = new System.Windows.Forms.PictureBox();
       this.LoadTweetsButton = new NButton();
       this.pinBlinkTimer = new System.Windows.Forms.Timer(this.components);
@@ -229,15 +229,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.analysisPanel.SuspendLayout();
       this.SuspendLayout();
       // 
-      // ChartContextMenu
-      // 
-      this.ChartContextMenu.Commands.AddRange(new NCommand[] {
-            this.SaveChartCommand});
-      this.SaveChartCommand.Properties.Text = "Delete Object";
-      // 
       // DrawingContextMenu
       // 
       this.DrawingContextMenu.Commands.AddRange(new NCommand[] {
+            this.DeleteObjectCommand});
+      this.DeleteObjectCommand.Properties.Text = "Delete Object";
+      // 
+      // SeriesContextMenu
+      // 
+      this.SeriesContextMenu.Commands.AddRange(new NCommand[] {
             this.IndicatorDialogCommand,
             this.RemoveSeriesCommand});
       this.IndicatorDialogCommand.Properties.Text = "Edit Object";
@@ -247,11 +247,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       this.MouseHoldTimer.Tick += new System.EventHandler(this.OnMouseHoldTick);
       //
-      // SeriesContextMenu
+      // ChartContextMenu
       //
-      this.SeriesContextMenu.Commands.AddRange(new NCommand[] {
-            this.editIndicatorCommand, this.periodicityCommand, this.scrollFirstCommand, this.scrollLastCommand });
-      this.editIndicatorCommand.Properties.Text = "Edit indicator";
+      this.ChartContextMenu.Commands.AddRange(new NCommand[] {
+            this.addIndicatorCommand, this.periodicityCommand, this.scrollFirstCommand, this.scrollLastCommand });
+      this.addIndicatorCommand.Properties.Text = "Edit indicator";
       this.periodicityCommand.Commands.AddRange(new NCommand[] {
             this.minuteCommand,
             this.twoMinuteCommand,
@@ -343,7 +343,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.tweetActionsPanel.Controls.Add(this.PostTweetButton);
       this.tweetActionsPanel.Controls.Add(this.tweetMessageBox);
       this.tweetActionsPanel.Controls.Add(this.automaticTweetCheckBox);
-      this.tweetActionsPanel.Controls.Add(this.TweetButton);
+      this.tweetActionsPanel.Controls.Add(this.CloseTweetsButton);
       this.tweetActionsPanel.Controls.Add(this.twitterPicture);
       this.tweetActionsPanel.Controls.Add(this.LoadTweetsButton);
       this.tweetActionsPanel.Location = new System.Drawing.Point(3, 268);
@@ -395,17 +395,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.automaticTweetCheckBox.UseVisualStyleBackColor = true;
       this.automaticTweetCheckBox.CheckedChanged += new System.EventHandler(this.OnAutomaticTweetChanged);
       // 
-      // TweetButton
+      // CloseTweetsButton
       // 
-      this.TweetButton.Anchor = System.Windows.Forms.AnchorStyles.None;
-      this.TweetButton.Location = new System.Drawing.Point(178, 152);
-      this.TweetButton.Name = "btnUseAtsfTweets";
-      this.TweetButton.Palette.Scheme = ColorScheme.Orange;
-      this.TweetButton.Size = new System.Drawing.Size(66, 19);
-      this.TweetButton.TabIndex = 13;
-      this.TweetButton.Text = "Close";
-      this.TweetButton.UseVisualStyleBackColor = false;
-      this.TweetButton.Click += new System.EventHandler(this.OnTweetButtonClick);
+      this.CloseTweetsButton.Anchor = System.Windows.Forms.AnchorStyles.None;
+      this.CloseTweetsButton.Location = new System.Drawing.Point(178, 152);
+      this.CloseTweetsButton.Name = "btnUseAtsfTweets";
+      this.CloseTweetsButton.Palette.Scheme = ColorScheme.Orange;
+      this.CloseTweetsButton.Size = new System.Drawing.Size(66, 19);
+      this.CloseTweetsButton.TabIndex = 13;
+      this.CloseTweetsButton.Text = "Close";
+      this.CloseTweetsButton.UseVisualStyleBackColor = false;
+      this.CloseTweetsButton.Click += new System.EventHandler(this.OnCloseTweetsClick);
       // 
       // twitterPicture
       // 
@@ -615,7 +615,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       signalGenerator.SetBaseArcStart(135);
       signalGenerator.SetBaseArcSweep(270);
       signalGenerator.SetBaseArcWidth(2);
-      signalGenerator.SetCapIndex((byte)0);
+      signalGenerator.SetCapIndex(0);
       signalGenerator.SetCapColors(new Color[5] { Color.Black, Color.Black, Color.Black, Color.Black, Color.Black });
       signalGenerator.SetCapPosition(new Point(115, 90));
       signalGenerator.SetCapPositions(new Point[5] {
@@ -642,7 +642,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       signalGenerator.SetNeedleRadius(130);
       signalGenerator.SetNeedleType(0);
       signalGenerator.SetNeedleWidth(4);
-      signalGenerator.SetRangeIndex((byte)1);
+      signalGenerator.SetRangeIndex(1);
       signalGenerator.SetRangeColor(Color.LimeGreen);
       signalGenerator.SetRangeEnabled(true);
       signalGenerator.SetRangeEnd(100f);
@@ -675,7 +675,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       signalGenerator.SetMinorLineOuterRadius(140);
       signalGenerator.SetMinorLineWidth(1);
       signalGenerator.SetNumbersColor(Color.Black);
-      signalGenerator.SetNumbersFormat((string)null);
+      signalGenerator.SetNumbersFormat(null);
       signalGenerator.SetNumbersRadius(160);
       signalGenerator.SetNumbersRotation(0);
       signalGenerator.SetNumbersStart(0);
@@ -724,9 +724,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public bool IsPaused()
     {
-      bool z;
-      z = paused;
-      return (z);
+      return paused;
     }
 
     public void SetPaused(bool e)
@@ -753,7 +751,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void HookCommands()
     {
       IndicatorDialogCommand.Click += new CommandEventHandler(this.OnEditIndicatorClick);
-      SaveChartCommand.Click += new CommandEventHandler(this.OnDeleteObjectClick);
+      DeleteObjectCommand.Click += new CommandEventHandler(this.OnDeleteObjectClick);
       RemoveSeriesCommand.Click += new CommandEventHandler(this.OnRemoveSeriesClick);
     }
 
@@ -949,11 +947,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public bool IsDate(object e)
     {
-      bool z;
       DateTime dt;
 
-      z = DateTime.TryParse(e.ToString(), out dt);
-      return z;
+      return DateTime.TryParse(e.ToString(), out dt);
     }
 
     private static string ReadCell(
@@ -1345,16 +1341,13 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                             StringTable.Get(2108547866),
                             StringTable.Get(2108547845)
                            };
-      var isNameInArray = nameParts.Any(filter.Contains);
-      return isNameInArray;
+      return nameParts.Any(filter.Contains);
     }
 
     // This method returns the indicators of the chart.
     public List<IndicatorRecord> GetIndicators()
     {
-      List<IndicatorRecord> z;
-      z = indicators;
-      return z;
+      return indicators;
     }
 
     public void RestoreIndicator(IndicatorRecord e)
@@ -1533,8 +1526,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public List<LineStudyRecord> GetLineStudies()
     {
-      List<LineStudyRecord> z = lineStudies.ToList();
-      return z;
+      return lineStudies.ToList();
     }
 
     private void OnUserDrawingComplete(object e, _DStockChartXEvents_UserDrawingCompleteEvent x)
@@ -1902,7 +1894,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       properties.Text = QueryTemplates.SplitWords(holder.Event.indicatorName);
       NCommand command = new NCommand(properties);
       command.Click += new CommandEventHandler(holder.OnClick);
-      editIndicatorCommand.Commands.Add(command);
+      addIndicatorCommand.Commands.Add(command);
     }
 
     public List<string> GetSeriesNames()
@@ -1928,19 +1920,19 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       selectedObjectName = x.name;
       selectedObjectType = (int)x.drawingType;
       int drawingType = selectedObjectType;
-      if (drawingType == 24)
+      if (drawingType == (int)STOCKCHARTXLib.DrawingType.stSeries)
       {
         if (selectedObjectName.IndexOf(Chart.Symbol + StringTable.Get(2108547442)) <= -1)
         {
           contextMenuShown = true;
-          DrawingContextMenu.Show(this, point);
+          SeriesContextMenu.Show(this, point);
           Chart.Update();
         }
       }
-      else if (drawingType >= 0 && drawingType <= 23 && drawingType != 16)
+      else if (drawingType >= 0 && drawingType <= 23 && drawingType != (int)STOCKCHARTXLib.DrawingType.stStaticText)
       {
         contextMenuShown = true;
-        ChartContextMenu.Show(this, point);
+        DrawingContextMenu.Show(this, point);
       }
     }
 
@@ -1965,7 +1957,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           return;
         }
         Point point = new Point(Cursor.Position.X + this.Left, Cursor.Position.Y + this.Top);
-        SeriesContextMenu.Show(this, point);
+        ChartContextMenu.Show(this, point);
         MouseHoldTimer.Enabled = true;
       }
     }
@@ -1982,9 +1974,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This function returns current chart name.
     public string GetChartFileName()
     {
-      string z;
-      z = scheduler.DescribeRequest(ChartRequestState);
-      return (z);
+      return scheduler.DescribeRequest(ChartRequestState);
     }
 
     // This function asks the user whether to save the chart or not.
@@ -2050,57 +2040,45 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This function returns the path of the file to be opened.
     public string PromptOpenPath()
     {
-      string z;
-      z = ShowOpenFileDialog(string.Empty);
-      return (z);
+      return ShowOpenFileDialog(string.Empty);
     }
 
     // This function returns the path of the file to be opened.
     public string ShowOpenFileDialog(string e)
     {
-      OpenFileDialog x;
-
-      OpenFileDialog y = new OpenFileDialog();
-      y.Filter = string.IsNullOrEmpty(e) ?
+      OpenFileDialog dialog = new OpenFileDialog();
+      dialog.Filter = string.IsNullOrEmpty(e) ?
         StringTable.Get(2108548441) : e;
-      y.Title = StringTable.Get(2108548475);
-      y.CheckFileExists = true;
-      y.InitialDirectory =
+      dialog.Title = StringTable.Get(2108548475);
+      dialog.CheckFileExists = true;
+      dialog.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-      x = y;
 
-      x.ShowDialog();
+      dialog.ShowDialog();
 
-      string z = x.FileName;
-      return (z);
+      return dialog.FileName;
     }
 
     // This function returns the path of the file to be saved.
     public string PromptSavePath()
     {
-      string z;
-      z = ShowSaveFileDialog(string.Empty);
-      return (z);
+      return ShowSaveFileDialog(string.Empty);
     }
 
     // This function returns the path of the file to be saved.
     public string ShowSaveFileDialog(string e)
     {
-      SaveFileDialog x;
-
-      SaveFileDialog y = new SaveFileDialog();
-      y.Filter = string.IsNullOrEmpty(e) ?
+      SaveFileDialog dialog = new SaveFileDialog();
+      dialog.Filter = string.IsNullOrEmpty(e) ?
         StringTable.Get(2108548441) : e;
-      y.Title = StringTable.Get(2108548464);
-      y.CheckFileExists = false;
-      y.InitialDirectory =
+      dialog.Title = StringTable.Get(2108548464);
+      dialog.CheckFileExists = false;
+      dialog.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-      x = y;
 
-      x.ShowDialog();
+      dialog.ShowDialog();
 
-      string z = x.FileName;
-      return (z);
+      return dialog.FileName;
     }
 
     // This function lets the user pick a color with a dialog.
@@ -2110,8 +2088,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       x.ShowDialog();
       x.Dispose();
 
-      Color z = x.Color;
-      return (z);
+      return x.Color;
     }
 
     // This function lets users save the current chart as an image file.
@@ -2139,9 +2116,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       try
       {
-        Bitmap z = new Bitmap(e);
-        z.Save(x, ImageFormat.Png);
-        z.Dispose();
+        Bitmap bitmap = new Bitmap(e);
+        bitmap.Save(x, ImageFormat.Png);
+        bitmap.Dispose();
         File.Delete(e);
       }
       catch (Exception)
@@ -2152,9 +2129,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This method returns series values stored in bars.
     public M4.DataServer.Bar[] ReadBarsFromChart()
     {
-      M4.DataServer.Bar[] z;
-
-      List<M4.DataServer.Bar> wkr = new List<M4.DataServer.Bar>();
+      List<M4.DataServer.Bar> bars = new List<M4.DataServer.Bar>();
       int record_count;
       string sym_nme;
 
@@ -2186,13 +2161,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           e.Volume = Chart.GetValue(sym_nme +
             StringTable.Get(2108554915), i);
 
-          wkr.Add(e);
+          bars.Add(e);
         }
         catch (Exception)
         { }
       }
-      z = wkr.ToArray();
-      return (z);
+      return bars.ToArray();
     }
 
     private void LoadBars(IList<M4.DataServer.Bar> e, int x)
@@ -2443,8 +2417,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Return chart's HWND.
     public IntPtr GetWindowHandle()
     {
-      IntPtr x = this.IsHandleCreated ? this.Handle : IntPtr.Zero;
-      return x;
+      return this.IsHandleCreated ? this.Handle : IntPtr.Zero;
     }
 
     private void OnLeftButtonDown(object e, EventArgs x)
@@ -2562,11 +2535,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         analysisBars.Add(bar);
       }
 
-      bool z = analysisBars.Count > 0;
-      return (z);
+      return analysisBars.Count > 0;
     }
 
-    private void ShowTradeMarkers(string e, string x, System.Drawing.Color y)
+    private void StartStepAnalysis(string e, string x, System.Drawing.Color y)
     {
       TradeMarkerRequest request = new TradeMarkerRequest();
       request.ProgramPath = e;
@@ -2575,13 +2547,13 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       request.Owner = this;
 
       // Show delayed dialog.
-      Popup wks = new Popup();
-      wks.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
-      wks.SetTopMost(true);
-      wks.SetOwner(this);
-      wks.SetCancelVisible(true);
+      Popup popup = new Popup();
+      popup.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      popup.SetTopMost(true);
+      popup.SetOwner(this);
+      popup.SetCancelVisible(true);
 
-      DockManager.RunStepAnalysis(wks, request.Run, () => { });
+      DockManager.RunStepAnalysis(popup, request.Run, () => { });
     }
 
     private void RemoveStepFile(string e)
@@ -2681,7 +2653,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
 
-      ShowTradeMarkers(e, dataFileName, Color.Blue);
+      StartStepAnalysis(e, dataFileName, Color.Blue);
     }
 
     private void OnSingleModeClick(object e, CommandEventArgs x)
@@ -2789,17 +2761,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             trendLines[trendLinePtr].Labeled = true;
             x1 = Chart.GetXPixel(trendLines[trendLinePtr].Record - Chart.FirstVisibleRecord);
             y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.Price);
-            txtname = ((int)trendLines[trendLinePtr].Mode.Kind == 0 ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
+            txtname = (trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
                       (trendLinePtr + 1).ToString();
 
             Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.Price, Chart.RecordCount,
               STOCKCHARTXLib.SymbolType.soBuySymbolObject, txtname,
-              ((int)trendLines[trendLinePtr].Mode.Kind == 0 ?
+              (trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ?
                StringTable.Get(2108548978) :
                StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.Price));
 
             Chart.set_ObjectSelectable(
-              (int)trendLines[trendLinePtr].Mode.Kind == 0 ?
+              trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ?
                STOCKCHARTXLib.ObjectType.otBuySymbolObject : STOCKCHARTXLib.ObjectType.otSellSymbolObject,
               txtname, false);
 
@@ -2808,7 +2780,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
               trendLines[trendLinePtr].ArrowName);
 
             Chart.AddStaticText(0,
-                              (int)trendLines[trendLinePtr].Mode.Kind != 0 ?
+                              trendLines[trendLinePtr].Mode.Kind != ChartModeKind.Single ?
                                StringTable.Get(2108549127) +
                                trendLines[trendLinePtr].Mode.Label +
                                StringTable.Get(2108548960) +
@@ -2841,27 +2813,27 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Remove an Expert Advisor.
     public void RemoveExpertAdvisor(M4.ExpertAdvisor e)
     {
-      ExpertAdvisorEntry wkr = FindExpertAdvisor(e.Name);
-      if (wkr == null) return;
+      ExpertAdvisorEntry entry = FindExpertAdvisor(e.Name);
+      if (entry == null) return;
 
-      ExpertAdvisors.Remove(wkr);
+      ExpertAdvisors.Remove(entry);
       expertAdvisorButton.Visible = ExpertAdvisors.Count != 0;
     }
 
     // Pops up a buy alert window.
     private void OnBuyAlert(string e, string x)
     {
-      ExpertAdvisorEntry wkr;
+      ExpertAdvisorEntry entry;
 
       if (IsDisposing == true) return;
-      wkr = FindExpertAdvisor(x);
+      entry = FindExpertAdvisor(x);
 
-      if (wkr == null) return;
-      if (!(DateTime.Now.Subtract(wkr.LastBuyAlert).TotalSeconds >= 5 ||
-        wkr.LastBuyAlert == DateTime.MinValue)) return;
-      wkr.LastBuyAlert = DateTime.Now;
+      if (entry == null) return;
+      if (!(DateTime.Now.Subtract(entry.LastBuyAlert).TotalSeconds >= 5 ||
+        entry.LastBuyAlert == DateTime.MinValue)) return;
+      entry.LastBuyAlert = DateTime.Now;
 
-      ShowNotification(wkr.Advisor.Name, wkr.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Buy));
+      ShowNotification(entry.Advisor.Name, entry.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Buy));
 
       try
       {
@@ -2876,17 +2848,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Pops up a sell alert window.
     private void OnSellAlert(string e, string x)
     {
-      ExpertAdvisorEntry wkr;
+      ExpertAdvisorEntry entry;
 
       if (IsDisposing == true) return;
-      wkr = FindExpertAdvisor(x);
+      entry = FindExpertAdvisor(x);
 
-      if (wkr == null) return;
-      if (!(DateTime.Now.Subtract(wkr.LastSellAlert).TotalSeconds >= 5 ||
-        wkr.LastSellAlert == DateTime.MinValue)) return;
-      wkr.LastSellAlert = DateTime.Now;
+      if (entry == null) return;
+      if (!(DateTime.Now.Subtract(entry.LastSellAlert).TotalSeconds >= 5 ||
+        entry.LastSellAlert == DateTime.MinValue)) return;
+      entry.LastSellAlert = DateTime.Now;
 
-      ShowNotification(wkr.Advisor.Name, wkr.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Sell));
+      ShowNotification(entry.Advisor.Name, entry.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Sell));
 
       try
       {
@@ -2911,16 +2883,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       NameMatcher matcher = new NameMatcher();
       matcher.Name = e;
-      ExpertAdvisorEntry z = ExpertAdvisors.Find(matcher.Matches);
-      return z;
+      return ExpertAdvisors.Find(matcher.Matches);
     }
 
     public bool HasExpertAdvisor(string e)
     {
-      bool z;
-
-      z = FindExpertAdvisor(e) != null;
-      return (z);
+      return FindExpertAdvisor(e) != null;
     }
 
     // Remove all Expert Advisors.
@@ -2945,30 +2913,30 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
 
-      NPopupNotify wkr;
-      wkr = new NPopupNotify();
+      NPopupNotify notify;
+      notify = new NPopupNotify();
 
       Stream shapeStream = GetType().Assembly.GetManifestResourceStream(StringTable.Get(2108549004));
       Bitmap shape = new Bitmap(shapeStream);
       shapeStream.Close();
 
-      wkr.Shape = shape;
-      wkr.PredefinedStyle = PredefinedPopupStyle.Skinned;
-      wkr.ShapeTransparentColor = Color.Magenta;
-      wkr.Caption.ButtonSize = new NSize(17, 17);
-      wkr.Caption.ButtonsMargins = new NPadding(347, 2, 18, 363);
-      wkr.CaptionBounds = new Rectangle(0, 0, 366, 20);
-      wkr.MoveableBounds = new Rectangle(0, 0, 366, 20);
-      wkr.ContentBounds = new Rectangle(5, 24, 361, 150);
+      notify.Shape = shape;
+      notify.PredefinedStyle = PredefinedPopupStyle.Skinned;
+      notify.ShapeTransparentColor = Color.Magenta;
+      notify.Caption.ButtonSize = new NSize(17, 17);
+      notify.Caption.ButtonsMargins = new NPadding(347, 2, 18, 363);
+      notify.CaptionBounds = new Rectangle(0, 0, 366, 20);
+      notify.MoveableBounds = new Rectangle(0, 0, 366, 20);
+      notify.ContentBounds = new Rectangle(5, 24, 361, 150);
 
-      wkr.Content.Text =
+      notify.Content.Text =
         StringTable.Get(2108549029) +
           text + StringTable.Get(2108548722) +
           this.ChartRequestState.Source.Symbol + StringTable.Get(2108548707) +
           DateTime.Now + StringTable.Get(2108548632) +
           message;
 
-      NUIItemImageSet closeButton = wkr.CloseButtonImageSet;
+      NUIItemImageSet closeButton = notify.CloseButtonImageSet;
       closeButton.NormalImage = closeButtonImages.Images[0];
       closeButton.HotImage = closeButtonImages.Images[1];
       closeButton.PressedImage = closeButtonImages.Images[2];
@@ -2978,17 +2946,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       animations = PopupAnimation.None;
       animations |= PopupAnimation.Slide;
       animations |= PopupAnimation.Fade;
-      wkr.AutoHide = false;
-      wkr.VisibleSpan = 120000;
-      wkr.Opacity = 255;
-      wkr.Animation = animations;
-      wkr.AnimationDirection = PopupAnimationDirection.Automatic;
-      wkr.VisibleOnMouseOver = true;
-      wkr.FullOpacityOnMouseOver = true;
-      wkr.AnimationInterval = 10;
-      wkr.AnimationSteps = 20;
-      wkr.Palette.Copy(NUIManager.Palette);
-      wkr.Show();
+      notify.AutoHide = false;
+      notify.VisibleSpan = 120000;
+      notify.Opacity = 255;
+      notify.Animation = animations;
+      notify.AnimationDirection = PopupAnimationDirection.Automatic;
+      notify.VisibleOnMouseOver = true;
+      notify.FullOpacityOnMouseOver = true;
+      notify.AnimationInterval = 10;
+      notify.AnimationSteps = 20;
+      notify.Palette.Copy(NUIManager.Palette);
+      notify.Show();
     }
 
     // Load historical data and run CurveFit.
@@ -3023,18 +2991,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         runner.Experts = selectedExperts;
       }
 
-      Popup x;
-      Popup y;
-
-      y = new Popup();
-      y.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
-      y.SetTopMost(true);
-      y.SetOwner(this);
-      y.SetCancelVisible(true);
-      x = y;
+      Popup popup = new Popup();
+      popup.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      popup.SetTopMost(true);
+      popup.SetOwner(this);
+      popup.SetCancelVisible(true);
 
       curveFitRunning = true;
-      DockManager.RunCurveFit(x, RunCurveFitCore, () => { });
+      DockManager.RunCurveFit(popup, RunCurveFitCore, () => { });
 
       selectedExperts = runner.Experts; // store selected experts in chart object
 
@@ -3152,7 +3116,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return timeline;
     }
 
-    private void OnTweetButtonClick(
+    private void OnCloseTweetsClick(
       object e,
       System.EventArgs x)
     {
@@ -3416,9 +3380,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private bool IsSelectedObject(LineStudyRecord e)
     {
-      bool z;
-      z = e.Key == selectedObjectName;
-      return (z);
+      return e.Key == selectedObjectName;
     }
 
     private void OnBarsLoaded(AlertScheduler.BarResult e)
@@ -3564,8 +3526,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(ExpertAdvisorEntry e)
       {
-        bool x = e.Advisor.Name == Name;
-        return x;
+        return e.Advisor.Name == Name;
       }
     }
 
@@ -3575,9 +3536,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(IndicatorRecord e)
       {
-        bool z;
-        z = e.Key == Event.indicatorID;
-        return z;
+        return e.Key == Event.indicatorID;
       }
     }
 
@@ -3626,7 +3585,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public void ShowScore()
       {
-        Context.Owner.signalGenerator.SetValue((float)(int)(Result.Score * 100.0));
+        Context.Owner.signalGenerator.SetValue((int)(Result.Score * 100.0));
       }
     }
 
@@ -3636,8 +3595,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(IndicatorRecord e)
       {
-        bool x = e.Key == Event.name;
-        return x;
+        return e.Key == Event.name;
       }
     }
 
@@ -3647,8 +3605,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(LineStudyRecord e)
       {
-        bool x = e.Key == Event.name;
-        return x;
+        return e.Key == Event.name;
       }
     }
 

@@ -7,8 +7,7 @@ public sealed class LocaleCodeMapper
     public static string ToLongCode(string Text)
     {
         string str = Text;
-        string s = Text;
-        switch (s)
+        switch (Text)
         {
             case "使用畫面商品":
                 str = "UseSelectProduct";
@@ -26,8 +25,7 @@ public sealed class LocaleCodeMapper
     public static string ToShortCode(string Text)
     {
         string str = Text;
-        string s = Text;
-        switch (s)
+        switch (Text)
         {
             case "UseSelectProduct":
                 str = "使用畫面商品";

@@ -206,7 +206,7 @@ namespace M4.Tests
 
                 // The menu of a right-clicked drawing offers to delete it and does.
                 Mouse(ax, "OnMouseDown", MouseButtons.Right, 120, 105);
-                ToolStripItem entry = Modal.Field<NContextMenu>(chart, "ChartContextMenu").Items.Cast<ToolStripItem>().Single();
+                ToolStripItem entry = Modal.Field<NContextMenu>(chart, "DrawingContextMenu").Items.Cast<ToolStripItem>().Single();
                 Assert.Equal("Delete Object", entry.Text);
                 entry.PerformClick();
                 Assert.Equal(objects, ax.GetObjectCount(ObjectType.otAll));
