@@ -8,39 +8,39 @@ public sealed class EntryEditorForm : SourceEditorDialog
 {
     internal Nevron.UI.WinForm.Controls.NComboBox CategoryCombo;
 
-    private Nevron.UI.WinForm.Controls.NTextBox NoteBox;
+    private Nevron.UI.WinForm.Controls.NTextBox NameBox;
 
-    internal System.Windows.Forms.Label CategoryNoteLabel;
+    internal System.Windows.Forms.Label CategoryLabel;
 
     internal Nevron.UI.WinForm.Controls.NTextBox TitleBox;
 
-    internal System.Windows.Forms.Label TitleLabel;
+    internal System.Windows.Forms.Label NameLabel;
 
-    internal System.Windows.Forms.Label HeaderLabel;
+    internal System.Windows.Forms.Label TitleLabel;
 
     internal Nevron.UI.WinForm.Controls.NComboBox SourceCombo;
 
     internal System.Windows.Forms.Label SourceLabel;
 
-    internal System.Windows.Forms.Label ValueLabel;
+    internal System.Windows.Forms.Label ParameterLabel;
 
-    internal Nevron.UI.WinForm.Controls.NTextBox ValueBox;
+    internal Nevron.UI.WinForm.Controls.NTextBox ParameterBox;
 
-    internal Nevron.UI.WinForm.Controls.NNumericUpDown PriceUpDown;
+    internal Nevron.UI.WinForm.Controls.NNumericUpDown ProfitLossUpDown;
 
-    internal System.Windows.Forms.Label PriceLabel;
+    internal System.Windows.Forms.Label ProfitLossLabel;
 
-    internal Nevron.UI.WinForm.Controls.NTextBox CodeBox;
+    internal Nevron.UI.WinForm.Controls.NTextBox TradeBlockBox;
 
-    internal Nevron.UI.WinForm.Controls.NTextBox TagBox;
+    internal Nevron.UI.WinForm.Controls.NTextBox SmsBox;
 
-    internal Nevron.UI.WinForm.Controls.NTextBox NameBox;
+    internal Nevron.UI.WinForm.Controls.NTextBox ProductBox;
 
-    internal System.Windows.Forms.Label NameLabel;
+    internal System.Windows.Forms.Label ProductLabel;
 
-    internal System.Windows.Forms.Label TagLabel;
+    internal System.Windows.Forms.Label SmsLabel;
 
-    internal System.Windows.Forms.Label CodeLabel;
+    internal System.Windows.Forms.Label TradeBlockLabel;
 
     private Nevron.UI.WinForm.Controls.NCheckBox VisibleCheckBox;
 
@@ -79,30 +79,30 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EntryEditorForm));
         this.CategoryCombo = new Nevron.UI.WinForm.Controls.NComboBox();
-        this.NoteBox = new Nevron.UI.WinForm.Controls.NTextBox();
-        this.CategoryNoteLabel = new System.Windows.Forms.Label();
+        this.NameBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.CategoryLabel = new System.Windows.Forms.Label();
         this.TitleBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.NameLabel = new System.Windows.Forms.Label();
         this.TitleLabel = new System.Windows.Forms.Label();
-        this.HeaderLabel = new System.Windows.Forms.Label();
         this.SourceCombo = new Nevron.UI.WinForm.Controls.NComboBox();
         this.SourceLabel = new System.Windows.Forms.Label();
-        this.ValueLabel = new System.Windows.Forms.Label();
-        this.ValueBox = new Nevron.UI.WinForm.Controls.NTextBox();
-        this.PriceUpDown = new Nevron.UI.WinForm.Controls.NNumericUpDown();
-        this.PriceLabel = new System.Windows.Forms.Label();
-        this.CodeBox = new Nevron.UI.WinForm.Controls.NTextBox();
-        this.TagBox = new Nevron.UI.WinForm.Controls.NTextBox();
-        this.NameBox = new Nevron.UI.WinForm.Controls.NTextBox();
-        this.NameLabel = new System.Windows.Forms.Label();
-        this.TagLabel = new System.Windows.Forms.Label();
-        this.CodeLabel = new System.Windows.Forms.Label();
+        this.ParameterLabel = new System.Windows.Forms.Label();
+        this.ParameterBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.ProfitLossUpDown = new Nevron.UI.WinForm.Controls.NNumericUpDown();
+        this.ProfitLossLabel = new System.Windows.Forms.Label();
+        this.TradeBlockBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.SmsBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.ProductBox = new Nevron.UI.WinForm.Controls.NTextBox();
+        this.ProductLabel = new System.Windows.Forms.Label();
+        this.SmsLabel = new System.Windows.Forms.Label();
+        this.TradeBlockLabel = new System.Windows.Forms.Label();
         this.VisibleCheckBox = new Nevron.UI.WinForm.Controls.NCheckBox();
         this.CommentBox = new Nevron.UI.WinForm.Controls.NTextBox();
         this.CommentLabel = new System.Windows.Forms.Label();
         this.OkButton = new Nevron.UI.WinForm.Controls.NButton();
         this.CancelButton = new Nevron.UI.WinForm.Controls.NButton();
         this.DetailsExpander = new Nevron.UI.WinForm.Controls.NExpander();
-        ((System.ComponentModel.ISupportInitialize)this.PriceUpDown).BeginInit();
+        ((System.ComponentModel.ISupportInitialize)this.ProfitLossUpDown).BeginInit();
         ((System.ComponentModel.ISupportInitialize)this.DetailsExpander).BeginInit();
         this.DetailsExpander.SuspendLayout();
         this.SuspendLayout();
@@ -131,18 +131,18 @@ public sealed class EntryEditorForm : SourceEditorDialog
         // 
         // txtName
         // 
-        resources.ApplyResources((object)this.NoteBox, "txtName");
-        this.NoteBox.Name = "txtName";
-        this.NoteBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.NoteBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.NoteBox.Palette.Window = Color.FromArgb(245, 245, 245);
+        resources.ApplyResources((object)this.NameBox, "txtName");
+        this.NameBox.Name = "txtName";
+        this.NameBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.NameBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.NameBox.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // Label1
         // 
-        resources.ApplyResources((object)this.CategoryNoteLabel, "Label1");
-        this.CategoryNoteLabel.BackColor = Color.Transparent;
-        this.CategoryNoteLabel.Name = "Label1";
+        resources.ApplyResources((object)this.CategoryLabel, "Label1");
+        this.CategoryLabel.BackColor = Color.Transparent;
+        this.CategoryLabel.Name = "Label1";
 
         // 
         // txtCommand
@@ -156,16 +156,16 @@ public sealed class EntryEditorForm : SourceEditorDialog
         // 
         // Label2
         // 
-        resources.ApplyResources((object)this.TitleLabel, "Label2");
-        this.TitleLabel.BackColor = Color.Transparent;
-        this.TitleLabel.Name = "Label2";
+        resources.ApplyResources((object)this.NameLabel, "Label2");
+        this.NameLabel.BackColor = Color.Transparent;
+        this.NameLabel.Name = "Label2";
 
         // 
         // Label3
         // 
-        resources.ApplyResources((object)this.HeaderLabel, "Label3");
-        this.HeaderLabel.BackColor = Color.Transparent;
-        this.HeaderLabel.Name = "Label3";
+        resources.ApplyResources((object)this.TitleLabel, "Label3");
+        this.TitleLabel.BackColor = Color.Transparent;
+        this.TitleLabel.Name = "Label3";
 
         // 
         // cboDataSource
@@ -191,93 +191,93 @@ public sealed class EntryEditorForm : SourceEditorDialog
         // 
         // Label5
         // 
-        resources.ApplyResources((object)this.ValueLabel, "Label5");
-        this.ValueLabel.BackColor = Color.Transparent;
-        this.ValueLabel.Name = "Label5";
+        resources.ApplyResources((object)this.ParameterLabel, "Label5");
+        this.ParameterLabel.BackColor = Color.Transparent;
+        this.ParameterLabel.Name = "Label5";
 
         // 
         // txtCommandParameter
         // 
-        resources.ApplyResources((object)this.ValueBox, "txtCommandParameter");
-        this.ValueBox.Name = "txtCommandParameter";
-        this.ValueBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.ValueBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.ValueBox.Palette.Window = Color.FromArgb(245, 245, 245);
+        resources.ApplyResources((object)this.ParameterBox, "txtCommandParameter");
+        this.ParameterBox.Name = "txtCommandParameter";
+        this.ParameterBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.ParameterBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.ParameterBox.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // numProfitLoss
         // 
-        this.PriceUpDown.DecimalPlaces = 5;
-        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown1 = this.PriceUpDown;
+        this.ProfitLossUpDown.DecimalPlaces = 5;
+        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown1 = this.ProfitLossUpDown;
         int[] numbers1 = new int[4];
         numbers1[0] = 1;
         numbers1[3] = 327680;
         ((NumericUpDown)nNumericUpDown1).Increment = new decimal(numbers1);
-        resources.ApplyResources((object)this.PriceUpDown, "numProfitLoss");
-        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown2 = this.PriceUpDown;
+        resources.ApplyResources((object)this.ProfitLossUpDown, "numProfitLoss");
+        Nevron.UI.WinForm.Controls.NNumericUpDown nNumericUpDown2 = this.ProfitLossUpDown;
         int[] numbers2 = new int[4];
         numbers2[0] = -727379968;
         numbers2[1] = 232;
         ((NumericUpDown)nNumericUpDown2).Maximum = new decimal(numbers2);
-        this.PriceUpDown.Name = "numProfitLoss";
-        this.PriceUpDown.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.PriceUpDown.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.PriceUpDown.Palette.Window = Color.FromArgb(245, 245, 245);
+        this.ProfitLossUpDown.Name = "numProfitLoss";
+        this.ProfitLossUpDown.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.ProfitLossUpDown.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.ProfitLossUpDown.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // Label7
         // 
-        resources.ApplyResources((object)this.PriceLabel, "Label7");
-        this.PriceLabel.BackColor = Color.Transparent;
-        this.PriceLabel.Name = "Label7";
+        resources.ApplyResources((object)this.ProfitLossLabel, "Label7");
+        this.ProfitLossLabel.BackColor = Color.Transparent;
+        this.ProfitLossLabel.Name = "Label7";
 
         // 
         // txtTradeblock
         // 
-        resources.ApplyResources((object)this.CodeBox, "txtTradeblock");
-        this.CodeBox.Name = "txtTradeblock";
-        this.CodeBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.CodeBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.CodeBox.Palette.Window = Color.FromArgb(245, 245, 245);
+        resources.ApplyResources((object)this.TradeBlockBox, "txtTradeblock");
+        this.TradeBlockBox.Name = "txtTradeblock";
+        this.TradeBlockBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.TradeBlockBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.TradeBlockBox.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // txtSMS
         // 
-        resources.ApplyResources((object)this.TagBox, "txtSMS");
-        this.TagBox.Name = "txtSMS";
-        this.TagBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.TagBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.TagBox.Palette.Window = Color.FromArgb(245, 245, 245);
+        resources.ApplyResources((object)this.SmsBox, "txtSMS");
+        this.SmsBox.Name = "txtSMS";
+        this.SmsBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.SmsBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.SmsBox.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // txtDefaultProduct
         // 
-        resources.ApplyResources((object)this.NameBox, "txtDefaultProduct");
-        this.NameBox.Name = "txtDefaultProduct";
-        this.NameBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
-        this.NameBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
-        this.NameBox.Palette.Window = Color.FromArgb(245, 245, 245);
+        resources.ApplyResources((object)this.ProductBox, "txtDefaultProduct");
+        this.ProductBox.Name = "txtDefaultProduct";
+        this.ProductBox.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
+        this.ProductBox.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
+        this.ProductBox.Palette.Window = Color.FromArgb(245, 245, 245);
 
         // 
         // Label8
         // 
-        resources.ApplyResources((object)this.NameLabel, "Label8");
-        this.NameLabel.BackColor = Color.Transparent;
-        this.NameLabel.Name = "Label8";
+        resources.ApplyResources((object)this.ProductLabel, "Label8");
+        this.ProductLabel.BackColor = Color.Transparent;
+        this.ProductLabel.Name = "Label8";
 
         // 
         // Label9
         // 
-        resources.ApplyResources((object)this.TagLabel, "Label9");
-        this.TagLabel.BackColor = Color.Transparent;
-        this.TagLabel.Name = "Label9";
+        resources.ApplyResources((object)this.SmsLabel, "Label9");
+        this.SmsLabel.BackColor = Color.Transparent;
+        this.SmsLabel.Name = "Label9";
 
         // 
         // Label10
         // 
-        resources.ApplyResources((object)this.CodeLabel, "Label10");
-        this.CodeLabel.BackColor = Color.Transparent;
-        this.CodeLabel.Name = "Label10";
+        resources.ApplyResources((object)this.TradeBlockLabel, "Label10");
+        this.TradeBlockLabel.BackColor = Color.Transparent;
+        this.TradeBlockLabel.Name = "Label10";
 
         // 
         // chkVisible
@@ -331,25 +331,25 @@ public sealed class EntryEditorForm : SourceEditorDialog
         // NExpander1
         // 
         this.DetailsExpander.BackColor = Color.FromArgb(byte.MaxValue, byte.MaxValue, byte.MaxValue);
-        this.DetailsExpander.Controls.Add((Control)this.TitleLabel);
-        this.DetailsExpander.Controls.Add((Control)this.CategoryNoteLabel);
-        this.DetailsExpander.Controls.Add((Control)this.NoteBox);
+        this.DetailsExpander.Controls.Add((Control)this.NameLabel);
+        this.DetailsExpander.Controls.Add((Control)this.CategoryLabel);
+        this.DetailsExpander.Controls.Add((Control)this.NameBox);
         this.DetailsExpander.Controls.Add((Control)this.VisibleCheckBox);
         this.DetailsExpander.Controls.Add((Control)this.CategoryCombo);
         this.DetailsExpander.Controls.Add((Control)this.CommentBox);
-        this.DetailsExpander.Controls.Add((Control)this.PriceLabel);
+        this.DetailsExpander.Controls.Add((Control)this.ProfitLossLabel);
         this.DetailsExpander.Controls.Add((Control)this.CommentLabel);
-        this.DetailsExpander.Controls.Add((Control)this.PriceUpDown);
-        this.DetailsExpander.Controls.Add((Control)this.CodeBox);
-        this.DetailsExpander.Controls.Add((Control)this.ValueBox);
-        this.DetailsExpander.Controls.Add((Control)this.TagBox);
-        this.DetailsExpander.Controls.Add((Control)this.ValueLabel);
-        this.DetailsExpander.Controls.Add((Control)this.NameBox);
+        this.DetailsExpander.Controls.Add((Control)this.ProfitLossUpDown);
+        this.DetailsExpander.Controls.Add((Control)this.TradeBlockBox);
+        this.DetailsExpander.Controls.Add((Control)this.ParameterBox);
+        this.DetailsExpander.Controls.Add((Control)this.SmsBox);
+        this.DetailsExpander.Controls.Add((Control)this.ParameterLabel);
+        this.DetailsExpander.Controls.Add((Control)this.ProductBox);
         this.DetailsExpander.Controls.Add((Control)this.SourceLabel);
-        this.DetailsExpander.Controls.Add((Control)this.NameLabel);
+        this.DetailsExpander.Controls.Add((Control)this.ProductLabel);
         this.DetailsExpander.Controls.Add((Control)this.SourceCombo);
-        this.DetailsExpander.Controls.Add((Control)this.TagLabel);
-        this.DetailsExpander.Controls.Add((Control)this.CodeLabel);
+        this.DetailsExpander.Controls.Add((Control)this.SmsLabel);
+        this.DetailsExpander.Controls.Add((Control)this.TradeBlockLabel);
         resources.ApplyResources((object)this.DetailsExpander, "nExpander1");
         this.DetailsExpander.Name = "nExpander1";
         this.DetailsExpander.Palette.BaseScheme = Nevron.UI.WinForm.Controls.ColorScheme.Office2013;
@@ -366,7 +366,7 @@ public sealed class EntryEditorForm : SourceEditorDialog
         this.Controls.Add((Control)this.CancelButton);
         this.Controls.Add((Control)this.OkButton);
         this.Controls.Add((Control)this.TitleBox);
-        this.Controls.Add((Control)this.HeaderLabel);
+        this.Controls.Add((Control)this.TitleLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -375,7 +375,7 @@ public sealed class EntryEditorForm : SourceEditorDialog
         this.Palette.BlendStyle = Nevron.UI.BlendStyle.OfficeFlat;
         this.Palette.Window = Color.FromArgb(245, 245, 245);
         this.Sizable = false;
-        ((System.ComponentModel.ISupportInitialize)this.PriceUpDown).EndInit();
+        ((System.ComponentModel.ISupportInitialize)this.ProfitLossUpDown).EndInit();
         ((System.ComponentModel.ISupportInitialize)this.DetailsExpander).EndInit();
         this.DetailsExpander.ResumeLayout(false);
         this.DetailsExpander.PerformLayout();
@@ -387,13 +387,13 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         this.TitleBox.Text = chartSampleOrder.Symbol;
         this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.bkg);
-        this.NoteBox.Text = chartSampleOrder.bkh;
-        this.PriceUpDown.Value = (Decimal)chartSampleOrder.bkj;
+        this.NameBox.Text = chartSampleOrder.bkh;
+        this.ProfitLossUpDown.Value = (Decimal)chartSampleOrder.bkj;
         this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.bkk);
-        this.ValueBox.Text = chartSampleOrder.bkl;
-        this.NameBox.Text = chartSampleOrder.bkm;
-        this.TagBox.Text = chartSampleOrder.bkn;
-        this.CodeBox.Text = chartSampleOrder.bko;
+        this.ParameterBox.Text = chartSampleOrder.bkl;
+        this.ProductBox.Text = chartSampleOrder.bkm;
+        this.SmsBox.Text = chartSampleOrder.bkn;
+        this.TradeBlockBox.Text = chartSampleOrder.bko;
         this.CommentBox.Text = chartSampleOrder.bkp;
         this.VisibleCheckBox.Checked = chartSampleOrder.bkq;
     }
@@ -411,15 +411,15 @@ public sealed class EntryEditorForm : SourceEditorDialog
         {
             int num1 = (int)MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
-        else if (this.ValueBox.Text == string.Empty)
+        else if (this.ParameterBox.Text == string.Empty)
         {
             int num2 = (int)MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
-        else if (this.NameBox.Text == string.Empty)
+        else if (this.ProductBox.Text == string.Empty)
         {
             int num3 = (int)MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
-        else if (this.CodeBox.Text == string.Empty)
+        else if (this.TradeBlockBox.Text == string.Empty)
         {
             int num4 = (int)MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
@@ -428,13 +428,13 @@ public sealed class EntryEditorForm : SourceEditorDialog
             DataSource settings = new DataSource();
             settings.Symbol = this.TitleBox.Text;
             settings.bkg = this.CategoryCombo.Text;
-            settings.bkh = this.NoteBox.Text;
-            settings.bkj = (double)this.PriceUpDown.Value;
+            settings.bkh = this.NameBox.Text;
+            settings.bkj = (double)this.ProfitLossUpDown.Value;
             settings.bkk = this.SourceCombo.Text;
-            settings.bkl = this.ValueBox.Text;
-            settings.bkm = this.NameBox.Text;
-            settings.bkn = this.TagBox.Text;
-            settings.bko = this.CodeBox.Text;
+            settings.bkl = this.ParameterBox.Text;
+            settings.bkm = this.ProductBox.Text;
+            settings.bkn = this.SmsBox.Text;
+            settings.bko = this.TradeBlockBox.Text;
             settings.bkp = this.CommentBox.Text;
             settings.bkq = this.VisibleCheckBox.Checked;
             this.djo(settings);

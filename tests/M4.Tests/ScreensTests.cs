@@ -91,8 +91,8 @@ namespace M4.Tests
                 Func<string, string, Action> set = (box, text) => () => { F<TextBox>(form, box).Text = text; Modal.Click(F<Button>(form, "OkButton")); };
                 Assert.Equal("（預設）", F<TextBox>(form, "TitleBox").Text);
                 Assert.Equal(new[] { "請輸入訂單名稱！", "請輸入操作選項", "請輸入預設商品代號", "請輸入沒收市條件判斷" }, Modal.Run(form, () => form.ShowDialog(),
-                    set("TitleBox", ""), set("TitleBox", "Breakout"), set("ValueBox", "cross 20"), set("NameBox", "TXF"),
-                    () => { F<ComboBox>(form, "CategoryCombo").SelectedIndex = 1; F<NumericUpDown>(form, "PriceUpDown").Value = 1.5m; set("CodeBox", "close>ma")(); }));
+                    set("TitleBox", ""), set("TitleBox", "Breakout"), set("ParameterBox", "cross 20"), set("ProductBox", "TXF"),
+                    () => { F<ComboBox>(form, "CategoryCombo").SelectedIndex = 1; F<NumericUpDown>(form, "ProfitLossUpDown").Value = 1.5m; set("TradeBlockBox", "close>ma")(); }));
                 DataSource e = form.Entry;
                 Assert.Equal("OK Breakout|逆向日K線|1.5|cross 20|TXF|close>ma", form.DialogResult + " " + string.Join("|", e.Symbol, e.bkg, e.bkj, e.bkl, e.bkm, e.bko));
             }
