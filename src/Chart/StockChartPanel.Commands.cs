@@ -270,7 +270,7 @@ public sealed partial class StockChartPanel
         private readonly int index = MainForm.Instance.periodCombo.Items.Count;
 
         // Adds the indicator the command stands for.
-        public void OnClick(object e, CommandEventArgs x)
+        public void OnClick(object sender, CommandEventArgs e)
         {
             Owner.AddIndicator(QueryTemplates.SplitWords(Event.indicatorName), index);
         }

@@ -1394,10 +1394,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnIndicatorInitialized(object e, _DStockChartXEvents_IndicatorInitializedEvent x)
+    private void OnIndicatorInitialized(object sender, _DStockChartXEvents_IndicatorInitializedEvent e)
     {
       IndicatorInitMatcher matcher = new IndicatorInitMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
@@ -1494,10 +1494,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnSeriesMoved(object e, _DStockChartXEvents_SeriesMovedEvent x)
+    private void OnSeriesMoved(object sender, _DStockChartXEvents_SeriesMovedEvent e)
     {
       SeriesMoveMatcher matcher = new SeriesMoveMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
@@ -1529,10 +1529,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return lineStudies.ToList();
     }
 
-    private void OnUserDrawingComplete(object e, _DStockChartXEvents_UserDrawingCompleteEvent x)
+    private void OnUserDrawingComplete(object sender, _DStockChartXEvents_UserDrawingCompleteEvent e)
     {
       DrawingCompleteMatcher matcher = new DrawingCompleteMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       LineStudyRecord study = lineStudies.FirstOrDefault(matcher.Matches);
       if (study != null)
       {
@@ -1560,42 +1560,42 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnOneMinuteClick(object e, CommandEventArgs x)
+    private void OnOneMinuteClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Minute);
     }
 
-    private void OnFiveMinutesClick(object e, CommandEventArgs x)
+    private void OnFiveMinutesClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h5Minutes);
     }
 
-    private void OnFifteenMinutesClick(object e, CommandEventArgs x)
+    private void OnFifteenMinutesClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h15Minutes);
     }
 
-    private void OnOneHourClick(object e, CommandEventArgs x)
+    private void OnOneHourClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Hour);
     }
 
-    private void OnFourHoursClick(object e, CommandEventArgs x)
+    private void OnFourHoursClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h4Hours);
     }
 
-    private void OnOneDayClick(object e, CommandEventArgs x)
+    private void OnOneDayClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Day);
     }
 
-    private void OnOneWeekClick(object e, CommandEventArgs x)
+    private void OnOneWeekClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Week);
     }
 
-    private void OnOneMonthClick(object e, CommandEventArgs x)
+    private void OnOneMonthClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Month);
     }
@@ -1723,7 +1723,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnAddHorizontalLine(object e, CommandEventArgs x)
+    private void OnAddHorizontalLine(object sender, CommandEventArgs e)
     {
       string name = StringTable.Get(2108547702) + DateTime.Now.Ticks;
       Chart.DrawTrendLine((int)Chart.CurrentPanel, mouseValue, 0, mouseValue, Chart.RecordCount, name);
@@ -1732,7 +1732,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Update();
     }
 
-    private void OnAddVerticalLine(object e, CommandEventArgs x)
+    private void OnAddVerticalLine(object sender, CommandEventArgs e)
     {
       string name = StringTable.Get(2108547690) + DateTime.Now.Ticks;
       Chart.DrawTrendLine(Chart.GetPanelBySeriesName(Chart.Symbol + StringTable.Get(2108553899)), NoValue, mouseRecord, NoValue, mouseRecord, name);
@@ -1791,18 +1791,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnEditIndicatorClick(object e, CommandEventArgs x)
+    private void OnEditIndicatorClick(object sender, CommandEventArgs e)
     {
       Chart.ShowIndicatorDialog(Chart.SelectedKey);
     }
 
-    private void OnDeleteObjectClick(object e, CommandEventArgs x)
+    private void OnDeleteObjectClick(object sender, CommandEventArgs e)
     {
       lineStudies.RemoveAll(IsSelectedObject);
       Chart.RemoveObject((STOCKCHARTXLib.DrawingType)selectedObjectType, selectedObjectName);
     }
 
-    private void OnRemoveSeriesClick(object e, CommandEventArgs x)
+    private void OnRemoveSeriesClick(object sender, CommandEventArgs e)
     {
       DialogResult result = MessageBox.Show(StringTable.Get(2108547614), StringTable.Get(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
       if (result != DialogResult.No)
@@ -1829,7 +1829,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnLayoutResize(object e, EventArgs x)
+    private void OnLayoutResize(object sender, EventArgs e)
     {
       Chart.Left = chartLayoutPanel.Left;
       Chart.Top = chartLayoutPanel.Top;
@@ -1837,7 +1837,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Height = chartLayoutPanel.Height - rangeSlider.Height;
     }
 
-    private void OnPanelResize(object e, EventArgs x)
+    private void OnPanelResize(object sender, EventArgs e)
     {
       chartLayoutPanel.Top = 2;
       chartLayoutPanel.Left = 2;
@@ -1873,10 +1873,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       PositionExpertAdvisorButton();
     }
 
-    private void OnEnumIndicator(object e, _DStockChartXEvents_EnumIndicatorEvent x)
+    private void OnEnumIndicator(object sender, _DStockChartXEvents_EnumIndicatorEvent e)
     {
       IndicatorEventArgsHolder holder = new IndicatorEventArgsHolder();
-      holder.Event = x;
+      holder.Event = e;
       holder.Owner = this;
       MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.Event.indicatorName));
       string name = holder.Event.indicatorName.ToLower();
@@ -1909,16 +1909,16 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return seriesNames;
     }
 
-    private void OnEnumSeries(object e, _DStockChartXEvents_EnumSeriesEvent x)
+    private void OnEnumSeries(object sender, _DStockChartXEvents_EnumSeriesEvent e)
     {
-      seriesNames.Add(x.name);
+      seriesNames.Add(e.name);
     }
 
-    private void OnItemRightClick(object e, _DStockChartXEvents_ItemRightClickEvent x)
+    private void OnItemRightClick(object sender, _DStockChartXEvents_ItemRightClickEvent e)
     {
       Point point = new Point(Cursor.Position.X + this.Left, Cursor.Position.Y + this.Top);
-      selectedObjectName = x.name;
-      selectedObjectType = (int)x.drawingType;
+      selectedObjectName = e.name;
+      selectedObjectType = (int)e.drawingType;
       int drawingType = selectedObjectType;
       if (drawingType == (int)STOCKCHARTXLib.DrawingType.stSeries)
       {
@@ -1936,19 +1936,19 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnChartMouseMove(object e, _DStockChartXEvents_MouseMoveEvent x)
+    private void OnChartMouseMove(object sender, _DStockChartXEvents_MouseMoveEvent e)
     {
-      mouseValue = Chart.GetYValueByPixel(x.y);
-      mouseRecord = x.record;
+      mouseValue = Chart.GetYValueByPixel(e.y);
+      mouseRecord = e.record;
     }
 
-    private void OnRightButtonDown(object e, EventArgs x)
+    private void OnRightButtonDown(object sender, EventArgs e)
     {
       contextMenuShown = false;
       IsRedrawPending = true;
     }
 
-    private void OnRightButtonUp(object e, EventArgs x)
+    private void OnRightButtonUp(object sender, EventArgs e)
     {
       if (!contextMenuShown)
       {
@@ -1962,7 +1962,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnChartClick(object e, EventArgs x)
+    private void OnChartClick(object sender, EventArgs e)
     {
       UpdateBackColors();
     }
@@ -2420,29 +2420,29 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return this.IsHandleCreated ? this.Handle : IntPtr.Zero;
     }
 
-    private void OnLeftButtonDown(object e, EventArgs x)
+    private void OnLeftButtonDown(object sender, EventArgs e)
     {
       IsRedrawPending = true;
     }
 
-    private void OnLeftButtonUp(object e, EventArgs x)
+    private void OnLeftButtonUp(object sender, EventArgs e)
     {
       MouseHoldTimer.Enabled = true;
     }
 
-    private void OnHideDialog(object e, EventArgs x)
+    private void OnHideDialog(object sender, EventArgs e)
     {
       IsRedrawPending = false;
       dialogOpen = false;
     }
 
-    private void OnShowDialog(object e, EventArgs x)
+    private void OnShowDialog(object sender, EventArgs e)
     {
       IsRedrawPending = true;
       dialogOpen = true;
     }
 
-    private void OnMouseHoldTick(object e, EventArgs x)
+    private void OnMouseHoldTick(object sender, EventArgs e)
     {
       if (IsPaused() && Chart.GetObjectCount(STOCKCHARTXLib.ObjectType.otAll) != pausedObjectCount && !Chart.UserEditing)
       {
@@ -2503,7 +2503,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnChartPaint(object e, _DStockChartXEvents_PaintEvent x)
+    private void OnChartPaint(object sender, _DStockChartXEvents_PaintEvent e)
     {
       Chart.ShowLastTick(
         Chart.Symbol + StringTable.Get(2108553534),
@@ -2656,17 +2656,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       StartStepAnalysis(e, dataFileName, Color.Blue);
     }
 
-    private void OnSingleModeClick(object e, CommandEventArgs x)
+    private void OnSingleModeClick(object sender, CommandEventArgs e)
     {
       ShowChartMenu(ChartModeKind.Single);
     }
 
-    private void OnDoubleModeClick(object e, CommandEventArgs x)
+    private void OnDoubleModeClick(object sender, CommandEventArgs e)
     {
       ShowChartMenu(ChartModeKind.Double);
     }
 
-    private void OnClearStepClosesClick(object e, CommandEventArgs x)
+    private void OnClearStepClosesClick(object sender, CommandEventArgs e)
     {
       ClearStepCloses();
     }
@@ -3006,7 +3006,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     }
 
     // Abort CurveFit.
-    private void OnCancelClick(object e, System.EventArgs x)
+    private void OnCancelClick(object sender, System.EventArgs e)
     {
       if (!curveFitStarted) return;
 
@@ -3317,12 +3317,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       rangeSlider.Refresh();
     }
 
-    private void OnRangeChanged(object e, RangeSliderEventArgs x)
+    private void OnRangeChanged(object sender, RangeSliderEventArgs e)
     {
       ApplyRange();
     }
 
-    private void OnRangeValueChanged(object e, RangeSliderEventArgs x)
+    private void OnRangeValueChanged(object sender, RangeSliderEventArgs e)
     {
       ApplyRange();
     }
@@ -3349,17 +3349,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Scroll += new EventHandler(this.OnChartScroll);
     }
 
-    private void OnChartZoom(object e, EventArgs x)
+    private void OnChartZoom(object sender, EventArgs e)
     {
       SyncRangeSlider();
     }
 
-    private void OnChartScroll(object e, EventArgs x)
+    private void OnChartScroll(object sender, EventArgs e)
     {
       SyncRangeSlider();
     }
 
-    private void OnScrollFirstClick(object e, CommandEventArgs x)
+    private void OnScrollFirstClick(object sender, CommandEventArgs e)
     {
       int visibleRecordCount = Chart.VisibleRecordCount;
       Chart.FirstVisibleRecord = 1;
@@ -3368,7 +3368,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Update();
     }
 
-    private void OnScrollLastClick(object e, CommandEventArgs x)
+    private void OnScrollLastClick(object sender, CommandEventArgs e)
     {
       int visibleRecordCount;
       visibleRecordCount = Chart.VisibleRecordCount;
