@@ -63,12 +63,12 @@ public class ExpertAdvisorRunner
         return 1 + (Experts == null ? 0 : Experts.Count);
     }
 
-    public Result Run(StockChartPanel p, int n)
+    public Result Run(StockChartPanel chart, int minimumBars)
     {
-        M4.DataServer.Bar[] bars = p.ReadBarsFromChart();
-        if (bars.Length < Math.Max(n, 2))
+        M4.DataServer.Bar[] bars = chart.ReadBarsFromChart();
+        if (bars.Length < Math.Max(minimumBars, 2))
         {
-            throw new InvalidOperationException("At least " + Math.Max(n, 2) + " bars are needed.");
+            throw new InvalidOperationException("At least " + Math.Max(minimumBars, 2) + " bars are needed.");
         }
         double sx = 0, sy = 0, sxx = 0, syy = 0, sxy = 0, count = bars.Length;
         for (int i = 0; i < bars.Length; i++)
@@ -88,7 +88,7 @@ public class ExpertAdvisorRunner
         int step = 1;
         Report(step, ref cancel);
         StringBuilder rtf = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\f0\fs18 ");
-        rtf.AppendFormat(@"\b {0}\b0\par Bars: {1}\par Slope: {2:0.#####}\par Fit (r): {3:0.###}\par\par ", Escape(p.Chart.Symbol), bars.Length, slope, r);
+        rtf.AppendFormat(@"\b {0}\b0\par Bars: {1}\par Slope: {2:0.#####}\par Fit (r): {3:0.###}\par\par ", Escape(chart.Chart.Symbol), bars.Length, slope, r);
         foreach (M4.ExpertAdvisor expert in Experts ?? new List<M4.ExpertAdvisor>())
         {
             if (cancel)
@@ -129,14 +129,14 @@ public class ExpertAdvisorDialog : Form
     private ExpertAdvisorRunner runner;
     private bool createMode;
 
-    public ExpertAdvisorDialog(List<M4.ExpertAdvisor> l) : this(l, null)
+    public ExpertAdvisorDialog(List<M4.ExpertAdvisor> advisors) : this(advisors, null)
     {
     }
 
-    public ExpertAdvisorDialog(List<M4.ExpertAdvisor> l, StockChartPanel p)
+    public ExpertAdvisorDialog(List<M4.ExpertAdvisor> advisors, StockChartPanel panel)
     {
-        experts = l ?? new List<M4.ExpertAdvisor>();
-        chart = p;
+        experts = advisors ?? new List<M4.ExpertAdvisor>();
+        chart = panel;
         Text = "Expert advisors";
         FormBorderStyle = FormBorderStyle.FixedDialog;
         MaximizeBox = false;

@@ -6,7 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 
-// StockChartPanel members called by MainForm, and the closure methods of the panel's nested helpers.
+// Chart commands of the main window (defaults, indicator and print dialogs, layers, layout, live updates, expert
+// advisors), bar merging and step closes, and the callback methods of the panel's nested helper classes.
 public sealed partial class StockChartPanel
 {
     private bool layersHidden;
@@ -121,10 +122,10 @@ public sealed partial class StockChartPanel
         Reload(null);
     }
 
-    public void SetActive(bool e)
+    public void SetActive(bool active)
     {
-        EnableMenus(e && Chart.RecordCount > 0);
-        if (e)
+        EnableMenus(active && Chart.RecordCount > 0);
+        if (active)
         {
             SyncMenus();
             MainForm.Instance.ToggleLayersCommand.Checked = layersHidden;
@@ -136,12 +137,12 @@ public sealed partial class StockChartPanel
         SaveChartImage();
     }
 
-    internal void AddExpertAdvisor(M4.ExpertAdvisor e)
+    internal void AddExpertAdvisor(M4.ExpertAdvisor advisor)
     {
         ExpertAdvisorEntry entry = new ExpertAdvisorEntry();
-        entry.Advisor = e;
-        entry.PrimaryAlert = CreateAlert(e.Name, e.BuyScript);
-        entry.SecondaryAlert = CreateAlert(e.Name, e.SellScript);
+        entry.Advisor = advisor;
+        entry.PrimaryAlert = CreateAlert(advisor.Name, advisor.BuyScript);
+        entry.SecondaryAlert = CreateAlert(advisor.Name, advisor.SellScript);
         ExpertAdvisors.Add(entry);
         expertAdvisorButton.Visible = true;
     }
@@ -161,16 +162,16 @@ public sealed partial class StockChartPanel
     }
 
     // Loads the bars into an empty chart, else appends the newer ones and updates the last one.
-    private void MergeBars(IList<M4.DataServer.Bar> e)
+    private void MergeBars(IList<M4.DataServer.Bar> bars)
     {
         if (Chart.RecordCount == 0)
         {
-            LoadBars(e, e.Count);
+            LoadBars(bars, bars.Count);
             return;
         }
         string symbol = ChartRequestState.Source.Symbol;
         double last = Chart.GetJDate(symbol + StringTable.Get(2108553534), Chart.RecordCount);
-        foreach (M4.DataServer.Bar bar in e)
+        foreach (M4.DataServer.Bar bar in bars)
         {
             double jdate = Chart.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second);
             if (jdate >= last)
@@ -181,7 +182,7 @@ public sealed partial class StockChartPanel
     }
 
     // Shows the bars of another periodicity: the drawings (placed on the old bars) go, the indicators are added again.
-    private void ReplaceBars(M4.DataServer.Periodicity periodicity, int interval, List<M4.DataServer.Bar> e)
+    private void ReplaceBars(M4.DataServer.Periodicity periodicity, int interval, List<M4.DataServer.Bar> bars)
     {
         ChartRequestState.Periodicity = periodicity;
         ChartRequestState.Interval = interval;
@@ -192,7 +193,7 @@ public sealed partial class StockChartPanel
         hiddenLineStudies.Clear();
         trendLines.Clear();
         horizontalLines.Clear();
-        LoadBars(e, e.Count);
+        LoadBars(bars, bars.Count);
         if (!layersHidden)
         {
             foreach (IndicatorRecord indicator in shown)
@@ -210,9 +211,9 @@ public sealed partial class StockChartPanel
     }
 
     // An indicator the user removed (series context menu) stays in the list but is no longer on the chart.
-    private bool IsOnChart(IndicatorRecord e)
+    private bool IsOnChart(IndicatorRecord indicator)
     {
-        return Chart.GetPanelBySeriesName(e.Key) >= 0;
+        return Chart.GetPanelBySeriesName(indicator.Key) >= 0;
     }
 
     private void ShowSteps(string file, Color color, double[] upper, double[] lower)
@@ -228,17 +229,17 @@ public sealed partial class StockChartPanel
     }
 
     // Draws a step close line at the price of the mode and watches it for penetration.
-    private void AddStepClose(ChartMode e)
+    private void AddStepClose(ChartMode mode)
     {
         TrendLineRecord line = new TrendLineRecord();
-        line.Mode = e;
+        line.Mode = mode;
         line.Record = mouseRecord;
         line.LineName = "StepClose" + DateTime.Now.Ticks;
         line.ArrowName = string.Empty;
         line.TextName = string.Empty;
-        Chart.DrawTrendLine(0, e.Price, mouseRecord, e.Price, Chart.RecordCount, line.LineName);
+        Chart.DrawTrendLine(0, mode.Price, mouseRecord, mode.Price, Chart.RecordCount, line.LineName);
         Chart.AddTrendLineWatch(line.LineName, Chart.Symbol + StringTable.Get(2108553534));
-        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(e.Kind == ChartModeKind.Single ? Color.Green : Color.Red));
+        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(mode.Kind == ChartModeKind.Single ? Color.Green : Color.Red));
         trendLines.Add(line);
         Chart.Update();
     }
@@ -359,10 +360,10 @@ public sealed partial class StockChartPanel
 
     private sealed partial class ChartMenuHolder
     {
-        public void OnAccepted(ChartMode e)
+        public void OnAccepted(ChartMode mode)
         {
             Owner.Controls.Remove(Menu);
-            Owner.AddStepClose(e);
+            Owner.AddStepClose(mode);
         }
 
         public void OnCancelled()
