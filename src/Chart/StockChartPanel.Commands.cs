@@ -6,7 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Nevron.UI.WinForm.Controls;
 
-// StockChartPanel members called by MainForm, and the closure methods of the panel's nested helpers.
+// Chart commands of the main window (defaults, indicator and print dialogs, layers, layout, live updates, expert
+// advisors), bar merging and step closes, and the callback methods of the panel's nested helper classes.
 public sealed partial class StockChartPanel
 {
     private bool layersHidden;
@@ -35,7 +36,7 @@ public sealed partial class StockChartPanel
         string key = Chart.SelectedKey;
         if (string.IsNullOrEmpty(key) && indicators.Count > 0)
         {
-            key = indicators[indicators.Count - 1].nj;
+            key = indicators[indicators.Count - 1].Key;
         }
         if (!string.IsNullOrEmpty(key))
         {
@@ -92,7 +93,7 @@ public sealed partial class StockChartPanel
     public void ResetLayout()
     {
         OnCloseClick(this, EventArgs.Empty);
-        OnTweetButtonClick(this, EventArgs.Empty);
+        OnCloseTweetsClick(this, EventArgs.Empty);
         twitterBrowser.Visible = false;
         twitterPinPanel.Visible = false;
         Chart.ResetZoom();
@@ -121,10 +122,10 @@ public sealed partial class StockChartPanel
         Reload(null);
     }
 
-    public void SetActive(bool e)
+    public void SetActive(bool active)
     {
-        EnableMenus(e && Chart.RecordCount > 0);
-        if (e)
+        EnableMenus(active && Chart.RecordCount > 0);
+        if (active)
         {
             SyncMenus();
             MainForm.Instance.ToggleLayersCommand.Checked = layersHidden;
@@ -136,12 +137,12 @@ public sealed partial class StockChartPanel
         SaveChartImage();
     }
 
-    internal void AddExpertAdvisor(M4.ExpertAdvisor e)
+    internal void AddExpertAdvisor(M4.ExpertAdvisor advisor)
     {
         ExpertAdvisorEntry entry = new ExpertAdvisorEntry();
-        entry.Advisor = e;
-        entry.PrimaryAlert = CreateAlert(e.Name, e.BuyScript);
-        entry.SecondaryAlert = CreateAlert(e.Name, e.SellScript);
+        entry.Advisor = advisor;
+        entry.PrimaryAlert = CreateAlert(advisor.Name, advisor.BuyScript);
+        entry.SecondaryAlert = CreateAlert(advisor.Name, advisor.SellScript);
         ExpertAdvisors.Add(entry);
         expertAdvisorButton.Visible = true;
     }
@@ -161,16 +162,16 @@ public sealed partial class StockChartPanel
     }
 
     // Loads the bars into an empty chart, else appends the newer ones and updates the last one.
-    private void MergeBars(IList<M4.DataServer.Bar> e)
+    private void MergeBars(IList<M4.DataServer.Bar> bars)
     {
         if (Chart.RecordCount == 0)
         {
-            LoadBars(e, e.Count);
+            LoadBars(bars, bars.Count);
             return;
         }
         string symbol = ChartRequestState.Source.Symbol;
         double last = Chart.GetJDate(symbol + StringTable.Get(2108553534), Chart.RecordCount);
-        foreach (M4.DataServer.Bar bar in e)
+        foreach (M4.DataServer.Bar bar in bars)
         {
             double jdate = Chart.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second);
             if (jdate >= last)
@@ -181,7 +182,7 @@ public sealed partial class StockChartPanel
     }
 
     // Shows the bars of another periodicity: the drawings (placed on the old bars) go, the indicators are added again.
-    private void ReplaceBars(M4.DataServer.Periodicity periodicity, int interval, List<M4.DataServer.Bar> e)
+    private void ReplaceBars(M4.DataServer.Periodicity periodicity, int interval, List<M4.DataServer.Bar> bars)
     {
         ChartRequestState.Periodicity = periodicity;
         ChartRequestState.Interval = interval;
@@ -192,7 +193,7 @@ public sealed partial class StockChartPanel
         hiddenLineStudies.Clear();
         trendLines.Clear();
         horizontalLines.Clear();
-        LoadBars(e, e.Count);
+        LoadBars(bars, bars.Count);
         if (!layersHidden)
         {
             foreach (IndicatorRecord indicator in shown)
@@ -210,9 +211,9 @@ public sealed partial class StockChartPanel
     }
 
     // An indicator the user removed (series context menu) stays in the list but is no longer on the chart.
-    private bool IsOnChart(IndicatorRecord e)
+    private bool IsOnChart(IndicatorRecord indicator)
     {
-        return Chart.GetPanelBySeriesName(e.nj) >= 0;
+        return Chart.GetPanelBySeriesName(indicator.Key) >= 0;
     }
 
     private void ShowSteps(string file, Color color, double[] upper, double[] lower)
@@ -228,39 +229,39 @@ public sealed partial class StockChartPanel
     }
 
     // Draws a step close line at the price of the mode and watches it for penetration.
-    private void AddStepClose(ChartMode e)
+    private void AddStepClose(ChartMode mode)
     {
         TrendLineRecord line = new TrendLineRecord();
-        line.Mode = e;
+        line.Mode = mode;
         line.Record = mouseRecord;
         line.LineName = "StepClose" + DateTime.Now.Ticks;
         line.ArrowName = string.Empty;
         line.TextName = string.Empty;
-        Chart.DrawTrendLine(0, e.afi, mouseRecord, e.afi, Chart.RecordCount, line.LineName);
+        Chart.DrawTrendLine(0, mode.Price, mouseRecord, mode.Price, Chart.RecordCount, line.LineName);
         Chart.AddTrendLineWatch(line.LineName, Chart.Symbol + StringTable.Get(2108553534));
-        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(e.aff == ChartModeKind.Single ? Color.Green : Color.Red));
+        Chart.set_ObjectColor(line.LineName, (uint)ColorTranslator.ToOle(mode.Kind == ChartModeKind.Single ? Color.Green : Color.Red));
         trendLines.Add(line);
         Chart.Update();
     }
 
     private sealed partial class IndicatorFilter
     {
-        public bool aup(string e)
+        public bool Contains(string e)
         {
-            return e.Length > 0 && auo.IndexOf(e, StringComparison.OrdinalIgnoreCase) >= 0;
+            return e.Length > 0 && Name.IndexOf(e, StringComparison.OrdinalIgnoreCase) >= 0;
         }
     }
 
     private sealed partial class HistoryRequest2
     {
-        public void auu(AlertScheduler.BarResult e)
+        public void OnBarsLoaded(AlertScheduler.BarResult e)
         {
             HistoryBarsHolder holder = new HistoryBarsHolder();
-            holder.azy = this;
-            holder.azz = e.axe;
-            if (!e.axf && holder.azz != null && holder.azz.Count >= 2 && !aut.IsDisposing)
+            holder.Request = this;
+            holder.Bars = e.axe;
+            if (!e.axf && holder.Bars != null && holder.Bars.Count >= 2 && !Owner.IsDisposing)
             {
-                aut.BeginInvoke(new Action(() => holder.azy.aut.ReplaceBars(holder.azy.auq, holder.azy.aur, holder.azz)));
+                Owner.BeginInvoke(new Action(() => holder.Request.Owner.ReplaceBars(holder.Request.Periodicity, holder.Request.Interval, holder.Bars)));
             }
         }
     }
@@ -270,44 +271,44 @@ public sealed partial class StockChartPanel
         private readonly int index = MainForm.Instance.periodCombo.Items.Count;
 
         // Adds the indicator the command stands for.
-        public void aux(object e, CommandEventArgs x)
+        public void OnClick(object sender, CommandEventArgs e)
         {
-            auv.AddIndicator(QueryTemplates.SplitWords(auw.indicatorName), index);
+            Owner.AddIndicator(QueryTemplates.SplitWords(Event.indicatorName), index);
         }
     }
 
     private sealed partial class BarsLoadedHandler
     {
-        public void ava()
+        public void Merge()
         {
-            if (!auz.IsDisposing)
+            if (!Owner.IsDisposing)
             {
-                auz.MergeBars(auy);
+                Owner.MergeBars(Bars);
             }
         }
     }
 
     private sealed partial class ReloadCallbackHolder
     {
-        public void avd(AlertScheduler.BarResult e)
+        public void OnBarsLoaded(AlertScheduler.BarResult e)
         {
             ReloadCallbackState state = new ReloadCallbackState();
-            state.bab = this;
-            state.bac = e;
-            if (avb.IsDisposing)
+            state.Holder = this;
+            state.Result = e;
+            if (Owner.IsDisposing)
             {
                 return;
             }
-            avb.BeginInvoke(new Action(() =>
+            Owner.BeginInvoke(new Action(() =>
             {
-                bool loaded = !state.bac.axf && state.bac.axe != null && state.bac.axe.Count > 0;
+                bool loaded = !state.Result.axf && state.Result.axe != null && state.Result.axe.Count > 0;
                 if (loaded)
                 {
-                    state.bab.avb.MergeBars(state.bac.axe);
+                    state.Holder.Owner.MergeBars(state.Result.axe);
                 }
-                if (state.bab.avc != null)
+                if (state.Holder.Callback != null)
                 {
-                    state.bab.avc(loaded);
+                    state.Holder.Callback(loaded);
                 }
             }));
         }
@@ -318,56 +319,56 @@ public sealed partial class StockChartPanel
         private const int StepLength = 10;
 
         // Computes the step channel (highest high / lowest low of the last bars) of the collected bars.
-        public void avi(ExpertAdvisorMessage e)
+        public void Run(ExpertAdvisorMessage e)
         {
             TradeMarkerPayload payload = new TradeMarkerPayload();
-            payload.baf = e;
+            payload.Message = e;
             try
             {
                 TradeMarkerState state = new TradeMarkerState();
-                state.bag = payload;
-                state.bah = this;
-                List<ModulusFE.APR.Ohlcv> bars = ave.analysisBars;
+                state.Payload = payload;
+                state.Request = this;
+                List<ModulusFE.APR.Ohlcv> bars = Owner.analysisBars;
                 double[] upper = new double[bars.Count];
                 double[] lower = new double[bars.Count];
-                payload.baf.__n71e9a832cc21a5cbd5f48770(avg);
-                payload.baf.__n7203833736158d93d23dd523(avf);
-                payload.baf.__n7203833736158d93d23dd523(0, bars.Count);
-                for (int i = 0; i < bars.Count && !state.bai; i++)
+                payload.Message.SetCaption(ProgramName);
+                payload.Message.SetText(ProgramPath);
+                payload.Message.SetRange(0, bars.Count);
+                for (int i = 0; i < bars.Count && !state.Cancelled; i++)
                 {
                     int first = Math.Max(0, i - StepLength + 1);
                     upper[i] = bars.Skip(first).Take(i - first + 1).Max(b => b.High);
                     lower[i] = bars.Skip(first).Take(i - first + 1).Min(b => b.Low);
-                    payload.baf.__n7203833736158d93d23dd523(i + 1);
-                    state.bai = payload.baf.__n7203833736158d93d23dd523();
+                    payload.Message.SetValue(i + 1);
+                    state.Cancelled = payload.Message.IsCancelled();
                 }
-                if (!state.bai)
+                if (!state.Cancelled)
                 {
-                    AsyncHelper.Run(ave.asyncOperation, () => state.bah.ave.ShowSteps(state.bah.avf, state.bah.avh, upper, lower));
+                    AsyncHelper.Run(Owner.asyncOperation, () => state.Request.Owner.ShowSteps(state.Request.ProgramPath, state.Request.Color, upper, lower));
                 }
             }
             catch (Exception ex)
             {
                 TradeMarkerFailure failure = new TradeMarkerFailure();
-                failure.bak = payload;
-                failure.bal = this;
-                failure.bam = ex;
-                AsyncHelper.Run(ave.asyncOperation, () => MessageBox.Show(failure.bam.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Error));
+                failure.Payload = payload;
+                failure.Request = this;
+                failure.Error = ex;
+                AsyncHelper.Run(Owner.asyncOperation, () => MessageBox.Show(failure.Error.Message, StringTable.Get(2108554540), MessageBoxButtons.OK, MessageBoxIcon.Error));
             }
         }
     }
 
     private sealed partial class ChartMenuHolder
     {
-        public void avl(ChartMode e)
+        public void OnAccepted(ChartMode mode)
         {
-            avk.Controls.Remove(avj);
-            avk.AddStepClose(e);
+            Owner.Controls.Remove(Menu);
+            Owner.AddStepClose(mode);
         }
 
-        public void avl()
+        public void OnCancelled()
         {
-            avk.Controls.Remove(avj);
+            Owner.Controls.Remove(Menu);
         }
     }
 }

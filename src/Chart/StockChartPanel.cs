@@ -30,19 +30,19 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private const int PlaySoundFlags = 0x00020001;
 
     internal AxStockChartX Chart;
-    internal NContextMenu ChartContextMenu;
-    internal NCommand SaveChartCommand;
     internal NContextMenu DrawingContextMenu;
+    internal NCommand DeleteObjectCommand;
+    internal NContextMenu SeriesContextMenu;
     internal NCommand IndicatorDialogCommand;
     internal NCommand RemoveSeriesCommand;
     internal Timer MouseHoldTimer;
-    internal NContextMenu SeriesContextMenu;
+    internal NContextMenu ChartContextMenu;
 
     private Button expertAdvisorButton;
     private ImageList closeButtonImages;
     private Panel tweetsPanel;
     internal NButton LoadTweetsButton;
-    internal NButton TweetButton;
+    internal NButton CloseTweetsButton;
     private PictureBox twitterPicture;
     private Panel tweetActionsPanel;
     private Label tweetUserNameLabel;
@@ -60,7 +60,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private PictureBox pinPicture;
     private WebBrowser twitterBrowser;
 
-    private NCommand editIndicatorCommand;
+    private NCommand addIndicatorCommand;
     private NCommand periodicityCommand;
     private NCommand minuteCommand;
     private NCommand fiveMinuteCommand;
@@ -169,14 +169,14 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StockChartPanel));
-      this.ChartContextMenu = new NContextMenu();
-      this.SaveChartCommand = new NCommand();
       this.DrawingContextMenu = new NContextMenu();
+      this.DeleteObjectCommand = new NCommand();
+      this.SeriesContextMenu = new NContextMenu();
       this.IndicatorDialogCommand = new NCommand();
       this.RemoveSeriesCommand = new NCommand();
       this.MouseHoldTimer = new System.Windows.Forms.Timer(this.components);
-      this.SeriesContextMenu = new NContextMenu();
-      this.editIndicatorCommand = new NCommand();
+      this.ChartContextMenu = new NContextMenu();
+      this.addIndicatorCommand = new NCommand();
       this.periodicityCommand = new NCommand();
       this.minuteCommand = new NCommand();
       this.twoMinuteCommand = new NCommand();
@@ -199,7 +199,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.PostTweetButton = new NButton();
       this.tweetMessageBox = new System.Windows.Forms.TextBox();
       this.automaticTweetCheckBox = new System.Windows.Forms.CheckBox();
-      this.TweetButton = new NButton();
+      this.CloseTweetsButton = new NButton();
       this.twitterPicture = new System.Windows.Forms.PictureBox();
       this.LoadTweetsButton = new NButton();
       this.pinBlinkTimer = new System.Windows.Forms.Timer(this.components);
@@ -229,15 +229,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.analysisPanel.SuspendLayout();
       this.SuspendLayout();
       // 
-      // ChartContextMenu
-      // 
-      this.ChartContextMenu.Commands.AddRange(new NCommand[] {
-            this.SaveChartCommand});
-      this.SaveChartCommand.Properties.Text = "Delete Object";
-      // 
       // DrawingContextMenu
       // 
       this.DrawingContextMenu.Commands.AddRange(new NCommand[] {
+            this.DeleteObjectCommand});
+      this.DeleteObjectCommand.Properties.Text = "Delete Object";
+      // 
+      // SeriesContextMenu
+      // 
+      this.SeriesContextMenu.Commands.AddRange(new NCommand[] {
             this.IndicatorDialogCommand,
             this.RemoveSeriesCommand});
       this.IndicatorDialogCommand.Properties.Text = "Edit Object";
@@ -247,11 +247,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       this.MouseHoldTimer.Tick += new System.EventHandler(this.OnMouseHoldTick);
       //
-      // SeriesContextMenu
+      // ChartContextMenu
       //
-      this.SeriesContextMenu.Commands.AddRange(new NCommand[] {
-            this.editIndicatorCommand, this.periodicityCommand, this.scrollFirstCommand, this.scrollLastCommand });
-      this.editIndicatorCommand.Properties.Text = "Edit indicator";
+      this.ChartContextMenu.Commands.AddRange(new NCommand[] {
+            this.addIndicatorCommand, this.periodicityCommand, this.scrollFirstCommand, this.scrollLastCommand });
+      this.addIndicatorCommand.Properties.Text = "Edit indicator";
       this.periodicityCommand.Commands.AddRange(new NCommand[] {
             this.minuteCommand,
             this.twoMinuteCommand,
@@ -343,7 +343,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.tweetActionsPanel.Controls.Add(this.PostTweetButton);
       this.tweetActionsPanel.Controls.Add(this.tweetMessageBox);
       this.tweetActionsPanel.Controls.Add(this.automaticTweetCheckBox);
-      this.tweetActionsPanel.Controls.Add(this.TweetButton);
+      this.tweetActionsPanel.Controls.Add(this.CloseTweetsButton);
       this.tweetActionsPanel.Controls.Add(this.twitterPicture);
       this.tweetActionsPanel.Controls.Add(this.LoadTweetsButton);
       this.tweetActionsPanel.Location = new System.Drawing.Point(3, 268);
@@ -395,22 +395,22 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       this.automaticTweetCheckBox.UseVisualStyleBackColor = true;
       this.automaticTweetCheckBox.CheckedChanged += new System.EventHandler(this.OnAutomaticTweetChanged);
       // 
-      // TweetButton
+      // CloseTweetsButton
       // 
-      this.TweetButton.Anchor = System.Windows.Forms.AnchorStyles.None;
-      this.TweetButton.Location = new System.Drawing.Point(178, 152);
-      this.TweetButton.Name = "btnUseAtsfTweets";
-      this.TweetButton.Palette.Scheme = ColorScheme.Orange;
-      this.TweetButton.Size = new System.Drawing.Size(66, 19);
-      this.TweetButton.TabIndex = 13;
-      this.TweetButton.Text = "Close";
-      this.TweetButton.UseVisualStyleBackColor = false;
-      this.TweetButton.Click += new System.EventHandler(this.OnTweetButtonClick);
+      this.CloseTweetsButton.Anchor = System.Windows.Forms.AnchorStyles.None;
+      this.CloseTweetsButton.Location = new System.Drawing.Point(178, 152);
+      this.CloseTweetsButton.Name = "btnUseAtsfTweets";
+      this.CloseTweetsButton.Palette.Scheme = ColorScheme.Orange;
+      this.CloseTweetsButton.Size = new System.Drawing.Size(66, 19);
+      this.CloseTweetsButton.TabIndex = 13;
+      this.CloseTweetsButton.Text = "Close";
+      this.CloseTweetsButton.UseVisualStyleBackColor = false;
+      this.CloseTweetsButton.Click += new System.EventHandler(this.OnCloseTweetsClick);
       // 
       // twitterPicture
       // 
       this.twitterPicture.Anchor = System.Windows.Forms.AnchorStyles.None;
-      this.twitterPicture.Image = ButtonImages.ass();
+      this.twitterPicture.Image = ButtonImages.TwitterImage();
       this.twitterPicture.Location = new System.Drawing.Point(9, 135);
       this.twitterPicture.Name = "pictureBox14";
       this.twitterPicture.Size = new System.Drawing.Size(100, 66);
@@ -478,7 +478,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // pinPicture
       // 
-      this.pinPicture.Image = ButtonImages.ast();
+      this.pinPicture.Image = ButtonImages.PinImage();
       this.pinPicture.Location = new System.Drawing.Point(32, 6);
       this.pinPicture.Name = "pictureBox1";
       this.pinPicture.Size = new System.Drawing.Size(243, 42);
@@ -499,7 +499,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // expertAdvisorButton
       // 
-      this.expertAdvisorButton.BackgroundImage = ButtonImages.arz();
+      this.expertAdvisorButton.BackgroundImage = ButtonImages.ExpertAdvisorButtonImage();
       this.expertAdvisorButton.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
       this.expertAdvisorButton.FlatAppearance.BorderSize = 2;
       this.expertAdvisorButton.ForeColor = System.Drawing.Color.FromArgb(255, 255, 192);
@@ -610,80 +610,80 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       // 
       // signalGenerator
       // 
-      signalGenerator.mm(Color.Gray);
-      signalGenerator.ml(130);
-      signalGenerator.mm(135);
-      signalGenerator.mn(270);
-      signalGenerator.mo(2);
-      signalGenerator.ml((byte)0);
-      signalGenerator.ml(new Color[5] { Color.Black, Color.Black, Color.Black, Color.Black, Color.Black });
-      signalGenerator.ml(new Point(115, 90));
-      signalGenerator.ml(new Point[5] {
+      signalGenerator.SetBaseArcColor(Color.Gray);
+      signalGenerator.SetBaseArcRadius(130);
+      signalGenerator.SetBaseArcStart(135);
+      signalGenerator.SetBaseArcSweep(270);
+      signalGenerator.SetBaseArcWidth(2);
+      signalGenerator.SetCapIndex(0);
+      signalGenerator.SetCapColors(new Color[5] { Color.Black, Color.Black, Color.Black, Color.Black, Color.Black });
+      signalGenerator.SetCapPosition(new Point(115, 90));
+      signalGenerator.SetCapPositions(new Point[5] {
            new Point(115, 90),
            new Point(100, 200),
            new Point(10, 10),
            new Point(10, 10),
            new Point(10, 10) });
-      signalGenerator.ml(new string[5] {
+      signalGenerator.SetCapTexts(new string[5] {
            "DMI-Minus",
            "DMI-Plus",
            string.Empty,
            string.Empty,
            string.Empty });
-      signalGenerator.ml("DMI-Minus");
-      signalGenerator.mm(new Point(170, 170));
+      signalGenerator.SetCapText("DMI-Minus");
+      signalGenerator.SetCenter(new Point(170, 170));
       signalGenerator.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
       signalGenerator.Location = new Point(15, -3);
-      signalGenerator.mn(100f);
-      signalGenerator.mm(-100f);
+      signalGenerator.SetMaxValue(100f);
+      signalGenerator.SetMinValue(-100f);
       signalGenerator.Name = "signalGenerator";
-      signalGenerator.ml(ChartSettings.jg.Custom);
-      signalGenerator.ms(Color.Gold);
-      signalGenerator.ng(130);
-      signalGenerator.nf(0);
-      signalGenerator.nh(4);
-      signalGenerator.mm((byte)1);
-      signalGenerator.mq(Color.LimeGreen);
-      signalGenerator.mp(true);
-      signalGenerator.mq(100f);
-      signalGenerator.mz(100);
-      signalGenerator.na(130);
-      signalGenerator.mm(new Color[5] {
+      signalGenerator.SetNeedleColorKind(ChartSettings.NeedleColorKind.Custom);
+      signalGenerator.SetNeedleCustomColor(Color.Gold);
+      signalGenerator.SetNeedleRadius(130);
+      signalGenerator.SetNeedleType(0);
+      signalGenerator.SetNeedleWidth(4);
+      signalGenerator.SetRangeIndex(1);
+      signalGenerator.SetRangeColor(Color.LimeGreen);
+      signalGenerator.SetRangeEnabled(true);
+      signalGenerator.SetRangeEnd(100f);
+      signalGenerator.SetRangeInnerRadius(100);
+      signalGenerator.SetRangeOuterRadius(130);
+      signalGenerator.SetRangeColors(new Color[5] {
            Color.FromArgb(255, 72, 72),
            Color.LimeGreen,
            SystemColors.Control,
            SystemColors.Control,
            SystemColors.Control });
-      signalGenerator.ml(new bool[5] { true, true, false, false, false });
-      signalGenerator.mm(new float[5] { 0, 100f, 0, 0, 0 });
-      signalGenerator.ml(new int[5] { 100, 100, 70, 70, 70 });
-      signalGenerator.mm(new int[5] { 130, 130, 80, 80, 80 });
-      signalGenerator.ml(new float[5] { -100f, 0, 0, 0, 0 });
-      signalGenerator.mp(0f);
-      signalGenerator.mn(Color.Black);
-      signalGenerator.mp(130);
-      signalGenerator.mq(140);
-      signalGenerator.mr(2);
-      signalGenerator.mp(Color.Black);
-      signalGenerator.mw(130);
-      signalGenerator.mx(142);
-      signalGenerator.mo(50f);
-      signalGenerator.my(3);
-      signalGenerator.mo(Color.Gray);
-      signalGenerator.mt(130);
-      signalGenerator.ms(9);
-      signalGenerator.mu(140);
-      signalGenerator.mv(1);
-      signalGenerator.mr(Color.Black);
-      signalGenerator.mm((string)null);
-      signalGenerator.nb(160);
-      signalGenerator.ne(0);
-      signalGenerator.nc(0);
-      signalGenerator.nd(1);
+      signalGenerator.SetRangesEnabled(new bool[5] { true, true, false, false, false });
+      signalGenerator.SetRangeEnds(new float[5] { 0, 100f, 0, 0, 0 });
+      signalGenerator.SetRangeInnerRadii(new int[5] { 100, 100, 70, 70, 70 });
+      signalGenerator.SetRangeOuterRadii(new int[5] { 130, 130, 80, 80, 80 });
+      signalGenerator.SetRangeStarts(new float[5] { -100f, 0, 0, 0, 0 });
+      signalGenerator.SetRangeStart(0f);
+      signalGenerator.SetInterLineColor(Color.Black);
+      signalGenerator.SetInterLineInnerRadius(130);
+      signalGenerator.SetInterLineOuterRadius(140);
+      signalGenerator.SetInterLineWidth(2);
+      signalGenerator.SetMajorLineColor(Color.Black);
+      signalGenerator.SetMajorLineInnerRadius(130);
+      signalGenerator.SetMajorLineOuterRadius(142);
+      signalGenerator.SetMajorStep(50f);
+      signalGenerator.SetMajorLineWidth(3);
+      signalGenerator.SetMinorLineColor(Color.Gray);
+      signalGenerator.SetMinorLineInnerRadius(130);
+      signalGenerator.SetMinorLineCount(9);
+      signalGenerator.SetMinorLineOuterRadius(140);
+      signalGenerator.SetMinorLineWidth(1);
+      signalGenerator.SetNumbersColor(Color.Black);
+      signalGenerator.SetNumbersFormat(null);
+      signalGenerator.SetNumbersRadius(160);
+      signalGenerator.SetNumbersRotation(0);
+      signalGenerator.SetNumbersStart(0);
+      signalGenerator.SetNumbersStep(1);
       signalGenerator.Size = new Size(347, 272);
       signalGenerator.TabIndex = 22;
       signalGenerator.Text = "signalGenerator";
-      signalGenerator.ml(0f);
+      signalGenerator.SetValue(0f);
       signalGenerator.Visible = false;
       // 
       // analysisTextBox
@@ -724,9 +724,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public bool IsPaused()
     {
-      bool z;
-      z = paused;
-      return (z);
+      return paused;
     }
 
     public void SetPaused(bool e)
@@ -753,7 +751,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void HookCommands()
     {
       IndicatorDialogCommand.Click += new CommandEventHandler(this.OnEditIndicatorClick);
-      SaveChartCommand.Click += new CommandEventHandler(this.OnDeleteObjectClick);
+      DeleteObjectCommand.Click += new CommandEventHandler(this.OnDeleteObjectClick);
       RemoveSeriesCommand.Click += new CommandEventHandler(this.OnRemoveSeriesClick);
     }
 
@@ -949,11 +947,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     public bool IsDate(object e)
     {
-      bool z;
       DateTime dt;
 
-      z = DateTime.TryParse(e.ToString(), out dt);
-      return z;
+      return DateTime.TryParse(e.ToString(), out dt);
     }
 
     private static string ReadCell(
@@ -1287,15 +1283,15 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       // Show the chart.
       Chart.Visible = true;
-      if (!NativeFileWriter.byx(Handle))
+      if (!NativeFileWriter.IsWindowVisible(Handle))
       {
-        NativeFileWriter.dsh(Handle, 5);
+        NativeFileWriter.ShowWindow(Handle, 5);
       }
-      if (NativeFileWriter.dsi(Handle))
+      if (NativeFileWriter.IsIconic(Handle))
       {
-        NativeFileWriter.byw(Handle, WmSysCommand, ScRestore, IntPtr.Zero);
+        NativeFileWriter.SendMessage(Handle, WmSysCommand, ScRestore, IntPtr.Zero);
       }
-      NativeFileWriter.dsj(Handle);
+      NativeFileWriter.SetForegroundWindow(Handle);
     }
 
     /////////////////////////////
@@ -1330,7 +1326,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private bool UsesMainPanel(string e)
     {
       IndicatorFilter filter = new IndicatorFilter();
-      filter.auo = e;
+      filter.Name = e;
       string[] nameParts = {
                             StringTable.Get(2108547269),
                             StringTable.Get(2108547317),
@@ -1345,46 +1341,43 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                             StringTable.Get(2108547866),
                             StringTable.Get(2108547845)
                            };
-      var isNameInArray = nameParts.Any(filter.aup);
-      return isNameInArray;
+      return nameParts.Any(filter.Contains);
     }
 
     // This method returns the indicators of the chart.
     public List<IndicatorRecord> GetIndicators()
     {
-      List<IndicatorRecord> z;
-      z = indicators;
-      return z;
+      return indicators;
     }
 
     public void RestoreIndicator(IndicatorRecord e)
     {
       try
       {
-        Chart.AddIndicatorSeries(e.nk, e.nj, e.nl, false);
-        for (int i = 0; i < e.nm.Count; i++)
+        Chart.AddIndicatorSeries(e.Type, e.Key, e.Panel, false);
+        for (int i = 0; i < e.Parameters.Count; i++)
         {
-          if (e.nm[i] is string)
+          if (e.Parameters[i] is string)
           {
-            Chart.set_IndPropStr(e.nj, (short)(i + 1), ((string)e.nm[i]).Replace(StringTable.Get(2108547897), Chart.Symbol));
+            Chart.set_IndPropStr(e.Key, (short)(i + 1), ((string)e.Parameters[i]).Replace(StringTable.Get(2108547897), Chart.Symbol));
           }
-          else if (e.nm[i] is short)
+          else if (e.Parameters[i] is short)
           {
-            Chart.set_IndPropInt(e.nj, (short)(i + 1), (short)e.nm[i]);
+            Chart.set_IndPropInt(e.Key, (short)(i + 1), (short)e.Parameters[i]);
           }
-          else if (e.nm[i] is double)
+          else if (e.Parameters[i] is double)
           {
-            Chart.set_IndPropDbl(e.nj, (short)(i + 1), (double)e.nm[i]);
+            Chart.set_IndPropDbl(e.Key, (short)(i + 1), (double)e.Parameters[i]);
           }
         }
 
         Chart.Update();
 
-        foreach (SeriesStyleRecord sw in e.nn)
+        foreach (SeriesStyleRecord sw in e.SeriesStyles)
         {
-          Chart.set_SeriesColor(sw.ckw, sw.ckx);
-          Chart.set_SeriesStyle(sw.ckw, sw.ckz);
-          Chart.set_SeriesWeight(sw.ckw, sw.cky);
+          Chart.set_SeriesColor(sw.SeriesName, sw.Color);
+          Chart.set_SeriesStyle(sw.SeriesName, sw.Style);
+          Chart.set_SeriesWeight(sw.SeriesName, sw.Weight);
         }
       }
       catch
@@ -1397,45 +1390,45 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       foreach (IndicatorRecord indicator in indicators.ToList())
       {
-        Chart.RemoveSeries(indicator.nj);
+        Chart.RemoveSeries(indicator.Key);
       }
     }
 
-    private void OnIndicatorInitialized(object e, _DStockChartXEvents_IndicatorInitializedEvent x)
+    private void OnIndicatorInitialized(object sender, _DStockChartXEvents_IndicatorInitializedEvent e)
     {
       IndicatorInitMatcher matcher = new IndicatorInitMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
-        for (int i = 0; i < indicator.nm.Count; i++)
+        for (int i = 0; i < indicator.Parameters.Count; i++)
         {
-          if (indicator.nm[i] is string)
+          if (indicator.Parameters[i] is string)
           {
-            indicator.nm[i] = Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(i + 1));
           }
-          else if (indicator.nm[i] is short)
+          else if (indicator.Parameters[i] is short)
           {
-            indicator.nm[i] = Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(i + 1));
           }
-          else if (indicator.nm[i] is double)
+          else if (indicator.Parameters[i] is double)
           {
-            indicator.nm[i] = Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(i + 1));
+            indicator.Parameters[i] = Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(i + 1));
           }
         }
-        for (int i = 0; i < indicator.nn.Count; i++)
+        for (int i = 0; i < indicator.SeriesStyles.Count; i++)
         {
-          indicator.nn[i].ckx = Chart.get_SeriesColor(indicator.nn[i].ckw);
-          indicator.nn[i].ckz = Chart.get_SeriesStyle(indicator.nn[i].ckw);
-          indicator.nn[i].cky = Chart.get_SeriesWeight(indicator.nn[i].ckw);
+          indicator.SeriesStyles[i].Color = Chart.get_SeriesColor(indicator.SeriesStyles[i].SeriesName);
+          indicator.SeriesStyles[i].Style = Chart.get_SeriesStyle(indicator.SeriesStyles[i].SeriesName);
+          indicator.SeriesStyles[i].Weight = Chart.get_SeriesWeight(indicator.SeriesStyles[i].SeriesName);
         }
       }
       else
       {
         indicator = new IndicatorRecord();
-        indicator.nj = matcher.Event.indicatorID;
-        indicator.nk = Chart.GetIndicatorType(matcher.Event.indicatorID);
-        indicator.nl = Chart.GetPanelBySeriesName(matcher.Event.indicatorID);
+        indicator.Key = matcher.Event.indicatorID;
+        indicator.Type = Chart.GetIndicatorType(matcher.Event.indicatorID);
+        indicator.Panel = Chart.GetPanelBySeriesName(matcher.Event.indicatorID);
 
         int index = 0;
         foreach (object parameterType in (Array)matcher.Event.parametersTypes)
@@ -1448,7 +1441,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 5:
             case 6:
             case 7:
-              indicator.nm.Add(Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropStr(matcher.Event.indicatorID, (short)(index + 1)));
               break;
             case 0:
             case 1:
@@ -1472,7 +1465,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 31:
             case 34:
             case 35:
-              indicator.nm.Add(Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropInt(matcher.Event.indicatorID, (short)(index + 1)));
               break;
             case 25:
             case 26:
@@ -1482,7 +1475,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
             case 30:
             case 32:
             case 33:
-              indicator.nm.Add(Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(index + 1)));
+              indicator.Parameters.Add(Chart.get_IndPropDbl(matcher.Event.indicatorID, (short)(index + 1)));
               break;
           }
           index++;
@@ -1491,24 +1484,24 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         foreach (object seriesName in (Array)matcher.Event.seriesNames)
         {
           SeriesStyleRecord style = new SeriesStyleRecord();
-          style.ckw = (string)seriesName;
-          style.ckx = Chart.get_SeriesColor((string)seriesName);
-          style.ckz = Chart.get_SeriesStyle((string)seriesName);
-          style.cky = Chart.get_SeriesWeight((string)seriesName);
-          indicator.nn.Add(style);
+          style.SeriesName = (string)seriesName;
+          style.Color = Chart.get_SeriesColor((string)seriesName);
+          style.Style = Chart.get_SeriesStyle((string)seriesName);
+          style.Weight = Chart.get_SeriesWeight((string)seriesName);
+          indicator.SeriesStyles.Add(style);
         }
         indicators.Add(indicator);
       }
     }
 
-    private void OnSeriesMoved(object e, _DStockChartXEvents_SeriesMovedEvent x)
+    private void OnSeriesMoved(object sender, _DStockChartXEvents_SeriesMovedEvent e)
     {
       SeriesMoveMatcher matcher = new SeriesMoveMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       IndicatorRecord indicator = indicators.FirstOrDefault(matcher.Matches);
       if (indicator != null)
       {
-        indicator.nl = matcher.Event.toPanel;
+        indicator.Panel = matcher.Event.toPanel;
       }
     }
 
@@ -1516,7 +1509,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       try
       {
-        Chart.CreateLineStudy(e.jy, e.ka, (int)e.jz, e.kb, e.kc, e.kd, e.ke, e.kf, e.kg, e.kh, e.ki, e.kj, e.kk);
+        Chart.CreateLineStudy(e.Key, e.Series, (int)e.Type, e.X1, e.Y1, e.X2, e.Y2, e.Selectable, e.Text, e.Color, e.LineStyle, e.LineWidth, e.ZOrder);
       }
       catch
       {
@@ -1527,83 +1520,82 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       foreach (LineStudyRecord study in lineStudies.ToList())
       {
-        Chart.RemoveObject(study.jz, study.jy);
+        Chart.RemoveObject(study.Type, study.Key);
       }
     }
 
     public List<LineStudyRecord> GetLineStudies()
     {
-      List<LineStudyRecord> z = lineStudies.ToList();
-      return z;
+      return lineStudies.ToList();
     }
 
-    private void OnUserDrawingComplete(object e, _DStockChartXEvents_UserDrawingCompleteEvent x)
+    private void OnUserDrawingComplete(object sender, _DStockChartXEvents_UserDrawingCompleteEvent e)
     {
       DrawingCompleteMatcher matcher = new DrawingCompleteMatcher();
-      matcher.Event = x;
+      matcher.Event = e;
       LineStudyRecord study = lineStudies.FirstOrDefault(matcher.Matches);
       if (study != null)
       {
-        study.kb = matcher.Event.x1;
-        study.kc = matcher.Event.y1;
-        study.kd = matcher.Event.x2;
-        study.ke = matcher.Event.y2;
+        study.X1 = matcher.Event.x1;
+        study.Y1 = matcher.Event.y1;
+        study.X2 = matcher.Event.x2;
+        study.Y2 = matcher.Event.y2;
       }
       else
       {
         LineStudyRecord added = new LineStudyRecord();
-        added.jy = matcher.Event.name;
-        added.jz = matcher.Event.drawingType;
-        added.kb = matcher.Event.x1;
-        added.kc = matcher.Event.y1;
-        added.kd = matcher.Event.x2;
-        added.ke = matcher.Event.y2;
-        added.kf = matcher.Event.selectable;
-        added.kg = matcher.Event.text;
-        added.kh = matcher.Event.color;
-        added.ki = matcher.Event.lineStyle;
-        added.kj = matcher.Event.lineWidth;
-        added.kk = matcher.Event.zOrder;
+        added.Key = matcher.Event.name;
+        added.Type = matcher.Event.drawingType;
+        added.X1 = matcher.Event.x1;
+        added.Y1 = matcher.Event.y1;
+        added.X2 = matcher.Event.x2;
+        added.Y2 = matcher.Event.y2;
+        added.Selectable = matcher.Event.selectable;
+        added.Text = matcher.Event.text;
+        added.Color = matcher.Event.color;
+        added.LineStyle = matcher.Event.lineStyle;
+        added.LineWidth = matcher.Event.lineWidth;
+        added.ZOrder = matcher.Event.zOrder;
         lineStudies.Add(added);
       }
     }
 
-    private void OnOneMinuteClick(object e, CommandEventArgs x)
+    private void OnOneMinuteClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Minute);
     }
 
-    private void OnFiveMinutesClick(object e, CommandEventArgs x)
+    private void OnFiveMinutesClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h5Minutes);
     }
 
-    private void OnFifteenMinutesClick(object e, CommandEventArgs x)
+    private void OnFifteenMinutesClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h15Minutes);
     }
 
-    private void OnOneHourClick(object e, CommandEventArgs x)
+    private void OnOneHourClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Hour);
     }
 
-    private void OnFourHoursClick(object e, CommandEventArgs x)
+    private void OnFourHoursClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h4Hours);
     }
 
-    private void OnOneDayClick(object e, CommandEventArgs x)
+    private void OnOneDayClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Day);
     }
 
-    private void OnOneWeekClick(object e, CommandEventArgs x)
+    private void OnOneWeekClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Week);
     }
 
-    private void OnOneMonthClick(object e, CommandEventArgs x)
+    private void OnOneMonthClick(object sender, CommandEventArgs e)
     {
       LoadPeriodicity(HistoryPeriodicity.h1Month);
     }
@@ -1611,55 +1603,55 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     private void LoadPeriodicity(HistoryPeriodicity e)
     {
       HistoryRequest2 request = new HistoryRequest2();
-      request.aut = this;
-      request.auq = M4.DataServer.Periodicity.Minutely;
-      request.aur = 1;
+      request.Owner = this;
+      request.Periodicity = M4.DataServer.Periodicity.Minutely;
+      request.Interval = 1;
       switch (e)
       {
         case HistoryPeriodicity.h1Minute:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h5Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 5;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 5;
           break;
         case HistoryPeriodicity.h15Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 15;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 15;
           break;
         case HistoryPeriodicity.h30Minutes:
-          request.auq = M4.DataServer.Periodicity.Minutely;
-          request.aur = 30;
+          request.Periodicity = M4.DataServer.Periodicity.Minutely;
+          request.Interval = 30;
           break;
         case HistoryPeriodicity.h1Hour:
-          request.auq = M4.DataServer.Periodicity.Hourly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Hourly;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h4Hours:
-          request.auq = M4.DataServer.Periodicity.Hourly;
-          request.aur = 4;
+          request.Periodicity = M4.DataServer.Periodicity.Hourly;
+          request.Interval = 4;
           break;
         case HistoryPeriodicity.h1Day:
-          request.auq = M4.DataServer.Periodicity.Daily;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Daily;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h1Week:
-          request.auq = M4.DataServer.Periodicity.Weekly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Weekly;
+          request.Interval = 1;
           break;
         case HistoryPeriodicity.h1Month:
-          request.auq = M4.DataServer.Periodicity.Monthly;
-          request.aur = 1;
+          request.Periodicity = M4.DataServer.Periodicity.Monthly;
+          request.Interval = 1;
           break;
       }
-      request.aus = TradeSession.clz(this);
+      request.Session = TradeSession.clz(this);
       ChartRequest x = new ChartRequest();
       x.Source = ChartRequestState.Source;
-      x.Periodicity = request.auq;
-      x.Interval = request.aur;
+      x.Periodicity = request.Periodicity;
+      x.Interval = request.Interval;
       x.BarCount = ChartRequestState.BarCount;
-      scheduler.aoh(this, x, request.auu);
+      scheduler.aoh(this, x, request.OnBarsLoaded);
     }
 
     private void SetBarStyle(bool e)
@@ -1731,7 +1723,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnAddHorizontalLine(object e, CommandEventArgs x)
+    private void OnAddHorizontalLine(object sender, CommandEventArgs e)
     {
       string name = StringTable.Get(2108547702) + DateTime.Now.Ticks;
       Chart.DrawTrendLine((int)Chart.CurrentPanel, mouseValue, 0, mouseValue, Chart.RecordCount, name);
@@ -1740,7 +1732,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Update();
     }
 
-    private void OnAddVerticalLine(object e, CommandEventArgs x)
+    private void OnAddVerticalLine(object sender, CommandEventArgs e)
     {
       string name = StringTable.Get(2108547690) + DateTime.Now.Ticks;
       Chart.DrawTrendLine(Chart.GetPanelBySeriesName(Chart.Symbol + StringTable.Get(2108553899)), NoValue, mouseRecord, NoValue, mouseRecord, name);
@@ -1799,18 +1791,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnEditIndicatorClick(object e, CommandEventArgs x)
+    private void OnEditIndicatorClick(object sender, CommandEventArgs e)
     {
       Chart.ShowIndicatorDialog(Chart.SelectedKey);
     }
 
-    private void OnDeleteObjectClick(object e, CommandEventArgs x)
+    private void OnDeleteObjectClick(object sender, CommandEventArgs e)
     {
       lineStudies.RemoveAll(IsSelectedObject);
       Chart.RemoveObject((STOCKCHARTXLib.DrawingType)selectedObjectType, selectedObjectName);
     }
 
-    private void OnRemoveSeriesClick(object e, CommandEventArgs x)
+    private void OnRemoveSeriesClick(object sender, CommandEventArgs e)
     {
       DialogResult result = MessageBox.Show(StringTable.Get(2108547614), StringTable.Get(2108547593), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
       if (result != DialogResult.No)
@@ -1837,7 +1829,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnLayoutResize(object e, EventArgs x)
+    private void OnLayoutResize(object sender, EventArgs e)
     {
       Chart.Left = chartLayoutPanel.Left;
       Chart.Top = chartLayoutPanel.Top;
@@ -1845,7 +1837,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Height = chartLayoutPanel.Height - rangeSlider.Height;
     }
 
-    private void OnPanelResize(object e, EventArgs x)
+    private void OnPanelResize(object sender, EventArgs e)
     {
       chartLayoutPanel.Top = 2;
       chartLayoutPanel.Left = 2;
@@ -1881,13 +1873,13 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       PositionExpertAdvisorButton();
     }
 
-    private void OnEnumIndicator(object e, _DStockChartXEvents_EnumIndicatorEvent x)
+    private void OnEnumIndicator(object sender, _DStockChartXEvents_EnumIndicatorEvent e)
     {
       IndicatorEventArgsHolder holder = new IndicatorEventArgsHolder();
-      holder.auw = x;
-      holder.auv = this;
-      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.auw.indicatorName));
-      string name = holder.auw.indicatorName.ToLower();
+      holder.Event = e;
+      holder.Owner = this;
+      MainForm.Instance.periodCombo.Items.Add(QueryTemplates.SplitWords(holder.Event.indicatorName));
+      string name = holder.Event.indicatorName.ToLower();
       if (name.IndexOf(StringTable.Get(2108547807)) == -1 &&
           name.IndexOf(StringTable.Get(2108547795)) == -1 &&
           name.IndexOf(StringTable.Get(2108547784)) == -1)
@@ -1899,10 +1891,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         MainForm.Instance.periodCombo.Items[MainForm.Instance.periodCombo.Items.Count - 1].ImageIndex = 10;
       }
       NCommandProperties properties = new NCommandProperties();
-      properties.Text = QueryTemplates.SplitWords(holder.auw.indicatorName);
+      properties.Text = QueryTemplates.SplitWords(holder.Event.indicatorName);
       NCommand command = new NCommand(properties);
-      command.Click += new CommandEventHandler(holder.aux);
-      editIndicatorCommand.Commands.Add(command);
+      command.Click += new CommandEventHandler(holder.OnClick);
+      addIndicatorCommand.Commands.Add(command);
     }
 
     public List<string> GetSeriesNames()
@@ -1917,46 +1909,46 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return seriesNames;
     }
 
-    private void OnEnumSeries(object e, _DStockChartXEvents_EnumSeriesEvent x)
+    private void OnEnumSeries(object sender, _DStockChartXEvents_EnumSeriesEvent e)
     {
-      seriesNames.Add(x.name);
+      seriesNames.Add(e.name);
     }
 
-    private void OnItemRightClick(object e, _DStockChartXEvents_ItemRightClickEvent x)
+    private void OnItemRightClick(object sender, _DStockChartXEvents_ItemRightClickEvent e)
     {
       Point point = new Point(Cursor.Position.X + this.Left, Cursor.Position.Y + this.Top);
-      selectedObjectName = x.name;
-      selectedObjectType = (int)x.drawingType;
+      selectedObjectName = e.name;
+      selectedObjectType = (int)e.drawingType;
       int drawingType = selectedObjectType;
-      if (drawingType == 24)
+      if (drawingType == (int)STOCKCHARTXLib.DrawingType.stSeries)
       {
         if (selectedObjectName.IndexOf(Chart.Symbol + StringTable.Get(2108547442)) <= -1)
         {
           contextMenuShown = true;
-          DrawingContextMenu.Show(this, point);
+          SeriesContextMenu.Show(this, point);
           Chart.Update();
         }
       }
-      else if (drawingType >= 0 && drawingType <= 23 && drawingType != 16)
+      else if (drawingType >= 0 && drawingType <= 23 && drawingType != (int)STOCKCHARTXLib.DrawingType.stStaticText)
       {
         contextMenuShown = true;
-        ChartContextMenu.Show(this, point);
+        DrawingContextMenu.Show(this, point);
       }
     }
 
-    private void OnChartMouseMove(object e, _DStockChartXEvents_MouseMoveEvent x)
+    private void OnChartMouseMove(object sender, _DStockChartXEvents_MouseMoveEvent e)
     {
-      mouseValue = Chart.GetYValueByPixel(x.y);
-      mouseRecord = x.record;
+      mouseValue = Chart.GetYValueByPixel(e.y);
+      mouseRecord = e.record;
     }
 
-    private void OnRightButtonDown(object e, EventArgs x)
+    private void OnRightButtonDown(object sender, EventArgs e)
     {
       contextMenuShown = false;
       IsRedrawPending = true;
     }
 
-    private void OnRightButtonUp(object e, EventArgs x)
+    private void OnRightButtonUp(object sender, EventArgs e)
     {
       if (!contextMenuShown)
       {
@@ -1965,12 +1957,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           return;
         }
         Point point = new Point(Cursor.Position.X + this.Left, Cursor.Position.Y + this.Top);
-        SeriesContextMenu.Show(this, point);
+        ChartContextMenu.Show(this, point);
         MouseHoldTimer.Enabled = true;
       }
     }
 
-    private void OnChartClick(object e, EventArgs x)
+    private void OnChartClick(object sender, EventArgs e)
     {
       UpdateBackColors();
     }
@@ -1982,9 +1974,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This function returns current chart name.
     public string GetChartFileName()
     {
-      string z;
-      z = scheduler.DescribeRequest(ChartRequestState);
-      return (z);
+      return scheduler.DescribeRequest(ChartRequestState);
     }
 
     // This function asks the user whether to save the chart or not.
@@ -2050,57 +2040,45 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This function returns the path of the file to be opened.
     public string PromptOpenPath()
     {
-      string z;
-      z = ShowOpenFileDialog(string.Empty);
-      return (z);
+      return ShowOpenFileDialog(string.Empty);
     }
 
     // This function returns the path of the file to be opened.
     public string ShowOpenFileDialog(string e)
     {
-      OpenFileDialog x;
-
-      OpenFileDialog y = new OpenFileDialog();
-      y.Filter = string.IsNullOrEmpty(e) ?
+      OpenFileDialog dialog = new OpenFileDialog();
+      dialog.Filter = string.IsNullOrEmpty(e) ?
         StringTable.Get(2108548441) : e;
-      y.Title = StringTable.Get(2108548475);
-      y.CheckFileExists = true;
-      y.InitialDirectory =
+      dialog.Title = StringTable.Get(2108548475);
+      dialog.CheckFileExists = true;
+      dialog.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-      x = y;
 
-      x.ShowDialog();
+      dialog.ShowDialog();
 
-      string z = x.FileName;
-      return (z);
+      return dialog.FileName;
     }
 
     // This function returns the path of the file to be saved.
     public string PromptSavePath()
     {
-      string z;
-      z = ShowSaveFileDialog(string.Empty);
-      return (z);
+      return ShowSaveFileDialog(string.Empty);
     }
 
     // This function returns the path of the file to be saved.
     public string ShowSaveFileDialog(string e)
     {
-      SaveFileDialog x;
-
-      SaveFileDialog y = new SaveFileDialog();
-      y.Filter = string.IsNullOrEmpty(e) ?
+      SaveFileDialog dialog = new SaveFileDialog();
+      dialog.Filter = string.IsNullOrEmpty(e) ?
         StringTable.Get(2108548441) : e;
-      y.Title = StringTable.Get(2108548464);
-      y.CheckFileExists = false;
-      y.InitialDirectory =
+      dialog.Title = StringTable.Get(2108548464);
+      dialog.CheckFileExists = false;
+      dialog.InitialDirectory =
         Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-      x = y;
 
-      x.ShowDialog();
+      dialog.ShowDialog();
 
-      string z = x.FileName;
-      return (z);
+      return dialog.FileName;
     }
 
     // This function lets the user pick a color with a dialog.
@@ -2110,8 +2088,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       x.ShowDialog();
       x.Dispose();
 
-      Color z = x.Color;
-      return (z);
+      return x.Color;
     }
 
     // This function lets users save the current chart as an image file.
@@ -2139,9 +2116,9 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       try
       {
-        Bitmap z = new Bitmap(e);
-        z.Save(x, ImageFormat.Png);
-        z.Dispose();
+        Bitmap bitmap = new Bitmap(e);
+        bitmap.Save(x, ImageFormat.Png);
+        bitmap.Dispose();
         File.Delete(e);
       }
       catch (Exception)
@@ -2152,9 +2129,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // This method returns series values stored in bars.
     public M4.DataServer.Bar[] ReadBarsFromChart()
     {
-      M4.DataServer.Bar[] z;
-
-      List<M4.DataServer.Bar> wkr = new List<M4.DataServer.Bar>();
+      List<M4.DataServer.Bar> bars = new List<M4.DataServer.Bar>();
       int record_count;
       string sym_nme;
 
@@ -2186,13 +2161,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           e.Volume = Chart.GetValue(sym_nme +
             StringTable.Get(2108554915), i);
 
-          wkr.Add(e);
+          bars.Add(e);
         }
         catch (Exception)
         { }
       }
-      z = wkr.ToArray();
-      return (z);
+      return bars.ToArray();
     }
 
     private void LoadBars(IList<M4.DataServer.Bar> e, int x)
@@ -2255,11 +2229,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     public void Reload(System.Action<bool> e)
     {
       ReloadCallbackHolder holder = new ReloadCallbackHolder();
-      holder.avc = e;
-      holder.avb = this;
+      holder.Callback = e;
+      holder.Owner = this;
       if (scheduler != null)
       {
-        scheduler.aoh(this, ChartRequestState, holder.avd);
+        scheduler.aoh(this, ChartRequestState, holder.OnBarsLoaded);
       }
     }
 
@@ -2443,33 +2417,32 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Return chart's HWND.
     public IntPtr GetWindowHandle()
     {
-      IntPtr x = this.IsHandleCreated ? this.Handle : IntPtr.Zero;
-      return x;
+      return this.IsHandleCreated ? this.Handle : IntPtr.Zero;
     }
 
-    private void OnLeftButtonDown(object e, EventArgs x)
+    private void OnLeftButtonDown(object sender, EventArgs e)
     {
       IsRedrawPending = true;
     }
 
-    private void OnLeftButtonUp(object e, EventArgs x)
+    private void OnLeftButtonUp(object sender, EventArgs e)
     {
       MouseHoldTimer.Enabled = true;
     }
 
-    private void OnHideDialog(object e, EventArgs x)
+    private void OnHideDialog(object sender, EventArgs e)
     {
       IsRedrawPending = false;
       dialogOpen = false;
     }
 
-    private void OnShowDialog(object e, EventArgs x)
+    private void OnShowDialog(object sender, EventArgs e)
     {
       IsRedrawPending = true;
       dialogOpen = true;
     }
 
-    private void OnMouseHoldTick(object e, EventArgs x)
+    private void OnMouseHoldTick(object sender, EventArgs e)
     {
       if (IsPaused() && Chart.GetObjectCount(STOCKCHARTXLib.ObjectType.otAll) != pausedObjectCount && !Chart.UserEditing)
       {
@@ -2530,7 +2503,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
     }
 
-    private void OnChartPaint(object e, _DStockChartXEvents_PaintEvent x)
+    private void OnChartPaint(object sender, _DStockChartXEvents_PaintEvent e)
     {
       Chart.ShowLastTick(
         Chart.Symbol + StringTable.Get(2108553534),
@@ -2562,26 +2535,25 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         analysisBars.Add(bar);
       }
 
-      bool z = analysisBars.Count > 0;
-      return (z);
+      return analysisBars.Count > 0;
     }
 
-    private void ShowTradeMarkers(string e, string x, System.Drawing.Color y)
+    private void StartStepAnalysis(string e, string x, System.Drawing.Color y)
     {
       TradeMarkerRequest request = new TradeMarkerRequest();
-      request.avf = e;
-      request.avg = x;
-      request.avh = y;
-      request.ave = this;
+      request.ProgramPath = e;
+      request.ProgramName = x;
+      request.Color = y;
+      request.Owner = this;
 
       // Show delayed dialog.
-      Popup wks = new Popup();
-      wks.oe(System.Drawing.ContentAlignment.BottomLeft);
-      wks.of(true);
-      wks.oe(this);
-      wks.oe(true);
+      Popup popup = new Popup();
+      popup.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      popup.SetTopMost(true);
+      popup.SetOwner(this);
+      popup.SetCancelVisible(true);
 
-      DockManager.nw(wks, request.avi, () => { });
+      DockManager.RunStepAnalysis(popup, request.Run, () => { });
     }
 
     private void RemoveStepFile(string e)
@@ -2681,20 +2653,20 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
 
-      ShowTradeMarkers(e, dataFileName, Color.Blue);
+      StartStepAnalysis(e, dataFileName, Color.Blue);
     }
 
-    private void OnSingleModeClick(object e, CommandEventArgs x)
+    private void OnSingleModeClick(object sender, CommandEventArgs e)
     {
       ShowChartMenu(ChartModeKind.Single);
     }
 
-    private void OnDoubleModeClick(object e, CommandEventArgs x)
+    private void OnDoubleModeClick(object sender, CommandEventArgs e)
     {
       ShowChartMenu(ChartModeKind.Double);
     }
 
-    private void OnClearStepClosesClick(object e, CommandEventArgs x)
+    private void OnClearStepClosesClick(object sender, CommandEventArgs e)
     {
       ClearStepCloses();
     }
@@ -2712,28 +2684,28 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       }
 
       ChartMenuHolder holder = new ChartMenuHolder();
-      holder.avk = this;
-      holder.avj = scheduler.dqt();
-      if (holder.avj == null)
+      holder.Owner = this;
+      holder.Menu = scheduler.dqt();
+      if (holder.Menu == null)
       {
         return;
       }
-      holder.avj.__n8e727cf4ac377f0fdf38d10e(ChartRequestState.Source, e);
-      holder.avj.Left = Chart.GetXPixel(mouseRecord - Chart.FirstVisibleRecord) - 50;
-      holder.avj.Top = Chart.GetYPixel(0, mouseValue) - 20;
-      if (holder.avj.Left + holder.avj.Width > chartLayoutPanel.Left + chartLayoutPanel.Width)
+      holder.Menu.Prepare(ChartRequestState.Source, e);
+      holder.Menu.Left = Chart.GetXPixel(mouseRecord - Chart.FirstVisibleRecord) - 50;
+      holder.Menu.Top = Chart.GetYPixel(0, mouseValue) - 20;
+      if (holder.Menu.Left + holder.Menu.Width > chartLayoutPanel.Left + chartLayoutPanel.Width)
       {
-        holder.avj.Left = chartLayoutPanel.Left + chartLayoutPanel.Width - holder.avj.Width;
+        holder.Menu.Left = chartLayoutPanel.Left + chartLayoutPanel.Width - holder.Menu.Width;
       }
-      if (holder.avj.Top + holder.avj.Height > chartLayoutPanel.Top + chartLayoutPanel.Height)
+      if (holder.Menu.Top + holder.Menu.Height > chartLayoutPanel.Top + chartLayoutPanel.Height)
       {
-        holder.avj.Top = chartLayoutPanel.Top + chartLayoutPanel.Height - holder.avj.Height;
+        holder.Menu.Top = chartLayoutPanel.Top + chartLayoutPanel.Height - holder.Menu.Height;
       }
-      Controls.Add(holder.avj);
-      holder.avj.Visible = true;
-      holder.avj.BringToFront();
-      holder.avj.vl(new Action<ChartMode>(holder.avl));
-      holder.avj.vl(new Action(holder.avl));
+      Controls.Add(holder.Menu);
+      holder.Menu.Visible = true;
+      holder.Menu.BringToFront();
+      holder.Menu.SetAcceptedCallback(new Action<ChartMode>(holder.OnAccepted));
+      holder.Menu.SetCancelledCallback(new Action(holder.OnCancelled));
     }
 
     public void ClearStepCloses()
@@ -2788,18 +2760,18 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
             trendLines[trendLinePtr].Labeled = true;
             x1 = Chart.GetXPixel(trendLines[trendLinePtr].Record - Chart.FirstVisibleRecord);
-            y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.afi);
-            txtname = ((int)trendLines[trendLinePtr].Mode.aff == 0 ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
+            y1 = Chart.GetYPixel(0, trendLines[trendLinePtr].Mode.Price);
+            txtname = (trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ? StringTable.Get(2108549144) : StringTable.Get(2108549226)) +
                       (trendLinePtr + 1).ToString();
 
-            Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.afi, Chart.RecordCount,
+            Chart.AddSymbolObject(0, trendLines[trendLinePtr].Mode.Price, Chart.RecordCount,
               STOCKCHARTXLib.SymbolType.soBuySymbolObject, txtname,
-              ((int)trendLines[trendLinePtr].Mode.aff == 0 ?
+              (trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ?
                StringTable.Get(2108548978) :
-               StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.afi));
+               StringTable.Get(2108548933) + trendLines[trendLinePtr].Mode.Price));
 
             Chart.set_ObjectSelectable(
-              (int)trendLines[trendLinePtr].Mode.aff == 0 ?
+              trendLines[trendLinePtr].Mode.Kind == ChartModeKind.Single ?
                STOCKCHARTXLib.ObjectType.otBuySymbolObject : STOCKCHARTXLib.ObjectType.otSellSymbolObject,
               txtname, false);
 
@@ -2808,11 +2780,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
               trendLines[trendLinePtr].ArrowName);
 
             Chart.AddStaticText(0,
-                              (int)trendLines[trendLinePtr].Mode.aff != 0 ?
+                              trendLines[trendLinePtr].Mode.Kind != ChartModeKind.Single ?
                                StringTable.Get(2108549127) +
-                               trendLines[trendLinePtr].Mode.afg +
+                               trendLines[trendLinePtr].Mode.Label +
                                StringTable.Get(2108548960) +
-                               Math.Round(trendLines[trendLinePtr].Mode.afi, 4) :
+                               Math.Round(trendLines[trendLinePtr].Mode.Price, 4) :
                                StringTable.Get(2108549144),
                               StringTable.Get(2108549144) +
                               (trendLinePtr + 1) +
@@ -2841,27 +2813,27 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Remove an Expert Advisor.
     public void RemoveExpertAdvisor(M4.ExpertAdvisor e)
     {
-      ExpertAdvisorEntry wkr = FindExpertAdvisor(e.Name);
-      if (wkr == null) return;
+      ExpertAdvisorEntry entry = FindExpertAdvisor(e.Name);
+      if (entry == null) return;
 
-      ExpertAdvisors.Remove(wkr);
+      ExpertAdvisors.Remove(entry);
       expertAdvisorButton.Visible = ExpertAdvisors.Count != 0;
     }
 
     // Pops up a buy alert window.
     private void OnBuyAlert(string e, string x)
     {
-      ExpertAdvisorEntry wkr;
+      ExpertAdvisorEntry entry;
 
       if (IsDisposing == true) return;
-      wkr = FindExpertAdvisor(x);
+      entry = FindExpertAdvisor(x);
 
-      if (wkr == null) return;
-      if (!(DateTime.Now.Subtract(wkr.LastBuyAlert).TotalSeconds >= 5 ||
-        wkr.LastBuyAlert == DateTime.MinValue)) return;
-      wkr.LastBuyAlert = DateTime.Now;
+      if (entry == null) return;
+      if (!(DateTime.Now.Subtract(entry.LastBuyAlert).TotalSeconds >= 5 ||
+        entry.LastBuyAlert == DateTime.MinValue)) return;
+      entry.LastBuyAlert = DateTime.Now;
 
-      ShowNotification(wkr.Advisor.Name, wkr.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Buy));
+      ShowNotification(entry.Advisor.Name, entry.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Buy));
 
       try
       {
@@ -2876,17 +2848,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     // Pops up a sell alert window.
     private void OnSellAlert(string e, string x)
     {
-      ExpertAdvisorEntry wkr;
+      ExpertAdvisorEntry entry;
 
       if (IsDisposing == true) return;
-      wkr = FindExpertAdvisor(x);
+      entry = FindExpertAdvisor(x);
 
-      if (wkr == null) return;
-      if (!(DateTime.Now.Subtract(wkr.LastSellAlert).TotalSeconds >= 5 ||
-        wkr.LastSellAlert == DateTime.MinValue)) return;
-      wkr.LastSellAlert = DateTime.Now;
+      if (entry == null) return;
+      if (!(DateTime.Now.Subtract(entry.LastSellAlert).TotalSeconds >= 5 ||
+        entry.LastSellAlert == DateTime.MinValue)) return;
+      entry.LastSellAlert = DateTime.Now;
 
-      ShowNotification(wkr.Advisor.Name, wkr.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Sell));
+      ShowNotification(entry.Advisor.Name, entry.Advisor.ParseMessage(M4.ExpertAdvisor.OrderSide.Sell));
 
       try
       {
@@ -2911,20 +2883,16 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       NameMatcher matcher = new NameMatcher();
       matcher.Name = e;
-      ExpertAdvisorEntry z = ExpertAdvisors.Find(matcher.Matches);
-      return z;
+      return ExpertAdvisors.Find(matcher.Matches);
     }
 
-    public bool __n3e84087eeb6e963fbab332a0(string e)
+    public bool HasExpertAdvisor(string e)
     {
-      bool z;
-
-      z = FindExpertAdvisor(e) != null;
-      return (z);
+      return FindExpertAdvisor(e) != null;
     }
 
     // Remove all Expert Advisors.
-    public void __n3e84087eeb6e963fbab332a0()
+    public void RemoveAllExpertAdvisors()
     {
       ExpertAdvisors.Clear();
       expertAdvisorButton.Visible = false;
@@ -2945,30 +2913,30 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
 
-      NPopupNotify wkr;
-      wkr = new NPopupNotify();
+      NPopupNotify notify;
+      notify = new NPopupNotify();
 
       Stream shapeStream = GetType().Assembly.GetManifestResourceStream(StringTable.Get(2108549004));
       Bitmap shape = new Bitmap(shapeStream);
       shapeStream.Close();
 
-      wkr.Shape = shape;
-      wkr.PredefinedStyle = PredefinedPopupStyle.Skinned;
-      wkr.ShapeTransparentColor = Color.Magenta;
-      wkr.Caption.ButtonSize = new NSize(17, 17);
-      wkr.Caption.ButtonsMargins = new NPadding(347, 2, 18, 363);
-      wkr.CaptionBounds = new Rectangle(0, 0, 366, 20);
-      wkr.MoveableBounds = new Rectangle(0, 0, 366, 20);
-      wkr.ContentBounds = new Rectangle(5, 24, 361, 150);
+      notify.Shape = shape;
+      notify.PredefinedStyle = PredefinedPopupStyle.Skinned;
+      notify.ShapeTransparentColor = Color.Magenta;
+      notify.Caption.ButtonSize = new NSize(17, 17);
+      notify.Caption.ButtonsMargins = new NPadding(347, 2, 18, 363);
+      notify.CaptionBounds = new Rectangle(0, 0, 366, 20);
+      notify.MoveableBounds = new Rectangle(0, 0, 366, 20);
+      notify.ContentBounds = new Rectangle(5, 24, 361, 150);
 
-      wkr.Content.Text =
+      notify.Content.Text =
         StringTable.Get(2108549029) +
           text + StringTable.Get(2108548722) +
           this.ChartRequestState.Source.Symbol + StringTable.Get(2108548707) +
           DateTime.Now + StringTable.Get(2108548632) +
           message;
 
-      NUIItemImageSet closeButton = wkr.CloseButtonImageSet;
+      NUIItemImageSet closeButton = notify.CloseButtonImageSet;
       closeButton.NormalImage = closeButtonImages.Images[0];
       closeButton.HotImage = closeButtonImages.Images[1];
       closeButton.PressedImage = closeButtonImages.Images[2];
@@ -2978,17 +2946,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       animations = PopupAnimation.None;
       animations |= PopupAnimation.Slide;
       animations |= PopupAnimation.Fade;
-      wkr.AutoHide = false;
-      wkr.VisibleSpan = 120000;
-      wkr.Opacity = 255;
-      wkr.Animation = animations;
-      wkr.AnimationDirection = PopupAnimationDirection.Automatic;
-      wkr.VisibleOnMouseOver = true;
-      wkr.FullOpacityOnMouseOver = true;
-      wkr.AnimationInterval = 10;
-      wkr.AnimationSteps = 20;
-      wkr.Palette.Copy(NUIManager.Palette);
-      wkr.Show();
+      notify.AutoHide = false;
+      notify.VisibleSpan = 120000;
+      notify.Opacity = 255;
+      notify.Animation = animations;
+      notify.AnimationDirection = PopupAnimationDirection.Automatic;
+      notify.VisibleOnMouseOver = true;
+      notify.FullOpacityOnMouseOver = true;
+      notify.AnimationInterval = 10;
+      notify.AnimationSteps = 20;
+      notify.Palette.Copy(NUIManager.Palette);
+      notify.Show();
     }
 
     // Load historical data and run CurveFit.
@@ -3015,39 +2983,35 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       if (showForm)
       {
         expertAdvisorDialog = new ExpertAdvisorDialog(MainForm.Instance.ExpertAdvisors);
-        expertAdvisorDialog.cre(runner);
+        expertAdvisorDialog.SetRunner(runner);
         AsyncHelper.Run(asyncOperation, () => expertAdvisorDialog.ShowDialog(MainForm.Instance));
       }
       else
       {
-        runner.wi = selectedExperts;
+        runner.Experts = selectedExperts;
       }
 
-      Popup x;
-      Popup y;
-
-      y = new Popup();
-      y.oe(System.Drawing.ContentAlignment.BottomLeft);
-      y.of(true);
-      y.oe(this);
-      y.oe(true);
-      x = y;
+      Popup popup = new Popup();
+      popup.SetAlignment(System.Drawing.ContentAlignment.BottomLeft);
+      popup.SetTopMost(true);
+      popup.SetOwner(this);
+      popup.SetCancelVisible(true);
 
       curveFitRunning = true;
-      DockManager.nx(x, RunCurveFitCore, () => { });
+      DockManager.RunCurveFit(popup, RunCurveFitCore, () => { });
 
-      selectedExperts = runner.wi; // store selected experts in chart object
+      selectedExperts = runner.Experts; // store selected experts in chart object
 
       curveFitStarted = true;
     }
 
     // Abort CurveFit.
-    private void OnCancelClick(object e, System.EventArgs x)
+    private void OnCancelClick(object sender, System.EventArgs e)
     {
       if (!curveFitStarted) return;
 
       analysisTextBox.Text = StringTable.Get(2108548853);
-      this.signalGenerator.ml(0f);
+      this.signalGenerator.SetValue(0f);
       // Discard data and run again.
       RunCurveFit(false);
     }
@@ -3085,7 +3049,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       else
       {
         var twitterAccount = new OAuthClient();
-        var uri = new Uri(twitterAccount.chb());
+        var uri = new Uri(twitterAccount.GetAuthorizeUrl());
         requestToken = HttpUtility.ParseQueryString(uri.Query)[StringTable.Get(2108548764)];
         twitterBrowser.DocumentText = StringTable.Get(2108548746) + uri.ToString() +
             StringTable.Get(2108545195);
@@ -3152,7 +3116,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       return timeline;
     }
 
-    private void OnTweetButtonClick(
+    private void OnCloseTweetsClick(
       object e,
       System.EventArgs x)
     {
@@ -3216,7 +3180,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       twitterAccount.SetToken(requestToken);
       try
       {
-        twitterAccount.cgv(requestToken, pinTextBox.Text.Trim());
+        twitterAccount.GetAccessToken(requestToken, pinTextBox.Text.Trim());
       }
       catch (Exception)
       {
@@ -3226,10 +3190,10 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
                         MessageBoxIcon.Error);
         return;
       }
-      if (twitterAccount.cgy().Length > 0)
+      if (twitterAccount.GetTokenSecret().Length > 0)
       {
-        Settings.Default.oauth_token = twitterAccount.cgx();
-        Settings.Default.oauth_secret = twitterAccount.cgy();
+        Settings.Default.oauth_token = twitterAccount.GetToken();
+        Settings.Default.oauth_secret = twitterAccount.GetTokenSecret();
         Settings.Default.Save();
         LoadDisplayName();
         LoadTweets();
@@ -3353,12 +3317,12 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       rangeSlider.Refresh();
     }
 
-    private void OnRangeChanged(object e, RangeSliderEventArgs x)
+    private void OnRangeChanged(object sender, RangeSliderEventArgs e)
     {
       ApplyRange();
     }
 
-    private void OnRangeValueChanged(object e, RangeSliderEventArgs x)
+    private void OnRangeValueChanged(object sender, RangeSliderEventArgs e)
     {
       ApplyRange();
     }
@@ -3385,17 +3349,17 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Scroll += new EventHandler(this.OnChartScroll);
     }
 
-    private void OnChartZoom(object e, EventArgs x)
+    private void OnChartZoom(object sender, EventArgs e)
     {
       SyncRangeSlider();
     }
 
-    private void OnChartScroll(object e, EventArgs x)
+    private void OnChartScroll(object sender, EventArgs e)
     {
       SyncRangeSlider();
     }
 
-    private void OnScrollFirstClick(object e, CommandEventArgs x)
+    private void OnScrollFirstClick(object sender, CommandEventArgs e)
     {
       int visibleRecordCount = Chart.VisibleRecordCount;
       Chart.FirstVisibleRecord = 1;
@@ -3404,7 +3368,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       Chart.Update();
     }
 
-    private void OnScrollLastClick(object e, CommandEventArgs x)
+    private void OnScrollLastClick(object sender, CommandEventArgs e)
     {
       int visibleRecordCount;
       visibleRecordCount = Chart.VisibleRecordCount;
@@ -3416,9 +3380,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private bool IsSelectedObject(LineStudyRecord e)
     {
-      bool z;
-      z = e.jy == selectedObjectName;
-      return (z);
+      return e.Key == selectedObjectName;
     }
 
     private void OnBarsLoaded(AlertScheduler.BarResult e)
@@ -3428,11 +3390,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         return;
       }
       BarsLoadedHandler handler = new BarsLoadedHandler();
-      handler.auz = this;
-      handler.auy = e.axe;
-      if (handler.auy.Count >= 2)
+      handler.Owner = this;
+      handler.Bars = e.axe;
+      if (handler.Bars.Count >= 2)
       {
-        BeginInvoke(new Action(handler.ava));
+        BeginInvoke(new Action(handler.Merge));
       }
     }
 
@@ -3446,11 +3408,11 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
         RenderState state = new RenderState();
         state.Context = context;
         state.IsFirst = true;
-        runner.wb += new ExpertAdvisorRunner.bl(state.OnProgress);
-        context.Message.__n7203833736158d93d23dd523(StringTable.Get(2108546430));
-        context.Message.__n71e9a832cc21a5cbd5f48770(StringTable.Get(2108546407));
-        context.Message.__n7203833736158d93d23dd523(0, runner.wl());
-        state.Result = runner.wl(this, 10);
+        runner.Progress += new ExpertAdvisorRunner.ProgressHandler(state.OnProgress);
+        context.Message.SetText(StringTable.Get(2108546430));
+        context.Message.SetCaption(StringTable.Get(2108546407));
+        context.Message.SetRange(0, runner.StepCount());
+        state.Result = runner.Run(this, 10);
         AsyncHelper.Run(asyncOperation, new Action(state.ShowReport));
         AsyncHelper.Run(asyncOperation, () => analysisPanel.Height = this.Height);
         AsyncHelper.Run(asyncOperation, () => analysisPanel.Left = this.Width - analysisPanel.Width);
@@ -3484,78 +3446,78 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private sealed partial class IndicatorFilter
     {
-      public string auo;
+      public string Name;
     }
 
     private sealed partial class HistoryRequest2
     {
-      public M4.DataServer.Periodicity auq;
-      public int aur;
-      public TradeSession aus;
-      public StockChartPanel aut;
+      public M4.DataServer.Periodicity Periodicity;
+      public int Interval;
+      public TradeSession Session;
+      public StockChartPanel Owner;
 
       internal sealed class HistoryBarsHolder
       {
-        public HistoryRequest2 azy;
-        public List<M4.DataServer.Bar> azz;
+        public HistoryRequest2 Request;
+        public List<M4.DataServer.Bar> Bars;
       }
     }
 
     private sealed partial class IndicatorEventArgsHolder
     {
-      public StockChartPanel auv;
-      public _DStockChartXEvents_EnumIndicatorEvent auw;
+      public StockChartPanel Owner;
+      public _DStockChartXEvents_EnumIndicatorEvent Event;
     }
 
     private sealed partial class BarsLoadedHandler
     {
-      public List<M4.DataServer.Bar> auy;
-      public StockChartPanel auz;
+      public List<M4.DataServer.Bar> Bars;
+      public StockChartPanel Owner;
     }
 
     private sealed partial class ReloadCallbackHolder
     {
-      public StockChartPanel avb;
-      public System.Action<bool> avc;
+      public StockChartPanel Owner;
+      public System.Action<bool> Callback;
 
       internal sealed class ReloadCallbackState
       {
-        public ReloadCallbackHolder bab;
-        public AlertScheduler.BarResult bac;
+        public ReloadCallbackHolder Holder;
+        public AlertScheduler.BarResult Result;
       }
     }
 
     private sealed partial class TradeMarkerRequest
     {
-      public StockChartPanel ave;
-      public string avf;
-      public string avg;
-      public System.Drawing.Color avh;
+      public StockChartPanel Owner;
+      public string ProgramPath;
+      public string ProgramName;
+      public System.Drawing.Color Color;
 
       internal sealed class TradeMarkerPayload
       {
-        public ExpertAdvisorMessage baf;
+        public ExpertAdvisorMessage Message;
       }
 
       internal sealed class TradeMarkerState
       {
-        public TradeMarkerPayload bag;
-        public TradeMarkerRequest bah;
-        public bool bai;
+        public TradeMarkerPayload Payload;
+        public TradeMarkerRequest Request;
+        public bool Cancelled;
       }
 
       internal sealed class TradeMarkerFailure
       {
-        public TradeMarkerPayload bak;
-        public TradeMarkerRequest bal;
-        public Exception bam;
+        public TradeMarkerPayload Payload;
+        public TradeMarkerRequest Request;
+        public Exception Error;
       }
     }
 
     private sealed partial class ChartMenuHolder
     {
-      public ChartMenu avj;
-      public StockChartPanel avk;
+      public ChartMenu Menu;
+      public StockChartPanel Owner;
     }
 
     private sealed class NameMatcher
@@ -3564,8 +3526,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(ExpertAdvisorEntry e)
       {
-        bool x = e.Advisor.Name == Name;
-        return x;
+        return e.Advisor.Name == Name;
       }
     }
 
@@ -3575,9 +3536,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(IndicatorRecord e)
       {
-        bool z;
-        z = e.nj == Event.indicatorID;
-        return z;
+        return e.Key == Event.indicatorID;
       }
     }
 
@@ -3606,27 +3565,27 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       public UpdateContext Context;
       public bool IsFirst;
-      public ExpertAdvisorRunner.bk Result;
+      public ExpertAdvisorRunner.Result Result;
 
       public void OnProgress(object sender, int total, int current, ref bool cancel)
       {
         if (IsFirst)
         {
           IsFirst = false;
-          Context.Message.__n7203833736158d93d23dd523(0, total);
+          Context.Message.SetRange(0, total);
         }
-        Context.Message.__n7203833736158d93d23dd523(current);
-        cancel = Context.Message.__n7203833736158d93d23dd523();
+        Context.Message.SetValue(current);
+        cancel = Context.Message.IsCancelled();
       }
 
       public void ShowReport()
       {
-        Context.Owner.analysisTextBox.Rtf = Result.agi;
+        Context.Owner.analysisTextBox.Rtf = Result.Report;
       }
 
       public void ShowScore()
       {
-        Context.Owner.signalGenerator.ml((float)(int)(Result.agj * 100.0));
+        Context.Owner.signalGenerator.SetValue((int)(Result.Score * 100.0));
       }
     }
 
@@ -3636,8 +3595,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(IndicatorRecord e)
       {
-        bool x = e.nj == Event.name;
-        return x;
+        return e.Key == Event.name;
       }
     }
 
@@ -3647,8 +3605,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       public bool Matches(LineStudyRecord e)
       {
-        bool x = e.jy == Event.name;
-        return x;
+        return e.Key == Event.name;
       }
     }
 
