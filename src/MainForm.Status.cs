@@ -1,4 +1,4 @@
-// MainForm members that no first-commit file declares: the status line update and the monitor for the chart choice dialog.
+// MainForm: the status monitor as the chart choice dialog reads it, and the update of the status line.
 public sealed partial class MainForm
 {
     internal StatusMonitor Monitor
