@@ -24,7 +24,7 @@ public sealed partial class MainForm : NForm, IMainView
     internal ImageList menuImages;
     internal ImageList comboImages;
     internal ImageList toolbarImages;
-    internal BackgroundWorker fileSendWorker;
+    internal BackgroundWorker speechWorker;
     private NCommandBarsManager commandBarsManager;
     private NMenuBar mainMenuBar;
     private NCommand fileMenu;
@@ -166,7 +166,7 @@ public sealed partial class MainForm : NForm, IMainView
     public OrdersView2 PositionsView;
     public OrdersView3 HistoryView;
     public static MainForm Instance;
-    public static String SharedDefaultText;
+    public static String ServiceSite;
     public static Nevron.UI.WinForm.Controls.NPalette ActivePalette;
     public ColorScheme SelectedColorScheme;
     public String SelectedTheme;
@@ -205,8 +205,8 @@ public sealed partial class MainForm : NForm, IMainView
     private string pingTotals = StringTable.Get(2108536780);
     public int ConsecutiveTimeouts = 0;
     public bool IsLatencyGood = true;
-    public static string localizedTextOne = StringTable.Get(2108536770);
-    public static string localizedTextTwo = StringTable.Get(2108536824);
+    public static string ServiceUser = StringTable.Get(2108536770);
+    public static string ServicePassword = StringTable.Get(2108536824);
     public static string localizedTextThree = StringTable.Get(2108536809);
     public static string LogPageUrl = StringTable.Get(2108536800);
     #endregion
@@ -252,7 +252,7 @@ public sealed partial class MainForm : NForm, IMainView
         this.menuImages = new ImageList(this.components);
         this.comboImages = new ImageList(this.components);
         this.toolbarImages = new ImageList(this.components);
-        this.fileSendWorker = new BackgroundWorker();
+        this.speechWorker = new BackgroundWorker();
         this.commandBarsManager = new NCommandBarsManager(this.components);
         this.mainMenuBar = new NMenuBar();
         this.fileMenu = new NCommand();
@@ -455,9 +455,9 @@ public sealed partial class MainForm : NForm, IMainView
         this.toolbarImages.Images.SetKeyName(23, StringTable.Get(2108533724));
         this.toolbarImages.Images.SetKeyName(24, StringTable.Get(2108533704));
         // 
-        // fileSendWorker
+        // speechWorker
         // 
-        this.fileSendWorker.DoWork += new DoWorkEventHandler(this.fileSendWorker_DoWork);
+        this.speechWorker.DoWork += new DoWorkEventHandler(this.speechWorker_DoWork);
         // 
         // commandBarsManager
         // 
@@ -1731,31 +1731,31 @@ public sealed partial class MainForm : NForm, IMainView
         return saveFileDialog.FileName;
     }
 
-    public void QueueSend(string orders)
+    public void SpeakWords(string words)
     {
         try
         {
-            while (this.fileSendWorker.IsBusy)
+            while (this.speechWorker.IsBusy)
             {
                 Application.DoEvents();
             }
-            fileSendWorker.RunWorkerAsync(orders);
+            speechWorker.RunWorkerAsync(words);
         }
         catch
         {
         }
     }
 
-    private void fileSendWorker_DoWork(object sender, DoWorkEventArgs e)
+    private void speechWorker_DoWork(object sender, DoWorkEventArgs e)
     {
-        string inputOrder = e.Argument.ToString();
-        string[] ordergroups = inputOrder.Split(new char[] { ',' });
+        string text = e.Argument.ToString();
+        string[] words = text.Split(new char[] { ',' });
 
         string previous = string.Empty;
 
-        foreach (string symbol1 in ordergroups)
+        foreach (string word in words)
         {
-            string symbol = symbol1;
+            string symbol = word;
             if (symbol.IndexOf(StringTable.Get(2108537161)) != -1)
             {
                 symbol = symbol.Substring(1, symbol.Length - 2);

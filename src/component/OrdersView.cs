@@ -382,7 +382,7 @@ public sealed partial class OrdersView : UserControl,
                     this.OrdersGrid.Rows[i].Cells[StringTable.Get(2108544019)].Value = price;
                 }
                 this.BuildLogLine(orderId, status, symbol, time, kind, quantity, price, execution, direction, executionPrice);
-                this.mainForm.QueueSend(StringTable.Get(2108544949) + OrderHelpers.ToText(status) + StringTable.Get(2108544593) + symbol +
+                this.mainForm.SpeakWords(StringTable.Get(2108544949) + OrderHelpers.ToText(status) + StringTable.Get(2108544593) + symbol +
                                 StringTable.Get(2108555204));
                 return;
             }
@@ -393,11 +393,11 @@ public sealed partial class OrdersView : UserControl,
             switch (kind)
             {
                 case OrderHelpers.OrderKind.Buy:
-                    this.mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(quantity) + StringTable.Get(2108544534) + symbol +
+                    this.mainForm.SpeakWords(StringTable.Get(2108544637) + Convert.ToString(quantity) + StringTable.Get(2108544534) + symbol +
                                     StringTable.Get(2108555204));
                     break;
                 case OrderHelpers.OrderKind.Sell:
-                    this.mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(quantity) + StringTable.Get(2108544723) + symbol +
+                    this.mainForm.SpeakWords(StringTable.Get(2108544571) + Convert.ToString(quantity) + StringTable.Get(2108544723) + symbol +
                                     StringTable.Get(2108555204));
                     break;
             }

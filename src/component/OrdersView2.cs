@@ -711,7 +711,7 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
             LogOrderUpdate(orderId, status, symbol, time, action, quantity, price, kind, source, triggerPrice);
 
             string statusText = OrderConverter.ToText(status);
-            mainForm.QueueSend(StringTable.Get(2108544949) + statusText + StringTable.Get(2108544593) + symbol + StringTable.Get(2108555204));
+            mainForm.SpeakWords(StringTable.Get(2108544949) + statusText + StringTable.Get(2108544593) + symbol + StringTable.Get(2108555204));
 
             return;
         }
@@ -725,10 +725,10 @@ public sealed partial class OrdersView2 : UserControl, IOrdersView
                 switch (action)
                 {
                     case OrderConverter.OrderAction.Buy:
-                        mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(quantity) + StringTable.Get(2108544534) + symbol + StringTable.Get(2108555204));
+                        mainForm.SpeakWords(StringTable.Get(2108544637) + Convert.ToString(quantity) + StringTable.Get(2108544534) + symbol + StringTable.Get(2108555204));
                         break;
                     case OrderConverter.OrderAction.Sell:
-                        mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(quantity) + StringTable.Get(2108544723) + symbol + StringTable.Get(2108555204));
+                        mainForm.SpeakWords(StringTable.Get(2108544571) + Convert.ToString(quantity) + StringTable.Get(2108544723) + symbol + StringTable.Get(2108555204));
                         break;
                 }
 

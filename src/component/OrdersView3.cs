@@ -783,7 +783,7 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
 
             OrderDataByText(code, type, board, datetime, closeFlag, volume, orderPrice, hedgeType, orderType, idx);
             string msg = OrderCodes.ToText(type);
-            mainForm.QueueSend(StringTable.Get(2108544949) + msg + StringTable.Get(2108544593) + board + StringTable.Get(2108555204));
+            mainForm.SpeakWords(StringTable.Get(2108544949) + msg + StringTable.Get(2108544593) + board + StringTable.Get(2108555204));
             return;
         }
         try
@@ -797,10 +797,10 @@ public sealed partial class OrdersView3 : UserControl, IOrdersView
             switch (closeFlag)
             {
                 case OrderCodes.OrderType2.Open:
-                    mainForm.QueueSend(StringTable.Get(2108544637) + Convert.ToString(volume) + StringTable.Get(2108544534) + board + StringTable.Get(2108555204));
+                    mainForm.SpeakWords(StringTable.Get(2108544637) + Convert.ToString(volume) + StringTable.Get(2108544534) + board + StringTable.Get(2108555204));
                     break;
                 case OrderCodes.OrderType2.Close:
-                    mainForm.QueueSend(StringTable.Get(2108544571) + Convert.ToString(volume) + StringTable.Get(2108544723) + board + StringTable.Get(2108555204));
+                    mainForm.SpeakWords(StringTable.Get(2108544571) + Convert.ToString(volume) + StringTable.Get(2108544723) + board + StringTable.Get(2108555204));
                     break;
             }
         }

@@ -213,7 +213,7 @@ namespace M4.Tests
             }
         }
 
-        // The sound files the code plays (fill, alerts, the file-send worker's words) ship beside the exe.
+        // The sound files the code plays (fill, alerts, the speech worker's words) ship beside the exe.
         [Fact]
         public void TheSoundsTheCodePlaysShipBesideTheExe()
         {

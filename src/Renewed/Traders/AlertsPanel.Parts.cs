@@ -14,15 +14,15 @@ public sealed partial class AlertsPanel
     public void drx()
     {
         string prefix = StringTable.Get(2108539003);
-        string saved = service.GetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, prefix + "*") ?? string.Empty;
+        string saved = service.GetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, prefix + "*") ?? string.Empty;
         List<string> names = new List<string>();
         foreach (string name in saved.Split('\n').Concat(new[] { SetNameBox.Text.Trim() }))
         {
             if (name.Length > 0 && !names.Contains(name)
-                && !string.IsNullOrEmpty(service.GetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, prefix + name)))
+                && !string.IsNullOrEmpty(service.GetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, prefix + name)))
                 names.Add(name);
         }
-        service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, prefix + "*", string.Join("\n", names));
+        service.SetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, prefix + "*", string.Join("\n", names));
         SetSelector.SelectedIndexChanged -= SetSelector_SelectedIndexChanged;
         SetSelector.Items.Clear();
         foreach (string name in names)

@@ -780,7 +780,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     try
     {
-      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108539003) + setName, values.ToString());
+      service.SetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, StringTable.Get(2108539003) + setName, values.ToString());
       HasUnsavedChanges = false;
     }
     catch (Exception)
@@ -820,7 +820,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     try
     {
-      fileContent = service.GetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108539003) + setName);
+      fileContent = service.GetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, StringTable.Get(2108539003) + setName);
     }
     catch (Exception)
     {
@@ -1178,7 +1178,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var setName = SetSelector.Text;
     try
     {
-      service.SetUserData(MainForm.localizedTextOne, MainForm.localizedTextTwo, MainForm.SharedDefaultText, StringTable.Get(2108554596) + setName, string.Empty);
+      service.SetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, StringTable.Get(2108554596) + setName, string.Empty);
       drx();
       SetSelector.SelectedIndex = SetSelector.Items.Count - 1; // Select last item
     }
