@@ -1663,41 +1663,41 @@ public sealed partial class MainForm : NForm, IMainView
         }
     }
 
-    private void SetCommandsEnabled(bool visable)
+    private void SetCommandsEnabled(bool enabled)
     {
-        ShowSettingsCommand.Enabled = visable;
-        ResetChartLayoutCommand.Enabled = visable;
-        NavigationMenu.Enabled = visable;
-        ShowExpertAdvisorCommand.Enabled = visable;
-        SaveChartCommand.Enabled = visable;
-        symbolCombo.Enabled = visable;
-        periodCombo.Enabled = visable;
-        ZoomUserDefinedCommand.Enabled = visable;
-        ResetZoomChartCommand.Enabled = visable;
-        ScrollLeftOnceCommand.Enabled = visable;
-        LoadGeneralTemplateCommand.Enabled = visable;
-        ScrollRightOnceCommand.Enabled = visable;
-        ToggleLayersCommand.Enabled = visable;
-        OpenChartCommand.Enabled = visable;
-        ExportChartCommand.Enabled = visable;
-        SaveGeneralTemplateCommand.Enabled = visable;
-        PrintSetupCommand.Enabled = visable;
-        PrintChartCommand.Enabled = visable;
-        ToggleThreeDCommand.Enabled = visable;
-        ToggleLogScaleCommand.Enabled = visable;
-        ToggleHorizontalSeparatorsCommand.Enabled = visable;
-        ToggleXGridCommand.Enabled = visable;
-        ToggleYGridCommand.Enabled = visable;
-        ToggleDarvasBoxesCommand.Enabled = visable;
-        ColorsMenu.Enabled = visable;
-        ObjectsMenu.Enabled = visable;
-        ZoomCustomCommand.Enabled = visable;
-        ResetZoomCommand.Enabled = visable;
-        LoadTemplateCommand.Enabled = visable;
-        ScrollLeftCommand.Enabled = visable;
-        ScrollRightCommand.Enabled = visable;
-        ExportTemplateCommand.Enabled = visable;
-        ChartDefaultsCommand.Enabled = visable;
+        ShowSettingsCommand.Enabled = enabled;
+        ResetChartLayoutCommand.Enabled = enabled;
+        NavigationMenu.Enabled = enabled;
+        ShowExpertAdvisorCommand.Enabled = enabled;
+        SaveChartCommand.Enabled = enabled;
+        symbolCombo.Enabled = enabled;
+        periodCombo.Enabled = enabled;
+        ZoomUserDefinedCommand.Enabled = enabled;
+        ResetZoomChartCommand.Enabled = enabled;
+        ScrollLeftOnceCommand.Enabled = enabled;
+        LoadGeneralTemplateCommand.Enabled = enabled;
+        ScrollRightOnceCommand.Enabled = enabled;
+        ToggleLayersCommand.Enabled = enabled;
+        OpenChartCommand.Enabled = enabled;
+        ExportChartCommand.Enabled = enabled;
+        SaveGeneralTemplateCommand.Enabled = enabled;
+        PrintSetupCommand.Enabled = enabled;
+        PrintChartCommand.Enabled = enabled;
+        ToggleThreeDCommand.Enabled = enabled;
+        ToggleLogScaleCommand.Enabled = enabled;
+        ToggleHorizontalSeparatorsCommand.Enabled = enabled;
+        ToggleXGridCommand.Enabled = enabled;
+        ToggleYGridCommand.Enabled = enabled;
+        ToggleDarvasBoxesCommand.Enabled = enabled;
+        ColorsMenu.Enabled = enabled;
+        ObjectsMenu.Enabled = enabled;
+        ZoomCustomCommand.Enabled = enabled;
+        ResetZoomCommand.Enabled = enabled;
+        LoadTemplateCommand.Enabled = enabled;
+        ScrollLeftCommand.Enabled = enabled;
+        ScrollRightCommand.Enabled = enabled;
+        ExportTemplateCommand.Enabled = enabled;
+        ChartDefaultsCommand.Enabled = enabled;
         Application.DoEvents();
     }
 
@@ -1706,13 +1706,13 @@ public sealed partial class MainForm : NForm, IMainView
         return ShowOpenDialog(string.Empty, string.Empty);
     }
 
-    private static string ShowOpenDialog(string filter, string InitialDir)
+    private static string ShowOpenDialog(string filter, string initialDir)
     {
         OpenFileDialog openFileDialog = new OpenFileDialog();
 
         openFileDialog.Filter = string.IsNullOrEmpty(filter) ? StringTable.Get(2108548441) : filter;
 
-        openFileDialog.InitialDirectory = string.IsNullOrEmpty(InitialDir) ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) : InitialDir;
+        openFileDialog.InitialDirectory = string.IsNullOrEmpty(initialDir) ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) : initialDir;
         openFileDialog.Title = StringTable.Get(2108548475);
         openFileDialog.CheckFileExists = true;
         openFileDialog.ShowDialog();
@@ -2049,27 +2049,27 @@ public sealed partial class MainForm : NForm, IMainView
                 return;
         }
         List<AlertScheduler.Quote> symbols = new List<AlertScheduler.Quote>();
-        string[] data = QueryTemplates.LoadQuotes();
+        string[] lines = QueryTemplates.LoadQuotes();
 
-        string[] pars;
-        for (int i = 0; i < data.Length; i++)
+        string[] fields;
+        for (int i = 0; i < lines.Length; i++)
         {
-            AlertScheduler.Quote si = new AlertScheduler.Quote();
-            pars = data[i].Split('|');
-            si.Symbol = LocaleCodeMapper.ToLongCode(pars[0]);
-            si.Open = decimal.Parse(pars[1]);
-            si.Close = decimal.Parse(pars[2]);
-            si.High = decimal.Parse(pars[3]);
-            si.Low = decimal.Parse(pars[4]);
-            si.Date = DateTime.Parse(pars[5]);
-            symbols.Add(si);
+            AlertScheduler.Quote quote = new AlertScheduler.Quote();
+            fields = lines[i].Split('|');
+            quote.Symbol = LocaleCodeMapper.ToLongCode(fields[0]);
+            quote.Open = decimal.Parse(fields[1]);
+            quote.Close = decimal.Parse(fields[2]);
+            quote.High = decimal.Parse(fields[3]);
+            quote.Low = decimal.Parse(fields[4]);
+            quote.Date = DateTime.Parse(fields[5]);
+            symbols.Add(quote);
         }
         TickView = new QuoteGrid(this);
         TickView.PopulateFromNames(symbols);
         monitor.AddTickHandler(new AlertScheduler.TickHandler(OnTick));
         TickView.Dock = DockStyle.Fill;
-        NUIDocument doc1 = new NUIDocument(StringTable.Get(2108524876), -1, TickView);
-        dockManager.DocumentManager.AddDocument(doc1);
+        NUIDocument tickDocument = new NUIDocument(StringTable.Get(2108524876), -1, TickView);
+        dockManager.DocumentManager.AddDocument(tickDocument);
     }
 
     #endregion
@@ -2830,52 +2830,52 @@ public sealed partial class MainForm : NForm, IMainView
 
     public void LoadWorkspace()
     {
-        string filetolaod = ShowOpenDialog(StringTable.Get(2108524856), string.Empty);
-        if (!System.IO.File.Exists(filetolaod))
+        string fileToLoad = ShowOpenDialog(StringTable.Get(2108524856), string.Empty);
+        if (!System.IO.File.Exists(fileToLoad))
             return;
         System.Collections.Generic.List<string> contentRows = new System.Collections.Generic.List<string>();
-        System.IO.StreamReader strgy = new System.IO.StreamReader(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(filetolaod)));
-        int tag = -1;
-        while (!strgy.EndOfStream)
+        System.IO.StreamReader reader = new System.IO.StreamReader(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(fileToLoad)));
+        int section = -1;
+        while (!reader.EndOfStream)
         {
-            string strlinebuf = strgy.ReadLine();
-            if (strlinebuf == StringTable.Get(2108540850))
+            string line = reader.ReadLine();
+            if (line == StringTable.Get(2108540850))
             {
-                tag = 1;
+                section = 1;
                 continue;
             }
-            if (strlinebuf == StringTable.Get(2108525019))
+            if (line == StringTable.Get(2108525019))
             {
-                tag = 2;
+                section = 2;
                 continue;
             }
-            if (strlinebuf == StringTable.Get(2108525006))
+            if (line == StringTable.Get(2108525006))
             {
-                tag = 3;
+                section = 3;
                 continue;
             }
-            switch (tag)
+            switch (section)
             {
                 case 1:
-                    strlinebuf = strlinebuf.Trim();
-                    if (strlinebuf.Length > 0 & contentRows.IndexOf(strlinebuf) == -1)
+                    line = line.Trim();
+                    if (line.Length > 0 & contentRows.IndexOf(line) == -1)
                     {
-                        contentRows.Add(strlinebuf);
+                        contentRows.Add(line);
                     }
                     break;
                 case 2:
-                    string[] strlineBufcols = strlinebuf.Substring(strlinebuf.LastIndexOf('\\') + 1).Split(new char[] { '_' });
-                    if (strlineBufcols.Length == 4)
+                    string[] nameParts = line.Substring(line.LastIndexOf('\\') + 1).Split(new char[] { '_' });
+                    if (nameParts.Length == 4)
                     {
                         ChartRequest info = new ChartRequest();
-                        string[] pathParts = strlineBufcols[0].Split(new char[] { '\\' });
+                        string[] pathParts = nameParts[0].Split(new char[] { '\\' });
                         DataSource source = new DataSource();
                         source.Symbol = pathParts[pathParts.Length - 1];
                         info.Source = source;
-                        info.Interval = Convert.ToInt32(strlineBufcols[2]);
-                        strlineBufcols[3] = strlineBufcols[3].Replace(StringTable.Get(2108525054), string.Empty);
-                        info.BarCount = Convert.ToInt32(strlineBufcols[3]);
-                        string period = strlineBufcols[1];
+                        info.Interval = Convert.ToInt32(nameParts[2]);
+                        nameParts[3] = nameParts[3].Replace(StringTable.Get(2108525054), string.Empty);
+                        info.BarCount = Convert.ToInt32(nameParts[3]);
+                        string period = nameParts[1];
                         if (period == StringTable.Get(2108539089))
                             info.Periodicity = Periodicity.Minutely;
                         else if (period == StringTable.Get(2108539074))
@@ -2889,7 +2889,7 @@ public sealed partial class MainForm : NForm, IMainView
                     break;
             }
         }
-        strgy.Close();
+        reader.Close();
         Nevron.UI.WinForm.Controls.NUIDocument doc = documentManager.GetDocumentByText(StringTable.Get(2108525041));
         if (doc != null)
         {
@@ -2915,7 +2915,7 @@ public sealed partial class MainForm : NForm, IMainView
             {
                 StockChartPanel chart = (StockChartPanel)documentManager.Documents[i].Client;
                 ChartRequest request = chart.CloneChartRequest();
-                string saveURL = string.Concat(new object[] {
+                string chartFileName = string.Concat(new object[] {
                     request.Source,
                     StringTable.Get(2108524976),
                     request.Periodicity,
@@ -2924,16 +2924,16 @@ public sealed partial class MainForm : NForm, IMainView
                     StringTable.Get(2108524976),
                     Convert.ToString(request.BarCount),
                     StringTable.Get(2108525054) });
-                chart.SaveChart(dir + saveURL);
-                result = result + dir + saveURL + StringTable.Get(2108552590);
+                chart.SaveChart(dir + chartFileName);
+                result = result + dir + chartFileName + StringTable.Get(2108552590);
             }
         }
         string filename = ShowSaveDialog(StringTable.Get(2108524856));
         if (filename != string.Empty)
         {
-            System.IO.StreamWriter str = new System.IO.StreamWriter(filename);
-            str.Write(result);
-            str.Close();
+            System.IO.StreamWriter writer = new System.IO.StreamWriter(filename);
+            writer.Write(result);
+            writer.Close();
         }
     }
 
@@ -2974,11 +2974,9 @@ public sealed partial class MainForm : NForm, IMainView
                 AppConfig.FirstSetting = System.Configuration.ConfigurationManager.AppSettings[StringTable.Get(2108524968)];
                 AppConfig.SecondSetting = System.Configuration.ConfigurationManager.AppSettings[StringTable.Get(2108524635)];
                 AppConfig.SiteId = System.Configuration.ConfigurationManager.AppSettings[StringTable.Get(2108524624)];
-                string siteId = AppConfig.SiteId;
-                if (siteId != string.Empty)
+                if (AppConfig.SiteId != string.Empty)
                 {
-                    string updateUrl = string.Format(StringTable.Get(2108524614), siteId);
-                    AutoUpdaterDotNET.AutoUpdater.Start(updateUrl);
+                    AutoUpdaterDotNET.AutoUpdater.Start(string.Format(StringTable.Get(2108524614), AppConfig.SiteId));
                 }
             }
             catch (Exception)
@@ -3300,7 +3298,7 @@ public sealed partial class MainForm : NForm, IMainView
 
     #region Messages
 
-    private void AppendLog(System.Drawing.Color type, string info)
+    private void AppendLog(System.Drawing.Color color, string info)
     {
     }
 
