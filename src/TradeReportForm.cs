@@ -72,9 +72,9 @@ public sealed class TradeReportForm : Form
             this.reportViewer1.ShowStopButton = false;
             this.reportViewer1.TabIndex = 1;
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
-            WriteLog(DateTime.Now.ToString() + StringTable.Get(2108507564) + ex2.Message, StringTable.Get(2108507225));
+            WriteLog(DateTime.Now.ToString() + StringTable.Get(2108507564) + ex.Message, StringTable.Get(2108507225));
         }
     }
 
@@ -177,17 +177,17 @@ public sealed class TradeReportForm : Form
         {
             this.section1Table = new DataTable();
             this.section1Table.Columns.Add(ColumnNames.RowNo);
-            this.section1Table.Columns.Add(ColumnNames.Section1Column1);
-            this.section1Table.Columns.Add(ColumnNames.Section1Column2);
-            this.section1Table.Columns.Add(ColumnNames.Section1Column3);
-            this.section1Table.Columns.Add(ColumnNames.Section1Column4, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column5, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column6, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column7, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column8, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column9);
-            this.section1Table.Columns.Add(ColumnNames.Section1Column10, typeof(decimal));
-            this.section1Table.Columns.Add(ColumnNames.Section1Column11);
+            this.section1Table.Columns.Add(ColumnNames.Section1TicketId);
+            this.section1Table.Columns.Add(ColumnNames.Section1Symbol);
+            this.section1Table.Columns.Add(ColumnNames.Section1Side);
+            this.section1Table.Columns.Add(ColumnNames.Section1Lots, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1OpenPrice, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1ClosePrice, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1Commission, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1Swap, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1CloseTime);
+            this.section1Table.Columns.Add(ColumnNames.Section1Profit, typeof(decimal));
+            this.section1Table.Columns.Add(ColumnNames.Section1Comment);
             this.section1Table.Columns.Add(ColumnNames.Section1OrderType);
         }
         return this.section1Table;
@@ -199,12 +199,12 @@ public sealed class TradeReportForm : Form
         {
             this.section4Table = new DataTable();
             this.section4Table.Columns.Add(ColumnNames.RowNo);
-            this.section4Table.Columns.Add(ColumnNames.Section4Column1);
-            this.section4Table.Columns.Add(ColumnNames.Section4Column2);
-            this.section4Table.Columns.Add(ColumnNames.Section4Column3, typeof(decimal));
-            this.section4Table.Columns.Add(ColumnNames.Section4Column4);
-            this.section4Table.Columns.Add(ColumnNames.Section4Column5);
-            this.section4Table.Columns.Add(ColumnNames.Section4Column6);
+            this.section4Table.Columns.Add(ColumnNames.Section4Time);
+            this.section4Table.Columns.Add(ColumnNames.Section4Type);
+            this.section4Table.Columns.Add(ColumnNames.Section4Amount, typeof(decimal));
+            this.section4Table.Columns.Add(ColumnNames.Section4Comment);
+            this.section4Table.Columns.Add(ColumnNames.Section4Operator);
+            this.section4Table.Columns.Add(ColumnNames.Section4Status);
         }
         return this.section4Table;
     }
@@ -215,14 +215,14 @@ public sealed class TradeReportForm : Form
         {
             this.section5Table = new DataTable();
             this.section5Table.Columns.Add(ColumnNames.RowNo);
-            this.section5Table.Columns.Add(ColumnNames.Section5Column1);
-            this.section5Table.Columns.Add(ColumnNames.Section5Column2, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column3, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column4, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column5, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column6, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column7, typeof(decimal));
-            this.section5Table.Columns.Add(ColumnNames.Section5Column8, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5Balance);
+            this.section5Table.Columns.Add(ColumnNames.Section5Deposit, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5Withdrawal, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5ClosedPL, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5FloatingPL, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5Commission, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5Margin, typeof(decimal));
+            this.section5Table.Columns.Add(ColumnNames.Section5Equity, typeof(decimal));
         }
         return this.section5Table;
     }
@@ -233,17 +233,17 @@ public sealed class TradeReportForm : Form
         {
             this.section3Table = new DataTable();
             this.section3Table.Columns.Add(ColumnNames.RowNo);
-            this.section3Table.Columns.Add(ColumnNames.Section3Column1);
-            this.section3Table.Columns.Add(ColumnNames.Section3Column2, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column3, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column4, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column5, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column6, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column7);
-            this.section3Table.Columns.Add(ColumnNames.Section3Column8, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column9, typeof(decimal));
-            this.section3Table.Columns.Add(ColumnNames.Section3Column10);
-            this.section3Table.Columns.Add(ColumnNames.Section3Column11);
+            this.section3Table.Columns.Add(ColumnNames.Section3TicketId);
+            this.section3Table.Columns.Add(ColumnNames.Section3Lots, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3OpenPrice, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3MarketPrice, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3SL, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3TP, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3Symbol);
+            this.section3Table.Columns.Add(ColumnNames.Section3Margin, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3PL, typeof(decimal));
+            this.section3Table.Columns.Add(ColumnNames.Section3Side);
+            this.section3Table.Columns.Add(ColumnNames.Section3OpenTime);
             this.section3Table.Columns.Add(ColumnNames.Section3OrderType);
         }
         return this.section3Table;
@@ -255,12 +255,12 @@ public sealed class TradeReportForm : Form
         {
             this.section2Table = new DataTable();
             this.section2Table.Columns.Add(ColumnNames.RowNo);
-            this.section2Table.Columns.Add(ColumnNames.Section2Column1);
-            this.section2Table.Columns.Add(ColumnNames.Section2Column2);
-            this.section2Table.Columns.Add(ColumnNames.Section2Column3, typeof(decimal));
-            this.section2Table.Columns.Add(ColumnNames.Section2Column4, typeof(decimal));
-            this.section2Table.Columns.Add(ColumnNames.Section2Column5, typeof(decimal));
-            this.section2Table.Columns.Add(ColumnNames.Section2Column6);
+            this.section2Table.Columns.Add(ColumnNames.Section2TicketId);
+            this.section2Table.Columns.Add(ColumnNames.Section2Symbol);
+            this.section2Table.Columns.Add(ColumnNames.Section2Lots, typeof(decimal));
+            this.section2Table.Columns.Add(ColumnNames.Section2Price, typeof(decimal));
+            this.section2Table.Columns.Add(ColumnNames.Section2Margin, typeof(decimal));
+            this.section2Table.Columns.Add(ColumnNames.Section2OpenTime);
             this.section2Table.Columns.Add(ColumnNames.Section2OrderType);
         }
         return this.section2Table;
@@ -268,7 +268,7 @@ public sealed class TradeReportForm : Form
 
     public static decimal ParseDecimal(string text)
     {
-        decimal result = new decimal(0);
+        decimal result = decimal.Zero;
         try
         {
             double num = 0.0;
@@ -314,39 +314,34 @@ public sealed class TradeReportForm : Form
                 {
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        string line = lines[i];
-                        char[] separator = new char[]
-                        {
-                            '|'
-                        };
-                        string[] fields = line.Split(separator);
-                        string field0 = fields[0];
-                        string field1 = fields[1];
-                        string field2 = fields[2];
-                        decimal field3 = (fields[3] == string.Empty) ? new decimal(0) : decimal.Parse(fields[3]);
-                        decimal field4 = (fields[4] == string.Empty) ? new decimal(0) : decimal.Parse(fields[4]);
-                        decimal field5 = (fields[5] == string.Empty) ? new decimal(0) : decimal.Parse(fields[5]);
-                        decimal field6 = (fields[6] == string.Empty) ? new decimal(0) : decimal.Parse(fields[6]);
-                        decimal field7 = (fields[7] == string.Empty) ? new decimal(0) : decimal.Parse(fields[7]);
-                        string field8 = fields[8];
-                        decimal field9 = (fields[9] == string.Empty) ? new decimal(0) : decimal.Parse(fields[9]);
-                        string field10 = fields[10];
-                        OrderType field11 = (OrderType)int.Parse(fields[11]);
+                        string[] fields = lines[i].Split('|');
+                        string ticketId = fields[0];
+                        string symbol = fields[1];
+                        string side = fields[2];
+                        decimal lots = (fields[3] == string.Empty) ? decimal.Zero : decimal.Parse(fields[3]);
+                        decimal openPrice = (fields[4] == string.Empty) ? decimal.Zero : decimal.Parse(fields[4]);
+                        decimal closePrice = (fields[5] == string.Empty) ? decimal.Zero : decimal.Parse(fields[5]);
+                        decimal commission = (fields[6] == string.Empty) ? decimal.Zero : decimal.Parse(fields[6]);
+                        decimal swap = (fields[7] == string.Empty) ? decimal.Zero : decimal.Parse(fields[7]);
+                        string closeTime = fields[8];
+                        decimal profit = (fields[9] == string.Empty) ? decimal.Zero : decimal.Parse(fields[9]);
+                        string comment = fields[10];
+                        OrderType orderType = (OrderType)int.Parse(fields[11]);
                         this.section1Table.Rows.Add(new object[]
                         {
                             i + 1,
-                            field0,
-                            field1,
-                            field2,
-                            field3,
-                            field4,
-                            field5,
-                            field6,
-                            field7,
-                            field8,
-                            field9,
-                            field10,
-                            field11
+                            ticketId,
+                            symbol,
+                            side,
+                            lots,
+                            openPrice,
+                            closePrice,
+                            commission,
+                            swap,
+                            closeTime,
+                            profit,
+                            comment,
+                            orderType
                         });
                     }
                 }
@@ -389,29 +384,24 @@ public sealed class TradeReportForm : Form
                 {
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        string line = lines[i];
-                        char[] separator = new char[]
-                        {
-                            '|'
-                        };
-                        string[] fields = line.Split(separator);
-                        string field0 = fields[0];
-                        string field1 = fields[1];
-                        string field2 = fields[2];
-                        decimal field3 = (fields[3] == string.Empty) ? new decimal(0) : decimal.Parse(fields[3]);
-                        decimal field4 = (fields[4] == string.Empty) ? new decimal(0) : decimal.Parse(fields[4]);
-                        decimal field5 = (fields[5] == string.Empty) ? new decimal(0) : decimal.Parse(fields[5]);
-                        OrderType field6 = (OrderType)int.Parse(fields[6]);
+                        string[] fields = lines[i].Split('|');
+                        string openTime = fields[0];
+                        string ticketId = fields[1];
+                        string symbol = fields[2];
+                        decimal lots = (fields[3] == string.Empty) ? decimal.Zero : decimal.Parse(fields[3]);
+                        decimal price = (fields[4] == string.Empty) ? decimal.Zero : decimal.Parse(fields[4]);
+                        decimal margin = (fields[5] == string.Empty) ? decimal.Zero : decimal.Parse(fields[5]);
+                        OrderType orderType = (OrderType)int.Parse(fields[6]);
                         this.section2Table.Rows.Add(new object[]
                         {
                             i + 1,
-                            field1,
-                            field2,
-                            field3,
-                            field4,
-                            field5,
-                            field0,
-                            field6
+                            ticketId,
+                            symbol,
+                            lots,
+                            price,
+                            margin,
+                            openTime,
+                            orderType
                         });
                     }
                 }
@@ -454,39 +444,34 @@ public sealed class TradeReportForm : Form
                 {
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        string line = lines[i];
-                        char[] separator = new char[]
-                        {
-                            '|'
-                        };
-                        string[] fields = line.Split(separator);
-                        string field0 = fields[0];
-                        decimal field1 = decimal.Parse(fields[1]);
-                        decimal field2 = decimal.Parse(fields[2]);
-                        decimal field3 = decimal.Parse(fields[3]);
-                        decimal field4 = decimal.Parse(fields[4]);
-                        decimal field5 = decimal.Parse(fields[5]);
-                        string field6 = fields[6];
-                        decimal field7 = (fields[7] == string.Empty) ? new decimal(0) : decimal.Parse(fields[7]);
-                        decimal field8 = (fields[8] == string.Empty) ? new decimal(0) : decimal.Parse(fields[8]);
-                        string field9 = fields[9];
-                        string field10 = fields[10];
-                        OrderType field11 = (OrderType)int.Parse(fields[11]);
+                        string[] fields = lines[i].Split('|');
+                        string ticketId = fields[0];
+                        decimal lots = decimal.Parse(fields[1]);
+                        decimal openPrice = decimal.Parse(fields[2]);
+                        decimal marketPrice = decimal.Parse(fields[3]);
+                        decimal stopLoss = decimal.Parse(fields[4]);
+                        decimal takeProfit = decimal.Parse(fields[5]);
+                        string symbol = fields[6];
+                        decimal margin = (fields[7] == string.Empty) ? decimal.Zero : decimal.Parse(fields[7]);
+                        decimal profitLoss = (fields[8] == string.Empty) ? decimal.Zero : decimal.Parse(fields[8]);
+                        string side = fields[9];
+                        string openTime = fields[10];
+                        OrderType orderType = (OrderType)int.Parse(fields[11]);
                         this.GetSection3Table().Rows.Add(new object[]
                         {
                             i + 1,
-                            field0,
-                            field1,
-                            field2,
-                            field3,
-                            field4,
-                            field5,
-                            field6,
-                            field7,
-                            field8,
-                            field9,
-                            field10,
-                            field11
+                            ticketId,
+                            lots,
+                            openPrice,
+                            marketPrice,
+                            stopLoss,
+                            takeProfit,
+                            symbol,
+                            margin,
+                            profitLoss,
+                            side,
+                            openTime,
+                            orderType
                         });
                     }
                 }
@@ -522,27 +507,22 @@ public sealed class TradeReportForm : Form
                 {
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        string line = lines[i];
-                        char[] separator = new char[]
-                        {
-                            '|'
-                        };
-                        string[] fields = line.Split(separator);
-                        string field0 = fields[0];
-                        string field1 = fields[1];
-                        decimal field2 = (fields[2] == string.Empty) ? new decimal(0) : decimal.Parse(fields[2]);
-                        string field3 = fields[3];
-                        string field4 = fields[4];
-                        string field5 = fields[5];
+                        string[] fields = lines[i].Split('|');
+                        string time = fields[0];
+                        string type = fields[1];
+                        decimal amount = (fields[2] == string.Empty) ? decimal.Zero : decimal.Parse(fields[2]);
+                        string comment = fields[3];
+                        string operatorName = fields[4];
+                        string status = fields[5];
                         this.section4Table.Rows.Add(new object[]
                         {
                             i + 1,
-                            field0,
-                            field1,
-                            field2,
-                            field3,
-                            field4,
-                            field5
+                            time,
+                            type,
+                            amount,
+                            comment,
+                            operatorName,
+                            status
                         });
                     }
                 }
@@ -578,31 +558,26 @@ public sealed class TradeReportForm : Form
                 {
                     for (int i = 0; i < lines.Length; i++)
                     {
-                        string line = lines[i];
-                        char[] separator = new char[]
-                        {
-                            '|'
-                        };
-                        string[] fields = line.Split(separator);
-                        string field0 = fields[0];
-                        decimal field1 = (fields[1] == string.Empty) ? new decimal(0) : decimal.Parse(fields[1]);
-                        decimal field2 = (fields[2] == string.Empty) ? new decimal(0) : decimal.Parse(fields[2]);
-                        decimal field3 = (fields[3] == string.Empty) ? new decimal(0) : decimal.Parse(fields[3]);
-                        decimal field4 = (fields[4] == string.Empty) ? new decimal(0) : decimal.Parse(fields[4]);
-                        decimal field5 = (fields[5] == string.Empty) ? new decimal(0) : decimal.Parse(fields[5]);
-                        decimal field6 = (fields[6] == string.Empty) ? new decimal(0) : decimal.Parse(fields[6]);
-                        decimal field7 = (fields[7] == string.Empty) ? new decimal(0) : decimal.Parse(fields[7]);
+                        string[] fields = lines[i].Split('|');
+                        string balance = fields[0];
+                        decimal deposit = (fields[1] == string.Empty) ? decimal.Zero : decimal.Parse(fields[1]);
+                        decimal withdrawal = (fields[2] == string.Empty) ? decimal.Zero : decimal.Parse(fields[2]);
+                        decimal closedProfitLoss = (fields[3] == string.Empty) ? decimal.Zero : decimal.Parse(fields[3]);
+                        decimal floatingProfitLoss = (fields[4] == string.Empty) ? decimal.Zero : decimal.Parse(fields[4]);
+                        decimal commission = (fields[5] == string.Empty) ? decimal.Zero : decimal.Parse(fields[5]);
+                        decimal margin = (fields[6] == string.Empty) ? decimal.Zero : decimal.Parse(fields[6]);
+                        decimal equity = (fields[7] == string.Empty) ? decimal.Zero : decimal.Parse(fields[7]);
                         this.section5Table.Rows.Add(new object[]
                         {
                             i + 1,
-                            field0,
-                            field1,
-                            field2,
-                            field3,
-                            field4,
-                            field5,
-                            field6,
-                            field7
+                            balance,
+                            deposit,
+                            withdrawal,
+                            closedProfitLoss,
+                            floatingProfitLoss,
+                            commission,
+                            margin,
+                            equity
                         });
                     }
                 }
@@ -617,7 +592,7 @@ public sealed class TradeReportForm : Form
 
     private bool ValidateInput()
     {
-        if (Convert.ToDateTime(this.dtp1Start.Value) > Convert.ToDateTime(this.dtp2End.Value))
+        if (this.dtp1Start.Value > this.dtp2End.Value)
         {
             MessageBox.Show(StringTable.Get(2108507773), StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return false;
@@ -627,12 +602,12 @@ public sealed class TradeReportForm : Form
             MessageBox.Show(StringTable.Get(2108507676), StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return false;
         }
-        if (Convert.ToDateTime(this.dtp1Start.Value).AddDays(30.0) < Convert.ToDateTime(this.dtp2End.Value))
+        if (this.dtp1Start.Value.AddDays(30.0) < this.dtp2End.Value)
         {
             MessageBox.Show(StringTable.Get(2108507649), StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return false;
         }
-        if (Convert.ToDateTime(this.dtp2End.Value) > Convert.ToDateTime(AppConfig.CurrentDate))
+        if (this.dtp2End.Value > AppConfig.CurrentDate)
         {
             MessageBox.Show(StringTable.Get(2108507680), StringTable.Get(2108520853), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             return false;
@@ -670,8 +645,7 @@ public sealed class TradeReportForm : Form
         }
         catch (Exception ex)
         {
-            DateTime dateTime = DateTime.Now;
-            WriteLog(dateTime.ToString() + StringTable.Get(2108504390) + ex.Message, StringTable.Get(2108507225));
+            WriteLog(DateTime.Now.ToString() + StringTable.Get(2108504390) + ex.Message, StringTable.Get(2108507225));
         }
     }
 
