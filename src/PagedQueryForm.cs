@@ -128,7 +128,7 @@ public sealed class PagedQueryForm : Form
         this.topPanel.Controls.Add(this.resetButton);
         this.topPanel.Dock = System.Windows.Forms.DockStyle.Top;
         this.topPanel.Location = new System.Drawing.Point(0, 0);
-        this.topPanel.Name = "cdz";
+        this.topPanel.Name = "topPanel";
         this.topPanel.Size = new System.Drawing.Size(1008, 137);
         this.topPanel.TabIndex = 3;
         //
@@ -149,7 +149,7 @@ public sealed class PagedQueryForm : Form
         this.criteriaGroup.Controls.Add(this.exitDateLabel);
         this.criteriaGroup.Controls.Add(this.exitStartPicker);
         this.criteriaGroup.Location = new System.Drawing.Point(12, 0);
-        this.criteriaGroup.Name = "cea";
+        this.criteriaGroup.Name = "criteriaGroup";
         this.criteriaGroup.Size = new System.Drawing.Size(984, 97);
         this.criteriaGroup.TabIndex = 11;
         this.criteriaGroup.TabStop = false;
@@ -157,7 +157,7 @@ public sealed class PagedQueryForm : Form
         // accountTextBox
         //
         this.accountTextBox.Location = new System.Drawing.Point(95, 37);
-        this.accountTextBox.Name = "ceb";
+        this.accountTextBox.Name = "accountTextBox";
         this.accountTextBox.Size = new System.Drawing.Size(226, 21);
         this.accountTextBox.TabIndex = 1;
         //
@@ -165,7 +165,7 @@ public sealed class PagedQueryForm : Form
         //
         this.rangeRadio.AutoSize = true;
         this.rangeRadio.Location = new System.Drawing.Point(210, 9);
-        this.rangeRadio.Name = "cec";
+        this.rangeRadio.Name = "rangeRadio";
         this.rangeRadio.Size = new System.Drawing.Size(71, 16);
         this.rangeRadio.TabIndex = 1;
         this.rangeRadio.TabStop = true;
@@ -177,7 +177,7 @@ public sealed class PagedQueryForm : Form
         //
         this.singleDayRadio.AutoSize = true;
         this.singleDayRadio.Location = new System.Drawing.Point(95, 9);
-        this.singleDayRadio.Name = "ced";
+        this.singleDayRadio.Name = "singleDayRadio";
         this.singleDayRadio.Size = new System.Drawing.Size(71, 16);
         this.singleDayRadio.TabIndex = 0;
         this.singleDayRadio.Text = "單日查詢";
@@ -188,7 +188,7 @@ public sealed class PagedQueryForm : Form
         //
         this.accountLabel.AutoSize = true;
         this.accountLabel.Location = new System.Drawing.Point(39, 40);
-        this.accountLabel.Name = "cee";
+        this.accountLabel.Name = "accountLabel";
         this.accountLabel.Size = new System.Drawing.Size(41, 12);
         this.accountLabel.TabIndex = 0;
         this.accountLabel.Text = "帳號:";
@@ -197,7 +197,7 @@ public sealed class PagedQueryForm : Form
         //
         this.dateLabel.AutoSize = true;
         this.dateLabel.Location = new System.Drawing.Point(15, 71);
-        this.dateLabel.Name = "cef";
+        this.dateLabel.Name = "dateLabel";
         this.dateLabel.Size = new System.Drawing.Size(77, 12);
         this.dateLabel.TabIndex = 2;
         this.dateLabel.Text = "查詢日期:";
@@ -208,7 +208,7 @@ public sealed class PagedQueryForm : Form
         this.exitEndPicker.CustomFormat = "yyyy-MM-dd";
         this.exitEndPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
         this.exitEndPicker.Location = new System.Drawing.Point(547, 67);
-        this.exitEndPicker.Name = "ceg";
+        this.exitEndPicker.Name = "exitEndPicker";
         this.exitEndPicker.ShowCheckBox = true;
         this.exitEndPicker.Size = new System.Drawing.Size(102, 21);
         this.exitEndPicker.TabIndex = 8;
@@ -219,7 +219,7 @@ public sealed class PagedQueryForm : Form
         this.dateStartPicker.CustomFormat = "yyyy-MM-dd";
         this.dateStartPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
         this.dateStartPicker.Location = new System.Drawing.Point(95, 67);
-        this.dateStartPicker.Name = "ceh";
+        this.dateStartPicker.Name = "dateStartPicker";
         this.dateStartPicker.ShowCheckBox = true;
         this.dateStartPicker.Size = new System.Drawing.Size(97, 21);
         this.dateStartPicker.TabIndex = 0;
@@ -228,7 +228,7 @@ public sealed class PagedQueryForm : Form
         //
         this.dateTildeLabel.AutoSize = true;
         this.dateTildeLabel.Location = new System.Drawing.Point(198, 71);
-        this.dateTildeLabel.Name = "cei";
+        this.dateTildeLabel.Name = "dateTildeLabel";
         this.dateTildeLabel.Size = new System.Drawing.Size(17, 12);
         this.dateTildeLabel.TabIndex = 3;
         this.dateTildeLabel.Text = "~";
@@ -237,7 +237,7 @@ public sealed class PagedQueryForm : Form
         //
         this.exitTildeLabel.AutoSize = true;
         this.exitTildeLabel.Location = new System.Drawing.Point(522, 71);
-        this.exitTildeLabel.Name = "cej";
+        this.exitTildeLabel.Name = "exitTildeLabel";
         this.exitTildeLabel.Size = new System.Drawing.Size(17, 12);
         this.exitTildeLabel.TabIndex = 7;
         this.exitTildeLabel.Text = "~";
@@ -248,7 +248,7 @@ public sealed class PagedQueryForm : Form
         this.dateEndPicker.CustomFormat = "yyyy-MM-dd";
         this.dateEndPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
         this.dateEndPicker.Location = new System.Drawing.Point(223, 67);
-        this.dateEndPicker.Name = "cek";
+        this.dateEndPicker.Name = "dateEndPicker";
         this.dateEndPicker.ShowCheckBox = true;
         this.dateEndPicker.Size = new System.Drawing.Size(98, 21);
         this.dateEndPicker.TabIndex = 4;
@@ -257,7 +257,7 @@ public sealed class PagedQueryForm : Form
         //
         this.exitDateLabel.AutoSize = true;
         this.exitDateLabel.Location = new System.Drawing.Point(342, 71);
-        this.exitDateLabel.Name = "cel";
+        this.exitDateLabel.Name = "exitDateLabel";
         this.exitDateLabel.Size = new System.Drawing.Size(77, 12);
         this.exitDateLabel.TabIndex = 5;
         this.exitDateLabel.Text = "出場日期:";
@@ -268,7 +268,7 @@ public sealed class PagedQueryForm : Form
         this.exitStartPicker.CustomFormat = "yyyy-MM-dd";
         this.exitStartPicker.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
         this.exitStartPicker.Location = new System.Drawing.Point(422, 67);
-        this.exitStartPicker.Name = "cem";
+        this.exitStartPicker.Name = "exitStartPicker";
         this.exitStartPicker.ShowCheckBox = true;
         this.exitStartPicker.Size = new System.Drawing.Size(98, 21);
         this.exitStartPicker.TabIndex = 6;
@@ -276,7 +276,7 @@ public sealed class PagedQueryForm : Form
         // searchButton
         //
         this.searchButton.Location = new System.Drawing.Point(107, 103);
-        this.searchButton.Name = "cen";
+        this.searchButton.Name = "searchButton";
         this.searchButton.Size = new System.Drawing.Size(41, 23);
         this.searchButton.TabIndex = 9;
         this.searchButton.Text = "搜尋";
@@ -286,7 +286,7 @@ public sealed class PagedQueryForm : Form
         // resetButton
         //
         this.resetButton.Location = new System.Drawing.Point(197, 102);
-        this.resetButton.Name = "ceo";
+        this.resetButton.Name = "resetButton";
         this.resetButton.Size = new System.Drawing.Size(41, 23);
         this.resetButton.TabIndex = 10;
         this.resetButton.Text = "重置";
@@ -311,7 +311,7 @@ public sealed class PagedQueryForm : Form
         resultGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
         resultGrid.Dock = System.Windows.Forms.DockStyle.Fill;
         resultGrid.Location = new System.Drawing.Point(0, 137);
-        resultGrid.Name = "cep";
+        resultGrid.Name = "resultGrid";
         resultGrid.ReadOnly = true;
         dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
         dataGridViewCellStyle2.BackColor = System.Drawing.SystemColors.ButtonShadow;
@@ -331,7 +331,7 @@ public sealed class PagedQueryForm : Form
         //
         this.firstButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
         this.firstButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-        this.firstButton.Name = "ceq";
+        this.firstButton.Name = "firstButton";
         this.firstButton.Size = new System.Drawing.Size(36, 22);
         this.firstButton.Text = "最前";
         this.firstButton.ToolTipText = "最前";
@@ -341,7 +341,7 @@ public sealed class PagedQueryForm : Form
         //
         this.previousButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
         this.previousButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-        this.previousButton.Name = "ceu";
+        this.previousButton.Name = "previousButton";
         this.previousButton.Size = new System.Drawing.Size(48, 22);
         this.previousButton.Text = "上一頁";
         this.previousButton.ToolTipText = "上一頁";
@@ -351,7 +351,7 @@ public sealed class PagedQueryForm : Form
         //
         this.nextButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
         this.nextButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-        this.nextButton.Name = "ces";
+        this.nextButton.Name = "nextButton";
         this.nextButton.Size = new System.Drawing.Size(48, 22);
         this.nextButton.Text = "下一頁";
         this.nextButton.ToolTipText = "下一頁";
@@ -361,7 +361,7 @@ public sealed class PagedQueryForm : Form
         //
         this.lastButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
         this.lastButton.ImageTransparentColor = System.Drawing.Color.Blue;
-        this.lastButton.Name = "cer";
+        this.lastButton.Name = "lastButton";
         this.lastButton.Size = new System.Drawing.Size(36, 22);
         this.lastButton.Text = "最後";
         this.lastButton.ToolTipText = "最後";
@@ -369,54 +369,54 @@ public sealed class PagedQueryForm : Form
         //
         // separator1
         //
-        this.separator1.Name = "cew";
+        this.separator1.Name = "separator1";
         this.separator1.Size = new System.Drawing.Size(6, 25);
         //
         // currentPageLabel
         //
-        this.currentPageLabel.Name = "cez";
+        this.currentPageLabel.Name = "currentPageLabel";
         this.currentPageLabel.Size = new System.Drawing.Size(15, 22);
         this.currentPageLabel.Text = "0";
         this.currentPageLabel.ToolTipText = "目前頁碼";
         //
         // slashLabel
         //
-        this.slashLabel.Name = "cfd";
+        this.slashLabel.Name = "slashLabel";
         this.slashLabel.Size = new System.Drawing.Size(13, 22);
         this.slashLabel.Text = "/";
         //
         // totalPagesLabel
         //
-        this.totalPagesLabel.Name = "cev";
+        this.totalPagesLabel.Name = "totalPagesLabel";
         this.totalPagesLabel.Size = new System.Drawing.Size(15, 22);
         this.totalPagesLabel.Text = "0";
         //
         // pageLabel
         //
-        this.pageLabel.Name = "cfe";
+        this.pageLabel.Name = "pageLabel";
         this.pageLabel.Size = new System.Drawing.Size(20, 22);
         this.pageLabel.Text = "頁次";
         //
         // separator2
         //
-        this.separator2.Name = "cex";
+        this.separator2.Name = "separator2";
         this.separator2.Size = new System.Drawing.Size(6, 25);
         //
         // recordCountLabel
         //
-        this.recordCountLabel.Name = "cfa";
+        this.recordCountLabel.Name = "recordCountLabel";
         this.recordCountLabel.Size = new System.Drawing.Size(63, 22);
         this.recordCountLabel.Text = "資料筆數：";
         this.recordCountLabel.ToolTipText = "搜尋結果共有幾筆";
         //
         // separator3
         //
-        this.separator3.Name = "cey";
+        this.separator3.Name = "separator3";
         this.separator3.Size = new System.Drawing.Size(6, 25);
         //
         // pageSizeLabel
         //
-        this.pageSizeLabel.Name = "cfb";
+        this.pageSizeLabel.Name = "pageSizeLabel";
         this.pageSizeLabel.Size = new System.Drawing.Size(29, 23);
         this.pageSizeLabel.Text = "電子報(封包的每區間所含比數)：";
         //
@@ -429,20 +429,20 @@ public sealed class PagedQueryForm : Form
         "500",
         "1000",
         "9999"});
-        this.pageSizeCombo.Name = "cet";
+        this.pageSizeCombo.Name = "pageSizeCombo";
         this.pageSizeCombo.Size = new System.Drawing.Size(80, 25);
         this.pageSizeCombo.ToolTipText = "每次查詢秀出區間設定";
         this.pageSizeCombo.SelectedIndexChanged += new System.EventHandler(this.PageSizeCombo_SelectedIndexChanged);
         //
         // pageSizeUnitLabel
         //
-        this.pageSizeUnitLabel.Name = "cfc";
+        this.pageSizeUnitLabel.Name = "pageSizeUnitLabel";
         this.pageSizeUnitLabel.Size = new System.Drawing.Size(19, 22);
         this.pageSizeUnitLabel.Text = "比。";
         //
         // separator4
         //
-        this.separator4.Name = "cff";
+        this.separator4.Name = "separator4";
         this.separator4.Size = new System.Drawing.Size(6, 25);
         //
         // pagingToolStrip
@@ -462,10 +462,10 @@ public sealed class PagedQueryForm : Form
         this.recordCountLabel,
         this.separator3});
         this.pagingToolStrip.Location = new System.Drawing.Point(0, 536);
-        this.pagingToolStrip.Name = "cfg";
+        this.pagingToolStrip.Name = "pagingToolStrip";
         this.pagingToolStrip.Size = new System.Drawing.Size(1008, 25);
         this.pagingToolStrip.TabIndex = 5;
-        this.pagingToolStrip.Text = "cfg";
+        this.pagingToolStrip.Text = "pagingToolStrip";
         this.pagingToolStrip.Visible = false;
         //
         // frmSQLQuery
@@ -761,7 +761,7 @@ public sealed class PagedQueryForm : Form
     /// <summary>
     /// 單日查詢取得資料列
     /// </summary>
-    public static string[] FetchPageRows(string account, string startDate, string endDate)
+    public static string[] FetchSingleDayRows(string account, string startDate, string endDate)
     {
         try
         {
@@ -798,7 +798,7 @@ public sealed class PagedQueryForm : Form
     {
         try
         {
-            string[] lines = FetchPageRows(account, startDate, endDate);
+            string[] lines = FetchSingleDayRows(account, startDate, endDate);
             DataTable table = gridTemplate;
             table.Rows.Clear();
             if (lines.Length > 0 && lines[0] != StringTable.Get(2108546374) && lines[0] != "0")
