@@ -24,7 +24,7 @@ namespace M4.Tests
             this.backEnd = backEnd;
         }
 
-        private static T F<T>(object o, string name)
+        private static T Field<T>(object o, string name)
         {
             return Modal.Field<T>(o, name);
         }
@@ -80,7 +80,7 @@ namespace M4.Tests
                     Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated);
                     if (box != null)
                     {
-                        messages.Add(F<string>(box, "msgbox_text"));
+                        messages.Add(Field<string>(box, "msgbox_text"));
                         box.Close();
                     }
                     else if (!busy && error == null)
@@ -119,9 +119,9 @@ namespace M4.Tests
                 if (ticket != null && !entered)
                 {
                     entered = true;
-                    Assert.Equal(AppConfig.DefaultSymbol, F<ComboBox>(ticket, "SymbolBox").Text);
+                    Assert.Equal(AppConfig.DefaultSymbol, Field<ComboBox>(ticket, "SymbolBox").Text);
                     enter(ticket);
-                    Modal.Click(F<Button>(ticket, "OkButton"));
+                    Modal.Click(Field<Button>(ticket, "OkButton"));
                 }
                 else if (confirm != null && (first = first ?? confirm.MessageLabel.Text) != null && confirm.ConfirmButton.Enabled
                          && (first != StringTable.Get(2108525895) || confirm.MessageLabel.Text != first))
@@ -135,7 +135,7 @@ namespace M4.Tests
 
         private static DataGridViewRow[] Rows(Control view, string grid)
         {
-            return F<DataGridView>(view, grid).Rows.Cast<DataGridViewRow>().ToArray();
+            return Field<DataGridView>(view, grid).Rows.Cast<DataGridViewRow>().ToArray();
         }
 
         [Fact]
@@ -145,10 +145,10 @@ namespace M4.Tests
             {
                 string[] texts = Place(form, t =>
                 {
-                    F<ComboBox>(t, "SideBox").SelectedItem = BuySell.Sell;
-                    F<TextBox>(t, "QuantityBox").Text = "3";
-                    F<TextBox>(t, "TakeProfitBox").Text = "0.5";
-                    F<TextBox>(t, "StopLossBox").Text = "2";
+                    Field<ComboBox>(t, "SideBox").SelectedItem = BuySell.Sell;
+                    Field<TextBox>(t, "QuantityBox").Text = "3";
+                    Field<TextBox>(t, "TakeProfitBox").Text = "0.5";
+                    Field<TextBox>(t, "StopLossBox").Text = "2";
                 });
                 Assert.Equal(StringTable.Get(2108525895), texts[0]);
                 string ticket = Regex.Match(texts[1], @"^Order (\d+) filled: Sell 3 EURUSD at 1\.\d+$").Groups[1].Value;
@@ -158,9 +158,9 @@ namespace M4.Tests
 
                 texts = Place(form, t =>
                 {
-                    F<ComboBox>(t, "TypeBox").SelectedIndex = 1;
-                    F<TextBox>(t, "QuantityBox").Text = "4";
-                    F<TextBox>(t, "PriceBox").Text = "0.25";
+                    Field<ComboBox>(t, "TypeBox").SelectedIndex = 1;
+                    Field<TextBox>(t, "QuantityBox").Text = "4";
+                    Field<TextBox>(t, "PriceBox").Text = "0.25";
                 });
                 Assert.Equal(new[] { StringTable.Get(2108525942), StringTable.Get(2108525942) }, texts);
                 Thread.Sleep(1500);
@@ -176,12 +176,12 @@ namespace M4.Tests
             using (OrderTicketDialog dialog = new OrderTicketDialog(null))
             {
                 dialog.SetSymbol("GBPUSD");
-                F<TextBox>(dialog, "QuantityBox").Text = "7";
+                Field<TextBox>(dialog, "QuantityBox").Text = "7";
                 Func<OrderInfo, string> text = o => string.Join(" ", o.Symbol, o.OrderType, o.OrderTypeReal, o.Quantity, o.Price, o.TicketId);
                 Assert.Equal("GBPUSD Buy Buy 7 0 0", text(dialog.CreateOrder()));
-                F<ComboBox>(dialog, "SideBox").SelectedItem = BuySell.Sell;
-                F<ComboBox>(dialog, "TypeBox").SelectedIndex = 1;
-                F<TextBox>(dialog, "PriceBox").Text = "1.25";
+                Field<ComboBox>(dialog, "SideBox").SelectedItem = BuySell.Sell;
+                Field<ComboBox>(dialog, "TypeBox").SelectedIndex = 1;
+                Field<TextBox>(dialog, "PriceBox").Text = "1.25";
                 Assert.Equal("GBPUSD Sell LimitOrder 7 1.25 0", text(dialog.CreateOrder()));
             }
         }
@@ -195,14 +195,14 @@ namespace M4.Tests
                 Func<string, string, string, int, Action> entry = (symbol, qty, price, type) => delegate
                 {
                     dialog.SetSymbol(symbol);
-                    F<TextBox>(dialog, "QuantityBox").Text = qty;
-                    F<TextBox>(dialog, "PriceBox").Text = price;
-                    F<ComboBox>(dialog, "TypeBox").SelectedIndex = type;
-                    Modal.Click(F<Button>(dialog, "OkButton"));
+                    Field<TextBox>(dialog, "QuantityBox").Text = qty;
+                    Field<TextBox>(dialog, "PriceBox").Text = price;
+                    Field<ComboBox>(dialog, "TypeBox").SelectedIndex = type;
+                    Modal.Click(Field<Button>(dialog, "OkButton"));
                 };
                 Func<string, Action> stopLoss = level => delegate
                 {
-                    F<TextBox>(dialog, "StopLossBox").Text = level;
+                    Field<TextBox>(dialog, "StopLossBox").Text = level;
                     entry("EURUSD", "2", "", 0)();
                 };
                 DialogResult result = DialogResult.None;
