@@ -271,10 +271,10 @@ public sealed class TradeReportForm : Form
         decimal result = decimal.Zero;
         try
         {
-            double num = 0.0;
-            if (double.TryParse(text, out num))
+            double number = 0.0;
+            if (double.TryParse(text, out number))
             {
-                result = System.Convert.ToDecimal(num);
+                result = System.Convert.ToDecimal(number);
             }
         }
         catch (Exception ex)
