@@ -1,5 +1,5 @@
-// The alert panel's parts: the saved-set list, the per-symbol load callback, the grid's
-// column and cell types and the two dialogs AlertsPanel opens.
+// The alert panel's saved-set list and per-symbol load callback, the grid's column and cell types and the two
+// dialogs AlertsPanel opens.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
