@@ -35,20 +35,20 @@ public sealed partial class AlertsPanel
         // Bars of one symbol arrived: an alert holding them and a grid row for the symbol.
         public void cbb(AlertScheduler.BarResult result)
         {
-            if (result.axf || Owner.stopRequested || Owner.alerts.ContainsKey(SymbolName))
+            if (result.Failed || Owner.stopRequested || Owner.alerts.ContainsKey(SymbolName))
                 return;
             Alert alert = new AlertClass();
             alert.License = StringTable.Get(2108553962);
-            foreach (Bar bar in result.axe)
+            foreach (Bar bar in result.Bars)
                 alert.AppendRecord(alert.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second, bar.Date.Millisecond),
                                    bar.Open, bar.High, bar.Low, bar.Close, (int)bar.Volume);
             alert.AlertScript = Owner.GetScriptText();
             Owner.alerts[SymbolName] = alert;
             DataGridViewRow row = Owner.AlertGrid.Rows[Owner.AlertGrid.Rows.Add()];
             row.Cells[StringTable.Get(2108551979)].Value = SymbolName;
-            if (result.axe.Count > 0)
+            if (result.Bars.Count > 0)
             {
-                Bar last = result.axe[result.axe.Count - 1];
+                Bar last = result.Bars[result.Bars.Count - 1];
                 row.Cells[StringTable.Get(2108542201)].Value = last.Date;
                 row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(last.Close);
                 row.Cells[StringTable.Get(2108542184)].Value = DecimalHelper.Format((int)last.Volume);

@@ -543,7 +543,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       ProgressBar.Properties.Value = i;
       CurrentSymbolLabel.Text = scope.SymbolName;
       Application.DoEvents();
-      statusMonitor.aoh(this, fetchArgs, new Action<AlertScheduler.BarResult>(scope.cbb));
+      statusMonitor.Subscribe(this, fetchArgs, new Action<AlertScheduler.BarResult>(scope.cbb));
     }
     ProgressTextLabel.Text = string.Empty;
     ProgressPanel.Visible = false;

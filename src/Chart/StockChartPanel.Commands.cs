@@ -258,8 +258,8 @@ public sealed partial class StockChartPanel
         {
             HistoryBarsHolder holder = new HistoryBarsHolder();
             holder.Request = this;
-            holder.Bars = e.axe;
-            if (!e.axf && holder.Bars != null && holder.Bars.Count >= 2 && !Owner.IsDisposing)
+            holder.Bars = e.Bars;
+            if (!e.Failed && holder.Bars != null && holder.Bars.Count >= 2 && !Owner.IsDisposing)
             {
                 Owner.BeginInvoke(new Action(() => holder.Request.Owner.ReplaceBars(holder.Request.Periodicity, holder.Request.Interval, holder.Bars)));
             }
@@ -301,10 +301,10 @@ public sealed partial class StockChartPanel
             }
             Owner.BeginInvoke(new Action(() =>
             {
-                bool loaded = !state.Result.axf && state.Result.axe != null && state.Result.axe.Count > 0;
+                bool loaded = !state.Result.Failed && state.Result.Bars != null && state.Result.Bars.Count > 0;
                 if (loaded)
                 {
-                    state.Holder.Owner.MergeBars(state.Result.axe);
+                    state.Holder.Owner.MergeBars(state.Result.Bars);
                 }
                 if (state.Holder.Callback != null)
                 {

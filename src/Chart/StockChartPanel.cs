@@ -1645,13 +1645,13 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
           request.Interval = 1;
           break;
       }
-      request.Session = TradeSession.clz(this);
+      request.Session = TradeSession.Start(this);
       ChartRequest x = new ChartRequest();
       x.Source = ChartRequestState.Source;
       x.Periodicity = request.Periodicity;
       x.Interval = request.Interval;
       x.BarCount = ChartRequestState.BarCount;
-      scheduler.aoh(this, x, request.OnBarsLoaded);
+      scheduler.Subscribe(this, x, request.OnBarsLoaded);
     }
 
     private void SetBarStyle(bool e)
@@ -2233,7 +2233,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
       holder.Owner = this;
       if (scheduler != null)
       {
-        scheduler.aoh(this, ChartRequestState, holder.OnBarsLoaded);
+        scheduler.Subscribe(this, ChartRequestState, holder.OnBarsLoaded);
       }
     }
 
@@ -2242,7 +2242,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
     {
       if (scheduler != null)
       {
-        scheduler.aoh(this, ChartRequestState, OnBarsLoaded);
+        scheduler.Subscribe(this, ChartRequestState, OnBarsLoaded);
       }
     }
 
@@ -2685,7 +2685,7 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
       ChartMenuHolder holder = new ChartMenuHolder();
       holder.Owner = this;
-      holder.Menu = scheduler.dqt();
+      holder.Menu = scheduler.CreateChartMenu();
       if (holder.Menu == null)
       {
         return;
@@ -3385,13 +3385,13 @@ public sealed partial class StockChartPanel : UserControl, DataFeed2, IChartHost
 
     private void OnBarsLoaded(AlertScheduler.BarResult e)
     {
-      if (e.axf)
+      if (e.Failed)
       {
         return;
       }
       BarsLoadedHandler handler = new BarsLoadedHandler();
       handler.Owner = this;
-      handler.Bars = e.axe;
+      handler.Bars = e.Bars;
       if (handler.Bars.Count >= 2)
       {
         BeginInvoke(new Action(handler.Merge));

@@ -30,8 +30,8 @@ public class AlertScheduler : UserControl
 
     public sealed class BarResult
     {
-        public bool axf;
-        public List<Bar> axe = new List<Bar>();
+        public bool Failed;
+        public List<Bar> Bars = new List<Bar>();
     }
 
     private sealed class Feed
@@ -88,7 +88,7 @@ public class AlertScheduler : UserControl
         view.ForeColor = dark ? Color.White : SystemColors.WindowText;
     }
 
-    public ChartMenu dqt()
+    public ChartMenu CreateChartMenu()
     {
         return stopped ? null : new ChartMenu();
     }
@@ -112,7 +112,7 @@ public class AlertScheduler : UserControl
 
     // Loads the bars of the request on a worker thread; the callback runs on the UI thread once the feed has a window,
     // and from then on the feed receives the new and changed bars of that symbol.
-    public void aoh(DataFeed2 feed, ChartRequest request, Action<BarResult> callback)
+    public void Subscribe(DataFeed2 feed, ChartRequest request, Action<BarResult> callback)
     {
         Feed sub = new Feed { Target = feed, Symbol = request.Source.Symbol, Periodicity = request.Periodicity, Interval = request.Interval };
         int count = request.BarCount;
@@ -122,19 +122,19 @@ public class AlertScheduler : UserControl
             BarResult result = new BarResult();
             try
             {
-                result.axe = LoadBars(sub.Symbol, sub.Periodicity, sub.Interval, count);
+                result.Bars = LoadBars(sub.Symbol, sub.Periodicity, sub.Interval, count);
                 connected = true;
-                Messages.Add(name + ": " + result.axe.Count + " bars loaded", LogCategories.MessageSeverity.Chart);
+                Messages.Add(name + ": " + result.Bars.Count + " bars loaded", LogCategories.MessageSeverity.Chart);
             }
             catch (Exception ex)
             {
-                result.axf = true;
+                result.Failed = true;
                 Messages.Add(name + ": " + ex.Message, LogCategories.MessageSeverity.Warning);
             }
-            sub.Last = result.axe.LastOrDefault();
+            sub.Last = result.Bars.LastOrDefault();
             Post(feed, true, delegate
             {
-                if (!result.axf)
+                if (!result.Failed)
                     lock (feeds)
                     {
                         feeds.RemoveAll(f => f.Target == feed && string.Equals(f.Symbol, sub.Symbol, StringComparison.OrdinalIgnoreCase));

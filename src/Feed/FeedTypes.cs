@@ -59,7 +59,7 @@ public sealed class TradeSession
     public StockChartPanel Chart { get; private set; }
     public DateTime Started { get; private set; }
 
-    public static TradeSession clz(StockChartPanel chart)
+    public static TradeSession Start(StockChartPanel chart)
     {
         return new TradeSession { Chart = chart, Started = DateTime.Now };
     }

@@ -167,7 +167,7 @@ namespace M4.Tests
         }
 
         [Fact]
-        public void AohGivesTheServedBarsAndNoneForAnUnknownSymbol()
+        public void SubscribeGivesTheServedBarsAndNoneForAnUnknownSymbol()
         {
             using (new UiContext())
             using (AlertScheduler scheduler = new AlertScheduler())
@@ -175,19 +175,19 @@ namespace M4.Tests
             using (Feed failing = new Feed())
             {
                 AlertScheduler.BarResult got = null, failed = null;
-                scheduler.aoh(feed, Request("EURUSD", Periodicity.Hourly, 4, 30), r => got = r);
-                scheduler.aoh(failing, Request("NOSUCH", Periodicity.Hourly, 4, 30), r => failed = r);
+                scheduler.Subscribe(feed, Request("EURUSD", Periodicity.Hourly, 4, 30), r => got = r);
+                scheduler.Subscribe(failing, Request("NOSUCH", Periodicity.Hourly, 4, 30), r => failed = r);
                 Pump(() => got != null && failed != null, 20);
                 List<string[]> served = Served("EURUSD", "Hourly", 4, 30);
-                Assert.False(got.axf);
-                Assert.Equal(30, got.axe.Count);
+                Assert.False(got.Failed);
+                Assert.Equal(30, got.Bars.Count);
                 for (int i = 0; i < served.Count - 1; i++)
                 {
-                    Assert.Equal(served[i][0], got.axe[i].Date.ToString("yyyy-MM-dd HH:mm:ss", Inv));
+                    Assert.Equal(served[i][0], got.Bars[i].Date.ToString("yyyy-MM-dd HH:mm:ss", Inv));
                     Assert.Equal(new[] { served[i][1], served[i][2], served[i][3], served[i][4], served[i][5] }.Select(v => double.Parse(v, Inv)),
-                        new[] { got.axe[i].Open, got.axe[i].High, got.axe[i].Low, got.axe[i].Close, got.axe[i].Volume });
+                        new[] { got.Bars[i].Open, got.Bars[i].High, got.Bars[i].Low, got.Bars[i].Close, got.Bars[i].Volume });
                 }
-                Assert.Empty(failed.axe);
+                Assert.Empty(failed.Bars);
                 Pump(() => feed.Received > 0, 10);
                 Assert.Equal(0, failing.Received);
             }
