@@ -539,7 +539,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
         break;
       if (alerts.ContainsKey(scope.SymbolName))
         continue;
-      fetchArgs.Source = new DataSource { Symbol = scope.SymbolName, bkp = scope.SymbolName };
+      fetchArgs.Source = new DataSource { Symbol = scope.SymbolName, Comment = scope.SymbolName };
       ProgressBar.Properties.Value = i;
       CurrentSymbolLabel.Text = scope.SymbolName;
       Application.DoEvents();

@@ -16,16 +16,16 @@ public sealed class ChartRequest
 public sealed class DataSource
 {
     public string Symbol { get; set; }
-    public string bkg { get; set; }
-    public string bkh { get; set; }
-    public double bkj { get; set; }
-    public string bkk { get; set; }
-    public string bkl { get; set; }
-    public string bkm { get; set; }
-    public string bkn { get; set; }
-    public string bko { get; set; }
-    public string bkp { get; set; }
-    public bool bkq { get; set; }
+    public string Category { get; set; }
+    public string Name { get; set; }
+    public double ProfitLoss { get; set; }
+    public string Source { get; set; }
+    public string Parameter { get; set; }
+    public string Product { get; set; }
+    public string Sms { get; set; }
+    public string TradeBlock { get; set; }
+    public string Comment { get; set; }
+    public bool Visible { get; set; }
 
     public override string ToString()
     {

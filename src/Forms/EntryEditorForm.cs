@@ -386,16 +386,16 @@ public sealed class EntryEditorForm : SourceEditorDialog
     public override void LoadEntry(DataSource chartSampleOrder)
     {
         this.TitleBox.Text = chartSampleOrder.Symbol;
-        this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.bkg);
-        this.NameBox.Text = chartSampleOrder.bkh;
-        this.ProfitLossUpDown.Value = (Decimal)chartSampleOrder.bkj;
-        this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.bkk);
-        this.ParameterBox.Text = chartSampleOrder.bkl;
-        this.ProductBox.Text = chartSampleOrder.bkm;
-        this.SmsBox.Text = chartSampleOrder.bkn;
-        this.TradeBlockBox.Text = chartSampleOrder.bko;
-        this.CommentBox.Text = chartSampleOrder.bkp;
-        this.VisibleCheckBox.Checked = chartSampleOrder.bkq;
+        this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.Category);
+        this.NameBox.Text = chartSampleOrder.Name;
+        this.ProfitLossUpDown.Value = (Decimal)chartSampleOrder.ProfitLoss;
+        this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.Source);
+        this.ParameterBox.Text = chartSampleOrder.Parameter;
+        this.ProductBox.Text = chartSampleOrder.Product;
+        this.SmsBox.Text = chartSampleOrder.Sms;
+        this.TradeBlockBox.Text = chartSampleOrder.TradeBlock;
+        this.CommentBox.Text = chartSampleOrder.Comment;
+        this.VisibleCheckBox.Checked = chartSampleOrder.Visible;
     }
 
     private void DetailsExpander_SizeChanged(object sender, EventArgs e)
@@ -427,17 +427,17 @@ public sealed class EntryEditorForm : SourceEditorDialog
         {
             DataSource settings = new DataSource();
             settings.Symbol = this.TitleBox.Text;
-            settings.bkg = this.CategoryCombo.Text;
-            settings.bkh = this.NameBox.Text;
-            settings.bkj = (double)this.ProfitLossUpDown.Value;
-            settings.bkk = this.SourceCombo.Text;
-            settings.bkl = this.ParameterBox.Text;
-            settings.bkm = this.ProductBox.Text;
-            settings.bkn = this.SmsBox.Text;
-            settings.bko = this.TradeBlockBox.Text;
-            settings.bkp = this.CommentBox.Text;
-            settings.bkq = this.VisibleCheckBox.Checked;
-            this.djo(settings);
+            settings.Category = this.CategoryCombo.Text;
+            settings.Name = this.NameBox.Text;
+            settings.ProfitLoss = (double)this.ProfitLossUpDown.Value;
+            settings.Source = this.SourceCombo.Text;
+            settings.Parameter = this.ParameterBox.Text;
+            settings.Product = this.ProductBox.Text;
+            settings.Sms = this.SmsBox.Text;
+            settings.TradeBlock = this.TradeBlockBox.Text;
+            settings.Comment = this.CommentBox.Text;
+            settings.Visible = this.VisibleCheckBox.Checked;
+            this.SaveEntry(settings);
             this.DialogResult = DialogResult.OK;
         }
     }

@@ -145,7 +145,7 @@ public class SourceEditorDialog : NForm
         Entry = entry;
     }
 
-    protected void djo(DataSource saved)
+    protected void SaveEntry(DataSource saved)
     {
         Entry = saved;
     }

@@ -94,7 +94,7 @@ namespace M4.Tests
                     set("TitleBox", ""), set("TitleBox", "Breakout"), set("ParameterBox", "cross 20"), set("ProductBox", "TXF"),
                     () => { Field<ComboBox>(form, "CategoryCombo").SelectedIndex = 1; Field<NumericUpDown>(form, "ProfitLossUpDown").Value = 1.5m; set("TradeBlockBox", "close>ma")(); }));
                 DataSource e = form.Entry;
-                Assert.Equal("OK Breakout|逆向日K線|1.5|cross 20|TXF|close>ma", form.DialogResult + " " + string.Join("|", e.Symbol, e.bkg, e.bkj, e.bkl, e.bkm, e.bko));
+                Assert.Equal("OK Breakout|逆向日K線|1.5|cross 20|TXF|close>ma", form.DialogResult + " " + string.Join("|", e.Symbol, e.Category, e.ProfitLoss, e.Parameter, e.Product, e.TradeBlock));
             }
         }
 
