@@ -11,7 +11,7 @@ using TradeScriptLib;
 public sealed partial class AlertsPanel
 {
     // Reloads the saved-set names into SetSelector; the name list is kept beside the sets under "<set key>*".
-    public void drx()
+    public void ReloadSetNames()
     {
         string prefix = StringTable.Get(2108539003);
         string saved = service.GetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, prefix + "*") ?? string.Empty;
@@ -33,7 +33,7 @@ public sealed partial class AlertsPanel
     private sealed partial class SymbolScope
     {
         // Bars of one symbol arrived: an alert holding them and a grid row for the symbol.
-        public void cbb(AlertScheduler.BarResult result)
+        public void OnBarsLoaded(AlertScheduler.BarResult result)
         {
             if (result.Failed || Owner.stopRequested || Owner.alerts.ContainsKey(SymbolName))
                 return;
@@ -61,19 +61,19 @@ public sealed partial class AlertsPanel
 // A check box the read-only alert grid toggles on click.
 public class CheckBoxCell : DataGridViewCheckBoxCell
 {
-    public bool cdi()
+    public bool IsChecked()
     {
         return Value is bool && (bool)Value;
     }
 
-    public void cdi(bool value)
+    public void SetChecked(bool value)
     {
         Value = value;
     }
 
     protected override void OnClick(DataGridViewCellEventArgs e)
     {
-        cdi(!cdi());
+        SetChecked(!IsChecked());
         base.OnClick(e);
     }
 }
@@ -96,7 +96,7 @@ public class LabelColumn : DataGridViewTextBoxColumn
 
 public class NumericColumn : DataGridViewTextBoxColumn
 {
-    public long cdb { get; set; }
+    public long DataSize { get; set; }
 }
 
 // Asks before the alert script is run on the set's symbols; Help answers Abort.
@@ -150,7 +150,7 @@ public class ScriptEditorForm : Form
         };
     }
 
-    public void diu(string caption)
+    public void SetCaption(string caption)
     {
         Text = caption;
     }

@@ -42,7 +42,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   private List<M4.DataServer.Bar> bars;
   private List<string> symbols;
   private Periodicity periodicity;
-  private int barCount;
+  private int interval;
   private int dayRange;
   private string scriptText;
   private string editedScript;
@@ -424,14 +424,14 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     periodicity = value;
   }
 
-  public int GetBarCount()
+  public int GetInterval()
   {
-    return barCount;
+    return interval;
   }
 
-  public void SetBarCount(int value)
+  public void SetInterval(int value)
   {
-    barCount = value;
+    interval = value;
   }
 
   public int GetDayRange()
@@ -518,14 +518,14 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // Reset data size
     var columnVol = (NumericColumn)AlertGrid.Columns[StringTable.Get(2108542184)];
     if (columnVol != null)
-      columnVol.cdb = 0L;
+      columnVol.DataSize = 0L;
     ProgressPanel.Cursor = Cursors.WaitCursor;
     ProgressPanel.Visible = true;
     if (GetSymbols().Count > 1)
       ProgressBar.Properties.Maximum = GetSymbols().Count - 1;
     var fetchArgs = new ChartRequest();
     fetchArgs.Periodicity = GetPeriodicity();
-    fetchArgs.Interval = GetBarCount();
+    fetchArgs.Interval = GetInterval();
     fetchArgs.BarCount = GetDayRange() * 3;
     if (fetchArgs.BarCount < 50)
       fetchArgs.BarCount = 50;
@@ -543,7 +543,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       ProgressBar.Properties.Value = i;
       CurrentSymbolLabel.Text = scope.SymbolName;
       Application.DoEvents();
-      statusMonitor.Subscribe(this, fetchArgs, new Action<AlertScheduler.BarResult>(scope.cbb));
+      statusMonitor.Subscribe(this, fetchArgs, new Action<AlertScheduler.BarResult>(scope.OnBarsLoaded));
     }
     ProgressTextLabel.Text = string.Empty;
     ProgressPanel.Visible = false;
@@ -587,7 +587,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       SetEditedScript(alert.AlertScript);
       alert.AlertName = alert.AlertScript;
       alert.AlertScript = string.Empty;
-      cell.cdi(true);
+      cell.SetChecked(true);
     }
 
     if (!string.IsNullOrEmpty(alert.ScriptHelp))
@@ -610,7 +610,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     DialogResult dialogResult;
     var dlg = new ScriptEditorForm(this);
-    dlg.diu(symbol + StringTable.Get(2108539234));
+    dlg.SetCaption(symbol + StringTable.Get(2108539234));
     dialogResult = dlg.ShowDialog();
     isEditing = false;
 
@@ -622,15 +622,15 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     {
       alert.AlertScript = GetEditedScript();
       alert.AlertName = string.Empty;
-      cell.cdi(false);
+      cell.SetChecked(false);
     }
   }
 
   private bool ConfirmRun()
   {
     var dlg = new PromptForm(this);
-    var isok = dlg.ShowDialog();
-    if (isok == DialogResult.Abort)
+    var result = dlg.ShowDialog();
+    if (result == DialogResult.Abort)
     {
       mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
       return false;
@@ -698,7 +698,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var fetchArgs = new ChartRequest
     {
       Periodicity = GetPeriodicity(),
-      Interval = GetBarCount(),
+      Interval = GetInterval(),
       BarCount = GetDayRange()
     };
     fetchArgs.Source = new DataSource { Symbol = symbol };
@@ -751,11 +751,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
         fileContents = alert.AlertScript;
         if (string.IsNullOrEmpty(fileContents)) fileContents = alert.AlertName;
         var cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542120)];
-        var bAutoStart = cell.cdi();
+        var bAutoStart = cell.IsChecked();
         cell = (CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542132)];
         var showScriptOnly = false;
         if (cell != null)
-          showScriptOnly = cell.cdi();
+          showScriptOnly = cell.IsChecked();
         sb.Append(symbol)
           .Append(pipe)
           .Append(fileContents)
@@ -772,7 +772,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
           .Append(separator)
           .Append(GetPeriodicity())
           .Append(separator)
-          .Append(GetBarCount())
+          .Append(GetInterval())
           .Append(separator)
           .Append(GetDayRange())
           .Append(separator)
@@ -790,7 +790,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
     if (SetSelector.FindStringExact(SetNameBox.Text) == -1)
     {
-      drx();
+      ReloadSetNames();
       //Reselect original index selection.
       var selIdx = SetSelector.FindStringExact(setName);
       if (selIdx != -1)
@@ -858,7 +858,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     // Reset data size
     var vcol = (NumericColumn)AlertGrid.Columns[StringTable.Get(2108542184)];
     if (vcol != null)
-      vcol.cdb = 0L;
+      vcol.DataSize = 0L;
 
     GetSymbols().Clear();
     for (var i = 0; i < entries.Count - 1; i++)
@@ -877,7 +877,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     else if (periodicityText == StringTable.Get(2108539125))
       SetPeriodicity(Periodicity.Weekly);
 
-    SetBarCount(Convert.ToInt32(lines[2]));
+    SetInterval(Convert.ToInt32(lines[2]));
     SetDayRange(Convert.ToInt32(lines[3]));
     SetScriptText(lines[4]);
 
@@ -892,11 +892,11 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
       {
         if (string.Compare(AlertGrid.Rows[j].Cells[StringTable.Get(2108551979)].Value.ToString(), tokens[0], true) != 0) continue;
         var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.Get(2108542132)];
-        cellShowScriptOnly.cdi(string.Compare(tokens[3], StringTable.Get(2108539112), true) == 0);
+        cellShowScriptOnly.SetChecked(string.Compare(tokens[3], StringTable.Get(2108539112), true) == 0);
         var alert = alerts[tokens[0]];
         if (alert != null)
         {
-          if (!cellShowScriptOnly.cdi())
+          if (!cellShowScriptOnly.IsChecked())
             alert.AlertScript = tokens[1];
           else
           {
@@ -905,7 +905,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
           }
         }
         var cellAutoStart = (CheckBoxCell)AlertGrid.Rows[j].Cells[StringTable.Get(2108542120)];
-        cellAutoStart.cdi(string.Compare(tokens[2], StringTable.Get(2108539112), true) == 0);
+        cellAutoStart.SetChecked(string.Compare(tokens[2], StringTable.Get(2108539112), true) == 0);
         break;
       }
     }
@@ -972,9 +972,9 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     lastBarTime = timestamp;
   }
 
-  public void OnBarReceived(string symbol, Periodicity time,
-                          int periodicity, M4.DataServer.Bar bar,
-                          bool live)
+  public void OnBarReceived(string symbol, Periodicity periodicity,
+                          int interval, M4.DataServer.Bar bar,
+                          bool isNew)
   {
     if (stopRequested)
       return;
@@ -991,7 +991,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     int volume = 0;
     if (!alert.GetRecordByIndex(alert.RecordCount, ref dblJulian, ref open, ref high, ref low, ref close, ref volume))
       return;
-    if (live)
+    if (isNew)
     {
       alert.AppendRecord(alert.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second, bar.Date.Millisecond),
                                       bar.Open, bar.High, bar.Low, bar.Close, (int)bar.Volume);
@@ -1081,7 +1081,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
             SetEditedScript(string.IsNullOrEmpty(alert.AlertScript) ? alert.AlertName : alert.AlertScript);
 
             var scriptDialog = new ScriptEditorForm(this);
-            scriptDialog.diu(symbol + StringTable.Get(2108539234));
+            scriptDialog.SetCaption(symbol + StringTable.Get(2108539234));
 
             var dlgResult = scriptDialog.ShowDialog();
 
@@ -1100,7 +1100,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
             var cellShowScriptOnly = (CheckBoxCell)AlertGrid.Rows[e.RowIndex].Cells[StringTable.Get(2108542132)];
 
             if (cellShowScriptOnly == null) return;
-            cellShowScriptOnly.cdi(false);
+            cellShowScriptOnly.SetChecked(false);
             break;
           }
 
@@ -1114,7 +1114,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
             var cellScriptOnly = (CheckBoxCell)AlertGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
 
             if (cellScriptOnly == null) return;
-            var bscript = cellScriptOnly.cdi();
+            var bscript = cellScriptOnly.IsChecked();
 
             if (bscript)
             {
@@ -1144,20 +1144,20 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
   {
     var scriptDialog = new ScriptEditorForm(this);
     SetEditedScript(GetScriptText());
-    scriptDialog.diu(StringTable.Get(2108539697));
-    var noDebugValue = scriptDialog.ShowDialog();
-    if (noDebugValue == DialogResult.Abort)
+    scriptDialog.SetCaption(StringTable.Get(2108539697));
+    var dialogResult = scriptDialog.ShowDialog();
+    if (dialogResult == DialogResult.Abort)
     {
       mainForm.OpenWebPage(StringTable.Get(2108539156), StringTable.Get(2108554819));
     }
-    else if (noDebugValue == DialogResult.OK)
+    else if (dialogResult == DialogResult.OK)
     {
       SetScriptText(GetEditedScript());
       //Update / inherit scripts for all calls.
       for (var i = 0; i < AlertGrid.Rows.Count; i++)
       {
         var symbol = AlertGrid.Rows[i].Cells[StringTable.Get(2108551979)].Value.ToString();
-        var autoStart = ((CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542120)]).cdi();
+        var autoStart = ((CheckBoxCell)AlertGrid.Rows[i].Cells[StringTable.Get(2108542120)]).IsChecked();
         if (!alerts.ContainsKey(symbol)) continue;
         if (!autoStart)
           alerts[symbol].AlertScript = GetScriptText();
@@ -1179,7 +1179,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     try
     {
       service.SetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, StringTable.Get(2108554596) + setName, string.Empty);
-      drx();
+      ReloadSetNames();
       SetSelector.SelectedIndex = SetSelector.Items.Count - 1; // Select last item
     }
     catch (Exception)
@@ -1190,7 +1190,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
 
   private void AlertsPanel_Load(object sender, System.EventArgs e)
   {
-    drx();
+    ReloadSetNames();
     HasUnsavedChanges = false;
   }
 
