@@ -2065,7 +2065,7 @@ public sealed partial class MainForm : NForm, IMainView
             symbols.Add(quote);
         }
         TickView = new QuoteGrid(this);
-        TickView.PopulateFromNames(symbols);
+        TickView.PopulateFromQuotes(symbols);
         monitor.AddTickHandler(new AlertScheduler.TickHandler(OnTick));
         TickView.Dock = DockStyle.Fill;
         NUIDocument tickDocument = new NUIDocument(StringTable.Get(2108524876), -1, TickView);

@@ -140,9 +140,7 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
     /// <returns>Offer Price</returns>
     public double GetLastSell()
     {
-        double temp = pOfferPreviousPrice;
-
-        return temp;
+        return pOfferPreviousPrice;
 
     }
 
@@ -152,9 +150,7 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
     /// <returns>Bid Price</returns>
     public double GetLastBuy()
     {
-        double temp = this.pBidPreviousPrice;
-
-        return temp;
+        return this.pBidPreviousPrice;
     }
 
 
@@ -162,20 +158,18 @@ public sealed class QuoteCard : System.Windows.Forms.UserControl
     /// Gets the quantity shown on the sell side
     /// </summary>
     /// <returns>Returns sell side quantity</returns>
-    public int ReadVolume()
+    public int ReadSellVolume()
     {
-        int size = string.IsNullOrEmpty(sellVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(sellVolume.Text));
-        return size;
+        return string.IsNullOrEmpty(sellVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(sellVolume.Text));
     }
 
     /// <summary>
     /// Gets the quantity shown on the buy side
     /// </summary>
     /// <returns>Returns buy side quantity</returns>
-    public int ReadTradeCount()
+    public int ReadBuyVolume()
     {
-        int size = string.IsNullOrEmpty(buyVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(buyVolume.Text));
-        return size;
+        return string.IsNullOrEmpty(buyVolume.Text) ? 0 : Convert.ToInt32(Convert.ToDouble(buyVolume.Text));
     }
 
 

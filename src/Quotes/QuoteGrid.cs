@@ -44,10 +44,10 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
 
         for (int i = 0; i < symbols.Count; i++)
         {
-            QuoteCard wq = new QuoteCard(symbols[i]);
-            wq.Parent = this;
-            wq.Visible = true;
-            Cards.Add(wq);
+            QuoteCard card = new QuoteCard(symbols[i]);
+            card.Parent = this;
+            card.Visible = true;
+            Cards.Add(card);
         }
         OnResize(this, EventArgs.Empty);
     }
@@ -56,7 +56,7 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
     /// Replaces the shown cards with one card per quote
     /// </summary>
     /// <param name="quotes">quotes to show</param>
-    public void PopulateFromNames(List<AlertScheduler.Quote> quotes)
+    public void PopulateFromQuotes(List<AlertScheduler.Quote> quotes)
     {
         for (int i = 0; i < Cards.Count; i++)
         {
@@ -67,10 +67,10 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
 
         for (int i = 0; i < quotes.Count; i++)
         {
-            QuoteCard wq = new QuoteCard(quotes[i]);
-            wq.Parent = this;
-            wq.Visible = true;
-            Cards.Add(wq);
+            QuoteCard card = new QuoteCard(quotes[i]);
+            card.Parent = this;
+            card.Visible = true;
+            Cards.Add(card);
         }
         OnResize(this, EventArgs.Empty);
     }
@@ -85,51 +85,51 @@ public sealed class QuoteGrid : System.Windows.Forms.UserControl
         int left = 0;
         int top = 0;
 
-        foreach (QuoteCard watchPanel in Cards)
+        foreach (QuoteCard card in Cards)
         {
-            if (left + watchPanel.Width > this.Width)
+            if (left + card.Width > this.Width)
             {
-                top += watchPanel.Height;
+                top += card.Height;
                 left = 0;
             }
-            watchPanel.Left = left;
-            watchPanel.Top = top;
+            card.Left = left;
+            card.Top = top;
 
-            left += watchPanel.Width;
+            left += card.Width;
         }
     }
 
 
     /// <summary>
-    /// searches watch panel based on its symbol which is given as parameter
+    /// searches the card based on its symbol which is given as parameter
     /// </summary>
-    /// <param name="symbol">which watchPanel ot search</param>
-    /// <returns>watchPanel which contains given symbol name</returns>
+    /// <param name="symbol">which card to search</param>
+    /// <returns>card which contains given symbol name</returns>
     public QuoteCard FindCard(string symbol)
     {
         for (short i = 0; i < Cards.Count; i++)
         {
-            QuoteCard temp = Cards[i];
-            if (temp.symbolLabel.Text == symbol)
-                return temp;
+            QuoteCard card = Cards[i];
+            if (card.symbolLabel.Text == symbol)
+                return card;
         }
         return null;
     }
 
 
     /// <summary>
-    ///     Updates the watchPanel controls of the ticked symbol
+    ///     Updates the card controls of the ticked symbol
     /// </summary>
     /// <param name="tick">Product</param>
     public void UpdateSymbol(string symbol, Tick tick)
     {
         for (int i = 0; i < Cards.Count; i++)
         {
-            QuoteCard temp = Cards[i];
-            if (temp.symbolLabel.Text.ToUpper() == tick.Symbol.Symbol.ToUpper())
+            QuoteCard card = Cards[i];
+            if (card.symbolLabel.Text.ToUpper() == tick.Symbol.Symbol.ToUpper())
             {
-                temp.UpdateSell(tick.Sell, tick.Low);         // updating sell panels
-                temp.UpdateBuy(tick.Buy, tick.High);          // updating buy panels
+                card.UpdateSell(tick.Sell, tick.Low);         // updating sell panels
+                card.UpdateBuy(tick.Buy, tick.High);          // updating buy panels
             }
         }
 

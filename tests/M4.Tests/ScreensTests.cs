@@ -103,7 +103,7 @@ namespace M4.Tests
         {
             using (QuoteGrid grid = new QuoteGrid(null))
             {
-                grid.PopulateFromNames(new System.Collections.Generic.List<AlertScheduler.Quote>
+                grid.PopulateFromQuotes(new System.Collections.Generic.List<AlertScheduler.Quote>
                 {
                     new AlertScheduler.Quote { Symbol = "EURUSD", Close = 1.0850m, SellVolume = 10 }, new AlertScheduler.Quote { Symbol = "GBPUSD", Close = 1.2650m },
                     new AlertScheduler.Quote { Symbol = "XAUUSD", Close = 5m }
@@ -111,7 +111,7 @@ namespace M4.Tests
                 QuoteCard card = grid.FindCard("EURUSD");
                 Func<string, Label> label = name => Field<Label>(card, name);
                 Action<string, double> tick = (symbol, price) => grid.UpdateSymbol(symbol, new Tick { Symbol = new TickSymbol { Symbol = symbol }, Buy = price, Sell = price, High = price });
-                Assert.Equal(" 1 0|85|10", label("sellWhole").Text + "|" + label("sellFraction").Text + "|" + card.ReadVolume());
+                Assert.Equal(" 1 0|85|10", label("sellWhole").Text + "|" + label("sellFraction").Text + "|" + card.ReadSellVolume());
                 Assert.Equal(new Point(card.Width, 0), grid.FindCard("GBPUSD").Location);
                 Assert.Equal(" 5|0|" + card.Height, Field<Label>(grid.FindCard("XAUUSD"), "sellFraction").Text + "|" + grid.FindCard("XAUUSD").Left + "|" + grid.FindCard("XAUUSD").Top);
                 tick("eurusd", 1.0855);
@@ -121,13 +121,13 @@ namespace M4.Tests
                 Assert.True(label("sellFraction").ForeColor == Color.Lime && Field<PictureBox>(card, "sellArrow").Image != null);
                 tick("EURUSD", 1.0852);
                 Assert.True(label("buyFraction").ForeColor == Color.White && Field<PictureBox>(card, "buyArrow").Image != null);
-                Assert.Equal(1, card.ReadTradeCount());
+                Assert.Equal(1, card.ReadBuyVolume());
                 Image buyTrend = Field<PictureBox>(card, "buyPanel").Image;
                 card.UpdateSell(1.0870, 0);
                 Assert.Same(buyTrend, Field<PictureBox>(card, "buyPanel").Image);
                 Assert.Equal("65|1.265", Field<Label>(grid.FindCard("GBPUSD"), "sellFraction").Text + "|" + grid.FindCard("GBPUSD").GetLastSell());
                 grid.PopulateFromNames(new System.Collections.Generic.List<string> { "USDJPY" });
-                Assert.Equal(0, grid.FindCard("USDJPY").ReadVolume());
+                Assert.Equal(0, grid.FindCard("USDJPY").ReadSellVolume());
             }
         }
     }
