@@ -1020,9 +1020,7 @@ public sealed partial class AlertsPanel : UserControl, DataFeed2
     var assem = Assembly.GetExecutingAssembly();
     using var resource = assem.GetManifestResourceStream(StringTable.Get(2108539748));
     using var orig = new Bitmap(resource);
-    Image imageToResize = orig;
-    imageToResize = ResizeImage(imageToResize, width, height);
-    using var resized = (Bitmap)imageToResize;
+    using var resized = ResizeImage(orig, width, height);
     var backgroundBitmap = new Bitmap(resized.Width, resized.Height);
     using var backgroundGraphics = Graphics.FromImage(backgroundBitmap);
     backgroundGraphics.DrawImage(resized, 0, 0, resized.Width, resized.Height);

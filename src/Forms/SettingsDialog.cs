@@ -258,8 +258,8 @@ public sealed class SettingsDialog : NForm
 	{
 		this.errorLogBox.Text = M4.Properties.Settings.Default.ErrorLog;
 		this.activeFeedsBox.Text = M4.Properties.Settings.Default.ActiveFeeds;
-		this.historyUpDown.Value = (decimal)M4.Properties.Settings.Default.History;
-		this.refreshUpDown.Value = (decimal)M4.Properties.Settings.Default.Refresh;
+		this.historyUpDown.Value = M4.Properties.Settings.Default.History;
+		this.refreshUpDown.Value = M4.Properties.Settings.Default.Refresh;
 		if (M4.Properties.Settings.Default.InactiveFeeds != string.Empty)
 		{
 			this.inactiveFeedsBox.Text = M4.Properties.Settings.Default.InactiveFeeds;

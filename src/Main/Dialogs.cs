@@ -1,5 +1,5 @@
-// The program's small dialogs that the decompiled sources call but do not contain (About, Help, chart choice,
-// colour picker, detached chart window, base of the entry editor).
+// The program's small dialogs: About, Help, chart choice, colour picker, detached chart window and the base of
+// the entry editor.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

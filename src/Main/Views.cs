@@ -1,5 +1,4 @@
-// The program's document views that the decompiled sources call but do not contain (web pages, screener, script alerts,
-// journal) and the settings dialog's text box.
+// The program's document views (web pages, screener, script alerts, journal) and the settings dialog's text box.
 using System;
 using System.Collections.Generic;
 using System.IO;
