@@ -1,4 +1,4 @@
-// The string table: the literals the obfuscator took out, which the decompiled code reads by id (StringTable.Get).
+// The string table: the program's literal texts, which the code reads by id (StringTable.Get).
 using System.Collections.Generic;
 
 public static class StringTable
