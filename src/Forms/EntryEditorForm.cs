@@ -60,10 +60,9 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         this.InitializeComponent();
         DetailsExpander.State = Nevron.UI.WinForm.Controls.ExpanderState.Collapsed;
-        EntryEditorForm entryEditorForm = this;
         DataSource dataSource = new DataSource();
         dataSource.Symbol = "（預設）";
-        entryEditorForm.LoadEntry(dataSource);
+        this.LoadEntry(dataSource);
         if (MainForm.ActivePalette != null)
             this.Palette = MainForm.ActivePalette;
     }
@@ -409,19 +408,19 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         if (this.TitleBox.Text == string.Empty)
         {
-            int num1 = (int)MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.ParameterBox.Text == string.Empty)
         {
-            int num2 = (int)MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.ProductBox.Text == string.Empty)
         {
-            int num3 = (int)MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.TradeBlockBox.Text == string.Empty)
         {
-            int num4 = (int)MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else
         {
