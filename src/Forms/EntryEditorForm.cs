@@ -60,10 +60,9 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         this.InitializeComponent();
         DetailsExpander.State = Nevron.UI.WinForm.Controls.ExpanderState.Collapsed;
-        EntryEditorForm entryEditorForm = this;
         DataSource dataSource = new DataSource();
         dataSource.Symbol = "（預設）";
-        entryEditorForm.LoadEntry(dataSource);
+        this.LoadEntry(dataSource);
         if (MainForm.ActivePalette != null)
             this.Palette = MainForm.ActivePalette;
     }
@@ -386,16 +385,16 @@ public sealed class EntryEditorForm : SourceEditorDialog
     public override void LoadEntry(DataSource chartSampleOrder)
     {
         this.TitleBox.Text = chartSampleOrder.Symbol;
-        this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.bkg);
-        this.NameBox.Text = chartSampleOrder.bkh;
-        this.ProfitLossUpDown.Value = (Decimal)chartSampleOrder.bkj;
-        this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.bkk);
-        this.ParameterBox.Text = chartSampleOrder.bkl;
-        this.ProductBox.Text = chartSampleOrder.bkm;
-        this.SmsBox.Text = chartSampleOrder.bkn;
-        this.TradeBlockBox.Text = chartSampleOrder.bko;
-        this.CommentBox.Text = chartSampleOrder.bkp;
-        this.VisibleCheckBox.Checked = chartSampleOrder.bkq;
+        this.CategoryCombo.SelectedIndex = this.CategoryCombo.FindStringExact(chartSampleOrder.Category);
+        this.NameBox.Text = chartSampleOrder.Name;
+        this.ProfitLossUpDown.Value = (Decimal)chartSampleOrder.ProfitLoss;
+        this.SourceCombo.SelectedIndex = this.SourceCombo.FindStringExact(chartSampleOrder.Source);
+        this.ParameterBox.Text = chartSampleOrder.Parameter;
+        this.ProductBox.Text = chartSampleOrder.Product;
+        this.SmsBox.Text = chartSampleOrder.Sms;
+        this.TradeBlockBox.Text = chartSampleOrder.TradeBlock;
+        this.CommentBox.Text = chartSampleOrder.Comment;
+        this.VisibleCheckBox.Checked = chartSampleOrder.Visible;
     }
 
     private void DetailsExpander_SizeChanged(object sender, EventArgs e)
@@ -409,35 +408,35 @@ public sealed class EntryEditorForm : SourceEditorDialog
     {
         if (this.TitleBox.Text == string.Empty)
         {
-            int num1 = (int)MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入訂單名稱！", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.ParameterBox.Text == string.Empty)
         {
-            int num2 = (int)MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入操作選項", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.ProductBox.Text == string.Empty)
         {
-            int num3 = (int)MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入預設商品代號", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else if (this.TradeBlockBox.Text == string.Empty)
         {
-            int num4 = (int)MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show("請輸入沒收市條件判斷", "Futures Assistant", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         else
         {
             DataSource settings = new DataSource();
             settings.Symbol = this.TitleBox.Text;
-            settings.bkg = this.CategoryCombo.Text;
-            settings.bkh = this.NameBox.Text;
-            settings.bkj = (double)this.ProfitLossUpDown.Value;
-            settings.bkk = this.SourceCombo.Text;
-            settings.bkl = this.ParameterBox.Text;
-            settings.bkm = this.ProductBox.Text;
-            settings.bkn = this.SmsBox.Text;
-            settings.bko = this.TradeBlockBox.Text;
-            settings.bkp = this.CommentBox.Text;
-            settings.bkq = this.VisibleCheckBox.Checked;
-            this.djo(settings);
+            settings.Category = this.CategoryCombo.Text;
+            settings.Name = this.NameBox.Text;
+            settings.ProfitLoss = (double)this.ProfitLossUpDown.Value;
+            settings.Source = this.SourceCombo.Text;
+            settings.Parameter = this.ParameterBox.Text;
+            settings.Product = this.ProductBox.Text;
+            settings.Sms = this.SmsBox.Text;
+            settings.TradeBlock = this.TradeBlockBox.Text;
+            settings.Comment = this.CommentBox.Text;
+            settings.Visible = this.VisibleCheckBox.Checked;
+            this.SaveEntry(settings);
             this.DialogResult = DialogResult.OK;
         }
     }

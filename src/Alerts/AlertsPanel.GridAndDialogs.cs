@@ -1,5 +1,5 @@
-// The alert panel's parts: the saved-set list, the per-symbol load callback, the grid's
-// column and cell types and the two dialogs AlertsPanel opens.
+// The alert panel's saved-set list and per-symbol load callback, the grid's column and cell types and the two
+// dialogs AlertsPanel opens.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -11,7 +11,7 @@ using TradeScriptLib;
 public sealed partial class AlertsPanel
 {
     // Reloads the saved-set names into SetSelector; the name list is kept beside the sets under "<set key>*".
-    public void drx()
+    public void ReloadSetNames()
     {
         string prefix = StringTable.Get(2108539003);
         string saved = service.GetUserData(MainForm.ServiceUser, MainForm.ServicePassword, MainForm.ServiceSite, prefix + "*") ?? string.Empty;
@@ -33,22 +33,22 @@ public sealed partial class AlertsPanel
     private sealed partial class SymbolScope
     {
         // Bars of one symbol arrived: an alert holding them and a grid row for the symbol.
-        public void cbb(AlertScheduler.BarResult result)
+        public void OnBarsLoaded(AlertScheduler.BarResult result)
         {
-            if (result.axf || Owner.stopRequested || Owner.alerts.ContainsKey(SymbolName))
+            if (result.Failed || Owner.stopRequested || Owner.alerts.ContainsKey(SymbolName))
                 return;
             Alert alert = new AlertClass();
             alert.License = StringTable.Get(2108553962);
-            foreach (Bar bar in result.axe)
+            foreach (Bar bar in result.Bars)
                 alert.AppendRecord(alert.ToJulianDate(bar.Date.Year, bar.Date.Month, bar.Date.Day, bar.Date.Hour, bar.Date.Minute, bar.Date.Second, bar.Date.Millisecond),
                                    bar.Open, bar.High, bar.Low, bar.Close, (int)bar.Volume);
             alert.AlertScript = Owner.GetScriptText();
             Owner.alerts[SymbolName] = alert;
             DataGridViewRow row = Owner.AlertGrid.Rows[Owner.AlertGrid.Rows.Add()];
             row.Cells[StringTable.Get(2108551979)].Value = SymbolName;
-            if (result.axe.Count > 0)
+            if (result.Bars.Count > 0)
             {
-                Bar last = result.axe[result.axe.Count - 1];
+                Bar last = result.Bars[result.Bars.Count - 1];
                 row.Cells[StringTable.Get(2108542201)].Value = last.Date;
                 row.Cells[StringTable.Get(2108544030)].Value = DecimalHelper.Format(last.Close);
                 row.Cells[StringTable.Get(2108542184)].Value = DecimalHelper.Format((int)last.Volume);
@@ -61,19 +61,19 @@ public sealed partial class AlertsPanel
 // A check box the read-only alert grid toggles on click.
 public class CheckBoxCell : DataGridViewCheckBoxCell
 {
-    public bool cdi()
+    public bool IsChecked()
     {
         return Value is bool && (bool)Value;
     }
 
-    public void cdi(bool value)
+    public void SetChecked(bool value)
     {
         Value = value;
     }
 
     protected override void OnClick(DataGridViewCellEventArgs e)
     {
-        cdi(!cdi());
+        SetChecked(!IsChecked());
         base.OnClick(e);
     }
 }
@@ -96,7 +96,7 @@ public class LabelColumn : DataGridViewTextBoxColumn
 
 public class NumericColumn : DataGridViewTextBoxColumn
 {
-    public long cdb { get; set; }
+    public long DataSize { get; set; }
 }
 
 // Asks before the alert script is run on the set's symbols; Help answers Abort.
@@ -150,7 +150,7 @@ public class ScriptEditorForm : Form
         };
     }
 
-    public void diu(string caption)
+    public void SetCaption(string caption)
     {
         Text = caption;
     }
